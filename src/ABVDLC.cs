@@ -1,0 +1,10 @@
+using garvoVo.Logic.ABV.Model;
+using Assets.Scripts.ABVSpecific;
+
+public class ABVDLC : DLCBase {
+
+    protected override void ActivateAction()
+    {
+        zfMonoBehaviourSingleton<DLCManagerBase<Game, Player, Statistics>>._.Init();
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using SimpleJSON;
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.Scripts.GameScreen;
+using Assets.Scripts.GameScreen.BoardManager.Board;
+
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Location.Common;
+using ddNet.Logic.ABV.Location.Common.Display;
+using ddNet.Logic.ABV.Location.DataContainers;
+using ddNet.Logic.ABV.Location.World1;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
+
+using alvetro.RunLoop.Scheduling.Scheduler;
+using alvetro.RunLoop.Synchronization;
+using alvetro.RunLoop.Processing;
+
+public class EndActionButton : MonoBehaviour {
+	public Guid PlayerGuid;
+	public void Clicked(){
+		// The fence HUD is cleared first so no counter is left on screen once the action ends.
+		zfMonoBehaviourSingleton<BorderPlacementManager>.Instance.Clear();
+		zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndAction(PlayerGuid);
+	}
+}

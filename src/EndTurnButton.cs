@@ -1,0 +1,36 @@
+using System;
+using SimpleJSON;
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.Scripts.GameScreen;
+using Assets.Scripts.GameScreen.BoardManager.Board;
+
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Location.Common;
+using ddNet.Logic.ABV.Location.Common.Display;
+using ddNet.Logic.ABV.Location.DataContainers;
+using ddNet.Logic.ABV.Location.World1;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
+
+using alvetro.RunLoop.Scheduling.Scheduler;
+using alvetro.RunLoop.Synchronization;
+using alvetro.RunLoop.Processing;
+
+public class EndTurnButton : MonoBehaviour {
+	public Guid PlayerId;
+	public void Clicked(){
+		// Before the phase is checked, the button is hidden and the animal zones are closed, so a
+		// second click cannot send the request twice.
+		GamePhase currentPhase = (GamePhase)zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data.GamePhase;
+        gameObject.SetActive(false);
+        zfMonoBehaviourSingleton<AnimalZoneManager>.Instance.HideAll();
+        // In these three phases the button ends the whole turn; in every other phase it only ends
+        // the current action.
+        if(currentPhase == GamePhase.PlacingAnimals || currentPhase == GamePhase.PlacingBuildings || currentPhase == GamePhase.TradingAnimals){
+			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndTurn(PlayerId);
+		}else{
+			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndAction(PlayerId);
+		}
+	}
+}
