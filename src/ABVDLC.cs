@@ -1,4 +1,4 @@
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 using Assets.Scripts.ABVSpecific;
 
 public class ABVDLC : DLCBase {

@@ -1,5 +1,5 @@
 using Assets.Scripts.GameScreen;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using Assets.Scripts.GameScreen;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 
 public class ABVMatchMakingManager : MatchMakingManagerBase<Game, Player, Statistics> {
     public override void InvitePlayerForGame(string playerid){

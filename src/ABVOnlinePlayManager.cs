@@ -31,7 +31,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
     {
         if (!zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(gameid))
         {
-            _DDNetLibs.Db.LogError("OnlinePlayManagerBase::UpdateGame with GameId that is not in gameslist.");
+            _GarvoVoLibs.Db.LogError("OnlinePlayManagerBase::UpdateGame with GameId that is not in gameslist.");
         }
         else
         {
@@ -42,7 +42,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                 // dropped.
                 if (!zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games.ContainsKey(gameid))
                 {
-                    _DDNetLibs.Db.Log("OnlinePlayManagerBase::UpdateGame::MessageManager.GameHub.Game::Done with GameId that is not in gameslist: " + gameid);
+                    _GarvoVoLibs.Db.Log("OnlinePlayManagerBase::UpdateGame::MessageManager.GameHub.Game::Done with GameId that is not in gameslist: " + gameid);
                 }
                 else
                 {
@@ -84,7 +84,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                     {
                         // The notification thread is requested only after the games reply, so
                         // server time, user id and both lists are set together before Fill runs.
-                        Assets._DDNetLibs.Net.Net.Social.RequestNotificationsThreadForUser(new ddNet.BaseLogic.ddNetMessaging.Signals.StringSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>._.GamePrefix)).Done(delegate (ddNet.BaseLogic.ddNetMessaging.Signals.Chat.ChatThreadSignal chatThreadSignal)
+                        Assets._GarvoVoLibs.Net.Net.Social.RequestNotificationsThreadForUser(new ddNet.BaseLogic.ddNetMessaging.Signals.StringSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>._.GamePrefix)).Done(delegate (ddNet.BaseLogic.ddNetMessaging.Signals.Chat.ChatThreadSignal chatThreadSignal)
                         {
                             zfMonoBehaviourSingleton<ServerTimeHolder>.Instance.Time = games.ServerTime.ToUniversalTime();
                             zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id = games.UserId;
@@ -174,7 +174,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
             MessageManager.GameHub.MyGames(new ddNet.BaseLogic.ddNetMessaging.Signals.EmptySignal())
             .Done(delegate (MyGamesReplySignal<Game> mygamessignal)
             {
-                Assets._DDNetLibs.Net.Net.Social.RequestNotificationsThreadForUser(new ddNet.BaseLogic.ddNetMessaging.Signals.StringSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>._.GamePrefix))
+                Assets._GarvoVoLibs.Net.Net.Social.RequestNotificationsThreadForUser(new ddNet.BaseLogic.ddNetMessaging.Signals.StringSignal(zfMonoBehaviourSingleton<ddNetIdentityManager>._.GamePrefix))
                                                         .Done(delegate (ddNet.BaseLogic.ddNetMessaging.Signals.Chat.ChatThreadSignal chatThreadSignal)
                                                         {
                                                             zfMonoBehaviourSingleton<ServerTimeHolder>.Instance.Time = mygamessignal.ServerTime.ToUniversalTime();

@@ -1,6 +1,6 @@
-using Assets._DDNetLibs.Net.Entities;
-using Assets._DDNetLibs.Net.Net;
-using Assets._DDNetLibs.Net.Resources;
+using Assets._GarvoVoLibs.Net.Entities;
+using Assets._GarvoVoLibs.Net.Net;
+using Assets._GarvoVoLibs.Net.Resources;
 using Assets.GroneDoesn.Scripts.Model;
 using Assets.Scripts;
 using Assets.Scripts.ABVHubs;

@@ -1,5 +1,5 @@
 using System.Linq;
-using _DDNetLibs.Db;
+using _GarvoVoLibs.Db;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.ABV.Model;
 using Newtonsoft.Json;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Assets._DDNetLibs.Net;
+using Assets._GarvoVoLibs.Net;
 using Assets.Scripts.UIScripts;
 using ddNet.BaseLogic.BaseController;
 using ddNet.BaseLogic.ddNetMessaging.Signals;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using garvoVo.Logic.ABV.Controllers;
-using garvoVo.Logic.ABV.Model;
-using garvoVo.Logic.ABV.Model.Actions;
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
 using Assets.Scripts.GameScreen;
 
 

@@ -1,7 +1,7 @@
-using garvoVo.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Controllers;
 using System;
 using UnityEngine;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 
 /// <summary>
 /// Offered choice for one animal type; clicking it sends that type for the stored player.

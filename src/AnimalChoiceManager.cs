@@ -1,5 +1,5 @@
 using Assets.Scripts.GameScreen;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

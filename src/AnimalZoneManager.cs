@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using garvoVo.Logic.ABV.Controllers;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
 using Assets.Scripts.GameScreen;
 
 

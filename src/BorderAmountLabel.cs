@@ -1,10 +1,10 @@
-using garvoVo.Logic.ABV.Model;
-using garvoVo.Logic.ABV.Model.Actions;
-using garvoVo.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
+using ddNet.Logic.ABV.Controllers;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Assets._GarvoVoSharedScripts.UI.EmptyEventHandlers;
+using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using Assets.Scripts.GameScreen;
 
 /// <summary>

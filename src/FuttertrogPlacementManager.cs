@@ -1,7 +1,7 @@
 using Assets.Scripts.GameScreen;
-using garvoVo.Logic.ABV.Controllers;
-using garvoVo.Logic.ABV.Model;
-using garvoVo.Logic.ABV.Model.Actions;
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,7 @@
-using Assets._GarvoVoSharedScripts.UI.EmptyEventHandlers;
+using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using Assets.Scripts.GameScreen;
 using Assets.Scripts.Shared;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

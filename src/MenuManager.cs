@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Assets._DDNetLibs.Net;
+using Assets._GarvoVoLibs.Net;
 using Assets._DDNetSharedScripts.Analytics;
 using Assets.Scripts.GameScreen;
 using ddNet.BaseLogic.BaseModel;

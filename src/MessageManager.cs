@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets;
-using Assets._DDNetLibs.Net.SignalRHubs;
-using _DDNetLibs;
+using Assets._GarvoVoLibs.Net.SignalRHubs;
+using _GarvoVoLibs;
 using _DDNetSharedScripts.MessageManagerNamespace;
 using Assets.Scripts.ABVHubs;
 using Assets.Scripts.Commands;
@@ -28,7 +28,7 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
     /// Static, so GetGameHub and any other code can reach the single hub that
     /// SetSpecificGameReferences creates. It stays null until that method has run.
     /// </summary>
-    public static ddNetGameABVHub GameHub;
+    public static garvoVoGameABVHub GameHub;
 
     public MessageManager()
     { }
@@ -383,8 +383,8 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
         // reach its Assembly.
         var cargo = typeof(RequestCompleteActionChooseAnimalMessage).Assembly;
         ddNetIdentityManager.Instance.SetGamePrefix("abv");
-        GameHub = new ddNetGameABVHub();
-        SRManager.@_.SetConnection<ddNetGameABVHub>(cargo, "abv", GameHub);
+        GameHub = new garvoVoGameABVHub();
+        SRManager.@_.SetConnection<garvoVoGameABVHub>(cargo, "abv", GameHub);
 
         // Publishes the online-play manager through the shared holder so code that only knows the
         // base types can reach it.

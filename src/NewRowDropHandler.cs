@@ -1,6 +1,6 @@
-using Assets._GarvoVoSharedScripts.UI.EmptyEventHandlers;
+using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using Assets.Scripts.GameScreen;
-using garvoVo.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

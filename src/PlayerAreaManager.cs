@@ -259,7 +259,7 @@ public class PlayerAreaManager : MonoBehaviour
         }
         catch (KeyNotFoundException)
         {
-            _DDNetLibs.Db.LogError("Farmfieldborder key not found: " + farmFieldBorderId);
+            _GarvoVoLibs.Db.LogError("Farmfieldborder key not found: " + farmFieldBorderId);
             throw;
         }
     }

@@ -118,7 +118,7 @@ public class PlayerSideInfos : MonoBehaviour
     public void UpdateInfos(Player player, bool skipanimals)
     {
         // The "Running" animator flag is true only while this player is the game's current player.
-        GetComponent<Animator>().SetBool("Running", player.Id == GameHolderController._.GetCurrentGameData().Data.CurrentPlayer);
+        GetComponent<Animator>().SetBool("Running", player.Id == GameHolder._.GetCurrentGameData().Data.CurrentPlayer);
 
         if(!skipanimals)
         {
@@ -133,13 +133,13 @@ public class PlayerSideInfos : MonoBehaviour
         // Score is recalculated before it is shown, so the panel never displays a stale score.
         // UpdateAnimals and UpdateRessources do the same, so a full UpdateInfos call computes it
         // up to three times.
-        GameLogicController.CalculatePlayerScore(GameHolderController.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id,player));
+        GameLogicController.CalculatePlayerScore(GameHolder.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id,player));
 
         Score.text = player.Score.ToString("F1");
         // Only the first player's worker row, number and gem are shown on this panel; the second
         // player's are hidden, and the reverse in the else branch. Both sets live on the same
         // prefab, so each call must switch off the other set.
-        if (player.Id == GameHolderController.Instance.GetCurrentGameData().Data.PlayerOneID)
+        if (player.Id == GameHolder.Instance.GetCurrentGameData().Data.PlayerOneID)
         {
             // Each worker slot shows its active image when ActionsLeft exceeds its index and the
             // inactive image otherwise. For example, with 2 actions left, slots 1 and 2 are active
@@ -198,7 +198,7 @@ public class PlayerSideInfos : MonoBehaviour
             }
         }
 
-        StartPlayerToken.gameObject.SetActive(GameHolderController._.GetCurrentGameData().Data.StartPlayer == player.Id);
+        StartPlayerToken.gameObject.SetActive(GameHolder._.GetCurrentGameData().Data.StartPlayer == player.Id);
 
         // The four ranges cover every score with no overlap, so exactly one farm image is visible.
         // For example, a score of -6 shows image 2 and a score of 6 shows image 4.
@@ -213,7 +213,7 @@ public class PlayerSideInfos : MonoBehaviour
     public void UpdateAnimals(Player player)
     {
 
-        GameLogicController.CalculatePlayerScore(GameHolderController.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id, player));
+        GameLogicController.CalculatePlayerScore(GameHolder.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id, player));
 
         Score.text = player.Score.ToString("F1");
 
@@ -237,7 +237,7 @@ public class PlayerSideInfos : MonoBehaviour
 
     public void UpdateRessources(Player player)
     {
-        GameLogicController.CalculatePlayerScore(GameHolderController.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id, player));
+        GameLogicController.CalculatePlayerScore(GameHolder.Instance.GetCurrentGameData().Data, MessageManager.Instance, new KeyValuePair<Guid, Player>(player.Id, player));
 
         Score.text = player.Score.ToString("F1");
 

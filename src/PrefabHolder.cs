@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ddNet.Logic.ABV.Model;
-using _DDNetLibs;
+using _GarvoVoLibs;
 /// <summary>
 /// A singleton that holds scene references for every building prefab, preview ghost, small and
 /// large HUD panel, token and action button. All of the fields are assigned in the Unity inspector.
@@ -536,7 +536,7 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 				// An unmapped type is logged rather than thrown, and the Fachwerkhaus large panel
 				// is shown instead. This keeps the UI running when a new BuildingType value is
 				// added before its panel exists.
-				_DDNetLibs.Db.LogError("Buildingtype: "+buildingtype + " has no BigHud", null);
+				_GarvoVoLibs.Db.LogError("Buildingtype: "+buildingtype + " has no BigHud", null);
 				return FachwerkhausBigHUD;
 		}
 		
@@ -737,7 +737,7 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 			default:
 				// An unmapped type is logged, and the object returned is the one named in this
 				// statement. Callers get no null back from this path.
-				_DDNetLibs.Db.LogError("Buildingtype: "+buildingtype + " has no prefab", null);
+				_GarvoVoLibs.Db.LogError("Buildingtype: "+buildingtype + " has no prefab", null);
 				return FachwerkhausBigHUD;
 		}
 		
@@ -935,7 +935,7 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 				// An unmapped type is logged and the Lagerstaette panel is returned in its place.
 				// Callers therefore always get an object back and never null, as long as that
 				// field is assigned in the inspector.
-				_DDNetLibs.Db.LogError("Buildingtype: "+buildingType + " has no Prefab", null);
+				_GarvoVoLibs.Db.LogError("Buildingtype: "+buildingType + " has no Prefab", null);
 				return LagerstaetteHUD;
 		}
 		

@@ -3,10 +3,10 @@ using Assets._GarvoVoLibs.Net.SignalRHubs;
 using BestHTTP.SignalR;
 using BestHTTP.SignalR.Authentication;
 using BestHTTP.SignalR.Hubs;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals.Matchmaking;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using Promises;
-using garvoVo.Controller.Net;
+using ddNet.Controller.Net;
 using I2.Loc;
 using UnityEngine;
 using System;
@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.Runtime;
 using BestHTTP.SignalR.JsonEncoders;
 using _GarvoVoLibs;
-using _GarvoVoSharedScripts.Helpers;
+using _DDNetSharedScripts.Helpers;
 using BestHTTP;
 using Assets._GarvoVoLibs.Net;
 
@@ -161,9 +161,9 @@ public class SRManager:zfMonoBehaviourSingleton<SRManager>
 
         signalRConnection.OnConnected += con =>
         {
-            if(zfMonoBehaviourSingleton<garvoVoIdentityManager>.@_.garvoVoId==Guid.Empty)
+            if(zfMonoBehaviourSingleton<ddNetIdentityManager>.@_.ddNetId==Guid.Empty)
             {
-                garvoVoIdentityManager.Instance.Logout();
+                ddNetIdentityManager.Instance.Logout();
                 connectionDeferred.Reject();
                 return;
             }
@@ -181,7 +181,7 @@ public class SRManager:zfMonoBehaviourSingleton<SRManager>
             {
                 MessageManager.GameHub.CancelMatchMaking(new CancelMatchMakingSignal
                 {
-                    GamePrefix = zfMonoBehaviourSingleton<garvoVoIdentityManager>.@_.GamePrefix
+                    GamePrefix = zfMonoBehaviourSingleton<ddNetIdentityManager>.@_.GamePrefix
                 })
                     .Done(emptySignal =>
                     {
@@ -247,7 +247,7 @@ public class SRManager:zfMonoBehaviourSingleton<SRManager>
         signalRConnection.OnReconnecting += con =>
         {
             TopPanelManager._.SetConnectivity(Color.yellow);
-            if (!zfMonoBehaviourSingleton<garvoVoIdentityManager>.@_.CheckCurrentBearerTokenValid())
+            if (!zfMonoBehaviourSingleton<ddNetIdentityManager>.@_.CheckCurrentBearerTokenValid())
             {
                 Db.LogWarning("signalRConnection.OnReconnecting: close connection because the accesstoken is not valid.");
                 signalRConnection.Close();
@@ -345,7 +345,7 @@ public class HeaderAuthenticator : IAuthenticationProvider
     {
         UnityEngine.Debug.Log("Start Authentication");
 
-        garvoVoIdentityManager._.RegisterOrLogin().Done(token =>
+        ddNetIdentityManager._.RegisterOrLogin().Done(token =>
             {
                 at = "bearer " + token;
 

@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics;
 using BestHTTP.Decompression.Zlib;
-using garvoVo.BaseLogic.Helpers;
-using garvoVo.Controller.Net;
-using garvoVo.Logic.ABV.Model;
-using garvoVo.Logic.Base.garvoVoApiCommands;
+using ddNet.BaseLogic.Helpers;
+using ddNet.Controller.Net;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.Base.ddNetApiCommands;
 
 using Debug = UnityEngine.Debug;
 using LogType = UnityEngine.LogType;
@@ -74,7 +74,7 @@ namespace _GarvoVoLibs
         public static Promise<string> TryUploadLog(Guid gameGuid, string description, string prefix, bool ignoreconnectionerror = true)
         {
             Deferred<string> def = new Deferred<string>();
-            if (garvoVoIdentityManager.Instance.CheckAccessTokenValid())
+            if (ddNetIdentityManager.Instance.CheckAccessTokenValid())
             {
                 UploadLog(gameGuid, def, description,ignoreconnectionerror, prefix);
             }
@@ -86,7 +86,7 @@ namespace _GarvoVoLibs
                         "Can we upload your Bugreport?",
                         () =>
                         {
-                            garvoVoIdentityManager.Instance.RegisterOrLogin().Done (s => {
+                            ddNetIdentityManager.Instance.RegisterOrLogin().Done (s => {
                                 UploadLog(gameGuid, def,description,ignoreconnectionerror, prefix);
                             }).Fail(s=>def.Reject(s));
                         },
@@ -118,7 +118,7 @@ namespace _GarvoVoLibs
 
             if (GameHolder._.GetCurrentGameData () != null) {
                 if (GameHolder._.GetCurrentGameData ().IsLocal
-                    || GameHolder._.GetCurrentGameData ().Data.MetaGameInfos.GameType == garvoVo.BaseLogic.BaseModel.GameType.Test) {
+                    || GameHolder._.GetCurrentGameData ().Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.Test) {
                     if (GameHolder._.GetCurrentGameData ().Data != null) {
                         //save current game
                         var gamejson = Assets._GarvoVoLibs.Net.JsonHelper.SerializePretty (GameHolder._.GetCurrentGameData ().Data);
@@ -128,7 +128,7 @@ namespace _GarvoVoLibs
                 }
             }
 
-            WebServiceHelper.Instance.ApiCall<garvoVo.BaseLogic.garvoVoApiCommands.Replys.EmptyApiReply, UploadLogApiCommand>(apicommand, true, "POST", ignoreerror)
+            WebServiceHelper.Instance.ApiCall<ddNet.BaseLogic.ddNetApiCommands.Replys.EmptyApiReply, UploadLogApiCommand>(apicommand, true, "POST", ignoreerror)
                 .Done (() => {
                     logqueue.Clear ();
                     def.Resolve ();

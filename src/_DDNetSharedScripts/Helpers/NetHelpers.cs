@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Assets._DDNetLibs.Net;
+using Assets._GarvoVoLibs.Net;
 using Assets._DDNetSharedScripts.Helpers;
 using ddNet.BaseLogic.ddNetApiCommands.Replys;
 using ddNet.BaseLogic.ddNetMessaging;

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.ABVHubs
 {
     using Assets._GarvoVoLibs.Net.SignalRHubs;
-    using garvoVo.Logic.ABV.Messages.Signals.ToServer;
-    using garvoVo.Logic.ABV.Model;
-    using garvoVo.BaseLogic.garvoVoMessaging.Signals.Games;
+    using ddNet.Logic.ABV.Messages.Signals.ToServer;
+    using ddNet.Logic.ABV.Model;
+    using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
     using Promises;
     using System;
 

@@ -1,7 +1,7 @@
 using Assets._GarvoVoLibs.Net;
 using Assets.Scripts.GameScreen;
-using garvoVo.BaseLogic.garvoVoMessaging.Signals;
-using garvoVo.Logic.ABV.Model;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
+using ddNet.Logic.ABV.Model;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

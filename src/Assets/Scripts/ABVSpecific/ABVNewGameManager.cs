@@ -1,7 +1,7 @@
 using System.Linq;
 using Assets.Scripts.GameScreen;
-using Assets._GarvoVoSharedScripts.IAP;
-using garvoVo.Logic.ABV.Model;
+using Assets._DDNetSharedScripts.IAP;
+using ddNet.Logic.ABV.Model;
 using Promises;
 using I2.Loc;
 using UnityEngine;

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Commands
             // The game id is taken at construction, so the command stays bound to that game.
             signal = new RequestEndActionSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerId = playerId;
@@ -34,7 +34,7 @@ namespace Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Commands
             // The game id is captured when the command is built.
             signal = new RequestEndTurnSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerId = playerId;
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {

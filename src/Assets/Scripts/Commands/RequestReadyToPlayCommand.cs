@@ -26,7 +26,7 @@ namespace Assets.Scripts.Commands
             try
             {
                 // The lookup throws if the id is not in Games, which rejects the promise.
-                if (!GameHolderSingelton.Instance.Games[this.gameId].IsLocal)
+                if (!GameHolder.Instance.Games[this.gameId].IsLocal)
                 {
                     MessageManager.Instance.DisplayReadyToPlay(this.gameId);
                 }

@@ -21,7 +21,7 @@ namespace Assets.Scripts.GameScreen {
 	using ddNet.BaseLogic.BaseModel;
 	using ddNet.BaseLogic.ddNetMessaging.Signals;
 	using PromiseLib;
-	using Assets._DDNetLibs.Net;
+	using Assets._GarvoVoLibs.Net;
 
 	#pragma warning disable 0067, 0108, 0169, 0219, 0414, 0649
 	public class EndGameScreenManager : zfMonoBehaviourSingleton<EndGameScreenManager> {

@@ -56,7 +56,7 @@ namespace Assets._DDNetSharedScripts.IAP
 				}
 
 				if (File.Exists (piccache + "/" + id)) {
-					global::_DDNetLibs.Db.Log("File exixts: " + id, this);
+					global::_GarvoVoLibs.Db.Log("File exixts: " + id, this);
 					var bytesRaw = File.ReadBytes (piccache + "/" + id);
                     // LoadImage resizes the texture to the image, so 256x256 is only a starting
                     // size.
@@ -70,7 +70,7 @@ namespace Assets._DDNetSharedScripts.IAP
 				} else {
 					var resUri = new Uri (baseurl + id);
 
-					global::_DDNetLibs.Db.Log("Try to download iapcontent: " + resUri, this);
+					global::_GarvoVoLibs.Db.Log("Try to download iapcontent: " + resUri, this);
 					var request = new HTTPRequest (resUri, (req, resp) =>
 					{
 						UnityEngine.Debug.Log("Requeststate: " + req.State);
@@ -92,7 +92,7 @@ namespace Assets._DDNetSharedScripts.IAP
 									    {
 									        // A failed cache write is logged but the texture is
 									        // still returned.
-									        global::_DDNetLibs.Db.LogException("WriteBytes Exception", exception, this);
+									        global::_GarvoVoLibs.Db.LogException("WriteBytes Exception", exception, this);
 									    }
 										def.Resolve(tex);
 									}

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
             // the game that was current at construction.
             signal = new RequestCompleteActionDoneSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerID = playerId;
@@ -36,7 +36,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {

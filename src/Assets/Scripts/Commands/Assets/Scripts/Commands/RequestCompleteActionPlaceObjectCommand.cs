@@ -17,7 +17,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
         {
             signal = new RequestCompleteActionPlaceObjectSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerID = playerId;
@@ -38,7 +38,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
         {
             signal = new RequestCompleteMoveStallTroughSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerID = playerId;
@@ -39,7 +39,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
             // The game id is captured when the command is built.
             signal = new RequestPlaceWorkerSignal
             {
-                GameId = GameHolderSingelton.Instance.CurrentGameGuid
+                GameId = GameHolder.Instance.CurrentGameGuid
             };
 
             this.playerID = playerid;
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
 
             try
             {
-                var isLocalGame = GameHolderSingelton.Instance.GetCurrentGameData().IsLocal;
+                var isLocalGame = GameHolder.Instance.GetCurrentGameData().IsLocal;
 
                 if (!isLocalGame)
                 {
