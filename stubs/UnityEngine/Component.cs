@@ -1,0 +1,117 @@
+// Stand-in for UnityEngine.Component and UnityEngine.Behaviour: parts attached to a game object.
+using System;
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    /// <summary>Base class of everything attached to a game object.</summary>
+    public class Component : Object
+    {
+        internal GameObject gameObjectField;
+        /// <summary>Awake has run (or, for engine parts without one, the part was woken).</summary>
+        internal bool awoken;
+        /// <summary>OnEnable has run and OnDisable has not run since.</summary>
+        internal bool enabledCalled;
+        internal bool started;
+        /// <summary>Placeholder fields have been filled.</summary>
+        internal bool filled;
+
+        public GameObject gameObject => destroyed ? null : gameObjectField;
+
+        public Transform transform => gameObjectField?.transformField;
+
+        public string tag
+        {
+            get => gameObjectField?.tag;
+            set { if (gameObjectField != null) gameObjectField.tag = value; }
+        }
+
+        internal override string GetName() => gameObjectField?.name;
+
+        internal override void SetName(string value)
+        {
+            if (gameObjectField != null) gameObjectField.name = value;
+        }
+
+        public bool CompareTag(string tag) => gameObjectField != null && gameObjectField.CompareTag(tag);
+
+        /// <summary>
+        /// The state the typed <c>show</c> command prints for this part (text, toggle, button
+        /// state), or null when it has nothing to show.
+        /// </summary>
+        protected internal virtual string ShowState() => null;
+
+        public T GetComponent<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponent<T>();
+
+        public Component GetComponent(Type type) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponent(type);
+
+        public Component GetComponent(string type) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponent(type);
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = default(T);
+            return !destroyed && gameObjectField != null && gameObjectField.TryGetComponent(out component);
+        }
+
+        public T[] GetComponents<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponents<T>();
+
+        public Component[] GetComponents(Type type) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponents(type);
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            if (!destroyed && gameObjectField != null) gameObjectField.GetComponents(results);
+        }
+
+        public T GetComponentInChildren<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive) => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>(includeInactive);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponentInChildren(type, includeInactive);
+
+        public T[] GetComponentsInChildren<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>(includeInactive);
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            if (!destroyed && gameObjectField != null) gameObjectField.GetComponentsInChildren(includeInactive, results);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponentsInChildren(type, includeInactive);
+
+        public T GetComponentInParent<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInParent<T>();
+
+        public T GetComponentInParent<T>(bool includeInactive) => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInParent<T>(includeInactive);
+
+        public Component GetComponentInParent(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponentInParent(type, includeInactive);
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInParent<T>(includeInactive);
+
+        public void SendMessage(string methodName) => gameObjectField?.SendMessage(methodName);
+
+        public void SendMessage(string methodName, object value) => gameObjectField?.SendMessage(methodName, value);
+    }
+
+    /// <summary>A component that can be enabled and disabled.</summary>
+    public class Behaviour : Component
+    {
+        internal bool enabledField = true;
+
+        /// <summary>Enabling or disabling calls OnEnable/OnDisable while the object is active.</summary>
+        public bool enabled
+        {
+            get => enabledField;
+            set
+            {
+                if (enabledField == value) return;
+                enabledField = value;
+                if (!destroyed) LifeCycle.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled => !destroyed && enabledField && gameObjectField != null && gameObjectField.activeInHierarchy;
+    }
+}

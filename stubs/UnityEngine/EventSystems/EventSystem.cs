@@ -1,0 +1,94 @@
+// Stand-in for UnityEngine.EventSystems.EventSystem: the scene's event system. The object under
+// the pointer is set by the host's typed commands (click, drag); RaycastAll reports it.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>Dispatches input to the scene's objects.</summary>
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem currentField;
+        GameObject selected;
+
+        /// <summary>The object the pointer is over (set by the host).</summary>
+        internal static GameObject pointerOver;
+
+        /// <summary>The live event system of the scene.</summary>
+        public static EventSystem current
+        {
+            get
+            {
+                if (currentField != null && currentField.isActiveAndEnabled) return currentField;
+                currentField = StandIn.World.components.OfType<EventSystem>().FirstOrDefault(e => !e.destroyed && e.isActiveAndEnabled);
+                return currentField;
+            }
+            set => currentField = value;
+        }
+
+        public int pixelDragThreshold { get; set; } = 10;
+
+        public bool sendNavigationEvents { get; set; } = true;
+
+        public GameObject firstSelectedGameObject { get; set; }
+
+        public GameObject currentSelectedGameObject => selected;
+
+        public bool alreadySelecting { get; private set; }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (currentField == null) currentField = this;
+        }
+
+        /// <summary>
+        /// The object under the pointer first (if it is active), then those of its parents that
+        /// draw something (carry a Graphic), as the UI raycaster would hit them.
+        /// </summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            var over = pointerOver;
+            if (over == null || !over.activeInHierarchy) return;
+            int i = 0;
+            raycastResults.Add(Hit(over, eventData, i++));
+            for (var t = over.transform.parent; t != null; t = t.parent)
+                if (DrawsSomething(t.gameObject)) raycastResults.Add(Hit(t.gameObject, eventData, i++));
+        }
+
+        static RaycastResult Hit(GameObject go, PointerEventData eventData, int index) => new RaycastResult
+        {
+            gameObject = go,
+            screenPosition = eventData != null ? eventData.position : (Vector2)Input.mousePosition,
+            worldPosition = go.transform.position,
+            index = index,
+            depth = -index
+        };
+
+        static bool DrawsSomething(GameObject go)
+        {
+            foreach (var c in go.components)
+                for (var t = c.GetType(); t != null; t = t.BaseType)
+                    if (t.FullName == "UnityEngine.UI.Graphic") return !c.destroyed && ((Behaviour)c).isActiveAndEnabled;
+            return false;
+        }
+
+        public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
+
+        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+
+        /// <summary>Selects the object: deselect goes to the old one, select to the new one.</summary>
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (alreadySelecting || selected == this.selected) return;
+            alreadySelecting = true;
+            ExecuteEvents.Execute(this.selected, pointer, ExecuteEvents.deselectHandler);
+            this.selected = selected;
+            ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+            alreadySelecting = false;
+        }
+    }
+}

@@ -1,0 +1,340 @@
+// Stand-in for UnityEngine.GameObject: an object of the scene with a transform and components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    /// <summary>An object of the scene: a transform, a list of components, an active flag.</summary>
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform transformField;
+        internal bool activeSelfField = true;
+        internal bool dontDestroyOnLoad;
+        /// <summary>
+        /// Set on blank objects made for scene references (and their copies): GetComponent adds a
+        /// missing concrete component, as the prefab would have carried it.
+        /// </summary>
+        internal bool isPlaceholder;
+        string tagField = "Untagged";
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            SetName(name);
+            transformField = new Transform();
+            transformField.gameObjectField = this;
+            components.Add(transformField);
+            World.RegisterGameObject(this);
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+
+        /// <summary>Creates a game object without registering it (used by Instantiate).</summary>
+        internal GameObject(string name, bool register)
+        {
+            SetName(name);
+            transformField = new Transform();
+            transformField.gameObjectField = this;
+            components.Add(transformField);
+            if (register) World.RegisterGameObject(this);
+        }
+
+        public Transform transform => transformField;
+
+        public GameObject gameObject => this;
+
+        public string tag
+        {
+            get => tagField;
+            set => tagField = value ?? "Untagged";
+        }
+
+        public int layer { get; set; }
+
+        public bool activeSelf => activeSelfField;
+
+        /// <summary>Active itself and all its parents.</summary>
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (destroyed || !activeSelfField) return false;
+                var p = transformField.parentField;
+                return p == null || p.gameObject.activeInHierarchy;
+            }
+        }
+
+        public bool CompareTag(string tag) => tagField == tag;
+
+        public void SetActive(bool value)
+        {
+            if (destroyed || activeSelfField == value) return;
+            bool wasActive = activeInHierarchy;
+            activeSelfField = value;
+            bool isActive = activeInHierarchy;
+            if (wasActive && !isActive) World.Deactivated(this);
+            else if (!wasActive && isActive) World.Activated(this);
+        }
+
+        // ---- components --------------------------------------------------------------------
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (destroyed) return null;
+            if (componentType == typeof(Transform)) return transformField;
+            if (componentType == typeof(RectTransform)) return UpgradeToRectTransform();
+            if (!typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract || componentType.IsInterface)
+            {
+                Application.RaiseLog("AddComponent: cannot add " + componentType.Name + " to " + name, "", LogType.Error);
+                return null;
+            }
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            c.gameObjectField = this;
+            components.Add(c);
+            World.ComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>Adds an already made component (Instantiate); it is woken by the caller.</summary>
+        internal void AttachComponent(Component c)
+        {
+            c.gameObjectField = this;
+            components.Add(c);
+        }
+
+        /// <summary>Replaces the plain transform by a RectTransform with the same place, parent and children.</summary>
+        internal RectTransform UpgradeToRectTransform()
+        {
+            if (transformField is RectTransform rt) return rt;
+            var old = transformField;
+            rt = new RectTransform();
+            rt.gameObjectField = this;
+            rt.TakeOver(old);
+            components[components.IndexOf(old)] = rt;
+            transformField = rt;
+            old.destroyed = true;
+            return rt;
+        }
+
+        static bool Matches(Component c, Type type) => Object.IsAlive(c) && type.IsInstanceOfType(c);
+
+        internal Component FindComponent(Type type)
+        {
+            foreach (var c in components)
+                if (Matches(c, type)) return c;
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            if (destroyed) return null;
+            if (type == typeof(RectTransform)) return UpgradeToRectTransform();
+            var found = FindComponent(type);
+            if (found == null && isPlaceholder && CanAdd(type)) found = AddComponent(type);
+            return found;
+        }
+
+        public Component GetComponent(string type)
+        {
+            if (destroyed) return null;
+            return components.FirstOrDefault(c => Object.IsAlive(c) && (c.GetType().Name == type || c.GetType().FullName == type));
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = (T)(object)FindComponent(typeof(T));
+            return component != null;
+        }
+
+        internal static bool CanAdd(Type type)
+        {
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+                && !type.ContainsGenericParameters
+                && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return GetComponents(typeof(T)).Cast<T>().ToArray();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            if (destroyed) return new Component[0];
+            return components.Where(c => Matches(c, type)).ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents<T>());
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        /// <summary>Depth first, this object first; inactive objects only when asked.</summary>
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (destroyed) return null;
+            var found = FindInChildren(this, type, includeInactive);
+            if (found == null && isPlaceholder && CanAdd(type)) found = AddComponent(type);
+            return found;
+        }
+
+        static Component FindInChildren(GameObject go, Type type, bool includeInactive)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return null;
+            var c = go.FindComponent(type);
+            if (c != null) return c;
+            foreach (var child in go.transformField.children.ToList())
+            {
+                var r = FindInChildren(child.gameObject, type, includeInactive);
+                if (r != null) return r;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInChildren<T>(includeInactive));
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            if (!destroyed) CollectInChildren(this, type, includeInactive, list);
+            return list.ToArray();
+        }
+
+        static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> list)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            list.AddRange(go.components.Where(c => Matches(c, type)));
+            foreach (var child in go.transformField.children.ToList())
+                CollectInChildren(child.gameObject, type, includeInactive, list);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return (T)(object)GetComponentInParent(typeof(T));
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        }
+
+        /// <summary>This object first, then up the parent chain.</summary>
+        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        {
+            if (destroyed) return null;
+            for (var t = transformField; t != null; t = t.parentField)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                var c = t.gameObject.FindComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = transformField; t != null && !destroyed; t = t.parentField)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                list.AddRange(t.gameObject.components.Where(c => Matches(c, typeof(T))).Cast<T>());
+            }
+            return list.ToArray();
+        }
+
+        // ---- messages ----------------------------------------------------------------------
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null);
+        }
+
+        /// <summary>Calls the named method on every MonoBehaviour of this object that has one.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (var c in components.OfType<MonoBehaviour>().ToList())
+                LifeCycle.CallByName(c, methodName, value);
+        }
+
+        // ---- find --------------------------------------------------------------------------
+
+        /// <summary>The first active game object with the name (a path "a/b" looks down from a root).</summary>
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains("/"))
+            {
+                var parts = name.TrimStart('/').Split('/');
+                foreach (var root in World.Roots())
+                {
+                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
+                    var t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return World.BreadthFirst(true).FirstOrDefault(g => g.name == name);
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return World.BreadthFirst(true).FirstOrDefault(g => g.CompareTag(tag));
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return World.BreadthFirst(true).Where(g => g.CompareTag(tag)).ToArray();
+        }
+    }
+}

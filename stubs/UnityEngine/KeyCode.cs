@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.KeyCode (with Unity's values).
+namespace UnityEngine
+{
+    /// <summary>Keys and mouse buttons.</summary>
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+    }
+}

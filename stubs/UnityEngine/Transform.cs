@@ -1,0 +1,284 @@
+// Stand-in for UnityEngine.Transform: place, rotation and scale of a game object, composed
+// through its parents as Unity does (scale, then rotation, then translation), and its children.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    /// <summary>Place of a game object in the hierarchy and in space.</summary>
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentField;
+        internal readonly List<Transform> children = new List<Transform>();
+        internal Vector3 localPositionField = Vector3.zero;
+        internal Quaternion localRotationField = Quaternion.identity;
+        internal Vector3 localScaleField = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        /// <summary>Takes the place, parent and children of another transform (RectTransform upgrade).</summary>
+        internal void TakeOver(Transform old)
+        {
+            localPositionField = old.localPositionField;
+            localRotationField = old.localRotationField;
+            localScaleField = old.localScaleField;
+            parentField = old.parentField;
+            if (parentField != null)
+            {
+                int i = parentField.children.IndexOf(old);
+                if (i >= 0) parentField.children[i] = this;
+            }
+            children.AddRange(old.children);
+            foreach (var c in children) c.parentField = this;
+            old.children.Clear();
+            old.parentField = null;
+        }
+
+        public Vector3 localPosition
+        {
+            get => localPositionField;
+            set => localPositionField = value;
+        }
+
+        public Quaternion localRotation
+        {
+            get => localRotationField;
+            set => localRotationField = value;
+        }
+
+        public Vector3 localScale
+        {
+            get => localScaleField;
+            set => localScaleField = value;
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => localRotationField.eulerAngles;
+            set => localRotationField = Quaternion.Euler(value);
+        }
+
+        /// <summary>World position.</summary>
+        public Vector3 position
+        {
+            get => parentField == null ? localPositionField : parentField.TransformPoint(localPositionField);
+            set => localPositionField = parentField == null ? value : parentField.InverseTransformPoint(value);
+        }
+
+        /// <summary>World rotation.</summary>
+        public Quaternion rotation
+        {
+            get => parentField == null ? localRotationField : parentField.rotation * localRotationField;
+            set => localRotationField = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
+        }
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        /// <summary>World scale (the product of the scales up the chain).</summary>
+        public Vector3 lossyScale
+        {
+            get
+            {
+                var s = localScaleField;
+                return parentField == null ? s : Vector3.Scale(parentField.lossyScale, s);
+            }
+        }
+
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public Vector3 right => rotation * Vector3.right;
+
+        public Vector3 up => rotation * Vector3.up;
+
+        /// <summary>Local point to world point.</summary>
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            var v = localRotationField * Vector3.Scale(localScaleField, point) + localPositionField;
+            return parentField == null ? v : parentField.TransformPoint(v);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+
+        /// <summary>World point to local point.</summary>
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            var v = parentField == null ? point : parentField.InverseTransformPoint(point);
+            v = Quaternion.Inverse(localRotationField) * (v - localPositionField);
+            return new Vector3(Div(v.x, localScaleField.x), Div(v.y, localScaleField.y), Div(v.z, localScaleField.z));
+        }
+
+        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
+
+        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
+
+        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
+
+        public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
+
+        static float Div(float a, float b) => b == 0f ? 0f : a / b;
+
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            if (relativeTo == Space.World) position += translation;
+            else position += TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
+
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            var q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotationField = localRotationField * q;
+            else rotation = q * rotation;
+        }
+
+        // ---- hierarchy ---------------------------------------------------------------------
+
+        public Transform parent
+        {
+            get => parentField;
+            set => SetParent(value, true);
+        }
+
+        public Transform root
+        {
+            get
+            {
+                var t = this;
+                while (t.parentField != null) t = t.parentField;
+                return t;
+            }
+        }
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        /// <summary>Moves under a new parent, keeping the world place when worldPositionStays.</summary>
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (destroyed || p == parentField) return;
+            if (p != null && (p == this || p.IsChildOf(this))) return;
+            var go = gameObjectField;
+            bool wasActive = go.activeInHierarchy;
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
+            if (parentField != null) parentField.children.Remove(this);
+            else World.RootRemoved(go);
+            parentField = p;
+            if (p != null) p.children.Add(this);
+            else World.RootAdded(go);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                if (p != null)
+                {
+                    var ps = p.lossyScale;
+                    localScaleField = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                }
+                else localScaleField = scale;
+            }
+            bool isActive = go.activeInHierarchy;
+            if (wasActive && !isActive) World.Deactivated(go);
+            else if (!wasActive && isActive) World.Activated(go);
+        }
+
+        public int childCount => children.Count;
+
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+            return children[index];
+        }
+
+        /// <summary>The child with the name, or a path "a/b" down through children.</summary>
+        public Transform Find(string n)
+        {
+            if (n == null) return null;
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (var c in t.children)
+                    if (c.gameObjectField.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string n) => Find(n);
+
+        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
+
+        public bool IsChildOf(Transform p)
+        {
+            for (var t = this; t != null; t = t.parentField)
+                if (t == p) return true;
+            return false;
+        }
+
+        public int GetSiblingIndex() => parentField == null ? World.RootIndex(gameObjectField) : parentField.children.IndexOf(this);
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentField == null) { World.SetRootIndex(gameObjectField, index); return; }
+            var list = parentField.children;
+            list.Remove(this);
+            if (index < 0) index = 0;
+            if (index > list.Count) index = list.Count;
+            list.Insert(index, this);
+        }
+
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+        public void DetachChildren()
+        {
+            foreach (var c in new List<Transform>(children)) c.SetParent(null, true);
+        }
+
+        public bool hasChanged { get; set; }
+    }
+
+    /// <summary>Space for Translate and Rotate.</summary>
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+
+    /// <summary>An error raised by the engine.</summary>
+    public class UnityException : System.Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+
+    /// <summary>Raised when a destroyed object is used.</summary>
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+}
