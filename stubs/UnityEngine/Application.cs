@@ -44,6 +44,9 @@ namespace UnityEngine
 
         public static string version => "1.0";
 
+        /// <summary>The loopback network counts as a local network.</summary>
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+
         /// <summary>Set by Quit; the host ends its loop after the current command.</summary>
         internal static bool quitRequested;
 
@@ -85,10 +88,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Forgets the log handlers and the quit request (the host's Reset).</summary>
+        /// <summary>
+        /// Forgets the quit request (the host's Reset). Log handlers stay: they are registered by
+        /// static constructors, which run once a process.
+        /// </summary>
         internal static void Reset()
         {
-            logMessageReceived = null;
             quitRequested = false;
             isPlaying = true;
         }
@@ -103,5 +108,13 @@ namespace UnityEngine
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13
+    }
+
+    /// <summary>How the network can be reached.</summary>
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour: parts attached to a game object.
 using System;
-using System.Collections.Generic;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -46,23 +45,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponent(type);
 
-        public Component GetComponent(string type) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = default(T);
-            return !destroyed && gameObjectField != null && gameObjectField.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponents<T>();
 
         public Component[] GetComponents(Type type) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponents(type);
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            if (!destroyed && gameObjectField != null) gameObjectField.GetComponents(results);
-        }
 
         public T GetComponentInChildren<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>();
 
@@ -74,12 +59,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>(includeInactive);
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            if (!destroyed && gameObjectField != null) gameObjectField.GetComponentsInChildren(includeInactive, results);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponentsInChildren(type, includeInactive);
 
         public T GetComponentInParent<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInParent<T>();
@@ -89,10 +68,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponentInParent(type, includeInactive);
 
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName) => gameObjectField?.SendMessage(methodName);
-
-        public void SendMessage(string methodName, object value) => gameObjectField?.SendMessage(methodName, value);
     }
 
     /// <summary>A component that can be enabled and disabled.</summary>

@@ -20,10 +20,6 @@ namespace UnityEngine
         internal bool isPlaceholder;
         string tagField = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             SetName(name);
@@ -102,7 +98,16 @@ namespace UnityEngine
                 Application.RaiseLog("AddComponent: cannot add " + componentType.Name + " to " + name, "", LogType.Error);
                 return null;
             }
-            var c = (Component)Activator.CreateInstance(componentType, true);
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(componentType, true);
+            }
+            catch (System.Reflection.TargetInvocationException e) when (e.InnerException != null)
+            {
+                LifeCycle.LogException(e.InnerException);
+                return null;
+            }
             c.gameObjectField = this;
             components.Add(c);
             World.ComponentAdded(c);
@@ -153,18 +158,6 @@ namespace UnityEngine
             return found;
         }
 
-        public Component GetComponent(string type)
-        {
-            if (destroyed) return null;
-            return components.FirstOrDefault(c => Object.IsAlive(c) && (c.GetType().Name == type || c.GetType().FullName == type));
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = (T)(object)FindComponent(typeof(T));
-            return component != null;
-        }
-
         internal static bool CanAdd(Type type)
         {
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
@@ -181,12 +174,6 @@ namespace UnityEngine
         {
             if (destroyed) return new Component[0];
             return components.Where(c => Matches(c, type)).ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
         }
 
         public T GetComponentInChildren<T>()
@@ -234,12 +221,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -291,20 +272,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // ---- messages ----------------------------------------------------------------------
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
-        }
-
-        /// <summary>Calls the named method on every MonoBehaviour of this object that has one.</summary>
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (var c in components.OfType<MonoBehaviour>().ToList())
-                LifeCycle.CallByName(c, methodName, value);
-        }
-
         // ---- find --------------------------------------------------------------------------
 
         /// <summary>The first active game object with the name (a path "a/b" looks down from a root).</summary>
@@ -328,13 +295,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag)
         {
             return World.BreadthFirst(true).FirstOrDefault(g => g.CompareTag(tag));
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return World.BreadthFirst(true).Where(g => g.CompareTag(tag)).ToArray();
         }
     }
 }

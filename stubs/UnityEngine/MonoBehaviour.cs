@@ -27,12 +27,7 @@ namespace UnityEngine
         /// <summary>Starts the named method (returning IEnumerator) as a coroutine.</summary>
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var routine = LifeCycle.CallByName(this, methodName, value) as IEnumerator;
+            var routine = LifeCycle.CallByName(this, methodName, null) as IEnumerator;
             if (routine == null) return null;
             if (destroyed || gameObjectField == null || !gameObjectField.activeInHierarchy) return null;
             return Coroutines.Start(this, routine, methodName);

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Object: the base of every engine object (game objects, components,
 // assets). A destroyed object compares equal to null, as in Unity.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.StandIn;
 

@@ -14,20 +14,6 @@ namespace UnityEngine
         {
         }
 
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         public Vector2 anchoredPosition
         {
             get => new Vector2(localPositionField.x, localPositionField.y);
@@ -86,34 +72,6 @@ namespace UnityEngine
                 sizeDeltaField += offset;
                 anchoredPosition += Vector2.Scale(offset, pivotField);
             }
-        }
-
-        Vector2 ParentSize()
-        {
-            if (parentField is RectTransform p) return p.rect.size;
-            return new Vector2(Screen.width, Screen.height);
-        }
-
-        /// <summary>The rectangle in local space: size from the anchors and sizeDelta, placed by the pivot.</summary>
-        public Rect rect
-        {
-            get
-            {
-                var ps = ParentSize();
-                float w = sizeDeltaField.x + ps.x * (anchorMaxField.x - anchorMinField.x);
-                float h = sizeDeltaField.y + ps.y * (anchorMaxField.y - anchorMinField.y);
-                return new Rect(-pivotField.x * w, -pivotField.y * h, w, h);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var ps = ParentSize();
-            int i = (int)axis;
-            var sd = sizeDeltaField;
-            if (i == 0) sd.x = size - ps.x * (anchorMaxField.x - anchorMinField.x);
-            else sd.y = size - ps.y * (anchorMaxField.y - anchorMinField.y);
-            sizeDeltaField = sd;
         }
     }
 }

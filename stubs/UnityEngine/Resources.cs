@@ -26,7 +26,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-
-        public float progress => 1f;
     }
 }

@@ -104,8 +104,6 @@ namespace UnityEngine
             return parentField == null ? v : parentField.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         /// <summary>World point to local point.</summary>
         public Vector3 InverseTransformPoint(Vector3 point)
         {
@@ -114,36 +112,13 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScaleField.x), Div(v.y, localScaleField.y), Div(v.z, localScaleField.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
-
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        /// <summary>Moves along the object's own axes.</summary>
+        public void Translate(Vector3 translation) => position += rotation * translation;
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotationField = localRotationField * q;
-            else rotation = q * rotation;
-        }
+        /// <summary>Turns about the object's own axes.</summary>
+        public void Rotate(Vector3 eulers) => localRotationField = localRotationField * Quaternion.Euler(eulers);
 
         // ---- hierarchy ---------------------------------------------------------------------
 
@@ -220,8 +195,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n) => Find(n);
-
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public bool IsChildOf(Transform p)
@@ -251,15 +224,6 @@ namespace UnityEngine
         {
             foreach (var c in new List<Transform>(children)) c.SetParent(null, true);
         }
-
-        public bool hasChanged { get; set; }
-    }
-
-    /// <summary>Space for Translate and Rotate.</summary>
-    public enum Space
-    {
-        World = 0,
-        Self = 1
     }
 
     /// <summary>An error raised by the engine.</summary>
@@ -270,14 +234,6 @@ namespace UnityEngine
         }
 
         public UnityException(string message) : base(message)
-        {
-        }
-    }
-
-    /// <summary>Raised when a destroyed object is used.</summary>
-    public class MissingReferenceException : System.Exception
-    {
-        public MissingReferenceException(string message) : base(message)
         {
         }
     }

@@ -108,34 +108,34 @@ public class GoTweenConfig
         return Add("position", endValue, isRelative);
     }
 
-    public GoTweenConfig localPosition(Vector3 endValue, bool isRelative = false)
+    public GoTweenConfig localPosition(Vector3 endValue)
     {
-        return Add("localPosition", endValue, isRelative);
+        return Add("localPosition", endValue, false);
     }
 
-    public GoTweenConfig scale(Vector3 endValue, bool isRelative = false)
+    public GoTweenConfig scale(Vector3 endValue)
     {
-        return Add("localScale", endValue, isRelative);
+        return Add("localScale", endValue, false);
     }
 
-    public GoTweenConfig scale(float endValue, bool isRelative = false)
+    public GoTweenConfig scale(float endValue)
     {
-        return Add("localScale", new Vector3(endValue, endValue, endValue), isRelative);
+        return Add("localScale", new Vector3(endValue, endValue, endValue), false);
     }
 
-    public GoTweenConfig vector2Prop(string propertyName, Vector2 endValue, bool isRelative = false)
+    public GoTweenConfig vector2Prop(string propertyName, Vector2 endValue)
     {
-        return Add(propertyName, endValue, isRelative);
+        return Add(propertyName, endValue, false);
     }
 
-    public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
+    public GoTweenConfig floatProp(string propertyName, float endValue)
     {
-        return Add(propertyName, endValue, isRelative);
+        return Add(propertyName, endValue, false);
     }
 
-    public GoTweenConfig colorProp(string propertyName, Color endValue, bool isRelative = false)
+    public GoTweenConfig colorProp(string propertyName, Color endValue)
     {
-        return Add(propertyName, endValue, isRelative);
+        return Add(propertyName, endValue, false);
     }
 
     public GoTweenConfig onComplete(Action<AbstractGoTween> onComplete)
@@ -195,20 +195,12 @@ internal class TweenProperty
             set = v => field.SetValue(target, v);
         }
         var start = get();
-        var end = isRelative ? Add(start, endValue) : endValue;
+        var end = isRelative ? (object)((Vector3)start + (Vector3)endValue) : endValue;
         return t =>
         {
             set(Lerp(start, end, t));
             return true;
         };
-    }
-
-    private static object Add(object a, object b)
-    {
-        if (a is Vector3) return (Vector3)a + (Vector3)b;
-        if (a is Vector2) return (Vector2)a + (Vector2)b;
-        if (a is Color) return (Color)a + (Color)b;
-        return (float)a + (float)b;
     }
 
     private static object Lerp(object a, object b, float t)

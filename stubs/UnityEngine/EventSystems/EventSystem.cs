@@ -26,15 +26,7 @@ namespace UnityEngine.EventSystems
             set => currentField = value;
         }
 
-        public int pixelDragThreshold { get; set; } = 10;
-
-        public bool sendNavigationEvents { get; set; } = true;
-
-        public GameObject firstSelectedGameObject { get; set; }
-
         public GameObject currentSelectedGameObject => selected;
-
-        public bool alreadySelecting { get; private set; }
 
         protected override void OnEnable()
         {
@@ -62,8 +54,7 @@ namespace UnityEngine.EventSystems
             gameObject = go,
             screenPosition = eventData != null ? eventData.position : (Vector2)Input.mousePosition,
             worldPosition = go.transform.position,
-            index = index,
-            depth = -index
+            index = index
         };
 
         static bool DrawsSomething(GameObject go)
@@ -76,19 +67,7 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
 
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
-
-        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
-
-        /// <summary>Selects the object: deselect goes to the old one, select to the new one.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (alreadySelecting || selected == this.selected) return;
-            alreadySelecting = true;
-            ExecuteEvents.Execute(this.selected, pointer, ExecuteEvents.deselectHandler);
-            this.selected = selected;
-            ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
-            alreadySelecting = false;
-        }
+        /// <summary>Selects the object (no control here reacts to selection).</summary>
+        public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
     }
 }

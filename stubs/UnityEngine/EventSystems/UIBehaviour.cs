@@ -26,7 +26,5 @@ namespace UnityEngine.EventSystems
 
         /// <summary>Active and enabled.</summary>
         public virtual bool IsActive() => isActiveAndEnabled;
-
-        public bool IsDestroyed() => destroyed;
     }
 }

@@ -15,17 +15,8 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
 
-        /// <summary>The camera of a ScreenSpaceCamera or WorldSpace canvas.</summary>
-        public Camera worldCamera { get; set; }
-
         /// <summary>The distance of a ScreenSpaceCamera canvas from its camera (Unity's default 100).</summary>
         public float planeDistance { get; set; } = 100f;
-
-        public int sortingOrder { get; set; }
-
-        public bool overrideSorting { get; set; }
-
-        public float scaleFactor { get; set; } = 1f;
     }
 
     /// <summary>Alpha, interaction and raycast settings for a UI object and its children.</summary>

@@ -21,19 +21,11 @@ namespace UnityEngine
     {
         private byte[] imageData;
 
-        public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; private set; }
 
         /// <summary>
         /// Loads PNG or JPEG bytes and takes the image's size, as Unity does. Bytes that are not a

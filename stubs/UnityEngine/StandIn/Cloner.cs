@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine.StandIn
 {
@@ -132,7 +131,7 @@ namespace UnityEngine.StandIn
                     if (IsListenerType(f.FieldType)) continue;
                     if (!engine && (f.IsInitOnly || Placeholders.IsNonSerialized(f) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
                     if (!engine && !IsSerializable(f.FieldType)) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map, engine));
+                    f.SetValue(to, CopyValue(f.GetValue(from), map, engine, 0));
                 }
             }
         }
@@ -157,8 +156,12 @@ namespace UnityEngine.StandIn
             return Placeholders.IsSerializableClass(type) && !typeof(IDictionary).IsAssignableFrom(type);
         }
 
-        static object CopyValue(object value, Dictionary<Object, Object> map, bool shallowOther)
+        /// <summary>Unity's serializer goes no deeper than this into nested classes.</summary>
+        const int MaxDepth = 10;
+
+        static object CopyValue(object value, Dictionary<Object, Object> map, bool shallowOther, int depth)
         {
+            if (depth > MaxDepth) return value;
             switch (value)
             {
                 case null:
@@ -170,7 +173,7 @@ namespace UnityEngine.StandIn
                 case Array array:
                 {
                     var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                    for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, shallowOther), i);
+                    for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, shallowOther, depth + 1), i);
                     return copy;
                 }
             }
@@ -179,7 +182,7 @@ namespace UnityEngine.StandIn
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in (IList)value) list.Add(CopyValue(item, map, shallowOther));
+                foreach (var item in (IList)value) list.Add(CopyValue(item, map, shallowOther, depth + 1));
                 return list;
             }
             if (shallowOther && !type.IsValueType) return value;
@@ -190,7 +193,7 @@ namespace UnityEngine.StandIn
                 foreach (var f in t.GetFields(Declared))
                 {
                     if (f.IsLiteral || f.FieldType.IsPrimitive || f.FieldType.IsEnum) continue;
-                    f.SetValue(clone, CopyValue(f.GetValue(value), map, shallowOther));
+                    f.SetValue(clone, CopyValue(f.GetValue(value), map, shallowOther, depth + 1));
                 }
             return clone;
         }

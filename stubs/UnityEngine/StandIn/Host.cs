@@ -22,8 +22,8 @@ namespace UnityEngine.StandIn
         public static bool Running => !quit && !Application.quitRequested;
 
         /// <summary>
-        /// Forgets every object and the engine's state (time, input, coroutines, invokes, log
-        /// handlers) and points persistentDataPath and PlayerPrefs at the data folder (made if
+        /// Forgets every object and the engine's state (time, input, coroutines, invokes,
+        /// registered resources, the quit request) and points persistentDataPath and PlayerPrefs at the data folder (made if
         /// missing; null means ABV_DATA or ./abv-data).
         /// </summary>
         public static void Reset(string dataFolder)
@@ -342,16 +342,10 @@ namespace UnityEngine.StandIn
             if (data != null)
             {
                 foreach (var g in oldChain.Where(g => !newChain.Contains(g)))
-                {
                     ExecuteEvents.Execute(g, data, ExecuteEvents.pointerExitHandler);
-                    data.hovered.Remove(g);
-                }
                 data.pointerEnter = over;
                 foreach (var g in newChain.Where(g => !oldChain.Contains(g)))
-                {
                     ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
-                    data.hovered.Add(g);
-                }
             }
         }
 
@@ -360,17 +354,12 @@ namespace UnityEngine.StandIn
             var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, position = new Vector2(screen.x, screen.y) };
             MoveOver(go, screen, data);
             data.delta = Vector2.zero;
-            data.eligibleForClick = true;
             data.pressPosition = data.position;
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
             data.clickCount = 1;
-            data.clickTime = Time.unscaledTime;
-            es.SetSelectedGameObject(ExecuteEvents.GetEventHandler<ISelectHandler>(go), data);
             Input.Press(KeyCode.Mouse0);
             var pressed = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler)
                           ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             data.pointerPress = pressed;
-            data.rawPointerPress = go;
             return data;
         }
 
@@ -383,11 +372,9 @@ namespace UnityEngine.StandIn
             Input.Release(KeyCode.Mouse0);
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-            if (data.pointerPress != null && data.pointerPress == clickHandler && data.eligibleForClick)
+            if (data.pointerPress != null && data.pointerPress == clickHandler)
                 ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
-            data.eligibleForClick = false;
             data.pointerPress = null;
-            data.rawPointerPress = null;
             Frame();
             return "ok";
         }
@@ -410,7 +397,6 @@ namespace UnityEngine.StandIn
                 ? start + new Vector3(200f, 200f, 0f)
                 : start + far * 0.5f;
             data.dragging = true;
-            data.eligibleForClick = false;
             var begin = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             data.pointerDrag = dragged ?? begin;
             var steps = new[] { mid, end, end };

@@ -59,7 +59,7 @@ namespace UnityEngine.StandIn
             Application.RaiseLog(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
         }
 
-        /// <summary>Calls a method by name with no argument or one (SendMessage, Invoke, StartCoroutine(string)).</summary>
+        /// <summary>Calls a method by name with no argument or one (Invoke, StartCoroutine(string)).</summary>
         internal static object CallByName(MonoBehaviour mb, string name, object value)
         {
             MethodInfo found = null;

@@ -63,11 +63,13 @@ namespace UnityEngine.StandIn
             if (type == typeof(GameObject)) return MakePlaceholder(owner, fieldName);
             if (type == typeof(Transform)) return MakePlaceholder(owner, fieldName).transform;
             if (type == typeof(RectTransform)) return MakePlaceholder(owner, fieldName).UpgradeToRectTransform();
+            // The engine's own parts (texts, buttons, images ...) are one per use, so each field gets
+            // its own; a script's class, the camera and the event system are taken from the scene.
             bool engineType = type.Assembly == EngineAssembly;
             if (!engineType || IsSceneSingleton(type))
             {
-                var live = World.components.Where(x => !x.destroyed && x != (object)owner && type.IsInstanceOfType(x)).ToList();
-                if (live.Count == 1 || (live.Count > 1 && (IsSceneSingleton(type) || !GameObject.CanAdd(type)))) return live[0];
+                var live = World.components.FirstOrDefault(x => !x.destroyed && x != (object)owner && type.IsInstanceOfType(x));
+                if (live != null) return live;
             }
             if (!GameObject.CanAdd(type)) return null;
             var go = MakePlaceholder(owner, fieldName);

@@ -95,12 +95,26 @@ namespace UnityEngine.StandIn
         internal static void EndDefer()
         {
             if (deferDepth > 1) { deferDepth--; return; }
-            for (int i = 0; i < pending.Count; i++)
+            try
             {
-                var c = pending[i];
-                if (!c.destroyed && c.gameObjectField.activeInHierarchy) Placeholders.Fill(c);
+                for (int i = 0; i < pending.Count; i++)
+                {
+                    var c = pending[i];
+                    if (c.destroyed || !c.gameObjectField.activeInHierarchy) continue;
+                    try
+                    {
+                        Placeholders.Fill(c);
+                    }
+                    catch (Exception e)
+                    {
+                        LifeCycle.LogException(e);
+                    }
+                }
             }
-            deferDepth = 0;
+            finally
+            {
+                deferDepth = 0;
+            }
             var batch = pending.ToList();
             pending.Clear();
             foreach (var c in batch)

@@ -12,9 +12,6 @@ namespace UnityEngine.UI
 
         /// <summary>Whether the pointer can hit this graphic.</summary>
         public virtual bool raycastTarget { get; set; } = true;
-
-        /// <summary>The RectTransform of the object (UI objects always have one in Unity).</summary>
-        public RectTransform rectTransform => gameObjectField?.UpgradeToRectTransform();
     }
 
     /// <summary>A graphic that a Mask can clip.</summary>

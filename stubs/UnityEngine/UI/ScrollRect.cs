@@ -7,18 +7,8 @@ namespace UnityEngine.UI
     /// <summary>A scrolled view with a normalized scroll position (0 = left/bottom, 1 = right/top).</summary>
     public class ScrollRect : UIBehaviour
     {
-        public Vector2 normalizedPosition { get; set; }
+        public float horizontalNormalizedPosition { get; set; }
 
-        public float horizontalNormalizedPosition
-        {
-            get => normalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, normalizedPosition.y);
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => normalizedPosition.y;
-            set => normalizedPosition = new Vector2(normalizedPosition.x, value);
-        }
+        public float verticalNormalizedPosition { get; set; }
     }
 }

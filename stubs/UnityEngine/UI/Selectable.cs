@@ -20,7 +20,7 @@ namespace UnityEngine.UI
         public float fadeDuration { get; set; }
 
         /// <summary>Unity's default tints.</summary>
-        public static ColorBlock defaultColorBlock => new ColorBlock
+        internal static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color(1f, 1f, 1f, 1f),
             highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),

@@ -10,7 +10,7 @@ namespace UnityEngine
     /// </summary>
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 0.000001f;
+        private const float kEpsilon = 0.000001f;
 
         public float x;
         public float y;
@@ -92,9 +92,9 @@ namespace UnityEngine
             return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
         }
 
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static Quaternion Normalize(Quaternion q)
+        private static Quaternion Normalize(Quaternion q)
         {
             float mag = (float)Math.Sqrt(Dot(q, q));
             if (mag < Mathf.Epsilon)
@@ -102,43 +102,6 @@ namespace UnityEngine
                 return identity;
             }
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
-        }
-
-        public Quaternion normalized => Normalize(this);
-
-        /// <summary>Normalized linear interpolation along the shorter way, t clamped to [0, 1].</summary>
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (Dot(a, b) < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            return Normalize(new Quaternion(
-                a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-
-        /// <summary>Spherical interpolation along the shorter way, t clamped to [0, 1].</summary>
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            a = Normalize(a);
-            b = Normalize(b);
-            double cos = Dot(a, b);
-            if (cos < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                cos = -cos;
-            }
-            if (cos > 0.9995)
-            {
-                return Lerp(a, b, t);
-            }
-            double angle = Math.Acos(cos);
-            double sin = Math.Sin(angle);
-            float wa = (float)(Math.Sin((1 - t) * angle) / sin);
-            float wb = (float)(Math.Sin(t * angle) / sin);
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
 
         /// <summary>The rotation that applies rhs first, then lhs.</summary>

@@ -15,8 +15,8 @@ namespace UnityEngine
             source = new System.Random(seed);
         }
 
-        /// <summary>A float in [0, 1], both ends included.</summary>
-        public static float value => (float)(source.Next(0, 16777217) / 16777216.0);
+        /// <summary>A float in [0, 1], both ends included (Unity's Random.value).</summary>
+        private static float Value() => (float)(source.Next(0, 16777217) / 16777216.0);
 
         /// <summary>An int in [minInclusive, maxExclusive); minInclusive when the range is empty.</summary>
         public static int Range(int minInclusive, int maxExclusive)
@@ -35,6 +35,6 @@ namespace UnityEngine
 
         /// <summary>A float in [minInclusive, maxInclusive].</summary>
         public static float Range(float minInclusive, float maxInclusive) =>
-            minInclusive + (maxInclusive - minInclusive) * value;
+            minInclusive + (maxInclusive - minInclusive) * Value();
     }
 }

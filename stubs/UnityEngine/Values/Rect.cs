@@ -16,12 +16,5 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public Vector2 position => new Vector2(x, y);
-
-        public Vector2 size => new Vector2(width, height);
-
-        public bool Contains(Vector2 point) =>
-            point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
     }
 }
