@@ -11,7 +11,7 @@ public class ABVIntroManager : IntroManagerBase<Game, Player, Statistics>
 	{
 		if (acceptcontinue)
 		{
-			MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
 			MenuMask.SetActive(true);
 			Go.to(this, TransitionTime, new GoTweenConfig().floatProp("logoalpha", 0.0f).onUpdate(delegate(AbstractGoTween abstractGoTween)
 			{

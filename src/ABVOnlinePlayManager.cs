@@ -1,5 +1,4 @@
 using Assets.Scripts.ABVHubs;
-using BEPUutilities;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;

@@ -1,7 +1,6 @@
 using Assets._GarvoVoLibs.Net.Entities;
 using Assets._GarvoVoLibs.Net.Net;
 using Assets._GarvoVoLibs.Net.Resources;
-using Assets.GroneDoesn.Scripts.Model;
 using Assets.Scripts;
 using Assets.Scripts.ABVHubs;
 using Assets.Scripts.Sidekiq;
@@ -15,7 +14,6 @@ using Newtonsoft.Json;
 using Promises;
 using Stores.Scripts;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Application = UnityEngine.Application;

@@ -127,7 +127,7 @@ public class ABVTopPanelManager : TopPanelManager
 
     public override void MatchMakerClicked()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
         zfMonoBehaviourSingleton<MatchmakingSelectManager>.Instance.Init(false);
     }
 

@@ -11,7 +11,7 @@ public class ActionfieldInfoButton : MonoBehaviour {
 	{
 		// Ordinary fields open their info screen; the land field instead opens the special
 		// building chooser.
-		if (FieldType != ActionFieldType.PieceOfLand)
+		if (FieldType != ActionFieldType.SpecialBuilding)
 		{
 			// During the tutorial only step 12 accepts field clicks.
 			if (MainGameScreenManager._.InTutorial && MainGameScreenManager._.TutorialStep != 12)

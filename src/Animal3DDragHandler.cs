@@ -51,7 +51,7 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 		// this is necessary for the fishing action field..
 		//if fish can be taken only back under certain circumstances
 
-		if (AnimalType == AnimalType.Fish || DragTriggerDir == DragTriggerDir.None)
+		if (AnimalType == AnimalType.Any || DragTriggerDir == DragTriggerDir.None)
 			return;
 
 		// In the tutorial only sheep at step 75 and pigs at step 76 may be dragged; the same test

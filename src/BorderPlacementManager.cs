@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
@@ -18,9 +17,6 @@ using ddNet.Logic.ABV.Model;
 using ddNet.Logic.ABV.Model.Actions;
 
 
-using alvetro.RunLoop.Scheduling.Scheduler;
-using alvetro.RunLoop.Synchronization;
-using alvetro.RunLoop.Processing;
 
 
 
@@ -195,7 +191,7 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 		}
 
 		if(borderleft>=1 && afforded){
-			MonoBehaviourSingleton<SoundManager>.Instance.Play("Fence");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Fence");
 			// This goes negative after free fences run out; RemoveBorder relies on the cost pool,
 			// not this counter, to decide whether a removed fence was free.
 			freebordersleft--;
@@ -291,7 +287,7 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 	/// Init.
 	/// </summary>
 	public void RemoveAllBorders(){
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
 		PlayerAreaManager manager = zfMonoBehaviourSingleton<MainGameScreenManager>._.LeftPlayArea;
         if (PlacingPlayer.Id != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
                 manager = zfMonoBehaviourSingleton<MainGameScreenManager>._.RightPlayArea;
@@ -338,7 +334,7 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
             }
         }
 
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
 		Clear();
 		zfMonoBehaviourSingleton<MainGameScreenManager>._.HideUndo();
 

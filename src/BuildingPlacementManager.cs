@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
@@ -19,9 +18,6 @@ using ddNet.Logic.ABV.Model.Actions;
 using ddNet.Logic.ABV.Model.Preconditions;
 using ddNet.Logic.ABV.Model.Ressources;
 
-using alvetro.RunLoop.Scheduling.Scheduler;
-using alvetro.RunLoop.Synchronization;
-using alvetro.RunLoop.Processing;
 
 
 
@@ -145,9 +141,8 @@ public class BuildingPlacementManager : zfMonoBehaviourSingleton<BuildingPlaceme
 				}
 				if(pre.PreconditionType == PreconditionType.PlaceFutterTopTrough){
 					var currentField =   PlacingPlayer.Farm.FarmFields [targetFieldId];
-					// The field must both have the trough flag set and already hold a trough
-					// building.
-					if(!currentField.FutterTrog || currentField.Building!=BuildingType.FutterTrog){
+					// The field must have the trough flag set and hold no building yet.
+					if(!currentField.FutterTrog || currentField.Building!=BuildingType.EmptyFarm){
 						Undo ();
 						return;
 						
@@ -160,7 +155,7 @@ public class BuildingPlacementManager : zfMonoBehaviourSingleton<BuildingPlaceme
         // Random.Range with ints excludes the upper bound, so this is 0 or 1.
         int soundToPlay = UnityEngine.Random.Range(0, 2);
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Construction"+soundToPlay);
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Construction"+soundToPlay);
 
 		fieldGO.TestBuilding(buildingidentifier);
 
@@ -183,7 +178,7 @@ public class BuildingPlacementManager : zfMonoBehaviourSingleton<BuildingPlaceme
 			}
 		}
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
 		zfMonoBehaviourSingleton<MainGameScreenManager>._.HideUndo();
 		
 		// For the action this is the List with only one entry.		
@@ -199,7 +194,7 @@ public class BuildingPlacementManager : zfMonoBehaviourSingleton<BuildingPlaceme
 	/// it again.
 	/// </summary>
 	public void Undo() {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
 		zfMonoBehaviourSingleton<MainGameScreenManager>._.HideConfirm();
 
         var game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;

@@ -104,7 +104,7 @@ public class DorfManager : zfMonoBehaviourSingleton<DorfManager>
 		ErweiternData.ExpandText.SetActive(game.EarnFarmFieldsLeft > 0);
 
         SchilfSchafData.SetValue(
-            game.ActionFields[ActionFieldType.ClayPit].RessourcePool.Ressources[RessourceType.Sand],
+            game.ActionFields[ActionFieldType.ClayPit].RessourcePool.Ressources[RessourceType.Reed],
             game.ActionFields[ActionFieldType.ClayPit].RessourcePool.Animals[AnimalType.Sheep]); 
 
         SchweinSchafData.SetValue(

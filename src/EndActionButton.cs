@@ -1,5 +1,4 @@
 using System;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
@@ -13,9 +12,6 @@ using ddNet.Logic.ABV.Location.World1;
 using ddNet.Logic.ABV.Model;
 using ddNet.Logic.ABV.Model.Actions;
 
-using alvetro.RunLoop.Scheduling.Scheduler;
-using alvetro.RunLoop.Synchronization;
-using alvetro.RunLoop.Processing;
 
 public class EndActionButton : MonoBehaviour {
 	public Guid PlayerGuid;

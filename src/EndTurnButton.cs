@@ -1,5 +1,4 @@
 using System;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
@@ -13,9 +12,6 @@ using ddNet.Logic.ABV.Location.World1;
 using ddNet.Logic.ABV.Model;
 using ddNet.Logic.ABV.Model.Actions;
 
-using alvetro.RunLoop.Scheduling.Scheduler;
-using alvetro.RunLoop.Synchronization;
-using alvetro.RunLoop.Processing;
 
 public class EndTurnButton : MonoBehaviour {
 	public Guid PlayerId;
@@ -27,7 +23,7 @@ public class EndTurnButton : MonoBehaviour {
         zfMonoBehaviourSingleton<AnimalZoneManager>.Instance.HideAll();
         // In these three phases the button ends the whole turn; in every other phase it only ends
         // the current action.
-        if(currentPhase == GamePhase.PlacingAnimals || currentPhase == GamePhase.PlacingBuildings || currentPhase == GamePhase.TradingAnimals){
+        if(currentPhase == GamePhase.BreedingPhase || currentPhase == GamePhase.BreedingPhase || currentPhase == GamePhase.BreedingPhase){
 			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndTurn(PlayerId);
 		}else{
 			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndAction(PlayerId);

@@ -6,7 +6,6 @@ using Assets.Scripts.GameScreen;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;
 using ddNet.Logic.ABV.Model.Preconditions;
-using DigitalRuby.Tween;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -50,7 +49,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
 
                 // A building goes only onto a cleared field of the placing player.
                 FarmField playerField = BuildingPlacementManager.Instance.PlacingPlayer.Farm.FarmFields[fieldGO.Guid];
-                if (playerField.Building != BuildingType.Cleared)
+                if (playerField.Building != BuildingType.EmptyFarm)
                     return;
                 if (MainGameScreenManager.Instance.InTutorial)
                 {
@@ -98,8 +97,8 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
 
                 FarmField subjectField = StallUpgradePlacementManager.Instance.PlacingPlayer.Farm.FarmFields[fieldGO.Guid];
 
-                // Upgrades apply only to fields holding a stall or either size of Unterstand.
-                if (subjectField.Building != BuildingType.Stall && subjectField.Building != BuildingType.UnterstandSmall && subjectField.Building != BuildingType.UnterstandBig)
+                // Upgrades apply only to fields holding a stall, a Stallung or a Liegestallung.
+                if (subjectField.Building != BuildingType.Stall && subjectField.Building != BuildingType.Stallung && subjectField.Building != BuildingType.Liegestallung)
                     return;
                 
                 if (MainGameScreenManager.Instance.InTutorial)
@@ -159,7 +158,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
                 // A trough may not land on a field that already has a trough, and a stall may only
                 // land on a cleared field. Which of the two is being moved is decided by whether
                 // the dragged object's name contains "Futtertrog".
-                if ((HUDObjectDragHandler.draggedObject.name.Contains("Futtertrog") && desinationField.FutterTrog) || (!HUDObjectDragHandler.draggedObject.name.Contains("Futtertrog") && desinationField.Building != BuildingType.Cleared)) {
+                if ((HUDObjectDragHandler.draggedObject.name.Contains("Futtertrog") && desinationField.FutterTrog) || (!HUDObjectDragHandler.draggedObject.name.Contains("Futtertrog") && desinationField.Building != BuildingType.EmptyFarm)) {
                     return;
                 }
 
@@ -221,7 +220,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             // instead. A result below 1 means the drop is refused and nothing is sent.
             int leftSpace = destinationField.UnusedFieldAnimalCapacity(animalType);
             if (leftSpace == 0) {
-                leftSpace = destinationField.UnusedFieldAnimalCapacity(AnimalType.Rabbit);
+                leftSpace = destinationField.UnusedFieldAnimalCapacity(AnimalType.Any);
             }
             if (leftSpace < 1) {
                 return; 
@@ -258,7 +257,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
                 FarmField field = playerInCurrentGame.Farm.FarmFields[fieldId];
                 int leftSpace = field.UnusedFieldAnimalCapacity(animalType);
                 if (leftSpace == 0) {
-                    leftSpace = field.UnusedFieldAnimalCapacity(AnimalType.Rabbit);
+                    leftSpace = field.UnusedFieldAnimalCapacity(AnimalType.Any);
                 }
                 if (leftSpace < 1) {
                     continue;
@@ -314,7 +313,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             int leftSpace = destinationField.UnusedFieldAnimalCapacity(animalType);
 
             if (leftSpace == 0) {
-                leftSpace = destinationField.UnusedFieldAnimalCapacity(AnimalType.Rabbit);
+                leftSpace = destinationField.UnusedFieldAnimalCapacity(AnimalType.Any);
             }
             
             if (leftSpace < 1) {
@@ -345,7 +344,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
                 FarmField field = playerInCurrentGame.Farm.FarmFields[fieldId];
                 int leftSpace = field.UnusedFieldAnimalCapacity(animalType);
                 if (leftSpace == 0) {
-                    leftSpace = field.UnusedFieldAnimalCapacity(AnimalType.Rabbit);
+                    leftSpace = field.UnusedFieldAnimalCapacity(AnimalType.Any);
                 }
                 if (leftSpace < 1) {
                     continue;
@@ -421,7 +420,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
         
         if (MainGameScreenManager.Instance.InteractionType == InteractionType.Building) {
 
-            if (currentField.Building != BuildingType.Cleared) {
+            if (currentField.Building != BuildingType.EmptyFarm) {
                 return;
             }
 
@@ -446,7 +445,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             
             // The West player's farm is drawn in the left play area, and the other player's farm
             // in the right one.
-            if (BuildingPlacementManager.Instance.PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.West]) {
+            if (BuildingPlacementManager.Instance.PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Left]) {
                 pam = MainGameScreenManager.Instance.RightPlayArea;
             }
 
@@ -459,10 +458,10 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             
             // Highlights the four borders around the hovered field. OnPointerExit removes the same
             // four.
-            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.North]].TestBorder();
-            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.West]].TestBorder();
-            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.East]].TestBorder();
-            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.South]].TestBorder();
+            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Top]].TestBorder();
+            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Left]].TestBorder();
+            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Right]].TestBorder();
+            pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Bottom]].TestBorder();
             
             
         } else {
@@ -470,7 +469,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             if (MainGameScreenManager.Instance.InteractionType == InteractionType.StallUpgrade) {
                
                 // The preview is shown only over plain stalls, even though a drop also accepts
-                // either Unterstand. Every building except troughs is hidden while the ghost is
+                // a Stallung or a Liegestallung. Every building except troughs is hidden while the ghost is
                 // shown.
                 if (currentField.Building != BuildingType.Stall) {
                     return;
@@ -522,14 +521,14 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
                 
                 PlayerAreaManager pam = MainGameScreenManager.Instance.LeftPlayArea;
             
-                if (currentGame.CurrentPlayer != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.West]) {
+                if (currentGame.CurrentPlayer != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Left]) {
                     pam = MainGameScreenManager.Instance.RightPlayArea;
                 }
                 
-                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.North]].RemoveTestBorder();
-                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.West]].RemoveTestBorder();
-                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.East]].RemoveTestBorder();
-                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.South]].RemoveTestBorder();
+                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Top]].RemoveTestBorder();
+                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Left]].RemoveTestBorder();
+                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Right]].RemoveTestBorder();
+                pam.GuidsToBordersGOs[currentField.FarmFieldBorders[BorderDirection.Bottom]].RemoveTestBorder();
             }
         }
     }

@@ -262,7 +262,7 @@ public class FarmFieldGO : MonoBehaviour
             futterdrag.transform.localScale = new Vector3(1f, 1f, 1f);
         }
 
-        if(farmfield.Building == BuildingType.Hammerwerk || farmfield.Building == BuildingType.Grillstation || farmfield.Building == BuildingType.Restaurant)
+        if(farmfield.Building == BuildingType.Stall || farmfield.Building == BuildingType.Stallung || farmfield.Building == BuildingType.Liegestallung)
         {
             buildingdrag = Instantiate(PrefabHolder.Instance.GetBuildingHUD(farmfield.Building));
             buildingdrag.transform.SetParent(animalAmountsTransform);

@@ -136,7 +136,7 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 		}
 		if (this.trogleft >= 1 && flag)
 		{
-			MonoBehaviourSingleton<SoundManager>.Instance.Play("Futtertrog");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Futtertrog");
 			this.freetrogleft--;
 			this.trogleft--;
 			this.newTrogGuids.Add(fieldid);
@@ -166,7 +166,7 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 	/// </summary>
 	public void RemoveAllTrogs()
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
 		PlayerAreaManager playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.@_.LeftPlayArea;
 		if (this.PlacingPlayer.Id != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
 		{
@@ -186,7 +186,7 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 
 	public void Confirm()
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
 		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial)
 		{
 			// In the tutorial, Confirm is accepted only at step 40 with a single trough on field

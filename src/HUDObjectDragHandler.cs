@@ -116,7 +116,7 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 	{
 		zfMonoBehaviourSingleton<SpecialBuildingChooserManager>.Instance.Hide();
 		zfMonoBehaviourSingleton<TutorialScreenManager>.Instance.Hide();
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Drag");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Drag");
 		this.StartParentTransform = base.transform.parent;
 		base.transform.SetParent(zfMonoBehaviourSingleton<MovementLayerManager>.Instance.transform, true);
 		// Raycasts are blocked off so hit tests look through the dragged piece to the targets
@@ -165,7 +165,7 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 			}));
 			return;
 		}
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Drop");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Drop");
 		this.DragState = DragState.Waiting;
 	}
 

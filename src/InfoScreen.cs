@@ -12,7 +12,7 @@ public class InfoScreen : zfMonoBehaviourSingleton<InfoScreen>
 	/// </summary>
 	public void ShowActionFieldInfo(ActionFieldType fieldType)
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
 		base.GetComponent<zfUGUITweener>().StartTransition("Enter", null);
 		this.title.text = ScriptLocalization.Get(string.Format("Field{0}_{1}", fieldType, "Name"));
 		this.content.text = ScriptLocalization.Get("Field" + fieldType);
@@ -23,7 +23,7 @@ public class InfoScreen : zfMonoBehaviourSingleton<InfoScreen>
 	/// </summary>
 	public void ShowBuildingInfo(BuildingType buildingType)
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
 		base.GetComponent<zfUGUITweener>().StartTransition("Enter", null);
 		this.title.text = ScriptLocalization.Get(string.Format("Building{0}_{1}", buildingType, "Name"));
 		this.content.text = ScriptLocalization.Get("Building" + buildingType);
@@ -31,7 +31,7 @@ public class InfoScreen : zfMonoBehaviourSingleton<InfoScreen>
 
 	public void Hide()
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("WindowExit");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("WindowExit");
 		base.GetComponent<zfUGUITweener>().StartTransition("Exit", null);
 	}
 

@@ -22,7 +22,7 @@ public class NewRowDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPointer
 		}
 		// In the tutorial only step 61 is accepted, and never in the Up direction; Confirm applies
 		// the same rule.
-		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial && (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.Direction == BorderDirection.Up))
+		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial && (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.Direction == BorderDirection.Top))
 		{
 			return;
 		}

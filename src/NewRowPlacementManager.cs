@@ -39,7 +39,7 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 
 	public void TestDirection(BorderDirection direction)
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Erweiterung");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Erweiterung");
 		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		this.selectedDirection = direction;
 		PlayerAreaManager playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.LeftPlayArea;
@@ -59,20 +59,20 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 		{
 			// Matches the drop rule so a direction can't be confirmed outside tutorial step 61 or
 			// as Up.
-			if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.selectedDirection == BorderDirection.Up)
+			if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.selectedDirection == BorderDirection.Top)
 			{
 				return;
 			}
 			zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.AdvanceTutorial();
 		}
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
 		zfMonoBehaviourSingleton<MainGameScreenManager>.@_.HideUndo();
 		zfMonoBehaviourSingleton<MessageManager>.Instance.RequestCompleteActionDirection(this.PlacingPlayer.Id, this.selectedDirection);
 	}
 
 	public void Undo()
 	{
-		MonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
+		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
 		zfMonoBehaviourSingleton<MainGameScreenManager>.@_.HideConfirm();
 		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		PlayerAreaManager playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.LeftPlayArea;

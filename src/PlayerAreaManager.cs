@@ -50,8 +50,8 @@ public class PlayerAreaManager : MonoBehaviour
             {
                 GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Left]].AddBorder();
                 GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Right]].AddBorder();
-                GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Down]].AddBorder();
-                GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Up]].AddBorder();
+                GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Bottom]].AddBorder();
+                GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Top]].AddBorder();
             }
             else
             {
@@ -65,12 +65,12 @@ public class PlayerAreaManager : MonoBehaviour
                 {
                     GuidsToBordersGOs[ffBorderRight.Id].AddBorder();
                 }
-                FarmFieldBorder ffBorderDown = player.Farm.FarmFieldBorders[ff.FarmFieldBorders[BorderDirection.Down]];
+                FarmFieldBorder ffBorderDown = player.Farm.FarmFieldBorders[ff.FarmFieldBorders[BorderDirection.Bottom]];
                 if (ffBorderDown.Occupied)
                 {
                     GuidsToBordersGOs[ffBorderDown.Id].AddBorder();
                 }
-                FarmFieldBorder ffBorderUp = player.Farm.FarmFieldBorders[ff.FarmFieldBorders[BorderDirection.Up]];
+                FarmFieldBorder ffBorderUp = player.Farm.FarmFieldBorders[ff.FarmFieldBorders[BorderDirection.Top]];
                 if (ffBorderUp.Occupied)
                 {
                     GuidsToBordersGOs[ffBorderUp.Id].AddBorder();
@@ -232,10 +232,10 @@ public class PlayerAreaManager : MonoBehaviour
     {
         FarmFieldGO farmFieldGo = GuidsToFarmFieldGOs[farmField.Id];
         farmFieldGo.AddBuilding(buildinggo, playerId);
-        AddBorder(farmField.FarmFieldBorders[BorderDirection.Down]);
+        AddBorder(farmField.FarmFieldBorders[BorderDirection.Bottom]);
         AddBorder(farmField.FarmFieldBorders[BorderDirection.Left]);
         AddBorder(farmField.FarmFieldBorders[BorderDirection.Right]);
-        AddBorder(farmField.FarmFieldBorders[BorderDirection.Up]);
+        AddBorder(farmField.FarmFieldBorders[BorderDirection.Top]);
         if (wohnhuette)
         {
             WohnhuetteField = farmFieldGo.gameObject;

@@ -300,13 +300,13 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 		// Only these three resources have a token. Any other RessourceType value throws instead of
 		// returning a fallback, so a new resource needs its own case and field.
 		switch (key) {
-			case RessourceType.WOOD:
+			case RessourceType.Wood:
 				return WoodVignette;
 			
-			case RessourceType.REED:
+			case RessourceType.Reed:
 				return ReedVignette;
 
-			case RessourceType.STONE:
+			case RessourceType.Stone:
 				return StoneVignette;
 			
 			default:
@@ -328,16 +328,16 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 		// is not reachable through this method.
 		switch (key) {
 
-			case AnimalType.COW:
+			case AnimalType.Cow:
 				return CowVignette;
 
-			case AnimalType.SHEEP:
+			case AnimalType.Sheep:
 				return SheepVignette;
 			
-			case AnimalType.PIG:
+			case AnimalType.Pig:
 				return PigVignette;
 			
-			case AnimalType.HORSE:
+			case AnimalType.Horse:
 				return HorseVignette;
 			
 			default:
@@ -357,180 +357,180 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 		// GetBuilding and in GetBuildingHUD, and add its HUD name to GetGhost. Each switch is
 		// separate, and nothing checks that they stay in step.
 		switch (buildingtype) {
-			case BuildingType.ANLEHNHAUS:
+			case BuildingType.Anlehnhaus:
 			return AnlehnhausBigHUD;
 				
-			case BuildingType.AUFZUCHTSTATION:
+			case BuildingType.Aufzuchtstation:
 				return AufzuchtstationBigHUD;
 					
-			case BuildingType.BAUBETRIEB:
+			case BuildingType.Baubetrieb:
 			return BaubetriebBigHUD;
 					
-			case BuildingType.BAUSCHREINEREI:
+			case BuildingType.Bauschreinerei:
 			return BauschreinereiBigHUD;
 					
-			case BuildingType.BAUSTOFFDEPOT:
+			case BuildingType.Baustoffdepot:
 			return BaustoffdepotBigHUD;
 					
-			case BuildingType.BAUSTOFFHALLE:
+			case BuildingType.Baustoffhalle:
 			return BaustoffhalleBigHUD;
 					
-			case BuildingType.BESAMUNGSSTATION:
+			case BuildingType.Besamungsstation:
 			return BesamungsstationBigHUD;
 					
-			case BuildingType.BIOHOF:
+			case BuildingType.Biohof:
 			return BiohofBigHUD;
 					
-			case BuildingType.BLOCKHUETTE:
+			case BuildingType.Blockhuette:
 			return BlockhuetteBigHUD;
 					
-			case BuildingType.ECKHAUS:
+			case BuildingType.Eckhaus:
 			return EckhausBigHUD;
 					
-			case BuildingType.ENTENTEICH:
+			case BuildingType.Ententeich:
 			return EntenteichBigHUD;
 					
-			case BuildingType.FACHWERKHAUS:
+			case BuildingType.Fachwerkhaus:
 			return FachwerkhausBigHUD;
 					
-			case BuildingType.FUTTERLAGER:
+			case BuildingType.Futterlager:
 			return FutterlagerBigHUD;
 					
-			case BuildingType.FUTTERRUEBENFELD:
+			case BuildingType.Futterruebenfeld:
 			return FutterruebenfeldBigHUD;
 					
-			case BuildingType.FUTTERSTATION:
+			case BuildingType.Futterstation:
 			return FutterstationBigHUD;
 					
-			case BuildingType.GASTHAUS:
+			case BuildingType.Gasthaus:
 			return GasthausBigHUD;
 					
-			case BuildingType.GEMEINSCHAFTSHAUS:
+			case BuildingType.Gemeinschaftshaus:
 			return GemeinschaftshausBigHUD;
 					
-			case BuildingType.GESTUET:
+			case BuildingType.Gestuet:
 			return GestuetBigHUD;
 					
-			case BuildingType.GROSSERANBAU:
+			case BuildingType.GrosserAnbau:
 			return GrosserAnbauBigHUD;
 					
-			case BuildingType.GUTSHOF:
+			case BuildingType.Gutshof:
 			return GutshofBigHUD;
 					
-			case BuildingType.HANDELSHOF:
+			case BuildingType.Handelshof:
 			return HandelshofBigHUD;
 					
-			case BuildingType.HEIMWERKSTATT:
+			case BuildingType.Heimwerkstatt:
 			return HeimwerkstattBigHUD;
 					
-			case BuildingType.HEUSCHOBER:
+			case BuildingType.Heuschober:
 			return HeuschoberBigHUD;
 					
-			case BuildingType.HEUSTOCK:
+			case BuildingType.Heustock:
 			return HeustockBigHUD;
 					
-			case BuildingType.HOFBRUNNEN:
+			case BuildingType.Hofbrunnen:
 			return HofbrunnenBigHUD;
 					
-			case BuildingType.HOFLADEN:
+			case BuildingType.Hofladen:
 			return HofladenBigHUD;
 					
-			case BuildingType.HOFZIMMEREI:
+			case BuildingType.Hofzimmerei:
 			return HofzimmereiBigHUD;
 					
-			case BuildingType.HOLZHANDLUNG:
+			case BuildingType.Holzhandlung:
 			return HolzhandlungBigHUD;
 					
-			case BuildingType.HUETTENAUSBAU:
+			case BuildingType.Huettenausbau:
 			return HuettenausbauBigHUD;
 					
-			case BuildingType.HUNDEZWINGER:
+			case BuildingType.Hundezwinger:
 			return HundezwingerBigHUD;
 					
-			case BuildingType.HUTWEIDENHUETTE:
+			case BuildingType.Hutweidenhuette:
 			return HutweidenhuetteBigHUD;
 					
-			case BuildingType.KEHLHOF:
+			case BuildingType.Kehlhof:
 			return KehlhofBigHUD;
 					
-			case BuildingType.KLEINERANBAU:
+			case BuildingType.KleinerAnbau:
 			return KleinerAnbauBigHUD;
 					
-			case BuildingType.KNECHTHUETTE:
+			case BuildingType.Knechthuette:
 			return KnechthuetteBigHUD;
 					
-			case BuildingType.KONTOR:
+			case BuildingType.Kontor:
 			return KontorBigHUD;
 					
-			case BuildingType.KUHSTALL:
+			case BuildingType.Kuhstall:
 			return KuhstallBigHUD;
 					
-			case BuildingType.LAGERSTAETTE:
+			case BuildingType.Lagerstaette:
 			return LagerstaetteBigHUD;
 					
-			case BuildingType.LANDHAUS:
+			case BuildingType.Landhaus:
 			return LandhausBigHUD;
 					
-			case BuildingType.LANDSITZ:
+			case BuildingType.Landsitz:
 			return LandsitzBigHUD;
 					
-			case BuildingType.LIEGESTALLUNG:
+			case BuildingType.Liegestallung:
 			return LiegestallungBigHUD;
 					
-			case BuildingType.REITERHOF:
+			case BuildingType.Reiterhof:
 			return ReiterhofBigHUD;
 					
-			case BuildingType.RENTAMT:
+			case BuildingType.Rentamt:
 			return RentamtBigHUD;
 					
-			case BuildingType.RINDERFARM:
+			case BuildingType.Rinderfarm:
 			return RinderfarmBigHUD;
 					
-			case BuildingType.RINDERHOF:
+			case BuildingType.Rinderhof:
 			return RinderhofBigHUD;
 					
-			case BuildingType.SAEGEWERK:
+			case BuildingType.Saegewerk:
 			return SaegewerkBigHUD;
 					
-			case BuildingType.SCHEUNE:
+			case BuildingType.Scheune:
 			return ScheuneBigHUD;
 					
-			case BuildingType.SCHILFHUETTE:
+			case BuildingType.Schilfhuette:
 			return SchilfhuetteBigHUD;
 					
-			case BuildingType.SCHUTZHUETTE:
+			case BuildingType.Schutzhuette:
 			return SchutzhuetteBigHUD;
 					
-			case BuildingType.SCHWEINESTALL:
+			case BuildingType.Schweinestall:
 			return SchweinestallBigHUD;
 					
-			case BuildingType.WERKSTAETTE:
+			case BuildingType.Werkstaette:
 			return WerkstaetteBigHUD;
 					
-			case BuildingType.STEINHAUEREI:
+			case BuildingType.Steinhauerei:
 			return SteinhauereiBigHUD;
 					
-			case BuildingType.TENNENMEISTEREI:
+			case BuildingType.Tennenmeisterei:
 			return TennenmeistereiBigHUD;
 					
-			case BuildingType.TISCHLEREI:
+			case BuildingType.Tischlerei:
 			return TischlereiBigHUD;
 					
-			case BuildingType.VIEHMARKT:
+			case BuildingType.Viehmarkt:
 			return ViehmarktBigHUD;
 					
-			// The enum member is spelled WILDSCHWEINEGEHEGE while the field is Wildschweingehege.
+			// The enum member is spelled Wildschweinegehege while the field is Wildschweingehege.
 			// Renaming either one breaks this mapping.
-			case BuildingType.WILDSCHWEINEGEHEGE:
+			case BuildingType.Wildschweinegehege:
 			return WildschweingehegeBigHUD;
 					
-			case BuildingType.WOHNSTALLHAUS:
+			case BuildingType.Wohnstallhaus:
 			return WohnstallhausBigHUD;
 					
-			case BuildingType.ZAUNMEISTEREI:
+			case BuildingType.Zaunmeisterei:
 			return ZaunmeistereiBigHUD;
 					
-			case BuildingType.ZUCHTSTATION:
+			case BuildingType.Zuchtstation:
 			return ZuchtstationBigHUD;
 			default:
 				// An unmapped type is logged rather than thrown, and the Fachwerkhaus large panel
@@ -549,190 +549,190 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 	public GameObject GetBuilding(BuildingType buildingtype) {
 
 		// Maps a building type to the prefab that is placed on the board. The enum value
-		// WILDSCHWEINEGEHEGE maps to the field Wildschweingehege; the two spellings differ, and
+		// Wildschweinegehege maps to the field Wildschweingehege; the two spellings differ, and
 		// both must stay as they are.
 		switch (buildingtype) {
-			case BuildingType.ANLEHNHAUS:
+			case BuildingType.Anlehnhaus:
 			return Anlehnhaus;
 				
-			case BuildingType.AUFZUCHTSTATION:
+			case BuildingType.Aufzuchtstation:
 				return Aufzuchtstation;
 					
-			case BuildingType.BAUBETRIEB:
+			case BuildingType.Baubetrieb:
 			return Baubetrieb;
 					
-			case BuildingType.BAUSCHREINEREI:
+			case BuildingType.Bauschreinerei:
 			return Bauschreinerei;
 					
-			case BuildingType.BAUSTOFFDEPOT:
+			case BuildingType.Baustoffdepot:
 			return Baustoffdepot;
 					
-			case BuildingType.BAUSTOFFHALLE:
+			case BuildingType.Baustoffhalle:
 			return Baustoffhalle;
 					
-			case BuildingType.BESAMUNGSSTATION:
+			case BuildingType.Besamungsstation:
 			return Besamungsstation;
 					
-			case BuildingType.BIOHOF:
+			case BuildingType.Biohof:
 			return Biohof;
 					
-			case BuildingType.BLOCKHUETTE:
+			case BuildingType.Blockhuette:
 			return Blockhuette;
 					
-			case BuildingType.ECKHAUS:
+			case BuildingType.Eckhaus:
 			return Eckhaus;
 					
-			case BuildingType.ENTENTEICH:
+			case BuildingType.Ententeich:
 			return Ententeich;
 					
-			case BuildingType.FACHWERKHAUS:
+			case BuildingType.Fachwerkhaus:
 			return Fachwerkhaus;
 					
-			case BuildingType.FUTTERLAGER:
+			case BuildingType.Futterlager:
 			return Futterlager;
 					
-			case BuildingType.FUTTERRUEBENFELD:
+			case BuildingType.Futterruebenfeld:
 			return Futterruebenfeld;
 					
-			case BuildingType.FUTTERSTATION:
+			case BuildingType.Futterstation:
 			return Futterstation;
 					
-			case BuildingType.GASTHAUS:
+			case BuildingType.Gasthaus:
 			return Gasthaus;
 					
-			case BuildingType.GEMEINSCHAFTSHAUS:
+			case BuildingType.Gemeinschaftshaus:
 			return Gemeinschaftshaus;
 					
-			case BuildingType.GESTUET:
+			case BuildingType.Gestuet:
 			return Gestuet;
 					
-			case BuildingType.GROSSERANBAU:
+			case BuildingType.GrosserAnbau:
 			return GrosserAnbau;
 					
-			case BuildingType.GUTSHOF:
+			case BuildingType.Gutshof:
 			return Gutshof;
 					
-			case BuildingType.HANDELSHOF:
+			case BuildingType.Handelshof:
 			return Handelshof;
 					
-			case BuildingType.HEIMWERKSTATT:
+			case BuildingType.Heimwerkstatt:
 			return Heimwerkstatt;
 					
-			case BuildingType.HEUSCHOBER:
+			case BuildingType.Heuschober:
 			return Heuschober;
 					
-			case BuildingType.HEUSTOCK:
+			case BuildingType.Heustock:
 			return Heustock;
 					
-			case BuildingType.HOFBRUNNEN:
+			case BuildingType.Hofbrunnen:
 			return Hofbrunnen;
 
-			case BuildingType.HOFLADEN:
+			case BuildingType.Hofladen:
 			return Hofladen;
 					
-			case BuildingType.HOFZIMMEREI:
+			case BuildingType.Hofzimmerei:
 			return Hofzimmerei;
 					
-			case BuildingType.HOLZHANDLUNG:
+			case BuildingType.Holzhandlung:
 			return Holzhandlung;
 					
-			case BuildingType.HUETTENAUSBAU:
+			case BuildingType.Huettenausbau:
 			return Huettenausbau;
 					
-			case BuildingType.HUNDEZWINGER:
+			case BuildingType.Hundezwinger:
 			return Hundezwinger;
 					
-			case BuildingType.HUTWEIDENHUETTE:
+			case BuildingType.Hutweidenhuette:
 			return Hutweidenhuette;
 					
-			case BuildingType.KEHLHOF:
+			case BuildingType.Kehlhof:
 			return Kehlhof;
 					
-			case BuildingType.KLEINERANBAU:
+			case BuildingType.KleinerAnbau:
 			return KleinerAnbau;
 					
-			case BuildingType.KNECHTHUETTE:
+			case BuildingType.Knechthuette:
 			return Knechthuette;
 					
-			case BuildingType.KONTOR:
+			case BuildingType.Kontor:
 			return Kontor;
 					
-			case BuildingType.KUHSTALL:
+			case BuildingType.Kuhstall:
 			return Kuhstall;
 					
-			case BuildingType.LAGERSTAETTE:
+			case BuildingType.Lagerstaette:
 			return Lagerstaette;
 					
-			case BuildingType.LANDHAUS:
+			case BuildingType.Landhaus:
 			return Landhaus;
 					
-			case BuildingType.LANDSITZ:
+			case BuildingType.Landsitz:
 			return Landsitz;
 					
-			case BuildingType.LIEGESTALLUNG:
+			case BuildingType.Liegestallung:
 			return Liegestallung;
 					
-			case BuildingType.REITERHOF:
+			case BuildingType.Reiterhof:
 			return Reiterhof;
 					
-			case BuildingType.RENTAMT:
+			case BuildingType.Rentamt:
 			return Rentamt;
 					
-			case BuildingType.RINDERFARM:
+			case BuildingType.Rinderfarm:
 			return Rinderfarm;
 					
-			case BuildingType.RINDERHOF:
+			case BuildingType.Rinderhof:
 			return Rinderhof;
 					
-			case BuildingType.SAEGEWERK:
+			case BuildingType.Saegewerk:
 			return Saegewerk;
 					
-			case BuildingType.SCHEUNE:
+			case BuildingType.Scheune:
 			return Scheune;
 					
-			case BuildingType.SCHILFHUETTE:
+			case BuildingType.Schilfhuette:
 			return Schilfhuette;
 					
-			case BuildingType.SCHUTZHUETTE:
+			case BuildingType.Schutzhuette:
 			return Schutzhuette;
 					
-			case BuildingType.SCHWEINESTALL:
+			case BuildingType.Schweinestall:
 			return Schweinestall;
 					
-			case BuildingType.STALL:
+			case BuildingType.Stall:
 			return Stall;
 					
-			case BuildingType.STALLUNG:
+			case BuildingType.Stallung:
 			return Stallung;
 					
-			case BuildingType.STEINHAUEREI:
+			case BuildingType.Steinhauerei:
 			return Steinhauerei;
 					
-			case BuildingType.TENNENMEISTEREI:
+			case BuildingType.Tennenmeisterei:
 			return Tennenmeisterei;
 					
-			case BuildingType.TISCHLEREI:
+			case BuildingType.Tischlerei:
 			return Tischlerei;
 					
-			case BuildingType.VIEHMARKT:
+			case BuildingType.Viehmarkt:
 			return Viehmarkt;
 					
-			case BuildingType.WERKSTAETTE:
+			case BuildingType.Werkstaette:
 			return Werkstaette;
 					
-			case BuildingType.WILDSCHWEINEGEHEGE:
+			case BuildingType.Wildschweinegehege:
 			return Wildschweingehege;
 					
-			case BuildingType.WOHNHUETTE:
+			case BuildingType.Wohnhuette:
 			return Wohnhuette;
 					
-			case BuildingType.WOHNSTALLHAUS:
+			case BuildingType.Wohnstallhaus:
 			return Wohnstallhaus;
 					
-			case BuildingType.ZAUNMEISTEREI:
+			case BuildingType.Zaunmeisterei:
 			return Zaunmeisterei;
 					
-			case BuildingType.ZUCHTSTATION:
+			case BuildingType.Zuchtstation:
 			return Zuchtstation;
 			default:
 				// An unmapped type is logged, and the object returned is the one named in this
@@ -752,184 +752,184 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 		// Maps a building type to its small info panel. Every case returns a field that is
 		// assigned in the scene, so an unassigned field yields null without any log entry.
 		switch (buildingType) {
-			case BuildingType.ANLEHNHAUS:
+			case BuildingType.Anlehnhaus:
 			return AnlehnhausHUD;
 				
-			case BuildingType.AUFZUCHTSTATION:
+			case BuildingType.Aufzuchtstation:
 				return AufzuchtstationHUD;
 					
-			case BuildingType.BAUBETRIEB:
+			case BuildingType.Baubetrieb:
 			return BaubetriebHUD;
 					
-			case BuildingType.BAUSCHREINEREI:
+			case BuildingType.Bauschreinerei:
 			return BauschreinereiHUD;
 					
-			case BuildingType.BAUSTOFFDEPOT:
+			case BuildingType.Baustoffdepot:
 			return BaustoffdepotHUD;
 					
-			case BuildingType.BAUSTOFFHALLE:
+			case BuildingType.Baustoffhalle:
 			return BaustoffhalleHUD;
 					
-			case BuildingType.BESAMUNGSSTATION:
+			case BuildingType.Besamungsstation:
 			return BesamungsstationHUD;
 					
-			case BuildingType.BIOHOF:
+			case BuildingType.Biohof:
 			return BiohofHUD;
 					
-			case BuildingType.BLOCKHUETTE:
+			case BuildingType.Blockhuette:
 			return BlockhuetteHUD;
 					
-			case BuildingType.ECKHAUS:
+			case BuildingType.Eckhaus:
 			return EckhausHUD;
 					
-			case BuildingType.ENTENTEICH:
+			case BuildingType.Ententeich:
 			return EntenteichHUD;
 					
-			case BuildingType.FACHWERKHAUS:
+			case BuildingType.Fachwerkhaus:
 			return FachwerkhausHUD;
 					
-			case BuildingType.FUTTERLAGER:
+			case BuildingType.Futterlager:
 			return FutterlagerHUD;
 					
-			case BuildingType.FUTTERRUEBENFELD:
+			case BuildingType.Futterruebenfeld:
 			return FutterruebenfeldHUD;
 					
-			case BuildingType.FUTTERSTATION:
+			case BuildingType.Futterstation:
 			return FutterstationHUD;
 					
-			case BuildingType.GASTHAUS:
+			case BuildingType.Gasthaus:
 			return GasthausHUD;
 					
-			case BuildingType.GEMEINSCHAFTSHAUS:
+			case BuildingType.Gemeinschaftshaus:
 			return GemeinschaftshausHUD;
 					
-			case BuildingType.GESTUET:
+			case BuildingType.Gestuet:
 			return GestuetHUD;
 					
-			case BuildingType.GROSSERANBAU:
+			case BuildingType.GrosserAnbau:
 			return GrosserAnbauHUD;
 					
-			case BuildingType.GUTSHOF:
+			case BuildingType.Gutshof:
 			return GutshofHUD;
 					
-			case BuildingType.HANDELSHOF:
+			case BuildingType.Handelshof:
 			return HandelshofHUD;
 					
-			case BuildingType.HEIMWERKSTATT:
+			case BuildingType.Heimwerkstatt:
 			return HeimwerkstattHUD;
 					
-			case BuildingType.HEUSCHOBER:
+			case BuildingType.Heuschober:
 			return HeuschoberHUD;
 					
-			case BuildingType.HEUSTOCK:
+			case BuildingType.Heustock:
 			return HeustockHUD;
 					
-			case BuildingType.HOFBRUNNEN:
+			case BuildingType.Hofbrunnen:
 			return HofbrunnenHUD;
 					
-			case BuildingType.HOFLADEN:
+			case BuildingType.Hofladen:
 			return HofladenHUD;
 					
-			case BuildingType.HOFZIMMEREI:
+			case BuildingType.Hofzimmerei:
 			return HofzimmereiHUD;
 					
-			case BuildingType.HOLZHANDLUNG:
+			case BuildingType.Holzhandlung:
 			return HolzhandlungHUD;
 					
-			case BuildingType.HUETTENAUSBAU:
+			case BuildingType.Huettenausbau:
 			return HuettenausbauHUD;
 					
-			case BuildingType.HUNDEZWINGER:
+			case BuildingType.Hundezwinger:
 			return HundezwingerHUD;
 					
-			case BuildingType.HUTWEIDENHUETTE:
+			case BuildingType.Hutweidenhuette:
 			return HutweidenhuetteHUD;
 					
-			case BuildingType.KEHLHOF:
+			case BuildingType.Kehlhof:
 			return KehlhofHUD;
 					
-			case BuildingType.KLEINERANBAU:
+			case BuildingType.KleinerAnbau:
 			return KleinerAnbauHUD;
 					
-			case BuildingType.KNECHTHUETTE:
+			case BuildingType.Knechthuette:
 			return KnechthuetteHUD;
 					
-			case BuildingType.KONTOR:
+			case BuildingType.Kontor:
 			return KontorHUD;
 					
-			case BuildingType.KUHSTALL:
+			case BuildingType.Kuhstall:
 			return KuhstallHUD;
 					
-			case BuildingType.LAGERSTAETTE:
+			case BuildingType.Lagerstaette:
 			return LagerstaetteHUD;
 					
-			case BuildingType.LANDHAUS:
+			case BuildingType.Landhaus:
 			return LandhausHUD;
 					
-			case BuildingType.LANDSITZ:
+			case BuildingType.Landsitz:
 			return LandsitzHUD;
 					
-			case BuildingType.LIEGESTALLUNG:
+			case BuildingType.Liegestallung:
 			return LiegestallungHUD;
 					
-			case BuildingType.REITERHOF:
+			case BuildingType.Reiterhof:
 			return ReiterhofHUD;
 					
-			case BuildingType.RENTAMT:
+			case BuildingType.Rentamt:
 			return RentamtHUD;
 					
-			case BuildingType.RINDERFARM:
+			case BuildingType.Rinderfarm:
 			return RinderfarmHUD;
 					
-			case BuildingType.RINDERHOF:
+			case BuildingType.Rinderhof:
 			return RinderhofHUD;
 					
-			case BuildingType.SAEGEWERK:
+			case BuildingType.Saegewerk:
 			return SaegewerkHUD;
 					
-			case BuildingType.SCHEUNE:
+			case BuildingType.Scheune:
 			return ScheuneHUD;
 					
-			case BuildingType.SCHILFHUETTE:
+			case BuildingType.Schilfhuette:
 			return SchilfhuetteHUD;
 					
-			case BuildingType.SCHUTZHUETTE:
+			case BuildingType.Schutzhuette:
 			return SchutzhuetteHUD;
 					
-			case BuildingType.SCHWEINESTALL:
+			case BuildingType.Schweinestall:
 			return SchweinestallHUD;
 					
-			case BuildingType.STALL:
+			case BuildingType.Stall:
 			return StallHUD;
 					
-			case BuildingType.STALLUNG:
+			case BuildingType.Stallung:
 			return StallungHUD;
 					
-			case BuildingType.WERKSTAETTE:
+			case BuildingType.Werkstaette:
 			return WerkstaetteHUD;
 					
-			case BuildingType.STEINHAUEREI:
+			case BuildingType.Steinhauerei:
 			return SteinhauereiHUD;
 					
-			case BuildingType.TENNENMEISTEREI:
+			case BuildingType.Tennenmeisterei:
 			return TennenmeistereiHUD;
 					
-			case BuildingType.TISCHLEREI:
+			case BuildingType.Tischlerei:
 			return TischlereiHUD;
 					
-			case BuildingType.VIEHMARKT:
+			case BuildingType.Viehmarkt:
 			return ViehmarktHUD;
 					
-			case BuildingType.WILDSCHWEINEGEHEGE:
+			case BuildingType.Wildschweinegehege:
 			return WildschweingehegeHUD;
 					
-			case BuildingType.WOHNSTALLHAUS:
+			case BuildingType.Wohnstallhaus:
 			return WohnstallhausHUD;
 					
-			case BuildingType.ZAUNMEISTEREI:
+			case BuildingType.Zaunmeisterei:
 			return ZaunmeistereiHUD;
 					
-			case BuildingType.ZUCHTSTATION:
+			case BuildingType.Zuchtstation:
 			return ZuchtstationHUD;
 			default:
 				// An unmapped type is logged and the Lagerstaette panel is returned in its place.

@@ -53,11 +53,11 @@ public class SpecialBuildingChoiceButton : MonoBehaviour
         if (GameHolderBase<Game, Player, Statistics>.Instance.CurrentGameGuid != Guid.Empty)
         {
             Game data = GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data;
-            ActionFieldType fieldtype = ActionFieldType.Sonstiges;
+            ActionFieldType fieldtype = ActionFieldType.Fortress;
             // Falls back to the second field when the first is already occupied.
             if (data.ActionFields[fieldtype].OccupiedBy != Guid.Empty)
             {
-                fieldtype = ActionFieldType.FreistehendesGebaeude;
+                fieldtype = ActionFieldType.SpecialBuilding;
             }
 
             // The worker request is sent before the build request so the action exists when the

@@ -42,13 +42,13 @@ public class SpecialBuildingChooserManager : zfMonoBehaviourSingleton<SpecialBui
     {
         this.interactable = interactable;
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("WindowPopup");
 
         // Copy so the caller's list keeps the excluded types.
         List<BuildingType> buildingsToShow = new List<BuildingType>(allBuildingTypes);
-        buildingsToShow.Remove(BuildingType.Header);
+        buildingsToShow.Remove(BuildingType.Wohnhuette);
         buildingsToShow.Remove(BuildingType.Stallung);
-        buildingsToShow.Remove(BuildingType.Cleaner);
+        buildingsToShow.Remove(BuildingType.Stall);
 
         if (tweener == null)
         {
@@ -154,7 +154,7 @@ public class SpecialBuildingChooserManager : zfMonoBehaviourSingleton<SpecialBui
             MainGameScreenManager._.AdvanceTutorial();
         }
 
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("WindowExit");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("WindowExit");
         tweener.StartTransition("Exit");
     }
 

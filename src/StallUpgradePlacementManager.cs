@@ -123,7 +123,7 @@ public class StallUpgradePlacementManager : zfMonoBehaviourSingleton<StallUpgrad
 
         // Range with int bounds excludes the upper bound, so randnum is 0 or 1.
         int randnum = UnityEngine.Random.Range(0, 2);
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Construction" + randnum);
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Construction" + randnum);
 
         buildingleft--;
 
@@ -149,7 +149,7 @@ public class StallUpgradePlacementManager : zfMonoBehaviourSingleton<StallUpgrad
     /// </summary>
     public void RemoveAllUpgrades()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
         PlayerAreaManager area = MainGameScreenManager._.LeftPlayArea;
         if (PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Right])
         {
@@ -184,7 +184,7 @@ public class StallUpgradePlacementManager : zfMonoBehaviourSingleton<StallUpgrad
                 return;
             }
         }
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Confirm");
         // Cleared before the request so no icon remains draggable after sending.
         Clear();
         MainGameScreenManager._.HideUndo();

@@ -1,3 +1,4 @@
+using Assets.Scripts.AIBehaveRuntime;
 using ddNet.Logic.ABV.AI;
 using ddNet.Logic.ABV.Model;
 
@@ -17,6 +18,9 @@ public class TemplateAIObject : MonoBehaviour, IAIObject<IabvAI, Game>
 
     public void Init(int playernumber, Game game, bool forceinit)
     {
+        if (forceinit)
+            ResetInitialization();
+        Init(playernumber);
     }
 
     public void Init(int playernumber)
@@ -38,5 +42,6 @@ public class TemplateAIObject : MonoBehaviour, IAIObject<IabvAI, Game>
 
     public void ResetInitialization()
     {
+        initialized = false;
     }
 }

@@ -1,3 +1,4 @@
+using Assets.Scripts.AIBehaveRuntime;
 using ddNet.Logic.ABV.AI;
 using ddNet.Logic.ABV.Model;
 
@@ -20,6 +21,9 @@ public class TestAIObject : MonoBehaviour, IAIObject<IabvAI, Game>
 
     public void Init(int playernumber, Game game, bool forceinit)
     {
+        if (forceinit)
+            ResetInitialization();
+        Init(playernumber);
     }
 
     public void Init(int playernumber)
@@ -33,5 +37,6 @@ public class TestAIObject : MonoBehaviour, IAIObject<IabvAI, Game>
 
     public void ResetInitialization()
     {
+        initialized = false;
     }
 }

@@ -25,9 +25,9 @@ public class TutorialMenuManager : zfMonoBehaviourSingleton<TutorialMenuManager>
     /// </summary>
     public void StartTutorial()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
-        MonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
-        MonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
         zfMonoBehaviourSingleton<zfTransitionQueueManager>.Instance.Play("ToLoadingScreen",
                                                                      () =>
                                                                      zfMonoBehaviourSingleton<MessageManager>.Instance
@@ -41,9 +41,9 @@ public class TutorialMenuManager : zfMonoBehaviourSingleton<TutorialMenuManager>
     /// </summary>
     public void StartCheckpoint1()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
-        MonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
-        MonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
         zfMonoBehaviourSingleton<zfTransitionQueueManager>.Instance.Play("ToLoadingScreen",
                                                                      () =>
                                                                      zfMonoBehaviourSingleton<MessageManager>.Instance
@@ -57,9 +57,9 @@ public class TutorialMenuManager : zfMonoBehaviourSingleton<TutorialMenuManager>
     /// </summary>
     public void StartCheckpoint2()
     {
-        MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
-        MonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
-        MonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.Stop("Theme");
+        zfMonoBehaviourSingleton<SoundManager>.Instance.StartPlayingGameMusic();
         zfMonoBehaviourSingleton<zfTransitionQueueManager>.Instance.Play("ToLoadingScreen",
                                                                      () =>
                                                                      zfMonoBehaviourSingleton<MessageManager>.Instance

@@ -7,8 +7,6 @@ using ddNet.Logic.ABV.Model;
 using Assets.Scripts.Shared;
 using System.Linq;
 using Assets.Scripts.GameScreen;
-using Lanrobex.Shared.Utils;
-using Lanrobex.Shared.Movement;
 using Promises;
 
 /// <summary>
@@ -127,21 +125,21 @@ public class WorkerPlacementManager : zfMonoBehaviourSingleton<WorkerPlacementMa
 		// advances or any request is sent.
 		if (MainGameScreenManager.Instance.InTutorial)
 		{
-			if (!(MainGameScreenManager.Instance.TutorialStep == 22 && SelectedFieldType == ActionFieldType.WoodField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 25 && SelectedFieldType == ActionFieldType.OreField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 30 && SelectedFieldType == ActionFieldType.SlaveField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 37 && SelectedFieldType == ActionFieldType.MarketPlace)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 39 && SelectedFieldType == ActionFieldType.Tavern)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 42 && SelectedFieldType == ActionFieldType.CowField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 47 && SelectedFieldType == ActionFieldType.Gladiators)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 49 && SelectedFieldType == ActionFieldType.StorageField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 53 && SelectedFieldType == ActionFieldType.StoneField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 58 && SelectedFieldType == ActionFieldType.MilitarySmithy)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 60 && SelectedFieldType == ActionFieldType.ArcherField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 63 && SelectedFieldType == ActionFieldType.Tavern)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 67 && SelectedFieldType == ActionFieldType.WoodField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 68 && SelectedFieldType == ActionFieldType.CornField)
-				&& !(MainGameScreenManager.Instance.TutorialStep == 69 && SelectedFieldType == ActionFieldType.GoldField)
+			if (!(MainGameScreenManager.Instance.TutorialStep == 22 && SelectedFieldType == ActionFieldType.Forestry)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 25 && SelectedFieldType == ActionFieldType.EarnFarmFields)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 30 && SelectedFieldType == ActionFieldType.Breeding)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 37 && SelectedFieldType == ActionFieldType.Swamp)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 39 && SelectedFieldType == ActionFieldType.FutterTrog)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 42 && SelectedFieldType == ActionFieldType.Quarry)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 47 && SelectedFieldType == ActionFieldType.CollectionSite)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 49 && SelectedFieldType == ActionFieldType.Stallstallung)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 53 && SelectedFieldType == ActionFieldType.EarnFarmFields)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 58 && SelectedFieldType == ActionFieldType.ClayPit)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 60 && SelectedFieldType == ActionFieldType.EarnFarmFields)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 63 && SelectedFieldType == ActionFieldType.FutterTrog)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 67 && SelectedFieldType == ActionFieldType.Forestry)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 68 && SelectedFieldType == ActionFieldType.Farm)
+				&& !(MainGameScreenManager.Instance.TutorialStep == 69 && SelectedFieldType == ActionFieldType.Stallstallung)
 				)
 			{
 				return;

@@ -54,7 +54,7 @@ namespace Assets.Scripts.ABVSpecific
 		public override void LocalClicked()
 		{
 			localgame = true;
-			MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+			zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             InitSecondStep();
             zfTransitionQueueManager.Instance.Play("MenuToCustomSetup");
 		}
@@ -62,7 +62,7 @@ namespace Assets.Scripts.ABVSpecific
         public override void CustomClicked()
         {
 			localgame = false;
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             InitSecondStep();
             zfTransitionQueueManager.Instance.Play("MenuToCustomSetup");
         }

@@ -63,9 +63,9 @@ namespace Assets.Scripts.Commands
                                     // In the three animal-distribution phases the AI continues
                                     // breeding placement, and in any other phase it ends its
                                     // action.
-                                    if (game.Data.GamePhase == GamePhase.AnimalDistributionPhase
-                                        || game.Data.GamePhase == GamePhase.AnimalEarnPhase
-                                        || game.Data.GamePhase == GamePhase.RoundEndAnimalDistributionPhase)
+                                    if (game.Data.GamePhase == GamePhase.BreedingPhase
+                                        || game.Data.GamePhase == GamePhase.BreedingPhase
+                                        || game.Data.GamePhase == GamePhase.BreedingPhase)
                                     {
                                         taggedAI.AI.DoBreedingPhase(game.Data, game.Data.Players[playerId],
                                             MessageManager.Instance);

@@ -57,9 +57,9 @@ namespace Assets.Scripts.Commands
                                 var taggedAI = AIHolder.Instance.SelectedAI(team);
                                 // The animal-distribution phases continue breeding, and every
                                 // other phase finishes the action.
-                                if (game.Data.GamePhase == GamePhase.AnimalDistributionPhase
-                                    || game.Data.GamePhase == GamePhase.AnimalEarnPhase
-                                    || game.Data.GamePhase == GamePhase.RoundEndAnimalDistributionPhase)
+                                if (game.Data.GamePhase == GamePhase.BreedingPhase
+                                    || game.Data.GamePhase == GamePhase.BreedingPhase
+                                    || game.Data.GamePhase == GamePhase.BreedingPhase)
                                 {
                                     taggedAI.AI.DoBreedingPhase(game.Data, game.Data.Players[playerId],
                                         MessageManager.Instance);

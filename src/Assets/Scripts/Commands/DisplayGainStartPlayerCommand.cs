@@ -41,7 +41,7 @@ namespace Assets.Scripts.Commands
             var def = new Deferred<Exception>();
             try
             {
-                var startTransform = DorfManager._.GetFieldRessourceTransform(ActionFieldType.Start);
+                var startTransform = DorfManager._.GetFieldRessourceTransform(ActionFieldType.Farm);
 
                 var playerHud = MainGameScreenManager._.GetPlayerSideInfo(this.playerId);
 

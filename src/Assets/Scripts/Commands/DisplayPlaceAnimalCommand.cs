@@ -1,7 +1,6 @@
 using global::System;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;
-using ExitGames.Logging;
 using Promises;
 using UnityEngine;
 using Assets.Scripts.GameScreen;

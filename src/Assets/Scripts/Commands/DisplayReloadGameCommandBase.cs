@@ -15,7 +15,6 @@ using Promises;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.Base.Bases;
 using ddNet.Logic.Base.ddNetMessaging;
-using DG.Tweening;
 using UnityEngine;
 using Assets._DDNetSharedScripts;
 using Assets._DDNetSharedScripts.CardsCore.SpecialEffectData;

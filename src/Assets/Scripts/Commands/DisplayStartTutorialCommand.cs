@@ -245,7 +245,7 @@ namespace Assets.Scripts.Commands
             var player = settingsGame.Players[settingsGame.PlayerOneID];
             // Field 25 gets the feeding trough and 3 sheep, and field 10 gets 1 pig. These totals
             // match the pool counts and PlacedAnimals, so keep all three in step.
-            player.Farm.RessourcePool.Ressources[RessourceType.Scythe] = 4;
+            player.Farm.RessourcePool.Ressources[RessourceType.Stone] = 4;
             player.Farm.RessourcePool.Animals[AnimalType.Sheep] = 3;
             player.Farm.RessourcePool.Animals[AnimalType.Pig] = 1;
             player.Farm.FarmFields[25].FutterTrog = true;
@@ -263,15 +263,15 @@ namespace Assets.Scripts.Commands
             // place, so it reflects the prepared board.
             ddNet.Logic.ABV.Controllers.FarmController.RecalculateAnimalCapacity(player.Farm, settingsGame, false);
             // Preloads the action fields with the goods the tutorial expects at this checkpoint.
-            settingsGame.ActionFields[ActionFieldType.Buy].RessourcePool.Ressources[RessourceType.Wood] = 2;
-            settingsGame.ActionFields[ActionFieldType.SaleA].RessourcePool.Ressources[RessourceType.Wood] = 3;
-            settingsGame.ActionFields[ActionFieldType.SaleB].RessourcePool.Ressources[RessourceType.Scythe] = 2;
-            settingsGame.ActionFields[ActionFieldType.Churchyard].RessourcePool.Borders = 2;
-            settingsGame.ActionFields[ActionFieldType.Auction].RessourcePool.Ressources[RessourceType.Peat] = 1;
-            settingsGame.ActionFields[ActionFieldType.Auction].RessourcePool.Animals[AnimalType.Goat] = 1;
-            settingsGame.ActionFields[ActionFieldType.Labour].RessourcePool.Animals[AnimalType.Sheep] = 1;
-            settingsGame.ActionFields[ActionFieldType.WasteGround].RessourcePool.Animals[AnimalType.Cow] = 1;
-            settingsGame.ActionFields[ActionFieldType.WasteGround].RessourcePool.Animals[AnimalType.Goat] = 1;
+            settingsGame.ActionFields[ActionFieldType.Farm].RessourcePool.Ressources[RessourceType.Wood] = 2;
+            settingsGame.ActionFields[ActionFieldType.Forestry].RessourcePool.Ressources[RessourceType.Wood] = 3;
+            settingsGame.ActionFields[ActionFieldType.CollectionSite].RessourcePool.Ressources[RessourceType.Stone] = 2;
+            settingsGame.ActionFields[ActionFieldType.EarnFarmFields].RessourcePool.Borders = 2;
+            settingsGame.ActionFields[ActionFieldType.ClayPit].RessourcePool.Ressources[RessourceType.Reed] = 1;
+            settingsGame.ActionFields[ActionFieldType.ClayPit].RessourcePool.Animals[AnimalType.Sheep] = 1;
+            settingsGame.ActionFields[ActionFieldType.Breeding].RessourcePool.Animals[AnimalType.Sheep] = 1;
+            settingsGame.ActionFields[ActionFieldType.Fishing].RessourcePool.Animals[AnimalType.Horse] = 1;
+            settingsGame.ActionFields[ActionFieldType.Fishing].RessourcePool.Animals[AnimalType.Sheep] = 1;
 
             GameHolderBase<Game, Player, Statistics>.Instance.CurrentGameGuid = guid;
             settingsGame.Players[GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerTwoID].ImageUrl =

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Commands
 
                     var playerhud = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.GetPlayerSideInfo(toPlayer);
 
-                    MonoBehaviourSingleton<SoundManager>.Instance.Play("EarnRessource");
+                    zfMonoBehaviourSingleton<SoundManager>.Instance.Play("EarnRessource");
                     foreach (var r in ressourcesToMove)
                     {
                         var vignette = zfMonoBehaviourSingleton<PrefabHolder>.Instance.GetRessourceVignette(r.Key);

@@ -6,9 +6,9 @@ namespace Assets.Scripts.Commands
     using ddNet.Logic.ABV.Model;
     using Promises;
     using Assets.Scripts;
-    using Assets.Scripts.AIBehaveRuntime;
+    using global::Assets.Scripts.AIBehaveRuntime;
 
-    using Assets.Scripts.GameScreen;
+    using global::Assets.Scripts.GameScreen;
 
     /// <summary>
     /// Command that lets either the AI or the game screen place a feeding trough for one player.

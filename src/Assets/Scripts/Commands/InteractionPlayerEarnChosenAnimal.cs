@@ -6,8 +6,8 @@ namespace Assets.Scripts.Commands
     using ddNet.Logic.ABV.Model;
     using Promises;
     using Assets.Scripts;
-    using Assets.Scripts.AIBehaveRuntime;
-    using Assets.Scripts.GameScreen;
+    using global::Assets.Scripts.AIBehaveRuntime;
+    using global::Assets.Scripts.GameScreen;
 
     /// <summary>
     /// Command that gives one player a choice among the listed animal types, answered by the AI or

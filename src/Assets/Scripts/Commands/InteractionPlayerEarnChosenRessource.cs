@@ -6,7 +6,7 @@ namespace Assets.Scripts.Commands
     using ddNet.Logic.ABV.Model;
     using Promises;
     using Assets.Scripts;
-    using Assets.Scripts.AIBehaveRuntime;
+    using global::Assets.Scripts.AIBehaveRuntime;
 
     /// <summary>
     /// Command that asks a local human player to pick one of wood, stone or reed.

@@ -5,8 +5,8 @@ namespace Assets.Scripts.Commands
     using ddNet.Logic.ABV.Model;
     using Promises;
     using Assets.Scripts;
-    using Assets.Scripts.AIBehaveRuntime;
-    using Assets.Scripts.GameScreen;
+    using global::Assets.Scripts.AIBehaveRuntime;
+    using global::Assets.Scripts.GameScreen;
 
     /// <summary>
     /// Command that upgrades a dwelling for one player. Unlike the stall and trough commands, the

@@ -3,15 +3,11 @@ namespace Assets.Scripts.GameScreen {
 	using System.Linq;
 	using System.Collections.Generic;
 	using System;
-	using Sirenix.OdinInspector;
-	using Sirenix.Serialization;
 	using Object = UnityEngine.Object;
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityEngine.EventSystems;
 	using ddNet.Logic.ABV;
-	using DG.Tweening;
-	using ddNetSkiaSharp;
 	using Newtonsoft.Json;
 	using Assets;
 	using System.Threading;
@@ -20,7 +16,6 @@ namespace Assets.Scripts.GameScreen {
 	using ddNet.Logic.ABV.Model;
 	using ddNet.BaseLogic.BaseModel;
 	using ddNet.BaseLogic.ddNetMessaging.Signals;
-	using PromiseLib;
 	using Assets._GarvoVoLibs.Net;
 
 	#pragma warning disable 0067, 0108, 0169, 0219, 0414, 0649
@@ -265,25 +260,25 @@ namespace Assets.Scripts.GameScreen {
 			// negative is shown in red with its own sign, for example count 6 and bonus 2 gives "6
 			// +2" in green, and bonus -3 gives "6 -3" in red. The same rule holds for every animal
 			// and for both players.
-			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] > 0 ) {
-				playerOneSheeps.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.SHEEP ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] + "</color>";
+			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] > 0 ) {
+				playerOneSheeps.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Sheep ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] + "</color>";
 			} else {
-				playerOneSheeps.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.SHEEP ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] + "</color>";
+				playerOneSheeps.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Sheep ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] + "</color>";
 			}
-			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.PIG ] > 0 ) {
-				playerOnePigs.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.PIG ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.PIG ] + "</color>";
+			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.Pig ] > 0 ) {
+				playerOnePigs.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Pig ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Pig ] + "</color>";
 			} else {
-				playerOnePigs.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.PIG ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.PIG ] + "</color>";
+				playerOnePigs.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Pig ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Pig ] + "</color>";
 			}
-			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.COW ] > 0 ) {
-				playerOneCows.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.COW ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.COW ] + "</color>";
+			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.Cow ] > 0 ) {
+				playerOneCows.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Cow ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Cow ] + "</color>";
 			} else {
-				playerOneCows.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.COW ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.COW ] + "</color>";
+				playerOneCows.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Cow ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Cow ] + "</color>";
 			}
-			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] > 0 ) {
-				playerOneHorses.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.HORSE ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] + "</color>";
+			if ( playeroneScoreDetail.AnimalBonusScores[ AnimalType.Horse ] > 0 ) {
+				playerOneHorses.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Horse ] + "<color=#008000ff> +" + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Horse ] + "</color>";
 			} else {
-				playerOneHorses.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.HORSE ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] + "</color>";
+				playerOneHorses.text = playeroneScoreDetail.AnimalCountScores[ AnimalType.Horse ] + "<color=#ff0000ff> " + playeroneScoreDetail.AnimalBonusScores[ AnimalType.Horse ] + "</color>";
 			}
 
 			playerTwoName.text = player2.Name;
@@ -293,25 +288,25 @@ namespace Assets.Scripts.GameScreen {
 			playerTwoTotalScore.text = playertwoscore.ToString( "F1" );
 			playerTwoBuildings.text = playertwoScoreDetail.BuildingScore.ToString();
 			playerTwoFarmFields.text = playertwoScoreDetail.FarmFieldsFullScore.ToString();
-			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] > 0 ) {
-				playerTwoSheeps.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.SHEEP ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] + "</color>";
+			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] > 0 ) {
+				playerTwoSheeps.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Sheep ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] + "</color>";
 			} else {
-				playerTwoSheeps.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.SHEEP ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.SHEEP ] + "</color>";
+				playerTwoSheeps.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Sheep ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Sheep ] + "</color>";
 			}
-			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.PIG ] > 0 ) {
-				playerTwoPigs.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.PIG ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.PIG ] + "</color>";
+			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.Pig ] > 0 ) {
+				playerTwoPigs.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Pig ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Pig ] + "</color>";
 			} else {
-				playerTwoPigs.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.PIG ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.PIG ] + "</color>";
+				playerTwoPigs.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Pig ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Pig ] + "</color>";
 			}
-			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.COW ] > 0 ) {
-				playerTwoCows.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.COW ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.COW ] + "</color>";
+			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.Cow ] > 0 ) {
+				playerTwoCows.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Cow ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Cow ] + "</color>";
 			} else {
-				playerTwoCows.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.COW ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.COW ] + "</color>";
+				playerTwoCows.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Cow ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Cow ] + "</color>";
 			}
-			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] > 0 ) {
-				playerTwoHorses.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.HORSE ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] + "</color>";
+			if ( playertwoScoreDetail.AnimalBonusScores[ AnimalType.Horse ] > 0 ) {
+				playerTwoHorses.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Horse ] + "<color=#008000ff> +" + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Horse ] + "</color>";
 			} else {
-				playerTwoHorses.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.HORSE ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.HORSE ] + "</color>";
+				playerTwoHorses.text = playertwoScoreDetail.AnimalCountScores[ AnimalType.Horse ] + "<color=#ff0000ff> " + playertwoScoreDetail.AnimalBonusScores[ AnimalType.Horse ] + "</color>";
 			}
 
 

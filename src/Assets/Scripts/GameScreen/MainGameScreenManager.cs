@@ -255,7 +255,7 @@ namespace Assets.Scripts.GameScreen
             //Init bord and buildings
             foreach (var ff2item in p1.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.Village)
+                if (ff2item.Value.Building != BuildingType.EmptyFarm)
                     this.AddBuildingToField(p1.Id, ff2item.Value, ff2item.Value.Building, true);
 
                 if (ff2item.Value.FutterTrog)
@@ -279,7 +279,7 @@ namespace Assets.Scripts.GameScreen
 
             foreach (var ff2item in p2.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.Village)
+                if (ff2item.Value.Building != BuildingType.EmptyFarm)
                     this.AddBuildingToField(p2.Id, ff2item.Value, ff2item.Value.Building, true);
 
                 if (ff2item.Value.FutterTrog)
@@ -530,7 +530,7 @@ namespace Assets.Scripts.GameScreen
                 {
                     switch (animalType)
                     {
-                        case AnimalType.Cows:
+                        case AnimalType.Cow:
                             SoundManager.Instance.Play("Cow");
                             break;
                         case AnimalType.Horse:
@@ -1212,7 +1212,7 @@ namespace Assets.Scripts.GameScreen
             {
                 return;
             }
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             
             if (!this.menuShown && !forceexit)
             {
@@ -1239,7 +1239,7 @@ namespace Assets.Scripts.GameScreen
 
         public void ChatClicked()
         {
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             if (!this.chatShown)
             {
                 this.ChatTweener.StartTransition("Enter");
@@ -1256,7 +1256,7 @@ namespace Assets.Scripts.GameScreen
 
         public void ToRunningGamesClicked()
         {
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             zfMonoBehaviourSingleton<ReplayManager>.Instance.Pause();
             zfMonoBehaviourSingleton<MessageManager>.Instance.RequestBackToMenu(true);
         }
@@ -1266,14 +1266,14 @@ namespace Assets.Scripts.GameScreen
             zfMonoBehaviourSingleton<TutorialScreenManager>.Instance.Hide();
             zfMonoBehaviourSingleton<TutorialScreenManager>.Instance.DisableAnims();
 
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             zfMonoBehaviourSingleton<ReplayManager>.Instance.Pause();
             zfMonoBehaviourSingleton<MessageManager>.Instance.RequestBackToMenu(false);
         }
 
         public void SurrenderClicked()
         {
-            MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
+            zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
             // While reloading, surrender just leaves to the main menu without sending anything.
             if (this.Reloading)
             {

@@ -1,4 +1,3 @@
-using UnityEngine.Purchasing.Security;
 
 namespace Assets._DDNetSharedScripts.IAP
 {

@@ -21,7 +21,6 @@ using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.Mechanics.ELO_Rating;
 using ddNet.Logic.Base.Bases;
 using ddNet.Logic.Base.ddNetMessaging;
-using DG.Tweening;
 using UnityEngine;
 using Assets._DDNetSharedScripts;
 using Assets._DDNetSharedScripts.CardsCore.SpecialEffectData;
@@ -31,7 +30,6 @@ using Assets._DDNetSharedScripts.Interfaces;
 using Assets._DDNetSharedScripts.Resource;
 using ddNet.Logic.WebApi.Models;
 using LPAction = ddNet.Logic.Base.Bases.LPAction;
-using StrongTypes.ValidatedTypes;
 
 namespace Assets.Scripts.Commands.DisplayCommands
 {

@@ -44,15 +44,15 @@ namespace Assets.Scripts.Commands.Displays
 
                 // Check if player "should" be allowed to make an action.
                 int count = currentPlayer.ActionsLeft;
-                // A T18 building lowers a player's count by one, so both sides are compared on the
-                // same footing. For example, 3 left with T18 counts as 2, equal to an opponent's 2
+                // A Knechthuette building lowers a player's count by one, so both sides are compared on the
+                // same footing. For example, 3 left with Knechthuette counts as 2, equal to an opponent's 2
                 // without it.
-                if (currentPlayer.Farm.Buildings.ContainsKey(BuildingType.T18))
+                if (currentPlayer.Farm.Buildings.ContainsKey(BuildingType.Knechthuette))
                 {
                     count--;
                 }
                 int countOtherPlayer = otherPlayer.ActionsLeft;
-                if (otherPlayer.Farm.Buildings.ContainsKey(BuildingType.T18))
+                if (otherPlayer.Farm.Buildings.ContainsKey(BuildingType.Knechthuette))
                 {
                     countOtherPlayer--;
                 }
@@ -64,9 +64,9 @@ namespace Assets.Scripts.Commands.Displays
                     || (internalGame.LastWorkerPlacedPlayer == otherPlayer.Id && count == countOtherPlayer && count != 0 ) // ist dran, nachdem der gegner Action gemacht hat
                     || currentPlayer.GetUnplacedAnimals().Count > 0 
                     // hier bekommm man sowieso die entsprechenden Aktions Phasen Meldungen, die das Spielend am laufen halten, wenn man selbst nicht "drau" ist.
-                    || game.GamePhase == GamePhase.FeedingPhase 
+                    || game.GamePhase == GamePhase.BreedingPhase 
                     || game.GamePhase == GamePhase.BreedingPhase
-                    || game.GamePhase == GamePhase.HarvestingPhase
+                    || game.GamePhase == GamePhase.BreedingPhase
                     )
                 {
                     //Die Aktion wurde für den Spieler durchgeführt. Wir schliessen nur die Messagebox und führen den restlichen Snapshot aus
