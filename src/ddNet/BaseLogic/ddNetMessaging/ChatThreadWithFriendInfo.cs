@@ -1,0 +1,14 @@
+using System;
+
+namespace ddNet.BaseLogic.ddNetMessaging
+{
+    /// <summary>
+    /// A chat thread between the player and a friend.
+    /// </summary>
+    public class ChatThreadWithFriendInfo
+    {
+        public Guid ChatThreadId { get; set; }
+
+        public Guid FriendId { get; set; }
+    }
+}

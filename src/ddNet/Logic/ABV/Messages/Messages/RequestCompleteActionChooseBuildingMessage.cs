@@ -1,0 +1,18 @@
+using System;
+using ddNet.Logic.ABV.Model;
+using ddNet.Logic.Base.ddNetMessaging;
+
+namespace ddNet.Logic.ABV.Messages.Messages
+{
+    /// <summary>
+    /// A player's move "Complete action choose building" as the server forwards it, and as the game's record keeps it.
+    /// </summary>
+    public class RequestCompleteActionChooseBuildingMessage : ddNetMessageBase
+    {
+        public Guid GameId { get; set; }
+
+        public Guid PlayerId { get; set; }
+
+        public BuildingType BuildingType { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using ddNet.Logic.Base.ddNetMessaging;
+
+namespace ddNet.Logic.ABV.Messages.Messages
+{
+    /// <summary>
+    /// A player's move "Complete action optional" as the server forwards it, and as the game's record keeps it.
+    /// </summary>
+    public class RequestCompleteActionOptionalMessage : ddNetMessageBase
+    {
+        public Guid GameId { get; set; }
+
+        public Guid PlayerId { get; set; }
+
+        public bool Answer { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace ddNet.Logic.ABV.Model.Actions
+{
+    /// <summary>
+    /// The kinds of action. (Part 2 adds the members its actions need.)
+    /// </summary>
+    public enum ActionType
+    {
+        None,
+        /// <summary>Placing fences.</summary>
+        PlaceObject,
+        /// <summary>Placing fences two at a time (BorderDropHandler treats it apart).</summary>
+        DoublePlaceObject,
+        PlaceFutterTrog, PlaceBuilding, UpgradeStall, UpgradeWohnhuette, EarnFarmFields, ChooseSpecialBuilding, Choice, Sequence, Optional, EarnChosenRessource, EarnChosenAnimal, PayChosenAnimal, MoveStallTrough, AddWorker
+    }
+}
