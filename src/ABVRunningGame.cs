@@ -10,7 +10,6 @@ using I2.Loc;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Sidekiq;
-using ddNet.Logic.ABV.Model.Events;
 
 /// <summary>
 /// One match tile in the list: opponent, turn, status, both players' animal bars and expansion

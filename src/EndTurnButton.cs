@@ -5,10 +5,6 @@ using Assets.Scripts.GameScreen;
 using Assets.Scripts.GameScreen.BoardManager.Board;
 
 using ddNet.Logic.ABV.Controllers;
-using ddNet.Logic.ABV.Location.Common;
-using ddNet.Logic.ABV.Location.Common.Display;
-using ddNet.Logic.ABV.Location.DataContainers;
-using ddNet.Logic.ABV.Location.World1;
 using ddNet.Logic.ABV.Model;
 using ddNet.Logic.ABV.Model.Actions;
 

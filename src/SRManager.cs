@@ -6,7 +6,6 @@ using BestHTTP.SignalR.Hubs;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 using Promises;
-using ddNet.Controller.Net;
 using I2.Loc;
 using UnityEngine;
 using System;

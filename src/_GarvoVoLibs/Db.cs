@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using BestHTTP.Decompression.Zlib;
 using ddNet.BaseLogic.Helpers;
-using ddNet.Controller.Net;
 using ddNet.Logic.ABV.Model;
 using ddNet.Logic.Base.ddNetApiCommands;
 
@@ -74,7 +73,7 @@ namespace _GarvoVoLibs
         public static Promise<string> TryUploadLog(Guid gameGuid, string description, string prefix, bool ignoreconnectionerror = true)
         {
             Deferred<string> def = new Deferred<string>();
-            if (ddNetIdentityManager.Instance.CheckAccessTokenValid())
+            if (ddNetIdentityManager.Instance.CheckCurrentBearerTokenValid())
             {
                 UploadLog(gameGuid, def, description,ignoreconnectionerror, prefix);
             }

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using Assets._GarvoVoLibs.Net;
-using Assets._DDNetSharedScripts.Helpers;
 using ddNet.BaseLogic.ddNetApiCommands.Replys;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
-using ddNet.BaseLogic.Profile;
 using ddNet.Logic.Base.ddNetApiCommands;
 using Promises;
 using UnityEngine;

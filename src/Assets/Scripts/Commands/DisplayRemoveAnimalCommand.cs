@@ -1,7 +1,6 @@
 using System;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;
-using ddNet.Logic.ABV.RemoteCommand;
 using Promises;
 
 namespace Assets.Scripts.Commands {

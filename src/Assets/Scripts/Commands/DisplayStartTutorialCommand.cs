@@ -116,7 +116,7 @@ namespace Assets.Scripts.Commands
                 GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerTwoID].ImageUrl = "AI_0";
             GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.Players[
                 GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerOneID].ImageUrl =
-                PlayerPrefs.GetString("ProfileImage",Assets.Scripts.ddNetIdentityManager._.GamePrefix + "_STD");
+                PlayerPrefs.GetString("ProfileImage",ddNetIdentityManager._.GamePrefix + "_STD");
             // The menu and its extra backgrounds are hidden before the game screen is shown.
             MenuScreenManagerBase<Game, Player, Statistics>.Instance.gameObject.SetActive(false);
             ((MenuManager)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds.SetActive(false);
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Commands
                 GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerTwoID].ImageUrl = "AI_0";
             GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.Players[
                 GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerOneID].ImageUrl =
-                PlayerPrefs.GetString("ProfileImage",Assets.Scripts.ddNetIdentityManager._.GamePrefix + "_STD");
+                PlayerPrefs.GetString("ProfileImage",ddNetIdentityManager._.GamePrefix + "_STD");
             MenuScreenManagerBase<Game, Player, Statistics>.Instance.gameObject.SetActive(false);
             ((MenuManager)MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds.SetActive(false);
             
@@ -277,7 +277,7 @@ namespace Assets.Scripts.Commands
             settingsGame.Players[GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerTwoID].ImageUrl =
                 "AI_0";
             settingsGame.Players[GameHolderBase<Game, Player, Statistics>.Instance.Games[guid].Data.PlayerOneID].ImageUrl =
-                PlayerPrefs.GetString("ProfileImage", Assets.Scripts.ddNetIdentityManager._.GamePrefix + "_STD");
+                PlayerPrefs.GetString("ProfileImage", ddNetIdentityManager._.GamePrefix + "_STD");
             MenuScreenManagerBase<Game, Player, Statistics>.Instance.gameObject.SetActive(false);
             ((MenuManager) MenuScreenManagerBase<Game, Player, Statistics>.Instance).AdditionalBackgrounds.SetActive(
                 false);

@@ -101,7 +101,7 @@ namespace Assets.Scripts.GameScreen
                 zfMonoBehaviourSingleton<ReplayManager>.Instance.ToggleControls(false);
 
             var gameData = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[gameid];
-            if (InTutorial)
+            if (tutorial)
             {
                 OptionsManager.Instance.SetSpeed(0);
             }

@@ -15,7 +15,7 @@ namespace Assets.Scripts.Commands.Displays
         /// </summary>
         protected override void AdditionalSetup()
         {
-            ((MenuManager)MenuScreenManager.Instance).AdditionalBackgrounds.SetActive(false);
+            ((MenuManager)MenuManager.Instance).AdditionalBackgrounds.SetActive(false);
             MainGameScreenManager.Instance.AdditionalCanvas.SetActive(true);
         }
     }

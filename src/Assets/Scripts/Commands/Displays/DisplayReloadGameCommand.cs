@@ -22,7 +22,7 @@ namespace Assets.Scripts.Commands.Displays
 
         protected override void AdditonalSetup()
         {
-            ((MenuManager)MenuScreenManager.Instance).AdditionalBackgrounds.SetActive(false);
+            ((MenuManager)MenuManager.Instance).AdditionalBackgrounds.SetActive(false);
             MainGameScreenManager.Instance.AdditionalCanvas.SetActive(true);
         }
 
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Commands.Displays
                 else
                 {
                     // hatte Runde zuvor die Action - passiert in der BG und wird ständig aktualisiert. warte bis Phase abgeschlossen
-                    MessageManager.Instance.DisplayWorkPhase(internalGame.CurrentPlayer);
+                    MessageManager.Instance.DisplayWorkPhase(internalGame.CurrentPlayer, true);
                 }
                 // The HUD is refreshed whichever prompt was shown.
                 MainGameScreenManager.Instance.UpdateHUDInfos(true);

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Commands.Displays;
+using ddNet.BaseLogic.BaseModel;
+using I2.Loc;
+using UnityEngine;
+
+/// <summary>
+/// The menu screen: it is shown once the intro ends or a game is left, and starts the games made
+/// on this device.
+/// </summary>
+public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<MenuScreenManagerBase<G, P, S>>
+{
+    /// <summary>
+    /// Turn time of a local game: nobody's clock runs in it, so it is long enough never to run out.
+    /// </summary>
+    private const int LocalTurnTimeMinutes = 900 * 1000;
+
+    /// <summary>
+    /// On while the matchmaker starts the next game by itself; the end screen then returns to the
+    /// menu as soon as the ranking is shown.
+    /// </summary>
+    public bool AutoMatchMake;
+
+    /// <summary>
+    /// The game's own part of showing the menu.
+    /// </summary>
+    protected abstract void AdditionalSetup();
+
+    /// <summary>
+    /// The game's own settings of a new game (board size, buildings …).
+    /// </summary>
+    protected abstract IAdditionalGameData CreateAdditionalGameData(bool stripped);
+
+    protected abstract void LocalOrCustomGameStartedAnalytics(IAdditionalGameData addData, GameType gameType);
+
+    /// <summary>
+    /// Shows the menu: no game is open any more and the top panel is in the menu state.
+    /// showMainMenu opens its start page; false leaves the page to the caller (e.g. the running
+    /// games list).
+    /// </summary>
+    public void FullyLoaded(bool showMainMenu)
+    {
+        gameObject.SetActive(true);
+        AdditionalSetup();
+        zfMonoBehaviourSingleton<TopPanelManager>.Instance.ChangeState(GameState.InMenu);
+        SoundManager.Instance.PlayIfDone("Theme");
+        if (showMainMenu)
+        {
+            zfTransitionQueueManager.Instance.Play("EnterMenu");
+        }
+    }
+
+    /// <summary>
+    /// Opens the list of running games.
+    /// </summary>
+    public void RunningClicked()
+    {
+        zfTransitionQueueManager.Instance.Play("MenuToRunning");
+    }
+
+    /// <summary>
+    /// A game that is not open has changed (a move arrived for it): its entry in the running games
+    /// list is refreshed.
+    /// </summary>
+    public void UpdateGame(Guid gameId)
+    {
+        OnlinePlayManagerBase<G, P, S>.Instance.UpdateGame(gameId);
+    }
+
+    /// <summary>
+    /// Opens the store page of the add-ons.
+    /// </summary>
+    public void DLCClicked()
+    {
+        zfTransitionQueueManager.Instance.Play("MenuToDLC");
+    }
+
+    /// <summary>
+    /// Starts a new game on this device with the settings CreateAdditionalGameData gives. The
+    /// player at this device takes the first seat; the second seat is the computer (the AI the
+    /// AI holder has selected for seat 1) or, without the computer, a second player at this device.
+    /// </summary>
+    public void StartLocalGame(bool againstComputer)
+    {
+        var playerName = PlayerPrefs.GetString("ProfileName");
+        if (playerName == string.Empty)
+        {
+            playerName = ScriptLocalization.Get("Local Player");
+        }
+        var me = new PlayerIdNamePic
+        {
+            Id = Guid.NewGuid(),
+            Name = playerName,
+            ImageUrl = PlayerPrefs.GetString("ProfileImage", ddNetIdentityManager._.GamePrefix + "_STD")
+        };
+
+        PlayerIdNamePic opponent;
+        if (againstComputer)
+        {
+            var aiIndex = AIHolder.Instance.SelectedAIIndex[1];
+            opponent = new PlayerIdNamePic
+            {
+                Id = Guid.NewGuid(),
+                Name = zfMonoBehaviourSingleton<ParameterHolder>.Instance.AINames[aiIndex] + " (AI)",
+                ImageUrl = "AI_" + aiIndex
+            };
+        }
+        else
+        {
+            opponent = new PlayerIdNamePic
+            {
+                Id = Guid.NewGuid(),
+                Name = ScriptLocalization.Get("Local Player") + " 2",
+                ImageUrl = me.ImageUrl
+            };
+        }
+
+        var additionalGameData = CreateAdditionalGameData(false);
+        LocalOrCustomGameStartedAnalytics(additionalGameData, GameType.Local);
+
+        var aiPlayers = againstComputer ? new[] { opponent.Id } : new Guid[0];
+        var localPlayers = againstComputer ? new[] { me.Id } : new[] { me.Id, opponent.Id };
+        MessageManager.Instance.TryDisplay(new DisplayStartGameCommand(true, GameType.Local, aiPlayers,
+            new List<PlayerIdNamePic> { me, opponent }, localPlayers, Guid.NewGuid(), LocalTurnTimeMinutes,
+            additionalGameData));
+    }
+}
