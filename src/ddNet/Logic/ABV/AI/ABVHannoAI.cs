@@ -10,11 +10,12 @@ namespace ddNet.Logic.ABV.AI
     /// <summary>
     /// The playing AI. It takes the village field worth most to it: animals it has room for (above
     /// all kinds it holds fewer than three of), then wood and stone, fences, and the fields whose
-    /// action it can carry out (troughs, stalls, expansion, special buildings). It fences in the
-    /// largest pasture its fences reach, puts troughs into pastures, upgrades its stalls, chooses
-    /// the special building with the most points, and places its animals with their own kind
-    /// first. Every move is one the rules allow (see ABVTestAI); where it has no preference it
-    /// answers as the test AI does.
+    /// action it can carry out (troughs, stalls, expansion, special buildings), these the more the
+    /// more kinds of animal its farm has no room for. It fences in the largest pasture its fences
+    /// reach (rather than expanding while it has open land), puts troughs into pastures, upgrades
+    /// its stalls, chooses the special building worth most to it (points, room, a further worker)
+    /// and places its animals with their own kind first. Every move is one the rules allow (see
+    /// ABVTestAI); where it has no preference it answers as the test AI does.
     /// </summary>
     public class ABVHannoAI : ABVTestAI
     {
@@ -26,6 +27,9 @@ namespace ddNet.Logic.ABV.AI
         private const double MissingKindValue = 1.5;
         private const double UnhousedAnimalValue = 0.1;
         private const double StartPlayerValue = 0.5;
+        private const double RoomlessKindValue = 0.75;
+        private const double RoomValue = 0.5;
+        private const double WorkerValue = 3.0;
 
         /// <summary>
         /// What a field's action is worth to the AI when the rules let it start (a prompt opens).
@@ -42,6 +46,7 @@ namespace ddNet.Logic.ABV.AI
         private protected override List<AIMove> WorkerMoves(Game game, Player player)
         {
             var valued = new List<KeyValuePair<double, ActionFieldType>>();
+            var roomless = Kinds.Count(k => Room(player, k) == 0);
             foreach (var field in FreeFields(game))
             {
                 var copy = RulesProbe.Copy(game);
@@ -53,7 +58,7 @@ namespace ddNet.Logic.ABV.AI
                 double actionValue;
                 if (RulesProbe.OpenPrompt(copy, player.Id) != null && ActionValues.TryGetValue(field, out actionValue))
                 {
-                    value += actionValue;
+                    value += actionValue + roomless * RoomlessKindValue;
                 }
                 if (field == ActionFieldType.Farm && game.StartPlayer != player.Id)
                 {
@@ -61,7 +66,8 @@ namespace ddNet.Logic.ABV.AI
                 }
                 valued.Add(new KeyValuePair<double, ActionFieldType>(value, field));
             }
-            return valued.OrderByDescending(kv => kv.Key).Select(kv => AIMove.Worker(kv.Value)).ToList();
+            return valued.OrderByDescending(kv => kv.Key).Select(kv => AIMove.Worker(kv.Value))
+                .Concat(base.WorkerMoves(game, player)).ToList();
         }
 
         /// <summary>
@@ -140,16 +146,46 @@ namespace ddNet.Logic.ABV.AI
                     moves.AddRange(kinds.Select(AIMove.ChooseAnimal));
                     break;
                 case ReplyType.Building:
-                    moves.AddRange(game.AvailableBuildings
-                        .OrderByDescending(b => game.AllBuildings.ContainsKey(b) ? game.AllBuildings[b].Points : 0f)
-                        .Select(AIMove.ChooseBuilding));
+                    moves.AddRange(game.AvailableBuildings.OrderByDescending(b => BuildingValue(game, player, b)).Select(AIMove.ChooseBuilding));
                     break;
                 case ReplyType.Direction:
                     moves.Add(AIMove.Side(BorderDirection.Right));
                     break;
+                case ReplyType.Optional:
+                    // Fences rather than more fields while there is open land to fence in.
+                    var choice = asking as ChoiceAction;
+                    if (choice != null && choice.No is PlaceBorderAction)
+                    {
+                        moves.Add(AIMove.Optional(player.Farm.FarmFields.Values.Count(f => f.PastureId == -1 && f.Building == BuildingType.EmptyFarm) < 3));
+                    }
+                    break;
             }
             moves.AddRange(base.PromptMoves(game, player));
             return moves;
+        }
+
+        /// <summary>
+        /// What a building is worth to the player: its points, the room it gives (more for kinds
+        /// the farm has no room for yet), and a worker more each round.
+        /// </summary>
+        private static double BuildingValue(Game game, Player player, BuildingType type)
+        {
+            Building building;
+            if (!game.AllBuildings.TryGetValue(type, out building))
+            {
+                return 0;
+            }
+            var value = (double)building.Points;
+            foreach (var room in building.AnimalCapacity ?? new Dictionary<AnimalType, int>())
+            {
+                var roomless = room.Key == AnimalType.Any ? Kinds.Any(k => Room(player, k) == 0) : Room(player, room.Key) == 0;
+                value += room.Value * RoomValue + (roomless ? RoomlessKindValue * 2 : 0);
+            }
+            if (building.Effect == BuildingEffect.AddActionTime)
+            {
+                value += WorkerValue;
+            }
+            return value;
         }
 
         /// <summary>
@@ -226,7 +262,8 @@ namespace ddNet.Logic.ABV.AI
         }
 
         /// <summary>
-        /// Animals go to fields that hold their kind first, then to the field with the most room.
+        /// Animals go to fields that hold their kind first, then to the smallest room that takes
+        /// them all (leaving the larger ones for other kinds), else to the largest.
         /// </summary>
         private protected override AIMove AnimalMove(Game game, Player player)
         {
@@ -238,7 +275,8 @@ namespace ddNet.Logic.ABV.AI
                     .Select(f => new { Field = f, Room = FarmController.FreeRoom(farm, f, kind) })
                     .Where(x => x.Room > 0)
                     .OrderByDescending(x => x.Field.CurrentAnimalsPresent.ContainsKey(kind) ? 1 : 0)
-                    .ThenByDescending(x => x.Room)
+                    .ThenByDescending(x => x.Room >= unplaced[kind] ? 1 : 0)
+                    .ThenBy(x => x.Room >= unplaced[kind] ? x.Room : -x.Room)
                     .ThenBy(x => x.Field.Id)
                     .FirstOrDefault();
                 if (best != null)
