@@ -15,6 +15,8 @@ namespace Example
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
 
+            new GameObject("TrashMan").AddComponent<TrashMan>();
+
             var camera = new GameObject("Main Camera");
             camera.AddComponent<Camera>().orthographic = true;
             camera.AddComponent<AspectToSizeFitter>();

@@ -1,11 +1,18 @@
 // Stand-in for the TrashMan object-pool plug-in: spawn hands out a pooled copy of a prefab (a new
 // one when the pool has none free), despawn puts it back inactive; objects that no pool made are
-// destroyed.
+// destroyed. The scene holds one TrashMan object; Instance is it while it lives.
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class TrashMan
+public class TrashMan : MonoBehaviour
 {
+    public static TrashMan Instance { get; private set; }
+
+    public void Awake()
+    {
+        Instance = this;
+    }
+
     private static readonly Dictionary<GameObject, Stack<GameObject>> free = new Dictionary<GameObject, Stack<GameObject>>();
     private static readonly Dictionary<GameObject, GameObject> prefabOf = new Dictionary<GameObject, GameObject>();
 

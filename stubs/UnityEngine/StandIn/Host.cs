@@ -40,6 +40,7 @@ namespace UnityEngine.StandIn
             EventSystem.current = null;
             quit = false;
             shutDown = false;
+            SceneManagement.SceneManager.reloadPending = false;
             Application.SetDataFolder(dataFolder);
         }
 
@@ -51,6 +52,8 @@ namespace UnityEngine.StandIn
         /// </summary>
         public static void LoadScene(Action build)
         {
+            lastBuild = build;
+            SceneManagement.SceneManager.reloadPending = false;
             foreach (var root in World.Roots())
                 if (!root.destroyed && !root.dontDestroyOnLoad) World.DestroyNow(root);
             World.BeginDefer();
@@ -73,7 +76,13 @@ namespace UnityEngine.StandIn
         }
 
         /// <summary>Runs one frame.</summary>
-        public static void Frame() => LifeCycle.Frame();
+        public static void Frame()
+        {
+            LifeCycle.Frame();
+            if (SceneManagement.SceneManager.reloadPending) LoadScene(lastBuild);
+        }
+
+        static Action lastBuild;
 
         /// <summary>Runs frames until that much game time has passed (unscaled time when the time scale is 0).</summary>
         public static void Wait(float seconds)
