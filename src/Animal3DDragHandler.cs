@@ -4,7 +4,6 @@ using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.Shared;
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.Shared;
 using ddNet.Logic.ABV.Model;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using ddNet.Logic.ABV.Model;
 using Assets.Scripts.GameScreen;
 using Assets.Scripts.GameScreen.Animals;
-using Assets.Scripts.Shared;
 
 /// <summary>
 /// Shows one player's farm as a strip of three-field columns that grows outward to the left and

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.Shared;
 using UnityEngine.UI;
 
 /// <summary>

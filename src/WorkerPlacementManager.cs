@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using ddNet.Logic.ABV.Model;
-using Assets.Scripts.Shared;
 using System.Linq;
 using Assets.Scripts.GameScreen;
 using Promises;

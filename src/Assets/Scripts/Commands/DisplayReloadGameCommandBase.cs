@@ -8,7 +8,6 @@ using Assets.Scripts.GameScreen;
 using Assets.Scripts.GameScreen.Controllers;
 using Assets.Scripts.GameScreen.Controllers.PlayerController;
 using Assets.Scripts.GameScreen.Dialogues;
-using Assets.Scripts.GameScreen.Music;
 using Assets.Scripts.LocalPlayer;
 using Assets.Scripts.Matching;
 using Promises;

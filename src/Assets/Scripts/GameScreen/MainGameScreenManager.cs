@@ -5,7 +5,6 @@ using Assets.Scripts.GameScreen;
 using UnityEngine.UI;
 using UnityEngine;
 
-using Assets.Scripts.Shared;
 using ddNet.Logic.ABV.Model;
 using Promises;
 using GalleLix.Util;
