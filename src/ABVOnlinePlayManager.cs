@@ -2,9 +2,7 @@ using Assets.Scripts.ABVHubs;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
-using ddNet.BaseLogic.Profile;
 using ddNet.Logic.ABV.Model;
-using ddNetMessaging.Signals.ABV.Games;
 using Newtonsoft.Json;
 using Promises;
 using System;
@@ -69,7 +67,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
     /// </summary>
     public override void MyGamesAPICall(Guid focusid)
     {
-                    zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done(delegate
+                    zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done(delegate (string token)
                     {
                         // The blocking overlay's cancel action restarts the app. The Always
                         // handler below hides the overlay whether the games request succeeds or
@@ -164,7 +162,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
     /// </summary>
     public void MyGamesAPICallOld(Guid focusid)
     {
-        zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done(delegate
+        zfMonoBehaviourSingleton<ddNetIdentityManager>.Instance.RegisterOrLogin().Done(delegate (string token)
         {
             zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.ShowBlock(I2.Loc.LocalizationManager.GetTermTranslation("Loading running games"), I2.Loc.LocalizationManager.GetTermTranslation("Cancel"), delegate
             {

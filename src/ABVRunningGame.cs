@@ -1,5 +1,4 @@
 using System.Linq;
-using _GarvoVoLibs.Db;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.ABV.Model;
 using Newtonsoft.Json;
@@ -9,7 +8,6 @@ using UnityEngine.UI;
 using I2.Loc;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Sidekiq;
 
 /// <summary>
 /// One match tile in the list: opponent, turn, status, both players' animal bars and expansion

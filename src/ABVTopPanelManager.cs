@@ -2,7 +2,6 @@ using Assets.Scripts.GameScreen;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
-using ddNet.GameDataCore;
 using ddNet.Logic.ABV.Model;
 using I2.Loc;
 using UnityEngine;
@@ -55,7 +54,7 @@ public class ABVTopPanelManager : TopPanelManager
 
             if (GameHolder.Instance.Games.ContainsKey(GameHolder.Instance.CurrentGameGuid) &&
                 (GameHolder.Instance.Games[GameHolder.Instance.CurrentGameGuid].Data.MetaGameInfos.GameType ==
-                    GameType.Machtmittel ||
+                    GameType.RANDOM ||
                  GameHolder.Instance.Games[GameHolder.Instance.CurrentGameGuid].Data.MetaGameInfos.GameType ==
                     GameType.OnlineSturmabgewehrt))
             {

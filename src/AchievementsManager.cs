@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Assets._GarvoVoLibs.Net;
-using Assets.Scripts.UIScripts;
 using ddNet.BaseLogic.BaseController;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
-using ddNet.BaseLogic.Mechanics.Achievements;
-using ddNet.BaseLogic.Profile;
 using ddNet.Logic.ABV.Model;
 using I2.Loc;
 using Promises;
@@ -16,7 +13,8 @@ using UnityEngine;
 
 /// <summary>
 /// Queues achievement unlocks, shows notifications and syncs them to Steam; the unlocked-state
-/// cache is loaded lazily from the server.
+/// cache is loaded from the server once the client is online, else on first use. The rules
+/// report the achievements of the games the client's MessageManager runs (IABVAchievementsManager).
 /// </summary>
 public class AchievementsManager : zfMonoBehaviourSingleton<AchievementsManager>, IClientAchievmentManagerBase,
                                    IABVAchievementsManager
@@ -85,6 +83,26 @@ public class AchievementsManager : zfMonoBehaviourSingleton<AchievementsManager>
     /// Null until the first server fetch; all achievement lookups below use the "abv" bucket.
     /// </summary>
     private AchievementInfo achievements;
+
+    private bool preloading;
+
+    private void Start()
+    {
+        ddNet.Logic.ABV.Controllers.GameLogicController.RegisterAchievements(zfMonoBehaviourSingleton<MessageManager>.Instance, this);
+    }
+
+    /// <summary>
+    /// Loads the cache as soon as the client is online, so that a game's end is compared with the
+    /// achievements held before it (the server counts them in when the game ends).
+    /// </summary>
+    private void Update()
+    {
+        if (achievements == null && !preloading && SRManager.Instance != null && SRManager.Instance.IsOnline)
+        {
+            preloading = true;
+            CheckIfUserIsLocalAndActive(Guid.Empty, false);
+        }
+    }
 
 
     /// <summary>
@@ -273,57 +291,71 @@ public class AchievementsManager : zfMonoBehaviourSingleton<AchievementsManager>
 
     public void UnlockNoob(Guid userid)
     {
+        UnlockAchievement(userid, "Noob", true);
     }
 
     public void UnlockELOquent(Guid userid)
     {
+        UnlockAchievement(userid, "ELOquent", true);
     }
 
     public void UnlockPeasant(Guid userid)
     {
+        UnlockAchievement(userid, "Peasant", true);
     }
 
     public void UnlockFarmer(Guid userid)
     {
+        UnlockAchievement(userid, "Farmer", true);
     }
 
     public void UnlockLandOwner(Guid userid)
     {
+        UnlockAchievement(userid, "LandOwner", true);
     }
 
     public void UnlockAgricola(Guid userid)
     {
+        UnlockAchievement(userid, "Agricola", true);
     }
 
     public void UnlockTruffleFarmer(Guid userid)
     {
+        UnlockAchievement(userid, "TruffleFarmer", true);
     }
 
     public void UnlockHorseTrader(Guid userid)
     {
+        UnlockAchievement(userid, "Horsetrader", true);
     }
 
     public void UnlockDairyFarmer(Guid userid)
     {
+        UnlockAchievement(userid, "DairyFarmer", true);
     }
 
     public void UnlockSheepherder(Guid userid)
     {
+        UnlockAchievement(userid, "Sheepherder", true);
     }
 
     public void UnlockWoodCutter(Guid userid)
     {
+        UnlockAchievement(userid, "WoodCutter", true);
     }
 
     public void UnlockMason(Guid userid)
     {
+        UnlockAchievement(userid, "Mason", true);
     }
 
     public void UnlockReedWeaver(Guid userid)
     {
+        UnlockAchievement(userid, "ReedWeaver", true);
     }
 
     public void UnlockBuilder(Guid userid)
     {
+        UnlockAchievement(userid, "Builder", true);
     }
 }

@@ -175,7 +175,7 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 
 			Canvas canvas = zfMonoBehaviourSingleton<zfTransitionQueueManager>._.GetComponent<Canvas>();
 
-			if (canvas.renderMode == RenderMode.WorldSpace)
+			if (canvas.renderMode == RenderMode.ScreenSpaceCamera)
 			{
 				Vector3 newpos = draggedPosition;
 				newpos.z = canvas.planeDistance;

@@ -85,6 +85,7 @@ public class BorderDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPointer
         {
             var border = GetComponent<BorderGO>();
             border.RemoveBorder();
+            Ghost = false;
         }
     }
 

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.BoardManager.Board;
 
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.BoardManager.Board;
 
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;

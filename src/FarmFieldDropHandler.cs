@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets._DDNetSharedScripts.Setup;
 using Assets._DDNetSharedScripts.UI.EmptyEventHandlers;
 using Assets.Scripts.GameScreen;
 using ddNet.Logic.ABV.Controllers;
@@ -413,8 +412,8 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
         } else {
             
             // Any other mode, which here is the Wohnhuette upgrade, reads the field through
-            // BuildingPlacementManager's placing player.
-            currentField = currentGame.Players[BuildingPlacementManager.Instance.PlacingPlayer.Id].Farm.FarmFields[fieldGoGuid];
+            // WohnhuetteUpgradePlacementManager's placing player.
+            currentField = currentGame.Players[WohnhuetteUpgradePlacementManager.Instance.PlacingPlayer.Id].Farm.FarmFields[fieldGoGuid];
             
         }
         
@@ -429,7 +428,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             if (currentGame.PlayerRoundDescriptions[BuildingPlacementManager.Instance.PlacingPlayer.Id].ActionToComplete.Preconditions != null) {
                 foreach (var precondition in currentGame.PlayerRoundDescriptions[BuildingPlacementManager.Instance.PlacingPlayer.Id].ActionToComplete.Preconditions) {
 
-                    if (precondition.PreconditionType == PreconditionType.PlaceBuildingConstraint) {
+                    if (precondition.PreconditionType == PreconditionType.RowEmptySpaceForBuilding) {
                     
                         var placeBuildingConstraintPrecondition = (RowEmptySpacePrecondition) precondition;
                     

@@ -10,6 +10,9 @@ using UnityEngine;
 /// on this device.
 /// </summary>
 public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<MenuScreenManagerBase<G, P, S>>
+    where G : IBaseGame<G, P, S>
+    where P : IBasePlayer<P, S>
+    where S : IGameStatistics
 {
     /// <summary>
     /// Turn time of a local game: nobody's clock runs in it, so it is long enough never to run out.
@@ -52,10 +55,11 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     }
 
     /// <summary>
-    /// Opens the list of running games.
+    /// Opens the list of running games, filled afresh.
     /// </summary>
     public void RunningClicked()
     {
+        OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(Guid.Empty);
         zfTransitionQueueManager.Instance.Play("MenuToRunning");
     }
 
@@ -69,10 +73,11 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     }
 
     /// <summary>
-    /// Opens the store page of the add-ons.
+    /// Opens the store page of the add-ons, which lists them afresh.
     /// </summary>
     public void DLCClicked()
     {
+        zfMonoBehaviourSingleton<DLCManagerBase<G, P, S>>.Instance.Init();
         zfTransitionQueueManager.Instance.Play("MenuToDLC");
     }
 

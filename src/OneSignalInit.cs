@@ -2,6 +2,8 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
+using IntroManager = ABVIntroManager;
+using MenuScreenManager = MenuManager;
 
 /// <summary>
 /// Registers OneSignal on start and routes a tapped notification either to the running-games list

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ddNet.Logic.ABV.Model;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.Animals;
 
 /// <summary>
 /// Shows one player's farm as a strip of three-field columns that grows outward to the left and
@@ -36,16 +35,16 @@ public class PlayerAreaManager : MonoBehaviour
     private int rowcount = 12;
 
     /// <summary>
-    /// Redraws fences from the model for every field that is shown. A field without the Wohnhuette
-    /// fences all four sides, while the Wohnhuette field only shows the sides the model marks as
-    /// occupied. Any border id missing from the map throws.
+    /// Redraws fences from the model for every field that is shown. A field with a building is
+    /// fenced on all four sides (as AddBuilding draws it), while any other field only shows the
+    /// sides the model marks as occupied. Any border id missing from the map throws.
     /// </summary>
     public void CheckBorderVisibility(Player player)
     {
         foreach (var b in GuidsToFarmFieldGOs)
         {
             FarmField ff = player.Farm.FarmFields[b.Key];
-            if (ff.Building != BuildingType.Wohnhuette)
+            if (ff.Building != BuildingType.EmptyFarm)
             {
                 GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Left]].AddBorder();
                 GuidsToBordersGOs[ff.FarmFieldBorders[BorderDirection.Right]].AddBorder();

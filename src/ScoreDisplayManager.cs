@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using ddNet.Logic.ABV.Model;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.Animals;
 
 /// <summary>
 /// A panel that shows one player's score breakdown.

@@ -129,10 +129,10 @@ public class StallUpgradePlacementManager : zfMonoBehaviourSingleton<StallUpgrad
 
         this.newBuildingsGuid.Add(fieldid);
 
-        // The right-side player's farm lives in the left play area, so any other player uses the
+        // The left-side player's farm lives in the left play area, so any other player uses the
         // right one.
         PlayerAreaManager area = MainGameScreenManager._.LeftPlayArea;
-        if (playerid != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Right])
+        if (playerid != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Left])
         {
             area = MainGameScreenManager._.RightPlayArea;
         }
@@ -151,7 +151,7 @@ public class StallUpgradePlacementManager : zfMonoBehaviourSingleton<StallUpgrad
     {
         zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
         PlayerAreaManager area = MainGameScreenManager._.LeftPlayArea;
-        if (PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Right])
+        if (PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Left])
         {
             area = MainGameScreenManager._.RightPlayArea;
         }

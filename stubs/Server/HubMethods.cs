@@ -30,7 +30,7 @@ namespace GameServer
             this.state = state;
             hubs["garvoVoMessageFeedHub"] = new MessageFeedHub(state, feed);
             hubs["garvoVoSocialHub"] = new SocialHub(state);
-            hubs["garvoVoAchievementsHub"] = new object();
+            hubs["garvoVoAchievementsHub"] = new AchievementsHub();
             hubs["garvoVoMatchMakingHub"] = new MatchMakingHub(state);
             hubs["garvoVoIAPHub"] = new object();
             hubs["garvoVoGameABVHub"] = new GameHub(state, feed, "abv");

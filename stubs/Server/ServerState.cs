@@ -37,6 +37,21 @@ namespace GameServer
 
         /// <summary>Answers (JSON) to the game calls already applied, by request id.</summary>
         public readonly Dictionary<Guid, string> Answered = new Dictionary<Guid, string>();
+
+        /// <summary>The account's statistics over its ended games (Records).</summary>
+        public readonly Statistics Statistics = new Statistics();
+
+        /// <summary>The account's achievements, by game prefix (Records).</summary>
+        public readonly AchievementInfo Achievements = new AchievementInfo();
+
+        /// <summary>The account's ranking points (ELO), changed by each ranked game it ends.</summary>
+        public int RankingPoints = 1000;
+
+        /// <summary>The ended games the account has archived (no longer in its lists).</summary>
+        public readonly HashSet<Guid> Archived = new HashSet<Guid>();
+
+        /// <summary>The ended ranked games whose replays the account keeps.</summary>
+        public readonly HashSet<Guid> Replays = new HashSet<Guid>();
     }
 
     public class ServerState

@@ -39,6 +39,10 @@ namespace GameServer
                 await next();
             });
 
+            // The server's address answers a plain GET: the client's reachability check
+            // (InternetReachabilityVerifier) proves the net by reaching it.
+            app.MapGet("/", () => "ok");
+
             app.MapPost("/token", async context =>
             {
                 var body = await ReadJson(context);

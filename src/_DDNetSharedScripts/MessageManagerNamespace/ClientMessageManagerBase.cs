@@ -9,6 +9,7 @@ using Assets.Scripts.Commands.Requests;
 using Assets.Scripts.GameScreen;
 using ddNet.Logic.ABV.Model;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace _DDNetSharedScripts.MessageManagerNamespace
 {
@@ -129,6 +130,16 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
         public void RequestBackToMenu(bool torunning = false)
         {
             MainGameScreenManager.Instance.EndGame(torunning);
+        }
+
+        /// <summary>
+        /// Starts the app anew (e.g. after the connection broke): the scene is loaded again from the
+        /// intro, and the queues are dropped.
+        /// </summary>
+        public void RestartApp()
+        {
+            EmptyQueues();
+            SceneManager.LoadScene(0);
         }
 
         /// <summary>

@@ -22,6 +22,25 @@ namespace UnifiedIO
             System.IO.Directory.CreateDirectory(StoragePath.Full(path));
         }
 
+        /// <summary>
+        /// The storage paths of the folder's files that match the pattern (e.g. "*.gam"); none
+        /// when the folder is missing.
+        /// </summary>
+        public static string[] GetFiles(string path, string searchPattern)
+        {
+            var full = StoragePath.Full(path);
+            if (!System.IO.Directory.Exists(full))
+            {
+                return new string[0];
+            }
+            var files = System.IO.Directory.GetFiles(full, searchPattern);
+            for (var i = 0; i < files.Length; i++)
+            {
+                files[i] = path.TrimEnd('/', '\\') + "/" + System.IO.Path.GetFileName(files[i]);
+            }
+            return files;
+        }
+
         /// <summary>Deletes the folder's files and subfolders; the folder itself stays.</summary>
         public static void DeleteContents(string path)
         {
@@ -51,6 +70,11 @@ namespace UnifiedIO
         public static byte[] ReadBytes(string path)
         {
             return System.IO.File.ReadAllBytes(StoragePath.Full(path));
+        }
+
+        public static string ReadText(string path)
+        {
+            return System.IO.File.ReadAllText(StoragePath.Full(path));
         }
 
         public static void WriteBytes(string path, byte[] data)

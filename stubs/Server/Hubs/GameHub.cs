@@ -8,7 +8,7 @@ using ddNet.BaseLogic.MatchMaking;
 
 namespace GameServer
 {
-    public class GameHub
+    public partial class GameHub
     {
         private readonly ServerState state;
         private readonly Feed feed;
@@ -46,6 +46,7 @@ namespace GameServer
                 GamePrefix = gamePrefix,
                 RequestedGamesCount = signal.GameRequestCount
             };
+            PairQueued(caller.Account);
             return new EmptySignal();
         }
     }

@@ -31,5 +31,12 @@ namespace GameServer
         {
             return new ChatThreadSignal { ChatThread = state.NotificationsThread(caller.Account, gamePrefix.String) };
         }
+
+        /// <summary>The account no longer keeps the replay of the game.</summary>
+        public EmptySignal RemoveReplayFromAccount(Caller caller, RemoveReplayFromAccountSignal signal)
+        {
+            caller.Account.Replays.Remove(signal.GameId);
+            return new EmptySignal();
+        }
     }
 }

@@ -1,6 +1,6 @@
 using System.Linq;
 using Assets.Scripts.GameScreen;
-using Assets._DDNetSharedScripts.IAP;
+using Stores;
 using ddNet.Logic.ABV.Model;
 using Promises;
 using I2.Loc;
@@ -75,7 +75,7 @@ namespace Assets.Scripts.ABVSpecific
             {
                 bool alreadyBought = false;
                 var products = result.OwnedProducts();
-                if (SteamManager.Initialized)
+                if (SteamManager.Initialized || products.Count > 0)
                 {
                     alreadyBought = true;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Promises;
 using ddNet.BaseLogic.Mechanics.ELO_Rating;
+using Assets.Scripts.GameScreen;
 
 namespace Assets.Scripts.Commands
 {

@@ -1,26 +1,16 @@
 using System;
 using System.Collections.Generic;
 using Assets._DDNetSharedScripts.Analytics;
-using Assets._DDNetSharedScripts.Models;
 using Assets.Scripts.Bridges;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.Controllers;
-using Assets.Scripts.GameScreen.Controllers.PlayerController;
-using Assets.Scripts.GameScreen.Dialogues;
-using Assets.Scripts.LocalPlayer;
-using Assets.Scripts.Matching;
 using Promises;
 using ddNet.BaseLogic.BaseModel;
-using ddNet.Logic.Base.Bases;
 using ddNet.Logic.Base.ddNetMessaging;
 using UnityEngine;
 using Assets._DDNetSharedScripts;
-using Assets._DDNetSharedScripts.CardsCore.SpecialEffectData;
-using Assets._DDNetSharedScripts.Enums;
-using Assets._DDNetSharedScripts.Resource;
-using Assets.Scripts.Visual;
 using ddNet.BaseLogic.Mechanics.ELO_Rating;
+using ddNet.Logic.ABV.Model;
 
 namespace Assets.Scripts.Commands
 {
@@ -38,6 +28,62 @@ namespace Assets.Scripts.Commands
         public string MessageAsString()
         {
             return String.Empty;
+        }
+
+        /// <summary>
+        /// Opens the game screen on the stored game. A game that is under way is set back one step
+        /// and that step's moves are replayed, so the screen shows them happen; then the game's
+        /// state (end screen, open prompt or work phase) is shown.
+        /// </summary>
+        public Promise<Exception> Execute()
+        {
+            var def = new Deferred<Exception>();
+            try
+            {
+                SoundManager.Instance.Stop("Theme");
+                SoundManager.Instance.StartPlayingGameMusic();
+                LoadingBlockerManager.Instance.HideBlock();
+                zfTransitionQueueManager.Instance.Play("ToLoadingScreen", () =>
+                {
+                    try
+                    {
+                        AdditonalSetup();
+                        MenuScreenManagerBase<TGame, TPlayer, TStatistics>.Instance.gameObject.SetActive(false);
+                        MainGameScreenManager.Instance.gameObject.SetActive(true);
+                        MainGameScreenManager.Instance.Reloading = true;
+                        // Setting back keeps the last step's moves, which are then replayed.
+                        var replay = new List<ddNetMessageBase>();
+                        if (CheckIfReloading() && SetToPreviousState())
+                        {
+                            replay = ((Game)(object)game).TurnSteps.FindLast(step => step.Actions.Count > 0).Actions;
+                        }
+                        MainGameScreenManager.Instance.InitGameScreen(true, false, game.Id).Done(() =>
+                        {
+                            zfTransitionQueueManager.Instance.Play("PlayStart", () =>
+                            {
+                                MainGameScreenManager.Instance.UpdateHUDInfos(true).Done(() =>
+                                {
+                                    DoReplay(0, replay, () =>
+                                    {
+                                        MainGameScreenManager.Instance.Reloading = false;
+                                        DisplayReloadedGame();
+                                        def.Resolve();
+                                    });
+                                });
+                            });
+                        });
+                    }
+                    catch (Exception e)
+                    {
+                        def.Reject(e);
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                def.Reject(e);
+            }
+            return def.Promise();
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ddNet.BaseLogic.ddNetMessaging.Signals.Commands;
 using ddNet.Logic.ABV.Messages.Signals.ToServer;
 using Promises;
 using System;

@@ -9,15 +9,12 @@ using ddNet.Logic.ABV.Model;
 using Promises;
 using GalleLix.Util;
 using _GarvoVoLibs;
-using ddNet.BaseLogic.Profile;
 using Assets._GarvoVoLibs.Net;
 using UnifiedIO;
 using I2.Loc;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
 using ddNet.BaseLogic.BaseModel;
-using ddNet.BaseLogic.ddNetMessaging.Signals.Rts;
-using ddNet.GameLibrary.ABV;
 
 namespace Assets.Scripts.GameScreen
 {

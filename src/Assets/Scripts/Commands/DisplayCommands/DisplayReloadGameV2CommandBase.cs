@@ -1,34 +1,16 @@
 using System;
 using System.Collections.Concurrent;
 using Assets._DDNetSharedScripts.Analytics;
-using Assets._DDNetSharedScripts.CardsCore;
-using Assets._DDNetSharedScripts.CardsCore.SpecialityTypes;
-using Assets._DDNetSharedScripts.MessageManagerNamespace;
-using Assets._DDNetSharedScripts.Models;
 using Assets.Scripts.Bridges;
 using Assets.Scripts.Commands;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.GameScreen;
-using Assets.Scripts.GameScreen.Controllers;
-using Assets.Scripts.GameScreen.Controllers.PlayerController;
-using Assets.Scripts.GameScreen.Dialogues;
-using Assets.Scripts.LocalPlayer;
-using Assets.Scripts.Matching;
-using Assets.Scripts.Visual.Competition;
 using Promises;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.Mechanics.ELO_Rating;
-using ddNet.Logic.Base.Bases;
 using ddNet.Logic.Base.ddNetMessaging;
 using UnityEngine;
 using Assets._DDNetSharedScripts;
-using Assets._DDNetSharedScripts.CardsCore.SpecialEffectData;
-using Assets._DDNetSharedScripts.DataClasses.Server;
-using Assets._DDNetSharedScripts.Enums;
-using Assets._DDNetSharedScripts.Interfaces;
-using Assets._DDNetSharedScripts.Resource;
-using ddNet.Logic.WebApi.Models;
-using LPAction = ddNet.Logic.Base.Bases.LPAction;
 
 namespace Assets.Scripts.Commands.DisplayCommands
 {
@@ -58,6 +40,8 @@ namespace Assets.Scripts.Commands.DisplayCommands
 		{
 			return String.Empty;
 		}
+
+		public abstract Promise<Exception> Execute();
 
 		protected abstract void HandleReloadMessageManagerMessage(ddNetMessageBase action);
 

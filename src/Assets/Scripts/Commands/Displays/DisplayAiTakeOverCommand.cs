@@ -31,7 +31,7 @@ namespace Assets.Scripts.Commands.Displays
 	                    MessageManager.Instance);
                     // Only when the local-player set holds this id does the end-game screen open
                     // and exit.
-                    if (GameHolderBase<Game, Player, Statistics>.@_.Games[this.gameId].LocalPlayers.Contains(this.gameId))
+                    if (GameHolderBase<Game, Player, Statistics>.@_.Games[this.gameId].LocalPlayers.Contains(this._takeOverId))
 	                {
 		                zfMonoBehaviourSingleton<ScoresManager>.Instance.Init(GameHolderBase<Game, Player, Statistics>._.GetCurrentGameData().Data, true);
 		                MainGameScreenManager._.DisplayEndGame();

@@ -35,8 +35,8 @@ namespace Assets.Scripts.Commands.Displays {
             var gamedata = new GameData<Game, Player, Statistics> { Data = GameLogicController.CreateNewGame(GameType.Replay, pidnampic, data.GameId, 30, data1.FarmFieldExpansions, data1.StallStallungen, data1.FutterTrogCount, data1.RoundAmount, data1.WorkersAmount, data1.SelectedBuildings), IsLocal = true, AiPlayers = new List<System.Guid>(), LocalPlayers = new List<System.Guid>() };
             // The local identity becomes a local player only if it took part in the recorded
             // match. Otherwise the replay is watched with no local player.
-            if (gamedata.Data.Players.ContainsKey(Assets.Scripts.ddNetIdentityManager._.ddNetId)) {
-                gamedata.LocalPlayers.Add(Assets.Scripts.ddNetIdentityManager._.ddNetId);
+            if (gamedata.Data.Players.ContainsKey(ddNetIdentityManager._.ddNetId)) {
+                gamedata.LocalPlayers.Add(ddNetIdentityManager._.ddNetId);
             }
             MainGameScreenManager._.AdditionalCanvas.SetActive(true);
             return gamedata;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.AIBehave;
 using Assets.Scripts.AIBehaveRuntime;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.MatchMaking;

@@ -3,6 +3,8 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
     using System;
     using BestHTTP.SignalR.Hubs;
     using ddNet.BaseLogic.ddNetMessaging.Signals;
+    using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
+    using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
     using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
     using Promises;
 
@@ -42,6 +44,63 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
         public Promise<EmptySignal> JoinQueue(JoinQueueSignal signal)
         {
             return Execute<EmptySignal, JoinQueueSignal>("JoinQueue", signal, Guid.NewGuid());
+        }
+
+        /// <summary>One of the player's games as the server holds it.</summary>
+        public Promise<TGameReply> Game(GameSignal signal)
+        {
+            return Execute<TGameReply, GameSignal>("Game", signal, Guid.NewGuid());
+        }
+
+        /// <summary>The player's running games and the ended games not archived yet.</summary>
+        public Promise<TMyGamesReply> MyGames(EmptySignal signal)
+        {
+            return Execute<TMyGamesReply, EmptySignal>("MyGames", signal, Guid.NewGuid());
+        }
+
+        /// <summary>As MyGames, asked for the feed session the signal names.</summary>
+        public Promise<TMyGamesReply> MyGamesStreamingWithoutSerialization(GuidSignal sessionId)
+        {
+            return Execute<TMyGamesReply, GuidSignal>("MyGamesStreamingWithoutSerialization", sessionId, Guid.NewGuid());
+        }
+
+        /// <summary>The chat thread of the game the signal names.</summary>
+        public Promise<ChatThreadSignal> RequestChatThreadForGame(GuidSignal gameId)
+        {
+            return Execute<ChatThreadSignal, GuidSignal>("RequestChatThreadForGame", gameId, Guid.NewGuid());
+        }
+
+        /// <summary>
+        /// Claims the game the signal names: the opponent's turn time has run out, so the player
+        /// wins. The server refuses while the time has not run out.
+        /// </summary>
+        public Promise<EmptySignal> EndGameBecauseOfDueTime(GuidSignal gameId)
+        {
+            return Execute<EmptySignal, GuidSignal>("EndGameBecauseOfDueTime", gameId, Guid.NewGuid());
+        }
+
+        /// <summary>Takes the ended game the signal names out of the player's lists.</summary>
+        public Promise<EmptySignal> ArchiveGame(GuidSignal gameId)
+        {
+            return Execute<EmptySignal, GuidSignal>("ArchiveGame", gameId, Guid.NewGuid());
+        }
+
+        /// <summary>The settings (as JSON) of the games the ranked queue makes.</summary>
+        public Promise<StringSignal> GetAdditionalGameDataAsJson(EmptySignal signal)
+        {
+            return Execute<StringSignal, EmptySignal>("GetAdditionalGameDataAsJson", signal, Guid.NewGuid());
+        }
+
+        /// <summary>The statistics of the account the signal names, in this game.</summary>
+        public Promise<StatisticsReplySignal> Statistics(GuidSignal accountId)
+        {
+            return Execute<StatisticsReplySignal, GuidSignal>("Statistics", accountId, Guid.NewGuid());
+        }
+
+        /// <summary>The rank of the account the signal names, in this game.</summary>
+        public Promise<RankingReplySignal> Ranking(GuidSignal accountId)
+        {
+            return Execute<RankingReplySignal, GuidSignal>("Ranking", accountId, Guid.NewGuid());
         }
     }
 }

@@ -30,5 +30,11 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
         {
             return garvoVoSignalRHubRunner.Run<ChatThreadSignal>(this, "RequestNotificationsThreadForUser", gamePrefix);
         }
+
+        /// <summary>The player does not keep the replay of the ended game the signal names.</summary>
+        public Promise<EmptySignal> RemoveReplayFromAccount(RemoveReplayFromAccountSignal signal)
+        {
+            return garvoVoSignalRHubRunner.Run<EmptySignal>(this, "RemoveReplayFromAccount", signal);
+        }
     }
 }

@@ -279,6 +279,7 @@ namespace ddNet.Logic.ABV.Controllers
                 field.RessourcePool = new RessourcePool();
                 mm.DisplayTransferRessourcePool(pool, targetField, playerId);
                 player.Farm.RessourcePool.Add(pool);
+                player.Collected.Count(pool.Ressources, pool.Animals);
                 var ressources = pool.GetNonZeroRessources();
                 if (ressources.Count > 0)
                 {
@@ -386,6 +387,7 @@ namespace ddNet.Logic.ABV.Controllers
                         player.Farm.RessourcePool.Animals[kind] += 1;
                     }
                 }
+                player.Collected.Count(null, newAnimals);
                 mm.DisplayBreeding(newAnimals, player.Id, true);
             }
         }
@@ -618,6 +620,7 @@ namespace ddNet.Logic.ABV.Controllers
             }
             game.MetaGameInfos.GameEnded = true;
             game.MetaGameInfos.WinnerId = winner;
+            ReportAchievements(game, mm);
             mm.DisplayEndGame(one.ABVScoreDetail, two.ABVScoreDetail, one.Score, two.Score, winner,
                 surrendered == Guid.Empty, surrendered != Guid.Empty);
         }

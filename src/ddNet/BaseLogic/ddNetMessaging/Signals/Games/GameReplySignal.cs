@@ -5,5 +5,6 @@ namespace ddNet.BaseLogic.ddNetMessaging.Signals.Games
     /// </summary>
     public class GameReplySignal<G>
     {
+        public G Game { get; set; }
     }
 }

@@ -36,6 +36,7 @@ namespace ddNet.Logic.ABV.Model.Actions
                 return AnswerResult.Refused;
             }
             player.Farm.RessourcePool.Animals[animal] += Amount;
+            player.Collected.Count(null, new Dictionary<AnimalType, int> { { animal, Amount } });
             mm.DisplayPlayerEarnAnimal(animal, player.Id, Amount);
             return AnswerResult.Finished;
         }

@@ -36,6 +36,7 @@ namespace ddNet.Logic.ABV.Model.Actions
             int held;
             pool.TryGetValue(ressource, out held);
             pool[ressource] = held + Amount;
+            player.Collected.Count(new Dictionary<RessourceType, int> { { ressource, Amount } }, null);
             mm.DisplayPlayerEarnRessource(new Dictionary<RessourceType, int> { { ressource, Amount } }, player.Id);
             return AnswerResult.Finished;
         }

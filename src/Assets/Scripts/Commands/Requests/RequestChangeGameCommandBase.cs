@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Commands.Displays;
+using Assets.Scripts.GameScreen;
+using ddNet.BaseLogic.BaseModel;
+using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
+using ddNet.Logic.ABV.Model;
+using Promises;
+
+namespace Assets.Scripts.Commands.Requests
+{
+    /// <summary>
+    /// Opens one of the player's games in place of the open one (a tile of the running-games
+    /// list, "go to next game"). An online game is asked of the server, so it is opened as the
+    /// server holds it; a local game is taken from the game holder. A game that has not begun is
+    /// started as a new one; any other is reloaded (set back to its last step, which is replayed).
+    /// </summary>
+    public abstract class RequestChangeGameCommandBase : ICommand
+    {
+        protected Guid gameId;
+
+        protected RequestChangeGameCommandBase(Guid gameid)
+        {
+            this.gameId = gameid;
+        }
+
+        /// <summary>
+        /// The game's own setup of the game about to open; it makes sure the holder has an entry
+        /// for it.
+        /// </summary>
+        protected abstract void AdditionalGameSetupStep(IBaseGameBase game);
+
+        public string MessageAsString()
+        {
+            return string.Empty;
+        }
+
+        public Promise<Exception> Execute()
+        {
+            var def = new Deferred<Exception>();
+            try
+            {
+                GameData<Game, Player, Statistics> held;
+                if (GameHolder.Instance.Games.TryGetValue(this.gameId, out held) && held.IsLocal)
+                {
+                    Open(held.Data);
+                    def.Resolve();
+                }
+                else
+                {
+                    MessageManager.GameHub.Game(new GameSignal { GameId = this.gameId })
+                        .Done(reply =>
+                        {
+                            try
+                            {
+                                Open(reply.Game);
+                                def.Resolve();
+                            }
+                            catch (Exception e)
+                            {
+                                def.Reject(e);
+                            }
+                        })
+                        .Fail(() => def.Reject(new Exception("The server did not give the game " + this.gameId)));
+                }
+            }
+            catch (Exception e)
+            {
+                def.Reject(e);
+            }
+            return def.Promise();
+        }
+
+        private void Open(Game game)
+        {
+            AdditionalGameSetupStep(game);
+            var holder = GameHolder.Instance;
+            var gameData = holder.Games[game.Id];
+            gameData.Data = game;
+            if (!gameData.IsLocal)
+            {
+                // Online, the signed-in player is the one who moves at this device.
+                gameData.LocalPlayers = new List<Guid>();
+                if (game.Players.ContainsKey(ddNetIdentityManager.Instance.ddNetId))
+                {
+                    gameData.LocalPlayers.Add(ddNetIdentityManager.Instance.ddNetId);
+                }
+            }
+
+            // The open game is left: a local one is saved, its queued commands and its farms go.
+            if (holder.CurrentGameGuid != Guid.Empty)
+            {
+                MainGameScreenManager.Instance.SaveLocalGame();
+                MessageManager.Instance.EmptyQueues();
+                MainGameScreenManager.Instance.LeftPlayArea.ClearAll();
+                MainGameScreenManager.Instance.RightPlayArea.ClearAll();
+            }
+            holder.CurrentGameGuid = game.Id;
+            LPManager.Instance.CurrentGameID = game.Id;
+            LPManager.Instance.CurrentGameIsLocal = gameData.IsLocal;
+
+            if (game.CurrentRound == -1)
+            {
+                MessageManager.Instance.TryDisplay(new DisplayReadyToPlayCommand(game.Id));
+            }
+            else
+            {
+                MessageManager.Instance.TryDisplay(new DisplayReloadGameCommand(game, gameData.IsLocal));
+            }
+        }
+    }
+}

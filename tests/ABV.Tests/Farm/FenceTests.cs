@@ -1,0 +1,70 @@
+using System.Linq;
+using Assets.Scripts.GameScreen;
+using ddNet.Logic.ABV.Model;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace ABV.Tests.Farm
+{
+    public class FenceTests
+    {
+        /// <summary>
+        /// The fence field, answered "no" to the expansion: fences are dragged or tapped onto
+        /// borders, previewed with their cost, and stand on the farm once confirmed.
+        /// </summary>
+        static (FarmGame game, int first, int second) StartFences()
+        {
+            var game = FarmGame.Start(me => me.Farm.RessourcePool.Ressources[RessourceType.Wood] = 2);
+            game.TakeField(ActionFieldType.EarnFarmFields);
+            YesNoActionPanelManager.Instance.NoClicked();
+            Host.Wait(2);
+            var open = game.Me.Farm.FarmFieldBorders.Values.Where(b => !b.Occupied && !game.FenceShown(b.Id)).Select(b => b.Id).ToList();
+            return (game, open[0], open[1]);
+        }
+
+        static void PlaceTwo(FarmGame game, int first, int second)
+        {
+            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(BorderPlacementManager.Instance), game.Border(first));
+            FarmGame.Click(game.Border(second));
+        }
+
+        [Fact]
+        public void FencesAreDraggedOrTappedPreviewedAndPaidOnConfirm()
+        {
+            var (game, first, second) = StartFences();
+
+            PlaceTwo(game, first, second);
+            Assert.True(game.FenceShown(first) && game.FenceShown(second));
+            // One own fence is free, the second costs a wood: the side panel shows both.
+            var shown = Host.Execute("show");
+            Assert.Contains("Wood \"2 - 1\"", shown);
+            Assert.Contains("Border \"1 - 2\"", shown);
+
+            game.Confirm();
+            Assert.True(game.Me.Farm.FarmFieldBorders[first].Occupied && game.Me.Farm.FarmFieldBorders[second].Occupied);
+            Assert.Equal(1, game.Me.Farm.RessourcePool.Ressources[RessourceType.Wood]);
+            Assert.True(game.FenceShown(first) && game.FenceShown(second));
+        }
+
+        /// <summary>The farm, the fence panel and the side panel as drawn.</summary>
+        static string Screen(FarmGame game)
+        {
+            return FarmGame.Shown(game.MyFarm) + FarmGame.Shown(BorderPlacementManager.Instance) + FarmGame.Shown(MainGameScreenManager.Instance.LeftPlayerInfos);
+        }
+
+        [Fact]
+        public void UndoTakesBackEveryFenceOfThePrompt()
+        {
+            var (game, first, second) = StartFences();
+            var before = Screen(game);
+            PlaceTwo(game, first, second);
+
+            game.Undo();
+            Assert.Equal(before, Screen(game));
+            Assert.False(game.FenceShown(first) || game.FenceShown(second));
+            PlaceTwo(game, first, second);
+            game.Confirm();
+            Assert.Equal(1, game.Me.Farm.RessourcePool.Ressources[RessourceType.Wood]);
+        }
+    }
+}

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ABV.Tests.Online;
+using Assets._DDNetSharedScripts.Analytics;
+using Assets._DDNetSharedScripts.IAP;
+using Billing;
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
+using Example;
+using Stores;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ABV.Tests.Store
+{
+    public class StoreTests : IDisposable
+    {
+        private static readonly List<string> Expansion = BuildingController.GetExpansion1Buildings();
+
+        private static readonly BuildingType[] BaseBuildings =
+        {
+            BuildingType.Fachwerkhaus, BuildingType.Liegestallung, BuildingType.Kehlhof, BuildingType.Bauschreinerei
+        };
+
+        public void Dispose()
+        {
+            Example.Scene.ServerUrl = null;
+        }
+
+        [Fact]
+        public void WithNothingBoughtTheAddOnsOpenTheStoreAndContinueStartsABaseGame()
+        {
+            SceneFixture.Start();
+            // A setting left from before cannot pass the purchase check.
+            PlayerPrefs.SetInt("Expansion1Selected", 1);
+            PlayerPrefs.SetInt("CustomSelected", 1);
+            Host.Execute("call ABVNewGameManager.LocalClicked");
+
+            Assert.True(Active("Expansion1PurchaseText"));
+            Assert.True(Active("CustomPurchaseText"));
+            Assert.False(Active("Expansion1CheckBox"));
+            Assert.False(Active("CustomCheckBox"));
+
+            foreach (var box in new[] { "Expansion1Button", "CustomButton" })
+            {
+                Host.Execute("click " + box);
+                Host.Wait(2);
+                Assert.Equal("MenuToDLC", zfTransitionQueueManager.Instance.Current);
+                Assert.Single(Entries());
+            }
+            Assert.False(Active("Expansion1Checkmark"));
+            Assert.False(Active("CustomPanel"));
+
+            Host.Execute("call ABVNewGameManager.ClickContinue");
+            var game = StartedGame();
+            Assert.Equal(4, game.EarnFarmFieldsLeft);
+            Assert.Equal(4, game.StallStallungLeft);
+            Assert.Equal(BaseBuildings.OrderBy(b => b), game.AvailableBuildings.OrderBy(b => b));
+        }
+
+        [Fact]
+        public void TheStoreListsTheProductUnpaidCancelsThePurchaseAndFindsNothingToRestore()
+        {
+            SceneFixture.Start();
+            // The product's picture is in the disk cache (the lookup's second place).
+            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "iapcache", StoreScene.Expansion1 + ".preview.png"), Png(3, 2));
+            Host.Execute("call MenuManager.DLCClicked");
+
+            var entry = Entries().Single();
+            Assert.Equal("Expansion", entry.Title.text);
+            Assert.Equal(3, entry.Image.texture.width);
+            Assert.True(entry.BuyButton.gameObject.activeInHierarchy);
+            Assert.False(entry.OwnedMark.activeSelf);
+
+            Host.Execute("click #" + entry.BuyButton.gameObject.GetInstanceID());
+            Assert.Equal("UserCancelled", entry.Message.text);
+
+            var store = DLCManagerBase<Game, Player, Statistics>.Instance;
+            Host.Execute("click #" + store.restoreButton.gameObject.GetInstanceID());
+            Assert.Contains("NothingToRestore", store.StatusText.text);
+            Assert.Empty(Owned());
+            Assert.True(Entries().Single().BuyButton.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void WithTheExpansionOwnedItsBoxTogglesAndItsGameHasAllItsBuildingsAndTheLargerFarm()
+        {
+            using (BillingService.MarkOwnedForTest(StoreScene.Expansion1))
+            {
+                SceneFixture.Start();
+                Host.Execute("call ABVNewGameManager.LocalClicked");
+                Assert.True(Active("Expansion1CheckBox"));
+                Assert.False(Active("Expansion1PurchaseText"));
+
+                Host.Execute("click Expansion1Button");
+                Assert.True(Active("Expansion1Checkmark"));
+                Host.Execute("click Expansion1Button");
+                Assert.False(Active("Expansion1Checkmark"));
+                Host.Execute("click Expansion1Button");
+
+                Host.Execute("call ABVNewGameManager.ClickContinue");
+                var game = StartedGame();
+                Assert.Equal(5, game.EarnFarmFieldsLeft);
+                Assert.Equal(5, game.StallStallungLeft);
+                Assert.Equal(BaseBuildings.Length + Expansion.Count, game.AvailableBuildings.Count);
+            }
+        }
+
+        [Fact]
+        public void WithTheExpansionOwnedTheCustomPanelCountsToFourAndItsGameHasTheChosenBuildings()
+        {
+            using (BillingService.MarkOwnedForTest(StoreScene.Expansion1))
+            {
+                SceneFixture.Start();
+                Host.Execute("call ABVNewGameManager.CustomClicked");
+                Host.Execute("click CustomButton");
+                Host.Wait(1);
+                var amount = Host.Find("CustomSelectedAmount").GetComponent<Text>();
+                var buttons = UnityEngine.Object.FindObjectsOfType<SpecialBuildingChoiceButton>()
+                    .Where(b => b.gameObject.activeInHierarchy && b.transform.parent.name == "CustomPanel").Take(4).ToList();
+                Assert.Equal(4, buttons.Count);
+
+                foreach (var button in buttons.Take(3))
+                {
+                    Host.Execute("click #" + button.gameObject.GetInstanceID());
+                }
+                Assert.Equal("3", amount.text);
+                Assert.Equal(Color.red, amount.color);
+                Host.Execute("click #" + buttons[3].gameObject.GetInstanceID());
+                Assert.Equal("4", amount.text);
+                Assert.Equal(Color.green, amount.color);
+
+                Host.Execute("call ABVNewGameManager.CloseCustom");
+                Assert.True(Active("CustomCheckmark"));
+                Host.Execute("call ABVNewGameManager.ClickContinue");
+                var game = StartedGame();
+                Assert.Equal(5, game.EarnFarmFieldsLeft);
+                var chosen = buttons.Select(b => (BuildingType)Enum.Parse(typeof(BuildingType), b.name));
+                Assert.Equal(BaseBuildings.Concat(chosen).OrderBy(b => b), game.AvailableBuildings.OrderBy(b => b));
+            }
+        }
+
+        [Fact]
+        public void StartingALocalGameSendsTheAnalyticsEventOnlyOnceTheNetIsVerified()
+        {
+            using (var server = new OnlineServer())
+            {
+                OnlineServer.StartScene(server.Url);
+                // The check of the server address has not answered yet: this game sends nothing.
+                Assert.NotEqual(InternetReachabilityVerifier.Status.NetVerified, InternetReachabilityVerifier.Instance.status);
+                Host.Execute("call ABVNewGameManager.ClickContinue");
+                Assert.True(OnlineServer.RunUntil(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified, 10f));
+                Host.Wait(1);
+                Assert.Equal(0, server.Read(s => s.Events.Count));
+
+                Host.Execute("call ABVNewGameManager.ClickContinue");
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Events.Count) > 0, 10f));
+                var sent = server.Read(s => s.Events.Single());
+                Assert.Equal("ABVGameCreatedEvent", sent.Key);
+                Assert.Equal(AnalyticsManager.GetDeviceId(), (string)sent.Value["DeviceId"]);
+                Assert.False((bool)sent.Value["Expansion1"]);
+            }
+        }
+
+        private static bool Active(string name)
+        {
+            return Host.Find(name) != null;
+        }
+
+        private static List<ABVDLC> Entries()
+        {
+            return UnityEngine.Object.FindObjectsOfType<ABVDLC>().Where(e => e.gameObject.activeInHierarchy).ToList();
+        }
+
+        private static List<IAPProduct> Owned()
+        {
+            List<IAPProduct> owned = null;
+            IAPStore.Instance.MyOfflineIAPS().Done(result => owned = result.OwnedProducts());
+            return owned;
+        }
+
+        /// <summary>The game the menu has started, once it is the current game.</summary>
+        private static Game StartedGame()
+        {
+            var holder = GameHolderBase<Game, Player, Statistics>.Instance;
+            Assert.True(OnlineServer.RunUntil(() => holder.GetCurrentGameData() != null, 10f));
+            return holder.GetCurrentGameData().Data;
+        }
+
+        /// <summary>The start of a PNG image of that size (its signature and header chunk).</summary>
+        private static byte[] Png(int width, int height)
+        {
+            var bytes = new byte[33];
+            new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(bytes, 0);
+            BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(bytes, 16);
+            BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(bytes, 20);
+            return bytes;
+        }
+    }
+}
