@@ -12,11 +12,16 @@ namespace Example
         public static void Main(string[] args)
         {
             var dataFolder = Environment.GetEnvironmentVariable("ABV_DATA") ?? "abv-data";
+            Scene.ServerUrl = Environment.GetEnvironmentVariable("ABV_SERVER");
             for (var i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--data")
                 {
                     dataFolder = args[i + 1];
+                }
+                if (args[i] == "--server")
+                {
+                    Scene.ServerUrl = args[i + 1];
                 }
             }
             Host.Reset(dataFolder);

@@ -1,5 +1,9 @@
+using System.Linq;
+using Assets.Scripts.Commands.Displays;
+using Assets.Scripts.GameScreen;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -10,6 +14,9 @@ namespace Example
     /// </summary>
     public static class Scene
     {
+        /// <summary>The server address setting (`--server URL` or ABV_SERVER).</summary>
+        public static string ServerUrl;
+
         public static void Build()
         {
             var prefabs = new GameObject("Prefabs");
@@ -22,6 +29,147 @@ namespace Example
             camera.AddComponent<AspectToSizeFitter>();
 
             BuildVillageLife(prefabs.transform);
+            BuildServices(prefabs.transform);
+            var intro = BuildIntro();
+            var menu = BuildMenu(prefabs.transform);
+            var game = BuildGameScreen(prefabs.transform);
+            BuildTransitions(intro, menu, game);
+        }
+
+        /// <summary>
+        /// The managers without a screen of their own: game data, messages, AI, sound, settings,
+        /// the connection to the server and the panels shown above every screen.
+        /// </summary>
+        private static void BuildServices(Transform prefabs)
+        {
+            Add<GameHolder>("GameHolder");
+            Add<MessageManager>("MessageManager");
+            Add<SoundManager>("SoundManager");
+            Add<ParameterHolder>("ParameterHolder");
+            Add<OptionsManager>("OptionsManager");
+            Add<ReplayManager>("ReplayManager");
+            Add<ProfilePicsRepo>("ProfilePicsRepo");
+            Add<ServerTimeHolder>("ServerTimeHolder");
+            Add<AccountInformationHolder>("AccountInformationHolder");
+            Add<ddNetIdentityManager>("IdentityManager");
+            Add<WebServiceHelper>("WebServiceHelper").ServerUrl = ServerUrl;
+            var lp = Add<LPManager>("LPManager");
+            lp.CurrentBundleVersion = 1;
+            lp.CurrentddNetVersion = 1;
+            lp.CurrentGameIsLocal = false;
+            var sr = Add<SRManager>("SRManager");
+            sr.HubCallTimeout = 30;
+            sr.HubCallRetries = 2;
+            sr.HubCallRetryWaitTime = 2;
+            Add<ChatThreadsManager>("ChatThreadsManager");
+            Add<ProfileRepo>("ProfileRepo");
+            Add<ScoresManager>("ScoresManager");
+            Add<GameChatManager>("GameChatManager");
+            Add<GameOverlaysManager>("GameOverlaysManager");
+            Add<YesNoActionPanelManager>("YesNoActionPanel");
+            Add<LoadingBlockerManager>("LoadingBlocker");
+            Add<GoToNextGameManager>("GoToNextGame").gameObject.AddComponent<Button>();
+            Add<ABVTopPanelManager>("TopPanel");
+            Add<TutorialMenuManager>("TutorialMenu");
+            Add<TutorialScreenManager>("TutorialScreen").gameObject.AddComponent<zfUGUITweener>();
+
+            // The AI opponents: the tutorial's template AI first, the playing AI where the holder's
+            // default selection (4) points.
+            var ais = new[] { "TemplateAI", "TestAI", "TestAI", "HannoAI", "HannoAI" }.Select((name, i) =>
+            {
+                var ai = new GameObject(name + i);
+                ai.transform.SetParent(prefabs);
+                if (i == 0) ai.AddComponent<TemplateAIObject>().Templates = new[] { TutorialOpponent };
+                else if (name == "TestAI") ai.AddComponent<TestAIObject>();
+                else ai.AddComponent<HannoAIObject>();
+                return ai;
+            }).ToArray();
+            Add<AIHolder>("AIHolder").AIPrefabs = ais;
+
+            StoreScene.Build(prefabs, ServerUrl);
+            AccountScene.Build();
+        }
+
+        /// <summary>The tutorial opponent's moves: fields the tutorial never asks the player to take.</summary>
+        private const string TutorialOpponent = "HorseSheep\nFortress\nSpecialBuilding";
+
+        private static GameObject mainMenu, newGamePage, storePage;
+
+        /// <summary>The first screen: the product logo and a click to continue.</summary>
+        private static ABVIntroManager BuildIntro()
+        {
+            var intro = Add<ABVIntroManager>("Intro");
+            intro.ProductLogo = Child("ProductLogo", intro.transform).AddComponent<CanvasGroup>();
+            intro.MenuMask = Child("MenuMask", intro.transform);
+            intro.MenuMask.SetActive(false);
+            Wire(Child("Continue", intro.transform).AddComponent<Button>(), intro, "ContinueClicked");
+            return intro;
+        }
+
+        /// <summary>The menu: its backgrounds and the main page with the ways into a game.</summary>
+        private static MenuManager BuildMenu(Transform prefabs)
+        {
+            var menu = Add<MenuManager>("Menu");
+            menu.AdditionalBackgrounds = Child("AdditionalBackgrounds", menu.transform);
+            var main = Child("MainMenu", menu.transform);
+            main.SetActive(false);
+            mainMenu = main;
+            var newGame = Object.FindObjectOfType<NewGameManager>();
+            Wire(Child("LocalGame", main.transform).AddComponent<Button>(), newGame, "LocalClicked");
+            Wire(Child("TwoPlayers", main.transform).AddComponent<Button>(), newGame, "CustomClicked");
+            Wire(Child("RunningGames", main.transform).AddComponent<Button>(), menu, "RunningClicked");
+            Wire(Child("Store", main.transform).AddComponent<Button>(), menu, "DLCClicked");
+            Wire(Child("ContinueNewGame", newGame.transform).AddComponent<Button>(), newGame, "ClickContinue");
+            newGamePage = newGame.gameObject;
+            storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
+            // Both pages wake with the scene; entering the menu hides them.
+            return menu;
+        }
+
+        /// <summary>
+        /// The game screen: its manager, and under its additional canvas the farms, the village and
+        /// the panels of a running game; the end screen.
+        /// </summary>
+        private static MainGameScreenManager BuildGameScreen(Transform prefabs)
+        {
+            var game = Add<MainGameScreenManager>("GameScreen");
+            game.AdditionalCanvas = Child("AdditionalCanvas", game.transform);
+            Add<MovementLayerManager>("MovementLayer");
+            FarmScene.Build(game.AdditionalCanvas.transform, prefabs, game);
+            var end = Add<EndGameScreenManager>("EndGameScreen");
+            end.gameObject.AddComponent<zfUGUITweener>();
+            foreach (var side in new[] { "playerOne", "playerTwo" })
+            {
+                Host.Set(end, side + "RankImages", Enumerable.Range(0, AccountScene.Ranks)
+                    .Select(rank => Child(side + "Rank" + rank, end.transform).AddComponent<Image>()).ToArray());
+            }
+            return game;
+        }
+
+        /// <summary>
+        /// The screen changes the code asks for by name, with what each shows and hides.
+        /// </summary>
+        private static void BuildTransitions(ABVIntroManager intro, MenuManager menu, MainGameScreenManager game)
+        {
+            var transitions = Add<zfTransitionQueueManager>("Transitions");
+            transitions.gameObject.AddComponent<Canvas>();
+            var main = mainMenu;
+            var newGame = newGamePage;
+            var store = storePage;
+            transitions.Transitions = new[]
+            {
+                Transition("ExitSideBars", new GameObject[0], new[] { intro.gameObject }),
+                Transition("EnterMenu", new[] { main }, new[] { newGame, store }),
+                Transition("MenuToCustomSetup", new[] { newGame }, new[] { main }),
+                Transition("MenuToDLC", new[] { store }, new[] { main, newGame }),
+                Transition("MenuToRunning", new GameObject[0], new[] { main, newGame, store }),
+                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store }),
+            };
+        }
+
+        private static zfTransitionQueueManager.Transition Transition(string name, GameObject[] show, GameObject[] hide)
+        {
+            return new zfTransitionQueueManager.Transition { Name = name, Duration = 0.5f, Show = show, Hide = hide };
         }
 
         /// <summary>
@@ -60,6 +208,27 @@ namespace Example
             }
 
             new GameObject("Chimney Smoke").AddComponent<SelfDespawn>().lifeTime = 3f;
+        }
+
+        private static T Add<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
+        private static GameObject Child(string name, Transform parent)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            return go;
+        }
+
+        /// <summary>
+        /// A scene button wired to a public method of a script, as its persistent listener is.
+        /// </summary>
+        private static void Wire(Button button, Component target, string method)
+        {
+            button.onClick.AddListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(
+                typeof(UnityEngine.Events.UnityAction), target, method));
         }
     }
 }

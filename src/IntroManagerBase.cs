@@ -78,6 +78,15 @@ public abstract class IntroManagerBase<G, P, S> : zfMonoBehaviourSingleton<Intro
         LoadComplete();
     }
 
+    /// <summary>
+    /// Ends the intro at once and continues (a push notification was opened while it ran).
+    /// </summary>
+    public void SkipAll()
+    {
+        Skipped();
+        ContinueClicked();
+    }
+
     private void LoadComplete()
     {
         if (acceptcontinue)

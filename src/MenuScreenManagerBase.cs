@@ -64,6 +64,23 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     }
 
     /// <summary>
+    /// The menu's play button: shows the menu and opens the running games.
+    /// </summary>
+    public void PlayClicked()
+    {
+        FullyLoaded(false);
+        RunningClicked();
+    }
+
+    /// <summary>
+    /// Opens the game, which the game holder holds (a push notification named it).
+    /// </summary>
+    public void ReloadGame(G game)
+    {
+        MessageManager.Instance.RequestChangeGame(game.Id);
+    }
+
+    /// <summary>
     /// A game that is not open has changed (a move arrived for it): its entry in the running games
     /// list is refreshed.
     /// </summary>

@@ -1,18 +1,21 @@
 using _GarvoVoLibs;
+using UnityEngine;
 
 /// <summary>
-/// The bug report panel (its object is the panel): the player describes the fault and sends it;
+/// The bug report panel: the player describes the fault and sends it;
 /// the client's recent log (and a local game's state) goes to the server with it.
 /// </summary>
 public class ReportBugManager : zfMonoBehaviourSingleton<ReportBugManager>
 {
+    public GameObject Panel;
+
     private string description = string.Empty;
 
     /// <summary>Opens the panel without waiting for the report.</summary>
     public void ShowWithoutPromise()
     {
         description = string.Empty;
-        gameObject.SetActive(true);
+        Panel.SetActive(true);
     }
 
     /// <summary>The description field's text changed.</summary>
@@ -29,12 +32,12 @@ public class ReportBugManager : zfMonoBehaviourSingleton<ReportBugManager>
     public void SendClicked()
     {
         Db.TryUploadLog(GameHolder.Instance.CurrentGameGuid, description, ParameterHolder.Instance.Prefix, false)
-            .Done(reply => gameObject.SetActive(false));
+            .Done(reply => Panel.SetActive(false));
     }
 
     /// <summary>The close button.</summary>
     public void CloseClicked()
     {
-        gameObject.SetActive(false);
+        Panel.SetActive(false);
     }
 }

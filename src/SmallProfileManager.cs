@@ -10,6 +10,9 @@ using UnityEngine.UI;
 /// </summary>
 public abstract class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfileManager>
 {
+    /// <summary>The profile's panel, shown by Init.</summary>
+    public GameObject Panel;
+
     public Text NameText;
     public RawImage ProfileImage;
     public Text ELOText;
@@ -45,7 +48,7 @@ public abstract class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfil
         bool showFriendButton, bool showAcceptRejectFriend)
     {
         ID = id;
-        gameObject.SetActive(true);
+        Panel.SetActive(true);
         NameText.text = name;
         ProfileImage.texture = null;
         ProfileManagerBase.GetProfileImage(imageUrl).Done(texture =>

@@ -1,6 +1,6 @@
 // Stand-in for the TrashMan object-pool plug-in: spawn hands out a pooled copy of a prefab (a new
-// one when the pool has none free), despawn puts it back inactive; objects that no pool made are
-// destroyed. The scene holds one TrashMan object; Instance is it while it lives.
+// one when the pool has none free), despawn puts it back inactive under the TrashMan object;
+// objects that no pool made are destroyed. The scene holds one TrashMan object; Instance is it while it lives.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,7 +58,12 @@ public class TrashMan : MonoBehaviour
         GameObject prefab;
         if (prefabOf.TryGetValue(go, out prefab) && prefab != null)
         {
+            if (free[prefab].Contains(go))
+            {
+                return;
+            }
             go.SetActive(false);
+            go.transform.SetParent(Instance != null ? Instance.transform : null, false);
             free[prefab].Push(go);
         }
         else

@@ -178,8 +178,8 @@ namespace UnityEngine.StandIn
                     case "show":
                         return Show();
                     case "click":
-                        if (words.Count != 2) return "error: usage: click OBJ";
-                        return Click(words[1]);
+                        if (words.Count < 2) return "error: usage: click OBJ";
+                        return Click(RestAfter(line, 1));
                     case "call":
                         if (words.Count < 2) return "error: usage: call Component.Method [ARG]";
                         return Call(words[1], words.Count > 2 ? RestAfter(line, 2) : null);

@@ -7,7 +7,9 @@ using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Model;
 using GameServer;
+using Assets.Scripts.GameScreen;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace ABV.Tests.Account
@@ -90,7 +92,7 @@ namespace ABV.Tests.Account
                 Assert.Equal("0", panel.Stone.text);
 
                 // The server does not know the account for a moment: the error is shown with a retry.
-                Account account = null;
+                GameServer.Account account = null;
                 server.Read(s => { account = s.Accounts[me]; return s.Accounts.Remove(me); });
                 profile.ProfileClicked();
                 var blocker = LoadingBlockerManager.Instance;
@@ -149,7 +151,9 @@ namespace ABV.Tests.Account
                 var display = AchievementsDisplayManager.Instance;
                 var holder = GameHolder.Instance;
 
-                Func<bool, Game> finish = local =>
+                // Ends a game of the two on this client; true when a notification comes up (the
+                // queue is worked off as the end screen does).
+                Func<bool, bool> finishShows = local =>
                 {
                     var game = NewGame(local ? GameType.Local : GameType.RANDOM, me, other);
                     var data = new GameData<Game, Player, Statistics> { Data = game, IsLocal = local };
@@ -157,19 +161,19 @@ namespace ABV.Tests.Account
                     holder.Games[game.Id] = data;
                     holder.CurrentGameGuid = game.Id;
                     GameLogicController.Surrender(game, other, MessageManager.Instance);
-                    OnlineServer.RunUntil(() => false, 1f);
-                    AchievementsManager.Instance.UnlockQueuedAchievements(true, false);
-                    return game;
+                    return OnlineServer.RunUntil(() =>
+                    {
+                        AchievementsManager.Instance.UnlockQueuedAchievements(true, false);
+                        return notifications.Panel.activeSelf;
+                    }, 3f);
                 };
 
                 // A local game unlocks nothing.
-                finish(true);
-                Assert.False(notifications.Panel.activeSelf);
+                Assert.False(finishShows(true));
                 Assert.False(display.AchievementSet("Noob"));
 
                 // The won ranked game: played one (Noob) and won a ranked one (ELOquent), each shown.
-                finish(false);
-                Assert.True(notifications.Panel.activeSelf);
+                Assert.True(finishShows(false));
                 Assert.Equal("Achievement unlocked: Noob", notifications.Text.text);
                 Assert.True(OnlineServer.RunUntil(() => notifications.Text.text == "Achievement unlocked: ELOquent", 10f));
                 Assert.True(OnlineServer.RunUntil(() => !notifications.Panel.activeSelf, 10f));
@@ -178,8 +182,7 @@ namespace ABV.Tests.Account
                 Assert.False(display.AchievementSet("Mason"));
 
                 // The next won game reaches the same: nothing is shown again.
-                finish(false);
-                Assert.False(notifications.Panel.activeSelf);
+                Assert.False(finishShows(false));
             }
         }
 
@@ -233,8 +236,45 @@ namespace ABV.Tests.Account
                 {
                     Assert.Contains(game.Id.ToString(), reader.ReadToEnd());
                 }
-                Assert.True(OnlineServer.RunUntil(() => !report.gameObject.activeSelf, 2f));
+                Assert.True(OnlineServer.RunUntil(() => !report.Panel.activeSelf, 2f));
             }
+        }
+
+        [Fact]
+        public void TheRateButtonIsOfferedOnceAndOpensTheRatingPage()
+        {
+            SceneFixture.Start();
+            Func<GameObject> surrenderedLocalGame = () =>
+            {
+                MenuManager.Instance.StartLocalGame(true);
+                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData() != null, 30f));
+                MainGameScreenManager.Instance.SurrenderClicked();
+                YesNoActionPanelManager.Instance.YesClicked();
+                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameEnded, 30f));
+                var rate = EndGameScreenManager.Instance.transform.Find("RateButton").gameObject;
+                Host.Wait(3f);
+                return rate;
+            };
+
+            var button = surrenderedLocalGame();
+            Assert.True(button.activeSelf);
+            var page = new StringWriter();
+            var error = Console.Error;
+            Console.SetError(page);
+            try
+            {
+                Assert.Equal("ok", Host.Execute("call EndGameScreenManager.RateUsClicked"));
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.Contains("[OpenURL] " + UniRate.Instance.RateURL, page.ToString());
+            Assert.False(button.activeSelf);
+
+            MainGameScreenManager.Instance.ToMainMenuClicked();
+            Host.Wait(3f);
+            Assert.False(surrenderedLocalGame().activeSelf);
         }
     }
 }

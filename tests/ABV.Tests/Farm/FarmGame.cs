@@ -20,11 +20,28 @@ namespace ABV.Tests.Farm
 
         public PlayerAreaManager MyFarm => MainGameScreenManager.Instance.GuidToPlayAreas[Me.Id];
 
-        /// <summary>Starts the game; setup may give the human resources before the first move.</summary>
-        public static FarmGame Start(Action<Player> setup = null)
+        /// <summary>
+        /// Starts the game (with the bought expansion's buildings, from the new-game panel, when
+        /// asked); setup may give the human resources before the first move.
+        /// </summary>
+        public static FarmGame Start(Action<Player> setup = null, bool expansion = false)
         {
-            SceneFixture.Start();
-            MenuManager.Instance.StartLocalGame(true);
+            if (!expansion)
+            {
+                SceneFixture.Start();
+                MenuManager.Instance.StartLocalGame(true);
+            }
+            else
+            {
+                using (Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1))
+                {
+                    // The new-game panel, with the bought expansion ticked.
+                    SceneFixture.Start();
+                    Assert.Equal("ok", Host.Execute("call ABVNewGameManager.LocalClicked"));
+                    Assert.Equal("ok", Host.Execute("click Expansion1Button"));
+                    Assert.Equal("ok", Host.Execute("call ABVNewGameManager.ClickContinue"));
+                }
+            }
             var game = new FarmGame();
             Until(() => GameHolder.Instance.GetCurrentGameData() != null && game.Game.CurrentPlayer == game.Me.Id
                         && MainGameScreenManager.Instance.InteractionType == InteractionType.Worker);
@@ -65,6 +82,30 @@ namespace ABV.Tests.Farm
             Confirm();
         }
 
+        /// <summary>Drags a worker onto a special-building slot and picks the building in the chooser.</summary>
+        public void ChooseBuilding(BuildingType building)
+        {
+            Drag(Piece<HUDObjectDragHandler>(WorkerPlacementManager.Instance), DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress]);
+            Piece<SpecialBuildingChoiceButton>(SpecialBuildingChooserManager.Instance).transform.parent.GetComponentsInChildren<SpecialBuildingChoiceButton>()
+                .Single(b => b.name.StartsWith(building + "BigHUD")).Clicked();
+            Host.Wait(3);
+        }
+
+        /// <summary>Ends the action and waits until the computer has played and it is the human's turn again.</summary>
+        public void EndActionAndWaitForTurn()
+        {
+            Click(MainGameScreenManager.Instance.EndTurnButton);
+            Until(() => Game.CurrentPlayer == Me.Id && MainGameScreenManager.Instance.InteractionType == InteractionType.Worker);
+        }
+
+        /// <summary>A free field of the farm away from the dwelling (not beside it).</summary>
+        public FarmField FarField => Me.Farm.FarmFields.Values.First(f => f.Building == BuildingType.EmptyFarm && !f.FutterTrog
+            && new[] { f.TopNeighbour(Me.Farm), f.BottomNeighbour(Me.Farm), f.LeftNeighbour(Me.Farm), f.RightNeighbour(Me.Farm) }
+                .All(n => n == null || n.Building != BuildingType.Wohnhuette));
+
+        /// <summary>Whether the field draws a building or trough of that prefab.</summary>
+        public bool Draws(int field, string prefab) => Field(field).Buildings.Any(b => b.name.StartsWith(prefab) && b.activeInHierarchy);
+
         /// <summary>Clicks the confirm button and lets the displays run.</summary>
         public void Confirm()
         {
@@ -99,6 +140,13 @@ namespace ABV.Tests.Farm
             var indent = lines[start].Length - lines[start].TrimStart().Length;
             return string.Join("\n", lines.Skip(start).TakeWhile((l, i) => i == 0 || l.Length - l.TrimStart().Length > indent)
                 .Select(l => System.Text.RegularExpressions.Regex.Replace(l, "#\\d+ ", "")));
+        }
+
+        /// <summary>Sheep standing on the field (the game's data is read afresh: the screen may replace it).</summary>
+        public int Sheep(int field)
+        {
+            Me.Farm.FarmFields[field].CurrentAnimalsPresent.TryGetValue(AnimalType.Sheep, out var n);
+            return n;
         }
 
         /// <summary>Whether a fence shows on the border.</summary>

@@ -1,0 +1,75 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// What the scene holds for the account side: the profile with its statistics panel, the small
+    /// profile of a game's player with its rank badges, the achievements (manager, screen with one
+    /// icon per achievement, notifications), the push set-up, the bug report panel and the rating
+    /// page. The panels start hidden.
+    /// </summary>
+    public static class AccountScene
+    {
+        /// <summary>The achievements, as the achievements screen shows them.</summary>
+        public static readonly string[] Achievements =
+        {
+            "Noob", "ELOquent", "Peasant", "Farmer", "LandOwner", "Agricola", "TruffleFarmer", "Horsetrader",
+            "DairyFarmer", "Sheepherder", "WoodCutter", "Mason", "ReedWeaver", "Builder"
+        };
+
+        /// <summary>The number of rank badges (ranks 0 to 9).</summary>
+        public const int Ranks = 10;
+
+        public static void Build()
+        {
+            new GameObject("ProfileManager").AddComponent<ABVProfileManager>();
+            new GameObject("StatisticsManager").AddComponent<ABVStatisticsManager>();
+
+            var small = new GameObject("SmallProfile").AddComponent<ABVSmallProfile>();
+            var badges = new Image[Ranks];
+            for (var i = 0; i < Ranks; i++)
+            {
+                var badge = new GameObject("Rank" + i);
+                badge.transform.SetParent(small.transform);
+                badges[i] = badge.AddComponent<Image>();
+            }
+            small.RankImages = badges;
+            small.Panel = Panel(small, "Panel");
+
+            new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
+            var display = new GameObject("AchievementsDisplay").AddComponent<AchievementsDisplayManager>();
+            var icons = new Image[Achievements.Length];
+            for (var i = 0; i < icons.Length; i++)
+            {
+                var icon = new GameObject(Achievements[i]);
+                icon.transform.SetParent(display.transform);
+                icons[i] = icon.AddComponent<Image>();
+            }
+            display.Icons = icons;
+            var notifications = new GameObject("Notifications").AddComponent<NotificationsManager>();
+            notifications.Panel = Panel(notifications, "Notification");
+            notifications.Panel.AddComponent<Button>().onClick.AddListener(notifications.NotificationClicked);
+            var text = new GameObject("Text");
+            text.transform.SetParent(notifications.Panel.transform);
+            notifications.Text = text.AddComponent<Text>();
+
+            new GameObject("OneSignal").AddComponent<OneSignalInit>();
+
+            var report = new GameObject("ReportBug").AddComponent<ReportBugManager>();
+            report.Panel = Panel(report, "Panel");
+
+            UniRate.Instance.RateURL = "https://store.invalid/rate";
+        }
+
+        /// <summary>A hidden panel under the manager's object.</summary>
+        private static GameObject Panel(Component owner, string name)
+        {
+            var panel = new GameObject(name);
+            panel.transform.SetParent(owner.transform);
+            panel.SetActive(false);
+            return panel;
+        }
+    }
+}

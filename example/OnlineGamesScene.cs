@@ -1,0 +1,83 @@
+using System;
+using ddNet.Logic.ABV.Controllers;
+using ddNet.Logic.ABV.Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// What the scene holds for the online games: the running-games panel (the list of the
+    /// player's games with its tile prefab, each tile opening its game, and the badge counting the
+    /// games waiting for the player) and the matchmaking panel (the ranked queue's buildings, join
+    /// and leave buttons). The transitions "MenuToRunning" and "EnterMatchmakingSelect" show the
+    /// two panels.
+    /// </summary>
+    public static class OnlineGamesScene
+    {
+        public static void Build(Transform prefabs, out GameObject runningGames, out GameObject matchmaking)
+        {
+            // One building slot per building a game can have beyond the base set.
+            var slots = BuildingController.GetExpansion1Buildings().Count;
+
+            var tile = new GameObject("RunningGame");
+            tile.transform.SetParent(prefabs);
+            var running = tile.AddComponent<ABVRunningGame>();
+            running.SpecialBuildings = new RectTransform[slots];
+            running.SpecialBuildingNames = new Text[slots];
+            for (var i = 0; i < slots; i++)
+            {
+                running.SpecialBuildings[i] = Child("Building" + i, tile.transform).AddComponent<RectTransform>();
+                running.SpecialBuildingNames[i] = Child("BuildingName" + i, tile.transform).AddComponent<Text>();
+            }
+            Wire(tile.AddComponent<Button>(), running, "OpenClicked");
+            Wire(running.VictoryButton = Child("Victory", tile.transform).AddComponent<Button>(), running, "VictoryClicked");
+
+            var invite = new GameObject("GameInvite");
+            invite.transform.SetParent(prefabs);
+            invite.AddComponent(Type.GetType("Assets.Scripts.ABVSpecific.GameInviteNotification, ABV"));
+
+            var online = new GameObject("RunningGames").AddComponent<ABVOnlinePlayManager>();
+            online.RunningGamePrefab = running;
+            online.InvitePrefab = invite.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
+            online.GamesList = Child("Games", online.transform).transform;
+            runningGames = online.gameObject;
+
+            matchmaking = new GameObject("Matchmaking");
+            var select = (MatchmakingSelectManager)matchmaking.AddComponent(
+                Type.GetType("Assets.Scripts.ABVSpecific.ABVMatchmakingSelectManager, ABV"));
+            FillBuildingSlots(select, slots);
+            Wire(Child("Ranked", matchmaking.transform).AddComponent<Button>(), select, "RankedClicked");
+            Wire(Child("Cancel", matchmaking.transform).AddComponent<Button>(), select, "CancelRankedClicked");
+        }
+
+        /// <summary>The ranked queue's building slots of the matchmaking panel.</summary>
+        private static void FillBuildingSlots(MatchmakingSelectManager select, int slots)
+        {
+            var type = select.GetType();
+            var buildings = new RectTransform[slots];
+            var names = new Text[slots];
+            for (var i = 0; i < slots; i++)
+            {
+                buildings[i] = Child("Building" + i, select.transform).AddComponent<RectTransform>();
+                names[i] = Child("BuildingName" + i, select.transform).AddComponent<Text>();
+            }
+            type.GetField("SpecialBuildings").SetValue(select, buildings);
+            type.GetField("SpecialBuildingNames").SetValue(select, names);
+        }
+
+        private static GameObject Child(string name, Transform parent)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            return go;
+        }
+
+        /// <summary>A scene button wired to a public method of a script, as its persistent listener is.</summary>
+        private static void Wire(Button button, Component target, string method)
+        {
+            var call = target.GetType().GetMethod(method, new Type[0]);
+            button.onClick.AddListener(() => call.Invoke(target, null));
+        }
+    }
+}

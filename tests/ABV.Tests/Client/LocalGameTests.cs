@@ -1,0 +1,94 @@
+using System.Linq;
+using Assets.Scripts.GameScreen;
+using ddNet.Logic.ABV.Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ABV.Tests.Client
+{
+    /// <summary>
+    /// The client core's jobs, driven through the start's scene with the typed commands a user
+    /// gives: the intro, the menu, and a local game against the computer to its end screen.
+    /// </summary>
+    public class LocalGameTests
+    {
+        /// <summary>Intro, menu, new local game: the game screen shows round 1.</summary>
+        public static Game StartLocalGame()
+        {
+            SceneFixture.Start();
+            Host.Wait(2);
+            Assert.Equal("ok", Host.Execute("click Continue"));
+            Host.Wait(3);
+            Assert.Equal("ok", Host.Execute("click LocalGame"));
+            Host.Wait(1);
+            Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
+            Host.Wait(6);
+            return GameHolder.Instance.GetCurrentGameData().Data;
+        }
+
+        [Fact]
+        public void TheIntroLeadsToTheMenu()
+        {
+            SceneFixture.Start();
+            Host.Wait(2);
+            Assert.Null(Host.Find("LocalGame"));
+            Host.Execute("click Continue");
+            Host.Wait(3);
+            Assert.NotNull(Host.Find("LocalGame"));
+            Assert.Null(Host.Find("Intro"));
+        }
+
+        [Fact]
+        public void ALocalGameShowsBothFarmsAndTheVillageInRoundOne()
+        {
+            var game = StartLocalGame();
+            var shown = Host.Execute("show");
+            Assert.Contains("roundIndicator \"Round 1 of 8\"", shown);
+            Assert.Contains("Left Farm", shown);
+            Assert.Contains("Right Farm", shown);
+            Assert.Equal(game.ActionFields[ActionFieldType.Forestry].RessourcePool.Ressources[RessourceType.Wood].ToString(),
+                Host.Find("Holz3Data").GetComponentInChildren<Text>().text);
+        }
+
+        [Fact]
+        public void TheHumanAndTheComputerPlayTheGameToTheEndScreen()
+        {
+            var game = StartLocalGame();
+            var me = GameHolder.Instance.GetCurrentGameData().LocalPlayers.Single();
+            var fields = new[] { ActionFieldType.Forestry, ActionFieldType.Farm, ActionFieldType.CollectionSite, ActionFieldType.Quarry };
+            var placed = false;
+            for (var step = 0; step < 400 && !game.MetaGameInfos.GameEnded; step++)
+            {
+                if (game.CurrentPlayer == me && game.GamePhase == GamePhase.WorkPhase && !placed)
+                {
+                    var worker = Object.FindObjectsOfType<HUDObjectDragHandler>().FirstOrDefault(w => w.name.StartsWith("Worker"));
+                    var free = fields.FirstOrDefault(f => game.ActionFields[f].OccupiedBy == System.Guid.Empty);
+                    if (worker != null)
+                    {
+                        var before = game.Players[me].Farm.RessourcePool.Ressources.Values.Sum();
+                        Host.Execute("drag #" + worker.gameObject.GetInstanceID() + " #" + DorfManager.Instance.DropHandlers[(int)free].gameObject.GetInstanceID());
+                        Host.Execute("click Confirm");
+                        Host.Wait(3);
+                        placed = true;
+                        Assert.True(game.Players[me].Farm.RessourcePool.Ressources.Values.Sum() > before);
+                        continue;
+                    }
+                }
+                var endTurn = Host.Find("End Turn");
+                if (endTurn != null)
+                {
+                    Host.Execute("click End Turn");
+                    placed = false;
+                }
+                Host.Wait(2);
+            }
+            Assert.True(game.MetaGameInfos.GameEnded);
+            Host.Wait(5);
+            var shown = Host.Execute("show");
+            Assert.Contains("EndGameScreen", shown);
+            Assert.Equal(game.Players[game.PlayerOneID].Score.ToString("F1"), Host.Find("playerOneTotalScore").GetComponent<Text>().text);
+        }
+    }
+}

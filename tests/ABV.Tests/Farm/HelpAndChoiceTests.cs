@@ -1,0 +1,52 @@
+using System.Linq;
+using Assets.Scripts.GameScreen;
+using ddNet.Logic.ABV.Model;
+using I2.Loc;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace ABV.Tests.Farm
+{
+    public class HelpAndChoiceTests
+    {
+        /// <summary>A field's help, a building's help (clicking the dwelling) and the special buildings to browse.</summary>
+        [Fact]
+        public void HelpOfAFieldAndABuildingAndTheBuildingsToBrowse()
+        {
+            var game = FarmGame.Start();
+            var info = DorfManager.Instance.DropHandlers[(int)ActionFieldType.Quarry].GetComponentInChildren<ActionfieldInfoButton>();
+            FarmGame.Click(info);
+            Assert.Contains(ScriptLocalization.Get("FieldQuarry_Name"), FarmGame.Shown(InfoScreen.Instance));
+
+            FarmGame.Click(game.Field(game.Dwelling.Id));
+            Assert.Contains(ScriptLocalization.Get("BuildingWohnhuette_Name"), FarmGame.Shown(InfoScreen.Instance));
+
+            FarmGame.Click(DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].GetComponentInChildren<ActionfieldInfoButton>());
+            var cards = SpecialBuildingChooserManager.Instance.Content.GetComponentsInChildren<SpecialBuildingChoiceButton>();
+            Assert.Equal(game.Game.AvailableBuildings.Count, cards.Length);
+            Assert.All(cards, c => Assert.False(c.GetComponent<UnityEngine.UI.Button>().interactable));
+            SpecialBuildingChooserManager.Instance.ExitClicked();
+        }
+
+        /// <summary>The expansion's Zuchtstation: once built, an animal of choice is earned.</summary>
+        [Fact]
+        public void AnAnimalOfChoiceIsEarned()
+        {
+            var game = FarmGame.Start(me =>
+            {
+                foreach (var kind in new[] { RessourceType.Wood, RessourceType.Stone, RessourceType.Reed })
+                {
+                    me.Farm.RessourcePool.Ressources[kind] = 5;
+                }
+            }, expansion: true);
+            game.ChooseBuilding(BuildingType.Zuchtstation);
+            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(BuildingPlacementManager.Instance), game.Field(game.FarField.Id));
+            game.Confirm();
+
+            FarmGame.Piece<AnimalButton>(AnimalChoiceManager.Instance);
+            Assert.Equal("ok", Host.Execute("call AnimalButton.Clicked"));
+            Host.Wait(3);
+            Assert.Equal(1, game.Me.Farm.RessourcePool.Animals.Values.Sum());
+        }
+    }
+}
