@@ -24,7 +24,7 @@ namespace ABV.Tests.Client
             Assert.Equal("ok", Host.Execute("click LocalGame"));
             Host.Wait(1);
             Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
-            Host.Wait(6);
+            Host.Wait(8);
             return GameHolder.Instance.GetCurrentGameData().Data;
         }
 
@@ -89,6 +89,36 @@ namespace ABV.Tests.Client
             var shown = Host.Execute("show");
             Assert.Contains("EndGameScreen", shown);
             Assert.Equal(game.Players[game.PlayerOneID].Score.ToString("F1"), Host.Find("playerOneTotalScore").GetComponent<Text>().text);
+        }
+    
+        [Fact]
+        public void KeysAAndDSwitchBetweenTheFarmsAndTheVillage()
+        {
+            StartLocalGame();
+            Host.Execute("key A");
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("leftPlayerVillageButton"));
+            Assert.Null(Host.Find("leftPlayerFarmButton"));
+            Host.Execute("key A");
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("leftPlayerFarmButton"));
+            Host.Execute("key D");
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("rightPlayerVillageButton"));
+            Assert.NotNull(Host.Find("leftPlayerFarmButton"));
+        }
+
+        [Fact]
+        public void TheScoreBreakdownShowsThePlayersScoreParts()
+        {
+            var game = StartLocalGame();
+            var me = game.Players[GameHolder.Instance.GetCurrentGameData().LocalPlayers.Single()];
+            Assert.Equal("ok", Host.Execute("call ScoreDisplayManager.EnterScoreDisplayClicked 0"));
+            Host.Wait(1);
+            var panel = Object.FindObjectOfType<ScoreDisplayManager>().transform;
+            Assert.Equal(me.Score.ToString("F1"), panel.Find("TotalScore").GetComponent<Text>().text);
+            Assert.Equal(me.ABVScoreDetail.AnimalCountScores[AnimalType.Sheep] + " + " + me.ABVScoreDetail.AnimalBonusScores[AnimalType.Sheep],
+                panel.Find("SheepScore").GetComponent<Text>().text);
         }
     }
 }
