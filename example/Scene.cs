@@ -34,6 +34,7 @@ namespace Example
             var menu = BuildMenu(prefabs.transform);
             var game = BuildGameScreen(prefabs.transform);
             BuildTransitions(intro, menu, game);
+            TutorialScene.Build();
         }
 
         /// <summary>
@@ -87,13 +88,14 @@ namespace Example
             Add<AIHolder>("AIHolder").AIPrefabs = ais;
 
             StoreScene.Build(prefabs, ServerUrl);
+            OnlineGamesScene.Build(prefabs, out runningPage, out matchmakingPage);
             AccountScene.Build();
         }
 
         /// <summary>The tutorial opponent's moves: fields the tutorial never asks the player to take.</summary>
         private const string TutorialOpponent = "HorseSheep\nFortress\nSpecialBuilding";
 
-        private static GameObject mainMenu, newGamePage, storePage;
+        private static GameObject mainMenu, newGamePage, storePage, runningPage, matchmakingPage;
 
         /// <summary>The first screen: the product logo and a click to continue.</summary>
         private static ABVIntroManager BuildIntro()
@@ -159,11 +161,12 @@ namespace Example
             transitions.Transitions = new[]
             {
                 Transition("ExitSideBars", new GameObject[0], new[] { intro.gameObject }),
-                Transition("EnterMenu", new[] { main }, new[] { newGame, store }),
+                Transition("EnterMenu", new[] { main }, new[] { newGame, store, runningPage, matchmakingPage }),
                 Transition("MenuToCustomSetup", new[] { newGame }, new[] { main }),
                 Transition("MenuToDLC", new[] { store }, new[] { main, newGame }),
-                Transition("MenuToRunning", new GameObject[0], new[] { main, newGame, store }),
-                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store }),
+                Transition("MenuToRunning", new[] { runningPage }, new[] { main, newGame, store }),
+                Transition("EnterMatchmakingSelect", new[] { matchmakingPage }, new[] { main, newGame, store, runningPage }),
+                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage }),
             };
         }
 

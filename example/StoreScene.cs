@@ -26,11 +26,9 @@ namespace Example
             new GameObject("IAPStore").AddComponent<IAPStore>().ProductIds = new[] { Expansion1 };
             new GameObject("IAPDownloadManager").AddComponent<IAPDownloadManager>();
 
-            var entry = new GameObject("DLC");
-            entry.transform.SetParent(prefabs);
             var store = (DLCManagerBase<Game, Player, Statistics>)new GameObject("DLCManager")
                 .AddComponent(Script("Assets.Scripts.ABVSpecific.ABVDLCManager"));
-            store.DLCPrefab = entry.AddComponent<ABVDLC>();
+            store.DLCPrefab = ProductEntry(prefabs);
 
             var newGame = new GameObject("NewGameManager").AddComponent(Script("Assets.Scripts.ABVSpecific.ABVNewGameManager"));
             var custom = new GameObject("CustomPanel");
@@ -45,6 +43,29 @@ namespace Example
             {
                 check.customMethodURL = serverUrl.Contains("://") ? serverUrl : "http://" + serverUrl;
             }
+        }
+
+        /// <summary>The store screen's product entry (a prefab): it holds its own parts.</summary>
+        private static ABVDLC ProductEntry(Transform prefabs)
+        {
+            var entry = new GameObject("DLC");
+            entry.transform.SetParent(prefabs);
+            var dlc = entry.AddComponent<ABVDLC>();
+            dlc.Title = Part<Text>(entry, "Title");
+            dlc.Description = Part<Text>(entry, "Description");
+            dlc.Price = Part<Text>(entry, "Price");
+            dlc.Image = Part<RawImage>(entry, "Image");
+            dlc.BuyButton = Part<Button>(entry, "BuyButton");
+            dlc.OwnedMark = Part<Image>(entry, "OwnedMark").gameObject;
+            dlc.Message = Part<Text>(entry, "Message");
+            return dlc;
+        }
+
+        private static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go.AddComponent<T>();
         }
 
         private static SpecialBuildingChoiceButton BuildingButton(Transform panel, string building)

@@ -77,9 +77,9 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
 
                 if (MainGameScreenManager.Instance.InTutorial)
                 {
-                    // In the tutorial a trough is accepted only on field 25 or field 0, each at
+                    // In the tutorial a trough is accepted only on field 9 or field 0, each at
                     // its own step.
-                    if ((field.Id != 25 || MainGameScreenManager.Instance.TutorialStep != 40) && (field.Id != 0 || MainGameScreenManager.Instance.TutorialStep != 64))
+                    if ((field.Id != 9 || MainGameScreenManager.Instance.TutorialStep != 40) && (field.Id != 0 || MainGameScreenManager.Instance.TutorialStep != 64))
                     {
                         return;
                     }

@@ -190,8 +190,8 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial)
 		{
 			// In the tutorial, Confirm is accepted only at step 40 with a single trough on field
-			// 25, or at step 64 with a single trough on field 0.
-			if ((!this.newTrogGuids.Contains(25) || this.newTrogGuids.Count != 1 || zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 40) && (!this.newTrogGuids.Contains(0) || this.newTrogGuids.Count != 1 || zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 64))
+			// 9, or at step 64 with a single trough on field 0.
+			if ((!this.newTrogGuids.Contains(9) || this.newTrogGuids.Count != 1 || zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 40) && (!this.newTrogGuids.Contains(0) || this.newTrogGuids.Count != 1 || zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 64))
 			{
 				return;
 			}

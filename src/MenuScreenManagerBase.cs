@@ -38,7 +38,8 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     protected abstract void LocalOrCustomGameStartedAnalytics(IAdditionalGameData addData, GameType gameType);
 
     /// <summary>
-    /// Shows the menu: no game is open any more and the top panel is in the menu state.
+    /// Shows the menu: no game is open any more, the tutorial entry shows whether the tutorial is
+    /// done, and the top panel is in the menu state.
     /// showMainMenu opens its start page; false leaves the page to the caller (e.g. the running
     /// games list).
     /// </summary>
@@ -46,6 +47,7 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     {
         gameObject.SetActive(true);
         AdditionalSetup();
+        zfMonoBehaviourSingleton<TutorialMenuManager>.Instance.Init();
         zfMonoBehaviourSingleton<TopPanelManager>.Instance.ChangeState(GameState.InMenu);
         SoundManager.Instance.PlayIfDone("Theme");
         if (showMainMenu)

@@ -145,8 +145,17 @@ namespace ABV.Tests.Account
         {
             using (var server = new OnlineServer())
             {
+                // A ranked game the account lost, ended on the server: it has played one (Noob).
+                // Then the app starts again.
                 var me = SignIn(server);
                 var other = OtherAccount(server, "other");
+                PlayRankedGameOnServer(server, other, me);
+                SRManager.Instance.ForceClose();
+                UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+                Host.Frame();
+                var login = LPManager.Instance.Login();
+                Assert.True(OnlineServer.RunUntil(() => !login.IsPending && SRManager.Instance.IsOnline, 10f));
+                Assert.Equal(me, ddNetIdentityManager.Instance.ddNetId);
                 var notifications = NotificationsManager.Instance;
                 var display = AchievementsDisplayManager.Instance;
                 var holder = GameHolder.Instance;
@@ -172,14 +181,12 @@ namespace ABV.Tests.Account
                 Assert.False(finishShows(true));
                 Assert.False(display.AchievementSet("Noob"));
 
-                // The won ranked game: played one (Noob) and won a ranked one (ELOquent), each shown.
+                // A won ranked game: Noob the server had already; won a ranked one (ELOquent) is new.
                 Assert.True(finishShows(false));
-                Assert.Equal("Achievement unlocked: Noob", notifications.Text.text);
-                Assert.True(OnlineServer.RunUntil(() => notifications.Text.text == "Achievement unlocked: ELOquent", 10f));
+                Assert.Equal("Achievement unlocked: ELOquent", notifications.Text.text);
                 Assert.True(OnlineServer.RunUntil(() => !notifications.Panel.activeSelf, 10f));
-                Assert.True(display.AchievementSet("Noob"));
                 Assert.True(display.AchievementSet("ELOquent"));
-                Assert.False(display.AchievementSet("Mason"));
+                Assert.False(display.AchievementSet("Noob"));
 
                 // The next won game reaches the same: nothing is shown again.
                 Assert.False(finishShows(false));
@@ -248,11 +255,14 @@ namespace ABV.Tests.Account
             {
                 MenuManager.Instance.StartLocalGame(true);
                 Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData() != null, 30f));
+                // Hidden until the end screen offers it.
+                var rate = EndGameScreenManager.Instance.transform.Find("RateButton").gameObject;
+                rate.SetActive(false);
                 MainGameScreenManager.Instance.SurrenderClicked();
                 YesNoActionPanelManager.Instance.YesClicked();
                 Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameEnded, 30f));
-                var rate = EndGameScreenManager.Instance.transform.Find("RateButton").gameObject;
                 Host.Wait(3f);
+                Assert.Contains("EndGameScreen", Host.Execute("show"));
                 return rate;
             };
 

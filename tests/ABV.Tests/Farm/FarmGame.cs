@@ -21,26 +21,25 @@ namespace ABV.Tests.Farm
         public PlayerAreaManager MyFarm => MainGameScreenManager.Instance.GuidToPlayAreas[Me.Id];
 
         /// <summary>
-        /// Starts the game (with the bought expansion's buildings, from the new-game panel, when
-        /// asked); setup may give the human resources before the first move.
+        /// Starts the game as a user does, with the bought expansion's buildings when asked; setup
+        /// may give the human resources before the first move.
         /// </summary>
         public static FarmGame Start(Action<Player> setup = null, bool expansion = false)
         {
-            if (!expansion)
+            using (expansion ? Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1) : null)
             {
+                // Past the intro to the menu, then the new-game panel (the bought expansion ticked).
                 SceneFixture.Start();
-                MenuManager.Instance.StartLocalGame(true);
-            }
-            else
-            {
-                using (Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1))
+                Host.Wait(2);
+                Assert.Equal("ok", Host.Execute("click Continue"));
+                Until(() => Host.Find("LocalGame") != null);
+                Assert.Equal("ok", Host.Execute("click LocalGame"));
+                Host.Wait(1);
+                if (expansion)
                 {
-                    // The new-game panel, with the bought expansion ticked.
-                    SceneFixture.Start();
-                    Assert.Equal("ok", Host.Execute("call ABVNewGameManager.LocalClicked"));
                     Assert.Equal("ok", Host.Execute("click Expansion1Button"));
-                    Assert.Equal("ok", Host.Execute("call ABVNewGameManager.ClickContinue"));
                 }
+                Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
             }
             var game = new FarmGame();
             Until(() => GameHolder.Instance.GetCurrentGameData() != null && game.Game.CurrentPlayer == game.Me.Id

@@ -35,7 +35,7 @@ namespace ABV.Tests.Rules
 
         protected Player One => game.Players[p1];
 
-        protected Farm Farm => One.Farm;
+        protected ddNet.Logic.ABV.Model.Farm Farm => One.Farm;
 
         protected void Give(int wood = 0, int stone = 0, int reed = 0)
         {

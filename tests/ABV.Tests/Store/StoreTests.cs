@@ -39,6 +39,7 @@ namespace ABV.Tests.Store
             PlayerPrefs.SetInt("Expansion1Selected", 1);
             PlayerPrefs.SetInt("CustomSelected", 1);
             Host.Execute("call ABVNewGameManager.LocalClicked");
+            Host.Wait(1);
 
             Assert.True(Active("Expansion1PurchaseText"));
             Assert.True(Active("CustomPurchaseText"));
@@ -48,14 +49,19 @@ namespace ABV.Tests.Store
             foreach (var box in new[] { "Expansion1Button", "CustomButton" })
             {
                 Host.Execute("click " + box);
-                Host.Wait(2);
+                Host.Wait(1);
                 Assert.Equal("MenuToDLC", zfTransitionQueueManager.Instance.Current);
                 Assert.Single(Entries());
+                Assert.False(Active("CustomPanel"));
+                // Back to the menu and into the new game's second step.
+                Host.Execute("call MenuManager.FullyLoaded true");
+                Host.Wait(1);
+                Host.Execute("click LocalGame");
+                Host.Wait(1);
             }
             Assert.False(Active("Expansion1Checkmark"));
-            Assert.False(Active("CustomPanel"));
 
-            Host.Execute("call ABVNewGameManager.ClickContinue");
+            Host.Execute("click ContinueNewGame");
             var game = StartedGame();
             Assert.Equal(4, game.EarnFarmFieldsLeft);
             Assert.Equal(4, game.StallStallungLeft);
@@ -157,6 +163,8 @@ namespace ABV.Tests.Store
                 Host.Wait(1);
                 Assert.Equal(0, server.Read(s => s.Events.Count));
 
+                OnlineServer.StartScene(server.Url);
+                Assert.True(OnlineServer.RunUntil(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified, 10f));
                 Host.Execute("call ABVNewGameManager.ClickContinue");
                 Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Events.Count) > 0, 10f));
                 var sent = server.Read(s => s.Events.Single());

@@ -63,12 +63,11 @@ namespace Assets.Scripts.Commands
                             {
                                 MainGameScreenManager.Instance.UpdateHUDInfos(true).Done(() =>
                                 {
-                                    DoReplay(0, replay, () =>
-                                    {
-                                        MainGameScreenManager.Instance.Reloading = false;
-                                        DisplayReloadedGame();
-                                        def.Resolve();
-                                    });
+                                    // The replayed moves are shown by the displays they queue, so
+                                    // this command ends first and the reloaded game is shown after
+                                    // the last of them.
+                                    def.Resolve();
+                                    DoReplay(0, replay, () => MessageManager.Instance.TryDisplay(new ShowReloadedGame(this)));
                                 });
                             });
                         });
@@ -113,6 +112,40 @@ namespace Assets.Scripts.Commands
                                     // step gets the following index.
                                     this.DoReplay(++index, messages, oncomplete);
                                 });
+            }
+        }
+
+        /// <summary>
+        /// Shows the reloaded game's state from the display queue, once the replay is shown.
+        /// </summary>
+        private class ShowReloadedGame : ICommand
+        {
+            private readonly DisplayReloadGameCommandBase<TGame, TPlayer, TStatistics> reload;
+
+            public ShowReloadedGame(DisplayReloadGameCommandBase<TGame, TPlayer, TStatistics> reload)
+            {
+                this.reload = reload;
+            }
+
+            public string MessageAsString()
+            {
+                return String.Empty;
+            }
+
+            public Promise<Exception> Execute()
+            {
+                var def = new Deferred<Exception>();
+                try
+                {
+                    MainGameScreenManager.Instance.Reloading = false;
+                    reload.DisplayReloadedGame();
+                    def.Resolve();
+                }
+                catch (Exception e)
+                {
+                    def.Reject(e);
+                }
+                return def.Promise();
             }
         }
 

@@ -36,8 +36,7 @@ namespace Assets.Scripts.Commands
             var p = new Deferred<Exception>();
             try
             {
-                // Any checkpoint other than 0, 1 or 2 starts nothing, and the promise then never
-                // settles.
+                // Any checkpoint other than 0, 1 or 2 starts nothing and rejects the promise.
                 if (checkpoint == 0)
                 {
                     StartFromBeginning(p);
@@ -50,6 +49,7 @@ namespace Assets.Scripts.Commands
                 {
                     StartFromCheckPoint2(p);
                 }
+                if (checkpoint < 0 || checkpoint > 2) p.Reject(new ArgumentOutOfRangeException("checkpoint"));
                 
 
             }
@@ -243,13 +243,13 @@ namespace Assets.Scripts.Commands
             }
 
             var player = settingsGame.Players[settingsGame.PlayerOneID];
-            // Field 25 gets the feeding trough and 3 sheep, and field 10 gets 1 pig. These totals
+            // Field 9 gets the feeding trough and 3 sheep, and field 10 gets 1 pig. These totals
             // match the pool counts and PlacedAnimals, so keep all three in step.
             player.Farm.RessourcePool.Ressources[RessourceType.Stone] = 4;
             player.Farm.RessourcePool.Animals[AnimalType.Sheep] = 3;
             player.Farm.RessourcePool.Animals[AnimalType.Pig] = 1;
-            player.Farm.FarmFields[25].FutterTrog = true;
-            player.Farm.FarmFields[25].CurrentAnimalsPresent[AnimalType.Sheep] = 3;
+            player.Farm.FarmFields[9].FutterTrog = true;
+            player.Farm.FarmFields[9].CurrentAnimalsPresent[AnimalType.Sheep] = 3;
             player.Farm.FarmFields[10].CurrentAnimalsPresent[AnimalType.Pig] = 1;
             // Occupies the borders that enclose the prepared fields.
             player.Farm.FarmFieldBorders[28].Occupied = true;

@@ -2015,6 +2015,7 @@ namespace Assets.Scripts.GameScreen
                 case (78):
                     {
                         // Step 78 ends the tutorial.
+                        PlayerPrefs.SetInt("Tutorial", 1);
                         this.ToMainMenuClicked();
                     }
                     break;

@@ -1,0 +1,57 @@
+using System.Reflection;
+using ParticlePlayground;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The tutorial's part of the scene: the menu entry with its start points and the wiki link,
+    /// the overlay's buttons (the blocker a click on which moves a step on, the exit), and the
+    /// highlight every worker piece carries as its child 3.
+    /// </summary>
+    public static class TutorialScene
+    {
+        public static void Build()
+        {
+            var entry = Object.FindObjectOfType<TutorialMenuManager>();
+            var mainMenu = Object.FindObjectOfType<MenuManager>().transform.Find("MainMenu");
+            entry.transform.SetParent(mainMenu);
+            Object.Destroy(entry.TutorialImage.gameObject);
+            var tutorial = Button("Tutorial", entry.transform, entry, "StartTutorial");
+            entry.TutorialImage = tutorial.gameObject.AddComponent<Image>();
+            Button("Tutorial Checkpoint 1", entry.transform, entry, "StartCheckpoint1");
+            Button("Tutorial Checkpoint 2", entry.transform, entry, "StartCheckpoint2");
+            Button("Tutorial Wiki", entry.transform, entry, "GotoWIKI");
+
+            var overlay = Object.FindObjectOfType<TutorialScreenManager>();
+            Wire(overlay.Blocker.AddComponent<Button>(), overlay, "Clicked");
+            Button("Exit Tutorial", overlay.transform, overlay, "ExitClicked");
+
+            var workers = Object.FindObjectOfType<WorkerPlacementManager>();
+            var prefab = (GameObject)typeof(WorkerPlacementManager)
+                .GetField("WorkerP1Prefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(workers);
+            prefab.name = "WorkerP1";
+            var highlight = new GameObject("Highlight");
+            highlight.transform.SetParent(prefab.transform);
+            highlight.AddComponent<PlaygroundParticlesC>();
+            highlight.SetActive(false);
+        }
+
+        private static Button Button(string name, Transform parent, Component target, string method)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            var button = go.AddComponent<Button>();
+            Wire(button, target, method);
+            return button;
+        }
+
+        /// <summary>A scene button wired to a public method of a script, as its persistent listener is.</summary>
+        private static void Wire(Button button, Component target, string method)
+        {
+            button.onClick.AddListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(
+                typeof(UnityEngine.Events.UnityAction), target, method));
+        }
+    }
+}
