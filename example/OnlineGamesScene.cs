@@ -30,18 +30,21 @@ namespace Example
                 running.SpecialBuildings[i] = Child("Building" + i, tile.transform).AddComponent<RectTransform>();
                 running.SpecialBuildingNames[i] = Child("BuildingName" + i, tile.transform).AddComponent<Text>();
             }
+            Parts(running);
             Wire(tile.AddComponent<Button>(), running, "OpenClicked");
-            Wire(running.VictoryButton = Child("Victory", tile.transform).AddComponent<Button>(), running, "VictoryClicked");
+            Wire(running.VictoryButton, running, "VictoryClicked");
 
             var invite = new GameObject("GameInvite");
             invite.transform.SetParent(prefabs);
-            invite.AddComponent(Type.GetType("Assets.Scripts.ABVSpecific.GameInviteNotification, ABV"));
+            Parts(invite.AddComponent(Type.GetType("Assets.Scripts.ABVSpecific.GameInviteNotification, ABV")));
 
-            var online = new GameObject("RunningGames").AddComponent<ABVOnlinePlayManager>();
+            // The manager stays active (it fills the list, also while the page is hidden); the
+            // page holds the list.
+            var online = new GameObject("OnlinePlayManager").AddComponent<ABVOnlinePlayManager>();
             online.RunningGamePrefab = running;
             online.InvitePrefab = invite.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
-            online.GamesList = Child("Games", online.transform).transform;
-            runningGames = online.gameObject;
+            runningGames = new GameObject("RunningGames");
+            online.GamesList = Child("Games", runningGames.transform).transform;
 
             matchmaking = new GameObject("Matchmaking");
             var select = (MatchmakingSelectManager)matchmaking.AddComponent(
@@ -64,6 +67,25 @@ namespace Example
             }
             type.GetField("SpecialBuildings").SetValue(select, buildings);
             type.GetField("SpecialBuildingNames").SetValue(select, names);
+        }
+
+        /// <summary>
+        /// The prefab's parts: one child per object its script names (texts, buttons, images,
+        /// groups), as the prefab holds them, so that every copy has them from the start.
+        /// </summary>
+        private static void Parts(Component script)
+        {
+            foreach (var field in script.GetType().GetFields())
+            {
+                var type = field.FieldType;
+                if (field.GetValue(script) != null
+                    || (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)))
+                {
+                    continue;
+                }
+                var child = Child(field.Name, script.transform);
+                field.SetValue(script, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
+            }
         }
 
         private static GameObject Child(string name, Transform parent)

@@ -35,6 +35,7 @@ namespace Example
             var game = BuildGameScreen(prefabs.transform);
             BuildTransitions(intro, menu, game);
             TutorialScene.Build();
+            LeaveScene.Build();
         }
 
         /// <summary>
@@ -138,6 +139,17 @@ namespace Example
             game.AdditionalCanvas = Child("AdditionalCanvas", game.transform);
             Add<MovementLayerManager>("MovementLayer");
             FarmScene.Build(game.AdditionalCanvas.transform, prefabs, game);
+            // The view buttons: each farm's button shows that farm, its village button the village.
+            foreach (var side in new[] { "left", "right" })
+            {
+                var index = side == "left" ? 0 : 1;
+                var farm = Child(side + "PlayerFarmButton", game.AdditionalCanvas.transform).AddComponent<Button>();
+                farm.onClick.AddListener(() => game.GoToFarmClicked(index));
+                Host.Set(game, side + "PlayerFarmButton", farm);
+                var village = Child(side + "PlayerVillageButton", game.AdditionalCanvas.transform).AddComponent<Button>();
+                Wire(village, game, "GoToVillageClicked");
+                Host.Set(game, side + "PlayerVillageButton", village);
+            }
             var end = Add<EndGameScreenManager>("EndGameScreen");
             end.gameObject.AddComponent<zfUGUITweener>();
             foreach (var side in new[] { "playerOne", "playerTwo" })

@@ -16,15 +16,15 @@ namespace Example
         {
             var entry = Object.FindObjectOfType<TutorialMenuManager>();
             var mainMenu = Object.FindObjectOfType<MenuManager>().transform.Find("MainMenu");
-            entry.transform.SetParent(mainMenu);
-            Object.Destroy(entry.TutorialImage.gameObject);
-            var tutorial = Button("Tutorial", entry.transform, entry, "StartTutorial");
+            var tutorial = Button("Tutorial", mainMenu, entry, "StartTutorial");
             entry.TutorialImage = tutorial.gameObject.AddComponent<Image>();
-            Button("Tutorial Checkpoint 1", entry.transform, entry, "StartCheckpoint1");
-            Button("Tutorial Checkpoint 2", entry.transform, entry, "StartCheckpoint2");
-            Button("Tutorial Wiki", entry.transform, entry, "GotoWIKI");
+            Button("Tutorial Checkpoint 1", mainMenu, entry, "StartCheckpoint1");
+            Button("Tutorial Checkpoint 2", mainMenu, entry, "StartCheckpoint2");
+            Button("Tutorial Wiki", mainMenu, entry, "GotoWIKI");
 
             var overlay = Object.FindObjectOfType<TutorialScreenManager>();
+            overlay.Blocker = new GameObject("Blocker");
+            overlay.Blocker.transform.SetParent(overlay.transform);
             Wire(overlay.Blocker.AddComponent<Button>(), overlay, "Clicked");
             Button("Exit Tutorial", overlay.transform, overlay, "ExitClicked");
 

@@ -8,8 +8,8 @@ using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
 public class MatchmakingSelectManager : zfMonoBehaviourSingleton<MatchmakingSelectManager>
 {
     /// <summary>
-    /// Opens the panel. automatchmake: once a game found this way ends, the next one is looked for
-    /// by itself (the end screen then returns to the menu at once).
+    /// Opens the panel. automatchmake: the end screen of a game found this way returns to the menu
+    /// as soon as the ranking is shown.
     /// </summary>
     public virtual void Init(bool automatchmake)
     {

@@ -46,6 +46,8 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     public void FullyLoaded(bool showMainMenu)
     {
         gameObject.SetActive(true);
+        // The menu is where the client goes online: signing in opens the connection.
+        zfMonoBehaviourSingleton<LPManager>.Instance.Login();
         AdditionalSetup();
         zfMonoBehaviourSingleton<TutorialMenuManager>.Instance.Init();
         zfMonoBehaviourSingleton<TopPanelManager>.Instance.ChangeState(GameState.InMenu);
@@ -57,12 +59,12 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     }
 
     /// <summary>
-    /// Opens the list of running games, filled afresh.
+    /// Opens the list of running games, filled afresh once its page is shown (the list fills it
+    /// from a coroutine, which needs the page active).
     /// </summary>
     public void RunningClicked()
     {
-        OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(Guid.Empty);
-        zfTransitionQueueManager.Instance.Play("MenuToRunning");
+        zfTransitionQueueManager.Instance.Play("MenuToRunning", () => OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(Guid.Empty));
     }
 
     /// <summary>

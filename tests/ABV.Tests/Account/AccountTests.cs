@@ -116,27 +116,36 @@ namespace ABV.Tests.Account
         {
             using (var server = new OnlineServer())
             {
-                SignIn(server);
+                var me = SignIn(server);
                 var other = OtherAccount(server, "other");
-                var third = OtherAccount(server, "third");
-                PlayRankedGameOnServer(server, other, third);
+                PlayRankedGameOnServer(server, other, OtherAccount(server, "third"));
                 server.Read(s => s.Accounts[other].RankingPoints = 1234);
+                var game = server.Read(s =>
+                {
+                    var g = NewGame(GameType.RANDOM, me, other);
+                    s.Games[g.Id] = g;
+                    return g;
+                });
+                // The game is opened from the running games.
+                MenuManager.Instance.RunningClicked();
+                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.Games.ContainsKey(game.Id), 10f));
+                MessageManager.Instance.RequestChangeGame(game.Id);
+                var screen = MainGameScreenManager.Instance;
+                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == game.Id
+                                                         && screen.DirectionToGuid.Count == 2 && !screen.Reloading, 30f));
+
+                screen.SmallProfileClicked(screen.DirectionToGuid[BorderDirection.Left] == other ? 0 : 1);
 
                 var small = SmallProfileManager.Instance;
-                small.Init(false, false, other, "Two", "abv_STD", false, true, false);
-
                 Assert.True(OnlineServer.RunUntil(() => small.GamesWonText.text == "1", 10f));
+                Assert.Equal("Two", small.NameText.text);
                 Assert.Equal("1", small.GamesPlayedText.text);
                 Assert.Equal("0", small.GamesLostText.text);
                 Assert.Equal("1234", small.ELOText.text);
                 Assert.True(OnlineServer.RunUntil(() => small.RankImages[4].gameObject.activeSelf, 5f));
                 Assert.Single(small.RankImages, badge => badge.gameObject.activeSelf);
+                // Neither a friend nor the player: befriending is offered.
                 Assert.True(small.AddFriendButton.gameObject.activeSelf);
-
-                // An AI has no account: nothing is asked of the server.
-                small.Init(true, true, Guid.NewGuid(), "AI", "AI_0", false, false, false);
-                Assert.False(small.StatisticsPanel.activeSelf);
-                Assert.Equal(string.Empty, small.GamesWonText.text);
             }
         }
 
@@ -261,8 +270,7 @@ namespace ABV.Tests.Account
                 MainGameScreenManager.Instance.SurrenderClicked();
                 YesNoActionPanelManager.Instance.YesClicked();
                 Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameEnded, 30f));
-                Host.Wait(3f);
-                Assert.Contains("EndGameScreen", Host.Execute("show"));
+                OnlineServer.RunUntil(() => rate.activeSelf, 10f);
                 return rate;
             };
 

@@ -92,7 +92,7 @@ namespace ABV.Tests.Client
         }
     
         [Fact]
-        public void KeysAAndDSwitchBetweenTheFarmsAndTheVillage()
+        public void KeysAAndDAndTheViewButtonsSwitchBetweenTheFarmsAndTheVillage()
         {
             StartLocalGame();
             Host.Execute("key A");
@@ -106,6 +106,12 @@ namespace ABV.Tests.Client
             Host.Wait(1);
             Assert.NotNull(Host.Find("rightPlayerVillageButton"));
             Assert.NotNull(Host.Find("leftPlayerFarmButton"));
+            Assert.Equal("ok", Host.Execute("click rightPlayerVillageButton"));
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("rightPlayerFarmButton"));
+            Assert.Equal("ok", Host.Execute("click leftPlayerFarmButton"));
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("leftPlayerVillageButton"));
         }
 
         [Fact]

@@ -26,20 +26,24 @@ namespace ABV.Tests.Farm
         /// </summary>
         public static FarmGame Start(Action<Player> setup = null, bool expansion = false)
         {
-            using (expansion ? Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1) : null)
+            if (!expansion)
             {
-                // Past the intro to the menu, then the new-game panel (the bought expansion ticked).
-                SceneFixture.Start();
-                Host.Wait(2);
-                Assert.Equal("ok", Host.Execute("click Continue"));
-                Until(() => Host.Find("LocalGame") != null);
-                Assert.Equal("ok", Host.Execute("click LocalGame"));
-                Host.Wait(1);
-                if (expansion)
+                Client.LocalGameTests.StartLocalGame();
+            }
+            else
+            {
+                using (Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1))
                 {
+                    // As StartLocalGame, with the bought expansion ticked on the new-game page.
+                    SceneFixture.Start();
+                    Host.Wait(2);
+                    Assert.Equal("ok", Host.Execute("click Continue"));
+                    Host.Wait(3);
+                    Assert.Equal("ok", Host.Execute("click LocalGame"));
+                    Host.Wait(1);
                     Assert.Equal("ok", Host.Execute("click Expansion1Button"));
+                    Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
                 }
-                Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
             }
             var game = new FarmGame();
             Until(() => GameHolder.Instance.GetCurrentGameData() != null && game.Game.CurrentPlayer == game.Me.Id

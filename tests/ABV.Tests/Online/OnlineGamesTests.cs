@@ -62,6 +62,7 @@ namespace ABV.Tests.Online
             LPManager.Instance.Login();
             Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline && SRManager.Instance.SessionID != Guid.Empty, 10f));
             other.Game<EmptySignal>("JoinQueue", new JoinQueueSignal { GameRequestCount = games });
+            TopPanelManager.Instance.MatchMakerClicked();
             for (var i = 1; i <= games; i++)
             {
                 MatchmakingSelectManager.Instance.RankedClicked();
@@ -296,27 +297,47 @@ namespace ABV.Tests.Online
                 var gameId = Pair(server, other).Single();
                 other.Game<GameCommandReplySignal>("RequestPlaceWorker", new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Swamp });
                 other.Game<GameCommandReplySignal>("RequestEndAction", new RequestEndActionSignal { GameId = gameId });
+                Assert.True(OnlineServer.RunUntil(() => Mine(gameId).CurrentPlayer == Me, 10f));
                 Assert.True(Send(MessageManager.GameHub.RequestPlaceWorker(new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Quarry })));
                 var game = server.Read(s => s.Games[gameId]);
                 var replay = new GameReplayData
                 {
-                    GameId = Guid.NewGuid(),
+                    GameId = gameId,
                     PlayerOrder = game.PlayerGuidsSorted,
                     PlayerDict = game.Players.ToDictionary(p => p.Key, p => new GameReplayPlayer { Name = p.Value.Name, ProfilePic = p.Value.ImageUrl }),
                     AdditionalGameData = GameServer.GameHub.QueueGameData(),
-                    Moves = server.Read(s => game.TurnSteps.SelectMany(t => t.Actions).Select(m => m).ToList())
+                    Moves = server.Read(s => game.TurnSteps.SelectMany(t => t.Actions).ToList())
                 };
-                foreach (var move in replay.Moves.OfType<RequestPlaceWorkerMessage>()) move.GameId = replay.GameId;
-                foreach (var move in replay.Moves.OfType<RequestEndActionMessage>()) move.GameId = replay.GameId;
 
                 MessageManager.Instance.TryDisplay(new Assets.Scripts.Commands.Displays.DisplayReplayGameCommand(replay));
 
-                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == replay.GameId
-                    && Mine(replay.GameId).ActionFields[ActionFieldType.Quarry].OccupiedBy == Me, 60f));
-                var shown = Mine(replay.GameId);
+                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == gameId
+                    && Mine(gameId).ActionFields[ActionFieldType.Quarry].OccupiedBy == Me, 60f));
+                var shown = Mine(gameId);
                 Assert.Equal(GameType.Replay, shown.MetaGameInfos.GameType);
                 Assert.Equal(other.Id, shown.ActionFields[ActionFieldType.Swamp].OccupiedBy);
                 Assert.Equal(game.Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow], shown.Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow]);
+            }
+        }
+
+        [Fact]
+        public void AnOpponentOutOfTimeIsClaimedInTheOpenGame()
+        {
+            using (var server = new OnlineServer())
+            using (var other = new RemotePlayer(server))
+            {
+                var gameId = Pair(server, other).Single();
+                server.Read(s => s.Games[gameId].MetaGameInfos.NextTurnDueTime = DateTime.UtcNow.AddMinutes(-1));
+                Assert.True(Open(server, gameId));
+
+                var panel = TopPanelManager.Instance;
+                Assert.True(OnlineServer.RunUntil(() => panel.VictoryButton.activeSelf, 5f));
+                Assert.Equal(ScriptLocalization.Get("Out of Time"), panel.timer.text);
+                panel.VictoryClicked();
+
+                Assert.True(OnlineServer.RunUntil(() => panel.State == GameState.GameEnded, 10f));
+                Assert.Equal(Me, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
+                Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<EndGameBecauseOfDueTimeMessage>().Length == 1, 5f));
             }
         }
 

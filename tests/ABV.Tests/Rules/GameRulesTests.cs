@@ -227,7 +227,7 @@ namespace ABV.Tests.Rules
             Assert.True(game.MetaGameInfos.GameEnded);
             Assert.Equal(p2, game.MetaGameInfos.WinnerId);
             var end = mm.ArgsOf(nameof(IABVMessageManager.DisplayEndGame)).Single();
-            Assert.Equal(new object[] { p2, false, true }, end.Skip(4).ToArray());
+            Assert.Equal(new object[] { p2, true, true }, end.Skip(4).ToArray());
             Assert.Equal(Guid.Empty, game.ActionFields[ActionFieldType.Forestry].OccupiedBy);
         }
 

@@ -243,14 +243,14 @@ namespace Assets.Scripts.Commands
             }
 
             var player = settingsGame.Players[settingsGame.PlayerOneID];
-            // Field 9 gets the feeding trough and 3 sheep, and field 10 gets 1 pig. These totals
+            // Field 9 gets the feeding trough and 3 sheep, and field 3 (dwelling) 1 pig. These totals
             // match the pool counts and PlacedAnimals, so keep all three in step.
             player.Farm.RessourcePool.Ressources[RessourceType.Stone] = 4;
             player.Farm.RessourcePool.Animals[AnimalType.Sheep] = 3;
             player.Farm.RessourcePool.Animals[AnimalType.Pig] = 1;
             player.Farm.FarmFields[9].FutterTrog = true;
             player.Farm.FarmFields[9].CurrentAnimalsPresent[AnimalType.Sheep] = 3;
-            player.Farm.FarmFields[10].CurrentAnimalsPresent[AnimalType.Pig] = 1;
+            player.Farm.FarmFields[3].CurrentAnimalsPresent[AnimalType.Pig] = 1;
             // Occupies the borders that enclose the prepared fields.
             player.Farm.FarmFieldBorders[28].Occupied = true;
             player.Farm.FarmFieldBorders[24].Occupied = true;

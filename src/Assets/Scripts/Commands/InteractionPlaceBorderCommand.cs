@@ -45,8 +45,7 @@ namespace Assets.Scripts.Commands
                                DoPlaceBorders(game.Data, game.Data.Players[playerId], MessageManager.Instance);
                     def.Resolve();
                 }
-                // This runs after the AI branch too, so the border UI opens on every path. It
-                // resolves again when the UI finishes.
+                else
                 zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.
                     InteractionPlaceBorder(payDictionary, playerId, borderstoplace, freeborders).Done(() =>
                     {

@@ -52,13 +52,10 @@ namespace Assets.Scripts.Commands
                     // belongs to neither player.
                     var playerNumber = this.playerId == currentgame.Data.PlayerOneID ? 0 : 1;
                     AIHolderBase<IAIObject<IabvAI, Game>, IabvAI, Game>.Instance.SelectedAI(playerNumber).AI.DoPlaceFutterTrog(GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data, GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data.Players[playerId], MessageManager.Instance);
-                    // The promise may already be resolved here, yet the screen call below still
-                    // runs for AI players, and its later Resolve is the second one.
                     deferred.Resolve();
                 }
 
-                // This runs on both paths, so the screen interaction also opens for AI-controlled
-                // players.
+                else
                 MainGameScreenManager.Instance.InteractionPlaceFuttertrog(this.playerId, this.payDictionary, this.futtertrogtoplace, this.freeAmount).Done(
                     () =>
                     {

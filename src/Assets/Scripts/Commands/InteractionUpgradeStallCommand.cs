@@ -50,13 +50,10 @@ namespace Assets.Scripts.Commands
                 {
                     var playerNumber = this.playerId == currentgame.Data.PlayerOneID ? 0 : 1;
                     AIHolderBase<IAIObject<IabvAI, Game>, IabvAI, Game>.Instance.SelectedAI(playerNumber).AI.DoUpgradeStall(GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data, GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data.Players[playerId], MessageManager.Instance);
-                    // The promise may resolve here, yet the screen interaction below still runs
-                    // for AI players too, as in the trough command.
                     deferred.Resolve();
                 }
 
-                // The screen call is not in an else branch, so it runs on both paths. The screen's
-                // own Done tries to resolve the promise a second time.
+                else
                 MainGameScreenManager.Instance.InteractionUpgradeStall(this.payDictionary, this.playerId, this.buildingType, this.buildingamount).Done(
                     () =>
                     {

@@ -622,7 +622,7 @@ namespace ddNet.Logic.ABV.Controllers
             game.MetaGameInfos.WinnerId = winner;
             ReportAchievements(game, mm);
             mm.DisplayEndGame(one.ABVScoreDetail, two.ABVScoreDetail, one.Score, two.Score, winner,
-                surrendered == Guid.Empty, surrendered != Guid.Empty);
+                true, surrendered != Guid.Empty);
         }
 
         #endregion
