@@ -59,12 +59,12 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
     }
 
     /// <summary>
-    /// Opens the list of running games, filled afresh once its page is shown (the list fills it
-    /// from a coroutine, which needs the page active).
+    /// Opens the list of running games, filled afresh.
     /// </summary>
     public void RunningClicked()
     {
-        zfTransitionQueueManager.Instance.Play("MenuToRunning", () => OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(Guid.Empty));
+        OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(Guid.Empty);
+        zfTransitionQueueManager.Instance.Play("MenuToRunning");
     }
 
     /// <summary>

@@ -14,8 +14,11 @@ namespace ABV.Tests.Client
     /// </summary>
     public class LocalGameTests
     {
-        /// <summary>Intro, menu, new local game: the game screen shows round 1.</summary>
-        public static Game StartLocalGame()
+        /// <summary>
+        /// Intro, menu, new local game (onNewGamePage may set its options): the game screen shows
+        /// round 1.
+        /// </summary>
+        public static Game StartLocalGame(System.Action onNewGamePage = null)
         {
             SceneFixture.Start();
             Host.Wait(2);
@@ -23,6 +26,7 @@ namespace ABV.Tests.Client
             Host.Wait(3);
             Assert.Equal("ok", Host.Execute("click LocalGame"));
             Host.Wait(1);
+            onNewGamePage?.Invoke();
             Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
             Host.Wait(8);
             return GameHolder.Instance.GetCurrentGameData().Data;

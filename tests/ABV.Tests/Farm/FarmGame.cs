@@ -34,15 +34,8 @@ namespace ABV.Tests.Farm
             {
                 using (Billing.BillingService.MarkOwnedForTest(Example.StoreScene.Expansion1))
                 {
-                    // As StartLocalGame, with the bought expansion ticked on the new-game page.
-                    SceneFixture.Start();
-                    Host.Wait(2);
-                    Assert.Equal("ok", Host.Execute("click Continue"));
-                    Host.Wait(3);
-                    Assert.Equal("ok", Host.Execute("click LocalGame"));
-                    Host.Wait(1);
-                    Assert.Equal("ok", Host.Execute("click Expansion1Button"));
-                    Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
+                    // With the bought expansion ticked on the new-game page.
+                    Client.LocalGameTests.StartLocalGame(() => Assert.Equal("ok", Host.Execute("click Expansion1Button")));
                 }
             }
             var game = new FarmGame();
