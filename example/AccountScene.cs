@@ -50,7 +50,7 @@ namespace Example
             display.Icons = icons;
             var notifications = new GameObject("Notifications").AddComponent<NotificationsManager>();
             notifications.Panel = Panel(notifications, "Notification");
-            notifications.Panel.AddComponent<Button>().onClick.AddListener(notifications.NotificationClicked);
+            Scene.Wire(notifications.Panel.AddComponent<Button>(), notifications, "NotificationClicked");
             var text = new GameObject("Text");
             text.transform.SetParent(notifications.Panel.transform);
             notifications.Text = text.AddComponent<Text>();

@@ -35,13 +35,13 @@ namespace Example
             gameScreen.LeftPlayerInfos = SidePanel("Left Player Infos", screen);
             gameScreen.RightPlayerInfos = SidePanel("Right Player Infos", screen);
             var endTurn = Button<EndTurnButton>("End Turn", screen);
-            endTurn.GetComponent<Button>().onClick.AddListener(endTurn.Clicked);
+            Scene.Wire(endTurn.GetComponent<Button>(), endTurn, "Clicked");
             gameScreen.EndTurnButton = endTurn;
             var confirm = Button<ActionButton>("Confirm", screen);
-            confirm.GetComponent<Button>().onClick.AddListener(confirm.Clicked);
+            Scene.Wire(confirm.GetComponent<Button>(), confirm, "Clicked");
             Host.Set(gameScreen, "confirmButton", confirm);
             var undo = Button<ActionButton>("Undo", screen);
-            undo.GetComponent<Button>().onClick.AddListener(undo.Clicked);
+            Scene.Wire(undo.GetComponent<Button>(), undo, "Clicked");
             Host.Set(gameScreen, "undoButton", undo);
 
             BuildVillage(screen, figures);
@@ -167,7 +167,7 @@ namespace Example
                 }
                 var info = Button<ActionfieldInfoButton>("Info", go.transform);
                 info.FieldType = type == ActionFieldType.Fortress ? ActionFieldType.SpecialBuilding : type;
-                info.GetComponent<Button>().onClick.AddListener(info.Clicked);
+                Scene.Wire(info.GetComponent<Button>(), info, "Clicked");
                 handlers[(int)type] = handler;
             }
             handlers[0] = handlers[(int)ActionFieldType.Forestry];

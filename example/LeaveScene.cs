@@ -19,14 +19,14 @@ namespace Example
             var menu = new GameObject("GameMenu");
             menu.transform.SetParent(game.AdditionalCanvas.transform);
             game.MenuTweener = menu.AddComponent<zfUGUITweener>();
-            Button("Open Menu", game.AdditionalCanvas.transform).onClick.AddListener(() => game.MenuClicked());
-            Button("ToMainMenu", menu.transform).onClick.AddListener(game.ToMainMenuClicked);
-            Button("ToRunningGames", menu.transform).onClick.AddListener(game.ToRunningGamesClicked);
-            Button("Surrender", menu.transform).onClick.AddListener(game.SurrenderClicked);
+            Scene.Wire(Button("Open Menu", game.AdditionalCanvas.transform), game, "MenuClicked", false);
+            Scene.Wire(Button("ToMainMenu", menu.transform), game, "ToMainMenuClicked");
+            Scene.Wire(Button("ToRunningGames", menu.transform), game, "ToRunningGamesClicked");
+            Scene.Wire(Button("Surrender", menu.transform), game, "SurrenderClicked");
 
             var mainMenu = Object.FindObjectOfType<MenuManager>().transform.Find("MainMenu");
             var exit = Button("Quit", mainMenu);
-            exit.onClick.AddListener(exit.gameObject.AddComponent<ExitGameButton>().OnClick);
+            Scene.Wire(exit, exit.gameObject.AddComponent<ExitGameButton>(), "OnClick");
         }
 
         private static Button Button(string name, Transform parent)

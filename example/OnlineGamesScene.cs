@@ -31,8 +31,8 @@ namespace Example
                 running.SpecialBuildingNames[i] = Child("BuildingName" + i, tile.transform).AddComponent<Text>();
             }
             Parts(running);
-            Wire(tile.AddComponent<Button>(), running, "OpenClicked");
-            Wire(running.VictoryButton, running, "VictoryClicked");
+            Scene.Wire(tile.AddComponent<Button>(), running, "OpenClicked");
+            Scene.Wire(running.VictoryButton, running, "VictoryClicked");
 
             var invite = new GameObject("GameInvite");
             invite.transform.SetParent(prefabs);
@@ -50,8 +50,8 @@ namespace Example
             var select = (MatchmakingSelectManager)matchmaking.AddComponent(
                 Type.GetType("Assets.Scripts.ABVSpecific.ABVMatchmakingSelectManager, ABV"));
             FillBuildingSlots(select, slots);
-            Wire(Child("Ranked", matchmaking.transform).AddComponent<Button>(), select, "RankedClicked");
-            Wire(Child("Cancel", matchmaking.transform).AddComponent<Button>(), select, "CancelRankedClicked");
+            Scene.Wire(Child("Ranked", matchmaking.transform).AddComponent<Button>(), select, "RankedClicked");
+            Scene.Wire(Child("Cancel", matchmaking.transform).AddComponent<Button>(), select, "CancelRankedClicked");
         }
 
         /// <summary>The ranked queue's building slots of the matchmaking panel.</summary>
@@ -95,11 +95,5 @@ namespace Example
             return go;
         }
 
-        /// <summary>A scene button wired to a public method of a script, as its persistent listener is.</summary>
-        private static void Wire(Button button, Component target, string method)
-        {
-            var call = target.GetType().GetMethod(method, new Type[0]);
-            button.onClick.AddListener(() => call.Invoke(target, null));
-        }
     }
 }

@@ -144,7 +144,7 @@ namespace Example
             {
                 var index = side == "left" ? 0 : 1;
                 var farm = Child(side + "PlayerFarmButton", game.AdditionalCanvas.transform).AddComponent<Button>();
-                farm.onClick.AddListener(() => game.GoToFarmClicked(index));
+                Wire(farm, game, "GoToFarmClicked", index);
                 Host.Set(game, side + "PlayerFarmButton", farm);
                 var village = Child(side + "PlayerVillageButton", game.AdditionalCanvas.transform).AddComponent<Button>();
                 Wire(village, game, "GoToVillageClicked");
@@ -238,12 +238,12 @@ namespace Example
         }
 
         /// <summary>
-        /// A scene button wired to a public method of a script, as its persistent listener is.
+        /// A scene button wired to a public method of a script, with its one optional literal
+        /// argument: the button's persistent listener, which goes with the button when it is copied.
         /// </summary>
-        private static void Wire(Button button, Component target, string method)
+        internal static void Wire(Button button, Component target, string method, object argument = null)
         {
-            button.onClick.AddListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(
-                typeof(UnityEngine.Events.UnityAction), target, method));
+            button.onClick.AddPersistentListener(target, method, argument);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Example
             go.transform.SetParent(panel);
             var choice = go.AddComponent<SpecialBuildingChoiceButton>();
             Host.Set(choice, "BuildingType", Enum.Parse(typeof(BuildingType), building));
-            go.AddComponent<Button>().onClick.AddListener(choice.Clicked);
+            Scene.Wire(go.AddComponent<Button>(), choice, "Clicked");
             var checkmark = new GameObject("Checkmark");
             checkmark.transform.SetParent(go.transform);
             checkmark.AddComponent<Image>();

@@ -25,7 +25,7 @@ namespace Example
             var overlay = Object.FindObjectOfType<TutorialScreenManager>();
             overlay.Blocker = new GameObject("Blocker");
             overlay.Blocker.transform.SetParent(overlay.transform);
-            Wire(overlay.Blocker.AddComponent<Button>(), overlay, "Clicked");
+            Scene.Wire(overlay.Blocker.AddComponent<Button>(), overlay, "Clicked");
             Button("Exit Tutorial", overlay.transform, overlay, "ExitClicked");
 
             var workers = Object.FindObjectOfType<WorkerPlacementManager>();
@@ -43,15 +43,9 @@ namespace Example
             var go = new GameObject(name);
             go.transform.SetParent(parent);
             var button = go.AddComponent<Button>();
-            Wire(button, target, method);
+            Scene.Wire(button, target, method);
             return button;
         }
 
-        /// <summary>A scene button wired to a public method of a script, as its persistent listener is.</summary>
-        private static void Wire(Button button, Component target, string method)
-        {
-            button.onClick.AddListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(
-                typeof(UnityEngine.Events.UnityAction), target, method));
-        }
     }
 }

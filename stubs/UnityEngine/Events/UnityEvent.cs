@@ -1,7 +1,10 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0> (Unity's events). The
-// persistent listeners a scene wires up are not modelled; only listeners added in code are.
+// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0> (Unity's events): the listeners
+// added in code, and the persistent listeners a scene wires up (a target object's method with its
+// one optional literal argument), which run first and go with the object when it is copied.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -11,6 +14,50 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
 
+        /// <summary>A persistent listener: what the scene wired up.</summary>
+        internal class PersistentCall
+        {
+            public Object Target;
+            public MethodInfo Method;
+            public object Argument;
+        }
+
+        internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+        /// <summary>
+        /// Wires the event to a public method of a scene object, as the scene's inspector does,
+        /// with the method's one optional literal argument.
+        /// </summary>
+        public void AddPersistentListener(Object target, string method, object argument = null)
+        {
+            var info = target.GetType().GetMethod(method, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
+            if (info == null)
+            {
+                throw new ArgumentException(target.GetType().Name + " has no public method " + method);
+            }
+            persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument });
+        }
+
+        /// <summary>Runs the persistent listeners whose targets still live.</summary>
+        internal void InvokePersistent()
+        {
+            foreach (var call in persistentCalls.ToArray())
+            {
+                if (call.Target == null)
+                {
+                    continue;
+                }
+                try
+                {
+                    call.Method.Invoke(call.Target, call.Argument == null ? null : new[] { call.Argument });
+                }
+                catch (TargetInvocationException e)
+                {
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+            }
+        }
+
         internal void Add(Delegate call)
         {
             if (call != null)
@@ -19,7 +66,7 @@ namespace UnityEngine.Events
             }
         }
 
-        /// <summary>Removes all listeners added in code.</summary>
+        /// <summary>Removes all listeners added in code (the persistent ones stay, as in Unity).</summary>
         public void RemoveAllListeners()
         {
             listeners.Clear();
@@ -40,6 +87,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot())
             {
                 ((UnityAction)call)();
@@ -55,6 +103,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot())
             {
                 ((UnityAction<T0>)call)(arg0);

@@ -117,8 +117,8 @@ namespace UnityEngine.StandIn
 
         /// <summary>
         /// Copies the fields of a component: those Unity serializes in the project's classes, and
-        /// all of the engine's own (except event listeners and delegates, which start empty as in
-        /// Unity).
+        /// all of the engine's own (of event listeners only the persistent ones, pointed at the
+        /// copies; listeners added in code and delegates start empty, as in Unity).
         /// </summary>
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
@@ -128,7 +128,18 @@ namespace UnityEngine.StandIn
                 foreach (var f in t.GetFields(Declared))
                 {
                     if (f.IsLiteral) continue;
-                    if (IsListenerType(f.FieldType)) continue;
+                    if (IsListenerType(f.FieldType))
+                    {
+                        if (f.GetValue(from) is UnityEngine.Events.UnityEventBase source && f.GetValue(to) is UnityEngine.Events.UnityEventBase target)
+                            foreach (var call in source.persistentCalls)
+                                target.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall
+                                {
+                                    Target = map.TryGetValue(call.Target, out var mapped) ? mapped : call.Target,
+                                    Method = call.Method,
+                                    Argument = call.Argument
+                                });
+                        continue;
+                    }
                     if (!engine && (f.IsInitOnly || Placeholders.IsNonSerialized(f) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
                     if (!engine && !IsSerializable(f.FieldType)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, engine, 0));

@@ -76,7 +76,7 @@ namespace ABV.Tests.Client
             Assert.Equal("Round 1", Shown("Turn"));
             Assert.Equal(ScriptLocalization.Get(game.CurrentPlayer == me ? "Waiting for Action" : "Waiting for Opponent"), Shown("ActionPending"));
 
-            Assert.Equal("ok", Host.Execute("call ABVRunningGame.OpenClicked"));
+            Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
             Host.Wait(8);
             var reopened = GameHolder.Instance.GetCurrentGameData();
             Assert.Equal(game.Id, reopened.Data.Id);
