@@ -49,7 +49,9 @@ namespace Example
             Add<SoundManager>("SoundManager");
             Add<ParameterHolder>("ParameterHolder");
             Add<OptionsManager>("OptionsManager");
-            Add<ReplayManager>("ReplayManager");
+            var replay = Add<ReplayManager>("ReplayManager");
+            replay.Controls = Child("Controls", replay.transform);
+            replay.Controls.SetActive(false);
             Add<ProfilePicsRepo>("ProfilePicsRepo");
             Add<ServerTimeHolder>("ServerTimeHolder");
             Add<AccountInformationHolder>("AccountInformationHolder");
@@ -122,6 +124,7 @@ namespace Example
             Wire(Child("TwoPlayers", main.transform).AddComponent<Button>(), newGame, "CustomClicked");
             Wire(Child("RunningGames", main.transform).AddComponent<Button>(), menu, "RunningClicked");
             Wire(Child("Store", main.transform).AddComponent<Button>(), menu, "DLCClicked");
+            Wire(Child("Profile", main.transform).AddComponent<Button>(), Object.FindObjectOfType<ProfileManagerBase>(), "ProfileClicked");
             Wire(Child("ContinueNewGame", newGame.transform).AddComponent<Button>(), newGame, "ClickContinue");
             newGamePage = newGame.gameObject;
             storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
@@ -152,6 +155,9 @@ namespace Example
             }
             var end = Add<EndGameScreenManager>("EndGameScreen");
             end.gameObject.AddComponent<zfUGUITweener>();
+            var rate = Child("RateButton", end.transform).AddComponent<Button>();
+            Wire(rate, end, "RateUsClicked");
+            Host.Set(end, "RateButton", rate);
             foreach (var side in new[] { "playerOne", "playerTwo" })
             {
                 Host.Set(end, side + "RankImages", Enumerable.Range(0, AccountScene.Ranks)
