@@ -59,6 +59,9 @@ namespace Example
 
             var report = new GameObject("ReportBug").AddComponent<ReportBugManager>();
             report.Panel = Panel(report, "Panel");
+            var send = new GameObject("Send");
+            send.transform.SetParent(report.Panel.transform);
+            Scene.Wire(send.AddComponent<Button>(), report, "SendClicked");
 
             UniRate.Instance.RateURL = "https://store.invalid/rate";
         }

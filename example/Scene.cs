@@ -73,7 +73,9 @@ namespace Example
             Add<YesNoActionPanelManager>("YesNoActionPanel");
             Add<LoadingBlockerManager>("LoadingBlocker");
             Add<GoToNextGameManager>("GoToNextGame").gameObject.AddComponent<Button>();
-            Add<ABVTopPanelManager>("TopPanel");
+            var top = Add<ABVTopPanelManager>("TopPanel");
+            top.VictoryButton = Child("VictoryButton", top.transform);
+            Wire(top.VictoryButton.AddComponent<Button>(), top, "VictoryClicked");
             Add<TutorialMenuManager>("TutorialMenu");
             Add<TutorialScreenManager>("TutorialScreen").gameObject.AddComponent<zfUGUITweener>();
 

@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using ddNet.BaseLogic.ddNetMessaging;
 
 /// <summary>
-/// Keeps the player's chat threads with friends, as the server last told them.
+/// Receives the player's chat threads with friends from the server. The client has no screen that
+/// shows them, so nothing of them is kept.
 /// </summary>
 public class ChatThreadsManager : zfMonoBehaviourSingleton<ChatThreadsManager>
 {
-    public List<ChatThreadWithFriendInfo> Threads { get; private set; }
-
     public void Init(List<ChatThreadWithFriendInfo> threads)
     {
-        Threads = threads ?? new List<ChatThreadWithFriendInfo>();
     }
 }

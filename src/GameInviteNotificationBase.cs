@@ -14,11 +14,8 @@ public abstract class GameInviteNotificationBase<G, P, S> : MonoBehaviour
     /// <summary>Names who invites.</summary>
     public Text CreatorName;
 
-    protected NotifyCustomTwoPlayerGameCreated invite;
-
     public void Init(NotifyCustomTwoPlayerGameCreated notification)
     {
-        invite = notification;
         CreatorName.text = notification.CreatorName;
     }
 }

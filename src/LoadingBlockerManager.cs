@@ -17,11 +17,6 @@ public class LoadingBlockerManager : zfMonoBehaviourSingleton<LoadingBlockerMana
     private bool sticky;
     private bool blocked;
 
-    public bool Blocked
-    {
-        get { return blocked; }
-    }
-
     protected override void Awake()
     {
         base.Awake();

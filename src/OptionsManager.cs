@@ -11,9 +11,6 @@ public class OptionsManager : zfMonoBehaviourSingleton<OptionsManager>
     /// <summary>Time scale of each speed level, from normal to fastest.</summary>
     public float[] SpeedScales = { 1f, 1.5f, 2f, 3f };
 
-    /// <summary>The level in force.</summary>
-    public int Speed { get; private set; }
-
     /// <param name="level">A level of SpeedScales, or -1 for the player's choice.</param>
     public void SetSpeed(int level)
     {
@@ -21,7 +18,6 @@ public class OptionsManager : zfMonoBehaviourSingleton<OptionsManager>
         {
             level = PlayerPrefs.GetInt("GameSpeed", 0);
         }
-        Speed = Math.Max(0, Math.Min(level, SpeedScales.Length - 1));
-        Time.timeScale = SpeedScales[Speed];
+        Time.timeScale = SpeedScales[Math.Max(0, Math.Min(level, SpeedScales.Length - 1))];
     }
 }

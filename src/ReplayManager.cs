@@ -1,14 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The replay controls of the game screen; a replay steps on only while it is not paused.
+/// The replay controls of the game screen. A replay steps on only while its game is open, so
+/// leaving the game (which pauses) stops it without more to do here.
 /// </summary>
 public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
 {
     /// <summary>The replay's control bar.</summary>
     public GameObject Controls;
-
-    public bool Paused { get; private set; }
 
     public void ToggleControls(bool show)
     {
@@ -17,6 +16,5 @@ public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
 
     public void Pause()
     {
-        Paused = true;
     }
 }

@@ -34,10 +34,4 @@ public class ReportBugManager : zfMonoBehaviourSingleton<ReportBugManager>
         Db.TryUploadLog(GameHolder.Instance.CurrentGameGuid, description, ParameterHolder.Instance.Prefix, false)
             .Done(reply => Panel.SetActive(false));
     }
-
-    /// <summary>The close button.</summary>
-    public void CloseClicked()
-    {
-        Panel.SetActive(false);
-    }
 }

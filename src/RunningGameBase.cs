@@ -54,12 +54,6 @@ public abstract class RunningGameBase<G, P, S> : MonoBehaviour
     /// </summary>
     protected abstract void SetVisibilityAdditionalElements(bool visible);
 
-    /// <summary>The game the tile shows (its id opens it).</summary>
-    public G Game
-    {
-        get { return game; }
-    }
-
     protected virtual void Update()
     {
         if (updatetime && game != null)

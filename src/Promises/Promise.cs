@@ -30,11 +30,6 @@ namespace Promises
             return Add(callback, Callback.Condition.Success, false);
         }
 
-        public Promise Fail(Action callback)
-        {
-            return Add(callback, Callback.Condition.Fail, false);
-        }
-
         public Promise Always(Action callback)
         {
             return Add(callback, Callback.Condition.Always, false);
@@ -114,7 +109,7 @@ namespace Promises
             return this;
         }
 
-        public new Promise<T> Fail(Action callback)
+        public Promise<T> Fail(Action callback)
         {
             Add(callback, Callback.Condition.Fail, false);
             return this;

@@ -25,8 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => persistentDataPath;
-
         /// <summary>Points persistentDataPath and PlayerPrefs at the folder (created if missing).</summary>
         internal static void SetDataFolder(string folder)
         {
@@ -38,11 +36,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
-        public static bool isEditor => false;
-
         public static bool isPlaying { get; internal set; } = true;
-
-        public static string version => "1.0";
 
         /// <summary>The loopback network counts as a local network.</summary>
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -102,11 +96,6 @@ namespace UnityEngine
     /// <summary>The platform the application runs on.</summary>
     public enum RuntimePlatform
     {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
         LinuxPlayer = 13
     }
 
@@ -114,7 +103,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 }

@@ -20,20 +20,12 @@ namespace UnityEngine
 
         public Transform transform => gameObjectField?.transformField;
 
-        public string tag
-        {
-            get => gameObjectField?.tag;
-            set { if (gameObjectField != null) gameObjectField.tag = value; }
-        }
-
         internal override string GetName() => gameObjectField?.name;
 
         internal override void SetName(string value)
         {
             if (gameObjectField != null) gameObjectField.name = value;
         }
-
-        public bool CompareTag(string tag) => gameObjectField != null && gameObjectField.CompareTag(tag);
 
         /// <summary>
         /// The state the typed <c>show</c> command prints for this part (text, toggle, button
@@ -43,31 +35,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponent<T>();
 
-        public Component GetComponent(Type type) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponent(type);
-
         public T[] GetComponents<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponents<T>();
-
-        public Component[] GetComponents(Type type) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponents(type);
 
         public T GetComponentInChildren<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>();
 
-        public T GetComponentInChildren<T>(bool includeInactive) => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>(includeInactive);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponentInChildren(type, includeInactive);
-
         public T[] GetComponentsInChildren<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>(includeInactive);
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? new Component[0] : gameObjectField.GetComponentsInChildren(type, includeInactive);
-
         public T GetComponentInParent<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInParent<T>();
-
-        public T GetComponentInParent<T>(bool includeInactive) => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInParent<T>(includeInactive);
-
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => destroyed || gameObjectField == null ? null : gameObjectField.GetComponentInParent(type, includeInactive);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInParent<T>(includeInactive);
     }
 
     /// <summary>A component that can be enabled and disabled.</summary>

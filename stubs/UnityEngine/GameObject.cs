@@ -34,16 +34,6 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        /// <summary>Creates a game object without registering it (used by Instantiate).</summary>
-        internal GameObject(string name, bool register)
-        {
-            SetName(name);
-            transformField = new Transform();
-            transformField.gameObjectField = this;
-            components.Add(transformField);
-            if (register) World.RegisterGameObject(this);
-        }
-
         public Transform transform => transformField;
 
         public GameObject gameObject => this;
@@ -186,11 +176,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         /// <summary>Depth first, this object first; inactive objects only when asked.</summary>
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -270,31 +255,6 @@ namespace UnityEngine
                 list.AddRange(t.gameObject.components.Where(c => Matches(c, typeof(T))).Cast<T>());
             }
             return list.ToArray();
-        }
-
-        // ---- find --------------------------------------------------------------------------
-
-        /// <summary>The first active game object with the name (a path "a/b" looks down from a root).</summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/').Split('/');
-                foreach (var root in World.Roots())
-                {
-                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
-                    var t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return World.BreadthFirst(true).FirstOrDefault(g => g.name == name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return World.BreadthFirst(true).FirstOrDefault(g => g.CompareTag(tag));
         }
     }
 }

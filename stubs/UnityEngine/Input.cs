@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: the pointer position, mouse buttons and keys, set by the
+// Stand-in for UnityEngine.Input: the pointer position and keys, set by the
 // host's typed commands (click, drag, key).
 using System.Collections.Generic;
 
@@ -7,40 +7,25 @@ namespace UnityEngine
     /// <summary>Pointer and keyboard state of the current frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 
         /// <summary>Pointer position in screen pixels.</summary>
         public static Vector3 mousePosition { get; internal set; }
 
-        public static int touchCount => 0;
-
-        public static bool anyKeyDown => down.Count > 0;
-
-        public static bool GetKey(KeyCode key) => held.Contains(key);
-
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-
-        /// <summary>The key goes down (down and held during the next frame).</summary>
+        /// <summary>The key goes down (down during the next frame).</summary>
         internal static void Press(KeyCode key)
         {
-            held.Add(key);
             down.Add(key);
         }
 
         /// <summary>The key comes up (up during the next frame).</summary>
         internal static void Release(KeyCode key)
         {
-            held.Remove(key);
             up.Add(key);
         }
 
@@ -53,7 +38,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear();
             down.Clear();
             up.Clear();
             mousePosition = Vector3.zero;

@@ -68,26 +68,6 @@ namespace UnityEngine
 
         // ---- Instantiate --------------------------------------------------------------------
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original, null, false, null, null);
@@ -103,11 +83,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null, true, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, true, position, rotation);
-        }
-
         // ---- Destroy ------------------------------------------------------------------------
 
         /// <summary>Destroys the object at the end of the current frame (after t seconds when given).</summary>
@@ -120,12 +95,6 @@ namespace UnityEngine
         {
             if (!IsAlive(obj)) return;
             World.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsAlive(obj)) return;
-            World.DestroyNow(obj);
         }
 
         /// <summary>There is one scene in the stand-in, so objects outlive nothing; kept for callers.</summary>

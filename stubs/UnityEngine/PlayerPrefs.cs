@@ -68,16 +68,12 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
 
-        public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
-
         public static void SetString(string key, string value) => Set(key, "string", value ?? "");
 
         public static int GetInt(string key) => GetInt(key, 0);
 
         public static int GetInt(string key, int defaultValue) =>
             TryGet(key, "int", out var v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-
-        public static float GetFloat(string key) => GetFloat(key, 0f);
 
         public static float GetFloat(string key, float defaultValue) =>
             TryGet(key, "float", out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
@@ -86,24 +82,5 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue) =>
             TryGet(key, "string", out var v) ? v : defaultValue;
-
-        public static bool HasKey(string key)
-        {
-            EnsureLoaded();
-            return key != null && values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            EnsureLoaded();
-            if (key != null && values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            EnsureLoaded();
-            values.Clear();
-            Save();
-        }
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public static int frameCount { get; private set; }
 
-        public static float realtimeSinceStartup => time;
-
         /// <summary>Starts the next frame.</summary>
         internal static void Advance()
         {

@@ -43,22 +43,10 @@ namespace UnityEngine
             set => localPositionField = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => localRotationField;
-            set => localRotationField = value;
-        }
-
         public Vector3 localScale
         {
             get => localScaleField;
             set => localScaleField = value;
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotationField.eulerAngles;
-            set => localRotationField = Quaternion.Euler(value);
         }
 
         /// <summary>World position.</summary>
@@ -75,12 +63,6 @@ namespace UnityEngine
             set => localRotationField = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         /// <summary>World scale (the product of the scales up the chain).</summary>
         public Vector3 lossyScale
         {
@@ -92,10 +74,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-
-        public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
 
         /// <summary>Local point to world point.</summary>
         public Vector3 TransformPoint(Vector3 point)
@@ -114,28 +92,12 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-        /// <summary>Moves along the object's own axes.</summary>
-        public void Translate(Vector3 translation) => position += rotation * translation;
-
-        /// <summary>Turns about the object's own axes.</summary>
-        public void Rotate(Vector3 eulers) => localRotationField = localRotationField * Quaternion.Euler(eulers);
-
         // ---- hierarchy ---------------------------------------------------------------------
 
         public Transform parent
         {
             get => parentField;
             set => SetParent(value, true);
-        }
-
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t.parentField != null) t = t.parentField;
-                return t;
-            }
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -204,8 +166,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() => parentField == null ? World.RootIndex(gameObjectField) : parentField.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentField == null) { World.SetRootIndex(gameObjectField, index); return; }
@@ -216,23 +176,12 @@ namespace UnityEngine
             list.Insert(index, this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (var c in new List<Transform>(children)) c.SetParent(null, true);
-        }
     }
 
     /// <summary>An error raised by the engine.</summary>
     public class UnityException : System.Exception
     {
-        public UnityException()
-        {
-        }
-
         public UnityException(string message) : base(message)
         {
         }

@@ -35,14 +35,18 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
         private readonly Queue<ICommand> requests = new Queue<ICommand>();
 
         /// <summary>
-        /// Marks the display or interaction that runs now, and the request that runs now; null while
-        /// none runs. EmptyQueues drops them, so a dropped command that settles later is ignored.
+        /// One queue's runner: Running marks the command that runs now (null while none runs);
+        /// EmptyQueues drops it, so a dropped command that settles later is ignored. Pumping is set
+        /// while the queue's loop runs, so a command that settles inside it does not start a second.
         /// </summary>
-        private object runningDisplay;
-        private object runningRequest;
+        private class Lane
+        {
+            public object Running;
+            public bool Pumping;
+        }
 
-        private bool pumpingDisplays;
-        private bool pumpingRequests;
+        private readonly Lane displayLane = new Lane();
+        private readonly Lane requestLane = new Lane();
 
         /// <summary>
         /// The assembly the server's message types are read from (set by SRManager.SetConnection).
@@ -111,8 +115,8 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
             displays.Clear();
             interactions.Clear();
             requests.Clear();
-            runningDisplay = null;
-            runningRequest = null;
+            displayLane.Running = null;
+            requestLane.Running = null;
         }
 
         /// <summary>
@@ -169,68 +173,53 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
 
         private void RunDisplays()
         {
-            if (pumpingDisplays)
-            {
-                return;
-            }
-            pumpingDisplays = true;
-            try
-            {
-                while (runningDisplay == null && (displays.Count > 0 || interactions.Count > 0))
-                {
-                    var command = displays.Count > 0 ? displays.Dequeue() : interactions.Dequeue();
-                    var token = new object();
-                    runningDisplay = token;
-                    Execute(command, () =>
-                    {
-                        if (runningDisplay == token)
-                        {
-                            runningDisplay = null;
-                            RunDisplays();
-                        }
-                    });
-                }
-            }
-            finally
-            {
-                pumpingDisplays = false;
-            }
+            Pump(displayLane, () => displays.Count > 0 ? displays.Dequeue()
+                : interactions.Count > 0 ? interactions.Dequeue() : null);
         }
 
         private void RunRequests()
         {
-            if (pumpingRequests)
+            Pump(requestLane, () => requests.Count > 0 ? requests.Dequeue() : null);
+        }
+
+        /// <summary>
+        /// Runs the lane's commands one after another while none runs: next gives the command to
+        /// run next, or null when none waits.
+        /// </summary>
+        private static void Pump(Lane lane, Func<ICommand> next)
+        {
+            if (lane.Pumping)
             {
                 return;
             }
-            pumpingRequests = true;
+            lane.Pumping = true;
             try
             {
-                while (runningRequest == null && requests.Count > 0)
+                ICommand command;
+                while (lane.Running == null && (command = next()) != null)
                 {
-                    var command = requests.Dequeue();
                     var token = new object();
-                    runningRequest = token;
+                    lane.Running = token;
                     Execute(command, () =>
                     {
-                        if (runningRequest == token)
+                        if (lane.Running == token)
                         {
-                            runningRequest = null;
-                            RunRequests();
+                            lane.Running = null;
+                            Pump(lane, next);
                         }
                     });
                 }
             }
             finally
             {
-                pumpingRequests = false;
+                lane.Pumping = false;
             }
         }
 
         /// <summary>
         /// Runs one command and calls settled once its promise settles (at once when Execute
         /// throws). A command that settles inside Execute calls settled before this returns; the
-        /// loops above then go on without nesting.
+        /// loop in Pump then goes on without nesting.
         /// </summary>
         private static void Execute(ICommand command, Action settled)
         {

@@ -1,19 +1,9 @@
-// Stand-in for the event data of UnityEngine.EventSystems: AbstractEventData, BaseEventData,
-// PointerEventData and RaycastResult.
+// Stand-in for the event data of UnityEngine.EventSystems: BaseEventData, PointerEventData and
+// RaycastResult.
 namespace UnityEngine.EventSystems
 {
-    /// <summary>Event data that can be marked used.</summary>
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-
-        public virtual void Use() => m_Used = true;
-    }
-
     /// <summary>Event data of an event system.</summary>
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
         {
@@ -23,13 +13,6 @@ namespace UnityEngine.EventSystems
     /// <summary>What a pointer event carries.</summary>
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
@@ -55,11 +38,7 @@ namespace UnityEngine.EventSystems
 
         public int clickCount { get; set; }
 
-        public bool useDragThreshold { get; set; } = true;
-
         public bool dragging { get; set; }
-
-        public InputButton button { get; set; }
     }
 
     /// <summary>One hit of a raycast into the scene.</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static EventSystem currentField;
-        GameObject selected;
 
         /// <summary>The object the pointer is over (set by the host).</summary>
         internal static GameObject pointerOver;
@@ -25,8 +24,6 @@ namespace UnityEngine.EventSystems
             }
             set => currentField = value;
         }
-
-        public GameObject currentSelectedGameObject => selected;
 
         protected override void OnEnable()
         {
@@ -64,10 +61,5 @@ namespace UnityEngine.EventSystems
                     if (t.FullName == "UnityEngine.UI.Graphic") return !c.destroyed && ((Behaviour)c).isActiveAndEnabled;
             return false;
         }
-
-        public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
-
-        /// <summary>Selects the object (no control here reacts to selection).</summary>
-        public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
     }
 }

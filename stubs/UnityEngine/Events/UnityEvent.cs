@@ -95,19 +95,13 @@ namespace UnityEngine.Events
         }
     }
 
-    /// <summary>An event with 1 argument; listeners run in the order they were added.</summary>
+    /// <summary>An event with 1 argument; it runs the persistent listeners the scene wired up.</summary>
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
-            foreach (Delegate call in Snapshot())
-            {
-                ((UnityAction<T0>)call)(arg0);
-            }
         }
     }
 }

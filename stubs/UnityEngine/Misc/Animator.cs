@@ -1,17 +1,12 @@
-// Stand-in for UnityEngine.Animator (the animation state machine). Nothing is animated: the
-// parameters the code sets are kept, so they can be read back.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Animator (the animation state machine). Nothing is animated, so the
+// parameters the code sets change nothing.
 namespace UnityEngine
 {
-    /// <summary>Keeps the parameters of an animation controller.</summary>
+    /// <summary>An animation controller's parameters.</summary>
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) => bools[name] = value;
-
-        /// <summary>The value last set, false for a parameter never set.</summary>
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+        public void SetBool(string name, bool value)
+        {
+        }
     }
 }

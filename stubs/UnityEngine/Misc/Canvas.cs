@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         ScreenSpaceOverlay = 0,
         ScreenSpaceCamera = 1,
-        WorldSpace = 2,
     }
 
     /// <summary>The root of a UI tree.</summary>

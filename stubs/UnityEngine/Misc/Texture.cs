@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Texture, Texture2D and TextureFormat (image assets). No pixels are
-// decoded: a texture keeps the bytes it was loaded from and reads its size from the image header.
+// decoded: a texture reads its size from the image header.
 namespace UnityEngine
 {
     /// <summary>Base class of texture assets.</summary>
@@ -19,8 +19,6 @@ namespace UnityEngine
     /// <summary>A 2D image texture.</summary>
     public class Texture2D : Texture
     {
-        private byte[] imageData;
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
@@ -36,19 +34,14 @@ namespace UnityEngine
             int w, h;
             if (data == null || !(ReadPngSize(data, out w, out h) || ReadJpegSize(data, out w, out h)))
             {
-                imageData = null;
                 width = 8;
                 height = 8;
                 return false;
             }
-            imageData = (byte[])data.Clone();
             width = w;
             height = h;
             return true;
         }
-
-        /// <summary>The encoded image bytes last loaded, or null (the stand-in keeps no pixels).</summary>
-        internal byte[] ImageData => imageData;
 
         private static bool ReadPngSize(byte[] d, out int w, out int h)
         {

@@ -10,10 +10,5 @@ namespace UnityEngine.SceneManagement
         {
             reloadPending = true;
         }
-
-        public static void LoadScene(string sceneName)
-        {
-            reloadPending = true;
-        }
     }
 }

@@ -22,18 +22,16 @@ namespace UnityEngine.StandIn
         public static bool Running => !quit && !Application.quitRequested;
 
         /// <summary>
-        /// Forgets every object and the engine's state (time, input, coroutines, invokes,
-        /// registered resources, the quit request) and points persistentDataPath and PlayerPrefs at the data folder (made if
+        /// Forgets every object and the engine's state (time, input, coroutines,
+        /// the quit request) and points persistentDataPath and PlayerPrefs at the data folder (made if
         /// missing; null means ABV_DATA or ./abv-data).
         /// </summary>
         public static void Reset(string dataFolder)
         {
             World.Clear();
             Coroutines.Clear();
-            Invokes.Clear();
             Time.Reset();
             Input.Reset();
-            Resources.Clear();
             Application.Reset();
             Object.ResetIds();
             EventSystem.pointerOver = null;
@@ -360,7 +358,7 @@ namespace UnityEngine.StandIn
 
         static PointerEventData Press(GameObject go, EventSystem es, Vector3 screen)
         {
-            var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, position = new Vector2(screen.x, screen.y) };
+            var data = new PointerEventData(es) { position = new Vector2(screen.x, screen.y) };
             MoveOver(go, screen, data);
             data.delta = Vector2.zero;
             data.pressPosition = data.position;

@@ -59,30 +59,6 @@ namespace UnityEngine.StandIn
             Application.RaiseLog(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
         }
 
-        /// <summary>Calls a method by name with no argument or one (Invoke, StartCoroutine(string)).</summary>
-        internal static object CallByName(MonoBehaviour mb, string name, object value)
-        {
-            MethodInfo found = null;
-            for (var t = mb.GetType(); t != null && found == null; t = t.BaseType)
-            {
-                foreach (var m in t.GetMethods(Declared).Where(x => x.Name == name))
-                {
-                    var ps = m.GetParameters();
-                    if (ps.Length == 0 || (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))))
-                    {
-                        found = m;
-                        if (ps.Length == (value == null ? 0 : 1)) break;
-                    }
-                }
-            }
-            if (found == null)
-            {
-                Application.RaiseLog("Method " + name + " not found on " + mb.GetType().Name, "", LogType.Error);
-                return null;
-            }
-            return Invoke(mb, found, found.GetParameters().Length == 0 ? null : new[] { value });
-        }
-
         /// <summary>Fills the scene references, then Awake and (when enabled) OnEnable.</summary>
         internal static void Wake(Component c)
         {
@@ -117,7 +93,7 @@ namespace UnityEngine.StandIn
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.awoken && mb.enabledField && mb.gameObjectField.activeInHierarchy;
 
-        /// <summary>One frame of the loop: Start, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame of the loop: Start, Update, coroutines, LateUpdate, destroys.</summary>
         internal static void Frame()
         {
             Time.Advance();
@@ -130,11 +106,9 @@ namespace UnityEngine.StandIn
             }
             foreach (var mb in scripts)
                 if (mb.started && Runs(mb)) Call(mb, "Update");
-            Invokes.Run();
-            Coroutines.Step(false);
+            Coroutines.Step();
             foreach (var mb in scripts)
                 if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
-            Coroutines.Step(true);
             World.ApplyDestroys();
             Input.EndFrame();
         }

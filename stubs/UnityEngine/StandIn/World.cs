@@ -20,8 +20,6 @@ namespace UnityEngine.StandIn
         static int deferDepth;
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 
-        internal static bool Deferring => deferDepth > 0;
-
         /// <summary>Forgets every object (the host's Reset).</summary>
         internal static void Clear()
         {
@@ -47,8 +45,6 @@ namespace UnityEngine.StandIn
         {
             if (!go.destroyed && !roots.Contains(go)) roots.Add(go);
         }
-
-        internal static int RootIndex(GameObject go) => roots.IndexOf(go);
 
         internal static void SetRootIndex(GameObject go, int index)
         {
@@ -222,7 +218,7 @@ namespace UnityEngine.StandIn
                 {
                     c.destroyed = true;
                     components.Remove(c);
-                    if (c is MonoBehaviour mb) { Coroutines.StopAll(mb); Invokes.Cancel(mb, null); }
+                    if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
                 }
                 g.destroyed = true;
                 objects.Remove(g);
@@ -238,7 +234,7 @@ namespace UnityEngine.StandIn
             c.destroyed = true;
             components.Remove(c);
             go?.components.Remove(c);
-            if (c is MonoBehaviour m) { Coroutines.StopAll(m); Invokes.Cancel(m, null); }
+            if (c is MonoBehaviour m) Coroutines.StopAll(m);
         }
     }
 }

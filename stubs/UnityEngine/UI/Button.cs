@@ -16,13 +16,9 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        /// <summary>A left click invokes onClick unless the button is inactive, disabled or not interactable.</summary>
+        /// <summary>A click invokes onClick unless the button is inactive, disabled or not interactable.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
             if (!IsActive() || !IsInteractable())
             {
                 return;

@@ -33,13 +33,9 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>A left click flips isOn unless the toggle is inactive, disabled or not interactable.</summary>
+        /// <summary>A click flips isOn unless the toggle is inactive, disabled or not interactable.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
             if (!IsActive() || !IsInteractable())
             {
                 return;

@@ -12,8 +12,6 @@ namespace UnityEngine
         /// <summary>The smallest positive float, as Unity's Mathf.Epsilon.</summary>
         public static readonly float Epsilon = float.Epsilon;
 
-        public static float Abs(float f) => Math.Abs(f);
-
         public static int Abs(int value) => Math.Abs(value);
 
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;

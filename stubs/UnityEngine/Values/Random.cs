@@ -3,17 +3,11 @@ namespace UnityEngine
 {
     /// <summary>
     /// Unity's static random source: Range(int, int) excludes the upper bound, Range(float, float)
-    /// includes it. InitState seeds it, so a run can be repeated.
+    /// includes it.
     /// </summary>
     public static class Random
     {
-        private static System.Random source = new System.Random();
-
-        /// <summary>Seeds the generator, as Unity's Random.InitState.</summary>
-        public static void InitState(int seed)
-        {
-            source = new System.Random(seed);
-        }
+        private static readonly System.Random source = new System.Random();
 
         /// <summary>A float in [0, 1], both ends included (Unity's Random.value).</summary>
         private static float Value() => (float)(source.Next(0, 16777217) / 16777216.0);

@@ -19,7 +19,7 @@ namespace ABV.Tests.Tutorial
         /// <summary>
         /// Each step shows its text with "k/n"; a telling step moves on with a click, an asking
         /// step only with its own action (the other farm, another village field are refused);
-        /// each section ends with the question, whose yes starts the next.
+        /// each section ends with the question, whose yes starts the next; the last step ends it.
         /// </summary>
         [Fact]
         public void FromTheBeginningEachStepShowsItsTextAcceptsOnlyItsActionAndSectionsEndWithTheQuestion()
@@ -50,6 +50,14 @@ namespace ABV.Tests.Tutorial
             TutorialPlay.PlayUntil(() => false);
             Assert.Equal(NextSection, TutorialPlay.Question);
             Assert.True(TutorialPlay.Me.Farm.FarmFieldBorders[28].Occupied && TutorialPlay.Me.Farm.FarmFields[9].FutterTrog);
+
+            // The player places no animal before step 77: the rules placed the earned ones at the
+            // round ends, so steps 75 and 76 find a sheep and a pig on the farm.
+            TutorialPlay.Answer(true);
+            TutorialPlay.PlayUntil(() => TutorialPlay.Step == 75);
+            Assert.True(TutorialPlay.Me.Farm.PlacedAnimals[AnimalType.Sheep] > 0 && TutorialPlay.Me.Farm.PlacedAnimals[AnimalType.Pig] > 0);
+            TutorialPlay.PlayUntil(() => GameHolder.Instance.GetCurrentGameData() == null);
+            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial", 0));
         }
 
         /// <summary>Checkpoint 1 starts the second section on a new game, checkpoint 2 the third on its prepared farm.</summary>

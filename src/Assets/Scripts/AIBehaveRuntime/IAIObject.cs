@@ -20,10 +20,5 @@ namespace Assets.Scripts.AIBehaveRuntime
         /// Creates the AI for the given player number and game; forceinit creates it anew.
         /// </summary>
         void Init(int playernumber, G game, bool forceinit);
-
-        /// <summary>
-        /// Lets the next Init create the AI anew.
-        /// </summary>
-        void ResetInitialization();
     }
 }

@@ -44,11 +44,6 @@ namespace Assets.Scripts.Commands
         /// </summary>
         protected abstract void InitAIs(Guid guid);
 
-        public string MessageAsString()
-        {
-            return string.Empty;
-        }
-
         public Promise<Exception> Execute()
         {
             var def = new Deferred<Exception>();

@@ -11,7 +11,5 @@ namespace Assets.Scripts.Commands
     public interface ICommand
     {
         Promise<Exception> Execute();
-
-        string MessageAsString();
     }
 }

@@ -16,7 +16,6 @@ namespace ddNet.BaseLogic.BaseModel
         Replay,
         Test,
         MultiPlayer,
-        Machtmittel,
         OnlineSturmabgewehrt
     }
 }

@@ -7,8 +7,6 @@ namespace ddNet.BaseLogic.ddNetMessaging
     /// </summary>
     public class ChatThreadWithFriendInfo
     {
-        public Guid ChatThreadId { get; set; }
-
         public Guid FriendId { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace ddNet.BaseLogic.ddNetMessaging
 {
     /// <summary>
@@ -7,8 +5,6 @@ namespace ddNet.BaseLogic.ddNetMessaging
     /// </summary>
     public class NotifyCustomTwoPlayerGameCreated : NotificationBase
     {
-        public Guid GameId { get; set; }
-
         /// <summary>Name of the player who made the game.</summary>
         public string CreatorName { get; set; }
     }

@@ -30,11 +30,6 @@ namespace Assets.Scripts.Commands.Displays
         /// </summary>
         protected abstract GameData<G, P, S> CreateGameData();
 
-        public string MessageAsString()
-        {
-            return string.Empty;
-        }
-
         public Promise<Exception> Execute()
         {
             var def = new Deferred<Exception>();
@@ -82,11 +77,6 @@ namespace Assets.Scripts.Commands.Displays
                 replay.Replay(0);
                 def.Resolve();
                 return def.Promise();
-            }
-
-            public string MessageAsString()
-            {
-                return string.Empty;
             }
         }
     }

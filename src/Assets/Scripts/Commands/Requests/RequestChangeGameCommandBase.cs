@@ -30,11 +30,6 @@ namespace Assets.Scripts.Commands.Requests
         /// </summary>
         protected abstract void AdditionalGameSetupStep(IBaseGameBase game);
 
-        public string MessageAsString()
-        {
-            return string.Empty;
-        }
-
         public Promise<Exception> Execute()
         {
             var def = new Deferred<Exception>();

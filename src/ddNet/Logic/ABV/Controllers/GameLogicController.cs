@@ -396,6 +396,10 @@ namespace ddNet.Logic.ABV.Controllers
         {
             foreach (var player in SeatOrder(game))
             {
+                if (game.MetaGameInfos.GameType == GameType.TeachMeInTutorial)
+                {
+                    AutoPlaceAnimals(game, player, mm);
+                }
                 var lost = PlayerController.GetUnplacedAnimals(player);
                 if (lost.Count == 0)
                 {
@@ -406,6 +410,33 @@ namespace ddNet.Logic.ABV.Controllers
                     player.Farm.RessourcePool.Animals[kv.Key] -= kv.Value;
                 }
                 mm.DisplayLostAnimals(lost, player.Id);
+            }
+        }
+
+        /// <summary>
+        /// The tutorial does not let its player place animals before its last steps (the farm
+        /// refuses the drops), so there the rules place the player's unplaced animals where there
+        /// is room, field by field, before the rest are lost; each is reported as auto-placed.
+        /// </summary>
+        private static void AutoPlaceAnimals(Game game, Player player, IABVMessageManager mm)
+        {
+            var farm = player.Farm;
+            foreach (var kv in PlayerController.GetUnplacedAnimals(player))
+            {
+                var left = kv.Value;
+                foreach (var field in farm.FarmFields.Values)
+                {
+                    var amount = Math.Min(left, FarmController.FreeRoom(farm, field, kv.Key));
+                    if (amount <= 0)
+                    {
+                        continue;
+                    }
+                    field.CurrentAnimalsPresent[kv.Key] = (field.CurrentAnimalsPresent.TryGetValue(kv.Key, out var present) ? present : 0) + amount;
+                    farm.PlacedAnimals[kv.Key] += amount;
+                    FarmController.RecalculateAnimalCapacity(farm, game, false);
+                    mm.DisplayAnimalPlaced(player.Id, kv.Key, field.Id, amount, true);
+                    left -= amount;
+                }
             }
         }
 

@@ -5,7 +5,6 @@ namespace ddNet.Logic.ABV.Model
 {
     /// <summary>
     /// What a building effect does, as the callbacks report it. None for buildings without one.
-    /// (Part 2 fills the table and may add kinds.)
     /// </summary>
     public enum BuildingEffect
     {

@@ -2,7 +2,7 @@ namespace ddNet.Logic.ABV.Model
 {
     /// <summary>
     /// The answer an open prompt waits for, i.e. which CompleteAction* call closes it. None while
-    /// no prompt is open. (Part 2 may add members.)
+    /// no prompt is open.
     /// </summary>
     public enum ReplyType
     {
@@ -20,8 +20,6 @@ namespace ddNet.Logic.ABV.Model
         /// <summary>Yes or no (CompleteActionOptional).</summary>
         Optional,
         /// <summary>Moving a stall or trough (CompleteActionMoveStallTrough).</summary>
-        MoveStallTrough,
-        /// <summary>Only "done" (CompleteActionDone).</summary>
-        Done
+        MoveStallTrough
     }
 }

@@ -1,7 +1,7 @@
 namespace ddNet.Logic.ABV.Model.Actions
 {
     /// <summary>
-    /// The kinds of action. (Part 2 adds the members its actions need.)
+    /// The kinds of action.
     /// </summary>
     public enum ActionType
     {
