@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
-        public static bool isPlaying { get; internal set; } = true;
-
         /// <summary>The loopback network counts as a local network.</summary>
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -89,7 +87,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             quitRequested = false;
-            isPlaying = true;
         }
     }
 

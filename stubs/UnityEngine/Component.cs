@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour: parts attached to a game object.
-using System;
 using UnityEngine.StandIn;
 
 namespace UnityEngine

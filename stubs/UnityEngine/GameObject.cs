@@ -59,8 +59,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => tagField == tag;
-
         public void SetActive(bool value)
         {
             if (destroyed || activeSelfField == value) return;
@@ -171,11 +169,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
         /// <summary>Depth first, this object first; inactive objects only when asked.</summary>
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -203,11 +196,6 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
@@ -228,11 +216,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T));
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
         /// <summary>This object first, then up the parent chain.</summary>
         public Component GetComponentInParent(Type type, bool includeInactive = false)
         {
@@ -244,17 +227,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transformField; t != null && !destroyed; t = t.parentField)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                list.AddRange(t.gameObject.components.Where(c => Matches(c, typeof(T))).Cast<T>());
-            }
-            return list.ToArray();
         }
     }
 }

@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => IsAlive(o);
-
         public override bool Equals(object other)
         {
             if (other is Object o) return this == o;

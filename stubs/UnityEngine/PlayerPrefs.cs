@@ -75,9 +75,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) =>
             TryGet(key, "int", out var v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue) =>
-            TryGet(key, "float", out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-
         public static string GetString(string key) => GetString(key, "");
 
         public static string GetString(string key, string defaultValue) =>

@@ -57,8 +57,6 @@ namespace BestHTTP
 
         public HTTPRequestStates State { get; private set; }
 
-        public HTTPResponse Response { get; private set; }
-
         /// <summary>What went wrong when State is Error.</summary>
         public Exception Exception { get; private set; }
 
@@ -120,7 +118,6 @@ namespace BestHTTP
             HTTPManager.EndOperation(() =>
             {
                 State = state;
-                Response = response;
                 Exception = error;
                 if (callback != null)
                 {

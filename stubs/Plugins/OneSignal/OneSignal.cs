@@ -12,9 +12,7 @@ public class OneSignal
     /// <summary>How a notification that comes while the app is in front is shown.</summary>
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
-        Notification
+        None
     }
 
     private static NotificationOpened opened;

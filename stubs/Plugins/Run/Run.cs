@@ -10,8 +10,6 @@ public class Run
     private Coroutine coroutine;
     private bool aborted;
 
-    public bool isDone { get; private set; }
-
     public static Run After(float delay, Action action)
     {
         var run = new Run();
@@ -29,7 +27,6 @@ public class Run
     public void Abort()
     {
         aborted = true;
-        isDone = true;
         if (runner != null && coroutine != null)
         {
             runner.StopCoroutine(coroutine);
@@ -43,7 +40,6 @@ public class Run
         {
             action();
         }
-        isDone = true;
     }
 
     private IEnumerator EveryRoutine(float initialDelay, float delay, Action action)

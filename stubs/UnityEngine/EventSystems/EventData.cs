@@ -17,37 +17,19 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        /// <summary>The object the pointer is over.</summary>
-        public GameObject pointerEnter { get; set; }
-
         /// <summary>The object that got the press.</summary>
         public GameObject pointerPress { get; set; }
 
         /// <summary>The object being dragged.</summary>
         public GameObject pointerDrag { get; set; }
 
-        public RaycastResult pointerCurrentRaycast { get; set; }
-
         /// <summary>Pointer position in screen pixels.</summary>
         public Vector2 position { get; set; }
-
-        /// <summary>Movement since the last event.</summary>
-        public Vector2 delta { get; set; }
-
-        public Vector2 pressPosition { get; set; }
-
-        public int clickCount { get; set; }
-
-        public bool dragging { get; set; }
     }
 
     /// <summary>One hit of a raycast into the scene.</summary>
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-
-        public Vector2 screenPosition;
-        public Vector3 worldPosition;
-        public float index;
     }
 }

@@ -40,19 +40,10 @@ namespace UnityEngine.EventSystems
             raycastResults.Clear();
             var over = pointerOver;
             if (over == null || !over.activeInHierarchy) return;
-            int i = 0;
-            raycastResults.Add(Hit(over, eventData, i++));
+            raycastResults.Add(new RaycastResult { gameObject = over });
             for (var t = over.transform.parent; t != null; t = t.parent)
-                if (DrawsSomething(t.gameObject)) raycastResults.Add(Hit(t.gameObject, eventData, i++));
+                if (DrawsSomething(t.gameObject)) raycastResults.Add(new RaycastResult { gameObject = t.gameObject });
         }
-
-        static RaycastResult Hit(GameObject go, PointerEventData eventData, int index) => new RaycastResult
-        {
-            gameObject = go,
-            screenPosition = eventData != null ? eventData.position : (Vector2)Input.mousePosition,
-            worldPosition = go.transform.position,
-            index = index
-        };
 
         static bool DrawsSomething(GameObject go)
         {

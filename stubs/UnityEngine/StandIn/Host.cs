@@ -161,7 +161,6 @@ namespace UnityEngine.StandIn
             shutDown = true;
             quit = true;
             LifeCycle.Quit();
-            Application.isPlaying = false;
         }
 
         /// <summary>Runs one typed command and returns its answer; bad input gets an error line.</summary>
@@ -337,10 +336,7 @@ namespace UnityEngine.StandIn
             var old = EventSystem.pointerOver;
             if (data != null)
             {
-                var position = new Vector2(screen.x, screen.y);
-                data.delta = position - data.position;
-                data.position = position;
-                data.pointerCurrentRaycast = over == null ? default(RaycastResult) : new RaycastResult { gameObject = over, screenPosition = position, worldPosition = over.transform.position };
+                data.position = new Vector2(screen.x, screen.y);
             }
             EventSystem.pointerOver = over;
             if (old == over) return;
@@ -350,7 +346,6 @@ namespace UnityEngine.StandIn
             {
                 foreach (var g in oldChain.Where(g => !newChain.Contains(g)))
                     ExecuteEvents.Execute(g, data, ExecuteEvents.pointerExitHandler);
-                data.pointerEnter = over;
                 foreach (var g in newChain.Where(g => !oldChain.Contains(g)))
                     ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
             }
@@ -360,9 +355,6 @@ namespace UnityEngine.StandIn
         {
             var data = new PointerEventData(es) { position = new Vector2(screen.x, screen.y) };
             MoveOver(go, screen, data);
-            data.delta = Vector2.zero;
-            data.pressPosition = data.position;
-            data.clickCount = 1;
             Input.Press(KeyCode.Mouse0);
             var pressed = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler)
                           ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
@@ -403,7 +395,6 @@ namespace UnityEngine.StandIn
             var mid = Math.Abs(far.x) < 200f && Math.Abs(far.y) < 200f
                 ? start + new Vector3(200f, 200f, 0f)
                 : start + far * 0.5f;
-            data.dragging = true;
             var begin = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             data.pointerDrag = dragged ?? begin;
             var steps = new[] { mid, end, end };
@@ -418,7 +409,6 @@ namespace UnityEngine.StandIn
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
-            data.dragging = false;
             data.pointerDrag = null;
             data.pointerPress = null;
             Frame();

@@ -295,7 +295,7 @@ namespace BestHTTP.SignalR
             {
                 return false;
             }
-            var message = new ClientMessage(hub, method, args, Interlocked.Increment(ref callIdx), onResult, onResultError);
+            var message = new ClientMessage(hub, Interlocked.Increment(ref callIdx), onResult, onResultError);
             var json = JsonEncoder.Encode(new Dictionary<string, object>
             {
                 { "H", hub.Name },
@@ -371,7 +371,6 @@ namespace BestHTTP.SignalR
             var hub = hubName == null ? null : Hubs.FirstOrDefault(h => string.Equals(h.Name, hubName.ToString(), StringComparison.OrdinalIgnoreCase));
             var call = new MethodCallMessage
             {
-                Hub = hubName == null ? null : hubName.ToString(),
                 Method = method == null ? null : method.ToString(),
                 Arguments = args is JArray ? ((JArray)args).Cast<object>().ToArray() : new object[0]
             };

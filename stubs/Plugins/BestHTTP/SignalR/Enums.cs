@@ -16,7 +16,6 @@ namespace BestHTTP.SignalR
     public enum RequestTypes
     {
         Negotiate,
-        Connect,
         Reconnect
     }
 }

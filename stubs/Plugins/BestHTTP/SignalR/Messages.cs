@@ -7,22 +7,16 @@ namespace BestHTTP.SignalR.Messages
     /// <summary>A call of a server hub method made by this client.</summary>
     public sealed class ClientMessage
     {
-        internal ClientMessage(Hub hub, string method, object[] args, long callIdx,
+        internal ClientMessage(Hub hub, long callIdx,
             OnMethodResultDelegate resultCallback, OnMethodFailedDelegate resultErrorCallback)
         {
             Hub = hub;
-            Method = method;
-            Args = args;
             CallIdx = callIdx;
             ResultCallback = resultCallback;
             ResultErrorCallback = resultErrorCallback;
         }
 
         public Hub Hub { get; private set; }
-
-        public string Method { get; private set; }
-
-        public object[] Args { get; private set; }
 
         public long CallIdx { get; private set; }
 
@@ -46,8 +40,6 @@ namespace BestHTTP.SignalR.Messages
     /// <summary>A call of a client hub method made by the server.</summary>
     public sealed class MethodCallMessage
     {
-        public string Hub { get; internal set; }
-
         public string Method { get; internal set; }
 
         public object[] Arguments { get; internal set; }

@@ -46,7 +46,7 @@ namespace ddNet.Logic.ABV.AI
         private protected override List<AIMove> WorkerMoves(Game game, Player player)
         {
             var valued = new List<KeyValuePair<double, ActionFieldType>>();
-            var roomless = Kinds.Count(k => Room(player, k) == 0);
+            var roomless = GameLogicController.AnimalKinds.Count(k => Room(player, k) == 0);
             foreach (var field in FreeFields(game))
             {
                 var copy = RulesProbe.Copy(game);
@@ -79,7 +79,7 @@ namespace ddNet.Logic.ABV.AI
             var value = pool.Ressources[RessourceType.Wood] * WoodValue + pool.Ressources[RessourceType.Stone] * StoneValue
                         + pool.Ressources[RessourceType.Reed] * ReedValue + pool.Borders * FenceValue;
             var unplaced = PlayerController.GetUnplacedAnimals(player);
-            foreach (var kind in Kinds)
+            foreach (var kind in GameLogicController.AnimalKinds)
             {
                 var amount = pool.Animals[kind];
                 if (amount == 0)
@@ -141,8 +141,8 @@ namespace ddNet.Logic.ABV.AI
                     // Earning: the kind with the most room, fewest held first; paying: the kind held most.
                     var owned = player.Farm.RessourcePool.Animals;
                     var kinds = asking is PayChosenAnimalAction
-                        ? Kinds.OrderByDescending(k => owned[k])
-                        : Kinds.OrderByDescending(k => Math.Min(Room(player, k), 1)).ThenBy(k => owned[k]);
+                        ? GameLogicController.AnimalKinds.OrderByDescending(k => owned[k])
+                        : GameLogicController.AnimalKinds.OrderByDescending(k => Math.Min(Room(player, k), 1)).ThenBy(k => owned[k]);
                     moves.AddRange(kinds.Select(AIMove.ChooseAnimal));
                     break;
                 case ReplyType.Building:
@@ -178,7 +178,7 @@ namespace ddNet.Logic.ABV.AI
             var value = (double)building.Points;
             foreach (var room in building.AnimalCapacity ?? new Dictionary<AnimalType, int>())
             {
-                var roomless = room.Key == AnimalType.Any ? Kinds.Any(k => Room(player, k) == 0) : Room(player, room.Key) == 0;
+                var roomless = room.Key == AnimalType.Any ? GameLogicController.AnimalKinds.Any(k => Room(player, k) == 0) : Room(player, room.Key) == 0;
                 value += room.Value * RoomValue + (roomless ? RoomlessKindValue * 2 : 0);
             }
             if (building.Effect == BuildingEffect.AddActionTime)
@@ -269,7 +269,7 @@ namespace ddNet.Logic.ABV.AI
         {
             var farm = player.Farm;
             var unplaced = PlayerController.GetUnplacedAnimals(player);
-            foreach (var kind in Kinds.Where(k => unplaced.ContainsKey(k) && unplaced[k] > 0).OrderByDescending(k => unplaced[k]))
+            foreach (var kind in GameLogicController.AnimalKinds.Where(k => unplaced.ContainsKey(k) && unplaced[k] > 0).OrderByDescending(k => unplaced[k]))
             {
                 var best = farm.FarmFields.Values
                     .Select(f => new { Field = f, Room = FarmController.FreeRoom(farm, f, kind) })

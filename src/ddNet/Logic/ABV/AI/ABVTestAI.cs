@@ -21,8 +21,6 @@ namespace ddNet.Logic.ABV.AI
         /// </summary>
         private const int LookAhead = 4;
 
-        private static readonly AnimalType[] AnimalKinds = { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse };
-
         public virtual void DoPlaceWorker(Game game, Player player, IABVMessageManager mm)
         {
             var description = game.PlayerRoundDescriptions[player.Id];
@@ -208,7 +206,7 @@ namespace ddNet.Logic.ABV.AI
                     moves.AddRange(new[] { RessourceType.Wood, RessourceType.Stone, RessourceType.Reed }.Select(AIMove.ChooseRessource));
                     break;
                 case ReplyType.Animal:
-                    moves.AddRange(AnimalKinds.Select(AIMove.ChooseAnimal));
+                    moves.AddRange(GameLogicController.AnimalKinds.Select(AIMove.ChooseAnimal));
                     break;
                 case ReplyType.Building:
                     moves.AddRange(game.AvailableBuildings.Select(AIMove.ChooseBuilding));
@@ -229,7 +227,7 @@ namespace ddNet.Logic.ABV.AI
         private protected virtual AIMove AnimalMove(Game game, Player player)
         {
             var unplaced = PlayerController.GetUnplacedAnimals(player);
-            foreach (var kind in AnimalKinds.Where(k => unplaced.ContainsKey(k) && unplaced[k] > 0))
+            foreach (var kind in GameLogicController.AnimalKinds.Where(k => unplaced.ContainsKey(k) && unplaced[k] > 0))
             {
                 foreach (var field in player.Farm.FarmFields.Values.OrderBy(f => f.Id))
                 {
@@ -256,11 +254,6 @@ namespace ddNet.Logic.ABV.AI
         private protected static IEnumerable<ActionFieldType> FreeFields(Game game)
         {
             return game.ActionFields.Where(kv => kv.Value.OccupiedBy == Guid.Empty).Select(kv => kv.Key).OrderBy(t => t);
-        }
-
-        private protected static IEnumerable<AnimalType> Kinds
-        {
-            get { return AnimalKinds; }
         }
     }
 }

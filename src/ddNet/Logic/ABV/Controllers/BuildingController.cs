@@ -127,8 +127,6 @@ namespace ddNet.Logic.ABV.Controllers
             Def(BuildingType.Zuchtstation, Cost(wood: 2, stone: 1), 1, null, effect: BuildingEffect.EarnChosenAnimal, value: 1)
         };
 
-        private static readonly AnimalType[] AnimalKinds = { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse };
-
         /// <summary>
         /// The expansion's special buildings, by BuildingType name (the names CreateNewGame's
         /// selected buildings and the new-game screen use).
@@ -187,7 +185,7 @@ namespace ddNet.Logic.ABV.Controllers
                 return building;
             }
             var definition = Table.FirstOrDefault(d => d.Type == type);
-            return definition == null ? new Building { BuildingType = type } : ToBuilding(definition);
+            return definition == null ? new Building() : ToBuilding(definition);
         }
 
         /// <summary>
@@ -294,7 +292,7 @@ namespace ddNet.Logic.ABV.Controllers
                     player.AdditionalActions.Add(CreateOptionalAction(type));
                     break;
                 case BuildingEffect.EarnChosenAnimal:
-                    return new EarnChosenAnimalAction { AnimalTypes = AnimalKinds.ToList(), Amount = (int)value };
+                    return new EarnChosenAnimalAction { AnimalTypes = GameLogicController.AnimalKinds.ToList(), Amount = (int)value };
                 case BuildingEffect.TradeAnimal:
                     if (!farm.RessourcePool.Animals.Any(kv => kv.Value > 0))
                     {
@@ -305,7 +303,7 @@ namespace ddNet.Logic.ABV.Controllers
                         Actions = new List<ActionBase>
                         {
                             new PayChosenAnimalAction { Amount = 1 },
-                            new EarnChosenAnimalAction { AnimalTypes = AnimalKinds.ToList(), Amount = (int)value }
+                            new EarnChosenAnimalAction { AnimalTypes = GameLogicController.AnimalKinds.ToList(), Amount = (int)value }
                         }
                     };
             }
@@ -359,7 +357,7 @@ namespace ddNet.Logic.ABV.Controllers
 
         private static float ScoreByMinAnimals(Player player, float pointsPerSet)
         {
-            return AnimalKinds.Min(k => player.Farm.RessourcePool.Animals[k]) * pointsPerSet;
+            return GameLogicController.AnimalKinds.Min(k => player.Farm.RessourcePool.Animals[k]) * pointsPerSet;
         }
 
         private static IEnumerable<FarmField> Neighbours(Farm farm, FarmField field)
@@ -425,7 +423,6 @@ namespace ddNet.Logic.ABV.Controllers
         {
             return new Building
             {
-                BuildingType = definition.Type,
                 BuildAction = NewBuildAction(definition, definition.Cost),
                 Cost = new Dictionary<RessourceType, int>(definition.Cost),
                 Points = definition.Points,

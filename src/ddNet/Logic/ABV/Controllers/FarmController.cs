@@ -113,7 +113,7 @@ namespace ddNet.Logic.ABV.Controllers
 
             if (countPlacedAnimals)
             {
-                foreach (var kind in new[] { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse })
+                foreach (var kind in GameLogicController.AnimalKinds)
                 {
                     farm.PlacedAnimals[kind] = farm.FarmFields.Values.Sum(f => f.CurrentAnimalsPresent.TryGetValue(kind, out var n) ? n : 0);
                 }

@@ -67,7 +67,8 @@ namespace ddNet.Logic.ABV.Controllers
         /// </summary>
         private const int StartColumns = 4;
 
-        private static readonly AnimalType[] AnimalKinds = { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse };
+        /// <summary>The animal kinds a farm keeps (every kind but Any).</summary>
+        internal static readonly AnimalType[] AnimalKinds = { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse };
 
         private static readonly JsonSerializerSettings StateSettings = new JsonSerializerSettings
         {

@@ -18,8 +18,6 @@ namespace ddNet.Logic.ABV.Model
     /// </summary>
     public partial class Building
     {
-        public BuildingType BuildingType { get; set; }
-
         public IAction BuildAction { get; set; }
 
         public Dictionary<RessourceType, int> Cost { get; set; } = new Dictionary<RessourceType, int>();
