@@ -11,7 +11,7 @@ namespace ABV.Tests.Rules
     /// Each kind of building effect, built through GameLogicController and reported through its
     /// callback, grouped by kind: score, animals and room, workers and costs, choices.
     /// </summary>
-    public class BuildingEffectTests : Part2TestBase
+    public class BuildingEffectTests : ExpansionGameTestBase
     {
         public BuildingEffectTests() : base(workers: 1)
         {

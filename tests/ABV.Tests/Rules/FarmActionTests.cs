@@ -9,11 +9,11 @@ using Xunit;
 namespace ABV.Tests.Rules
 {
     /// <summary>
-    /// Part 2 through GameLogicController: fences, expansions, troughs, stalls and their upgrade,
+    /// The farm actions through GameLogicController: fences, expansions, troughs, stalls and their upgrade,
     /// special buildings, the dwelling, optional actions and moving a stall or trough, each with
     /// its refusals.
     /// </summary>
-    public class FarmActionTests : Part2TestBase
+    public class FarmActionTests : ExpansionGameTestBase
     {
         [Fact]
         public void FencesUseTheOwnFencesFirstThenBoughtOnesAndFormAPasture()

@@ -10,7 +10,7 @@ using Xunit;
 namespace ABV.Tests.Rules
 {
     /// <summary>
-    /// Part 1 of the rules through GameLogicController: rounds, village pools, animals, breeding,
+    /// The round rules through GameLogicController: rounds, village pools, animals, breeding,
     /// scoring, surrender and setting a game back.
     /// </summary>
     public class GameRulesTests

@@ -6,7 +6,7 @@ namespace ddNet.Logic.ABV.Controllers
     /// <summary>
     /// Runs the actions of village fields, buildings and optional actions (see IAction).
     /// </summary>
-    public partial class ActionController
+    public class ActionController
     {
         /// <summary>
         /// Runs action for player when its blocking preconditions hold. Returns false while it
@@ -27,8 +27,8 @@ namespace ddNet.Logic.ABV.Controllers
         }
 
         /// <summary>
-        /// Whether every blocking precondition of action holds for player (part 2 evaluates them
-        /// in EvaluatePreconditions; without it every action may run).
+        /// Whether every blocking precondition of action holds for player (EvaluatePreconditions
+        /// evaluates them).
         /// </summary>
         internal static bool PreconditionsMet(IAction action, Game game, Player player)
         {
@@ -41,8 +41,18 @@ namespace ddNet.Logic.ABV.Controllers
         }
 
         /// <summary>
-        /// Part 2: sets met to false when a blocking precondition of action fails.
+        /// Sets met to false when a blocking precondition of action fails (placement ones on one
+        /// and the same free field). An action that is the player's open prompt is only asked
+        /// again, so it is let through.
         /// </summary>
-        static partial void EvaluatePreconditions(IAction action, Game game, Player player, ref bool met);
+        private static void EvaluatePreconditions(IAction action, Game game, Player player, ref bool met)
+        {
+            PlayerRoundDescription description;
+            if (game.PlayerRoundDescriptions.TryGetValue(player.Id, out description) && description.ActionToComplete == action)
+            {
+                return;
+            }
+            met = PreconditionController.AllMet(action.Preconditions, game, player);
+        }
     }
 }

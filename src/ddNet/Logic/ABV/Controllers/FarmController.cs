@@ -14,7 +14,7 @@ namespace ddNet.Logic.ABV.Controllers
     /// A field, and a pasture as a whole, keeps one kind of animal at a time.
     /// </para>
     /// </summary>
-    public partial class FarmController
+    public class FarmController
     {
         /// <summary>
         /// Room per kind on a pasture field without a trough.
@@ -121,9 +121,14 @@ namespace ddNet.Logic.ABV.Controllers
         }
 
         /// <summary>
-        /// Part 2: adds the room building effects give to field (specific kinds, or any kind).
+        /// Adds the room building effects give to field (specific kinds, or any kind): a free
+        /// field next to a building that gives its free neighbours room (the building table's
+        /// AnimalCapacityToFreeNeighbours) gets that room for any kind.
         /// </summary>
-        static partial void AddEffectCapacities(Farm farm, Game game, FarmField field, Dictionary<AnimalType, int> specific, ref int any);
+        private static void AddEffectCapacities(Farm farm, Game game, FarmField field, Dictionary<AnimalType, int> specific, ref int any)
+        {
+            any += BuildingController.NeighbourCapacity(game, farm, field);
+        }
 
         /// <summary>
         /// How many animals of animalType could still go onto field: the free room for that kind

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using ddNet.BaseLogic.BaseController;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.ABV.Messages.Messages;
 using ddNet.Logic.ABV.Model;
+using ddNet.Logic.ABV.Model.Actions;
+using ddNet.Logic.ABV.Model.Preconditions;
 using ddNet.Logic.Base.ddNetMessaging;
 using Newtonsoft.Json;
 
@@ -16,7 +19,7 @@ namespace ddNet.Logic.ABV.Controllers
     /// do not allow changes nothing. What happens is reported through the IABVMessageManager
     /// callbacks, and each allowed move is recorded in the game's TurnSteps.
     /// </summary>
-    public partial class GameLogicController
+    public class GameLogicController
     {
         /// <summary>
         /// What each village field gets in every fill phase.
@@ -69,6 +72,16 @@ namespace ddNet.Logic.ABV.Controllers
 
         /// <summary>The animal kinds a farm keeps (every kind but Any).</summary>
         internal static readonly AnimalType[] AnimalKinds = { AnimalType.Sheep, AnimalType.Pig, AnimalType.Cow, AnimalType.Horse };
+
+        /// <summary>
+        /// The fences that cost resources are bought at this price each (the expansion field).
+        /// </summary>
+        private static readonly Dictionary<RessourceType, int> FencePrice = new Dictionary<RessourceType, int> { { RessourceType.Wood, 1 } };
+
+        /// <summary>
+        /// A trough that is not free costs this (less the player's discounts).
+        /// </summary>
+        private static readonly Dictionary<RessourceType, int> TroughPrice = new Dictionary<RessourceType, int> { { RessourceType.Wood, 1 } };
 
         private static readonly JsonSerializerSettings StateSettings = new JsonSerializerSettings
         {
@@ -155,15 +168,63 @@ namespace ddNet.Logic.ABV.Controllers
         }
 
         /// <summary>
-        /// Part 2: fills game.AllBuildings (the building table) and game.AvailableBuildings (the
-        /// special buildings in play: the base game's and the selected ones by BuildingType name).
+        /// Fills game.AllBuildings (the building table) and game.AvailableBuildings (the special
+        /// buildings in play: the base game's and the selected ones by BuildingType name).
         /// </summary>
-        static partial void SetUpBuildings(Game game, List<string> selectedBuildings);
+        private static void SetUpBuildings(Game game, List<string> selectedBuildings)
+        {
+            game.AllBuildings = BuildingController.CreateAllBuildings(selectedBuildings);
+            game.AvailableBuildings = BuildingController.SpecialBuildings(game.AllBuildings);
+        }
 
         /// <summary>
-        /// Part 2: sets ActionField.OnUseAction of the fields that do more than hand over a pool.
+        /// Sets ActionField.OnUseAction of the fields that do more than hand over a pool: the
+        /// troughs field, the stall field (upgrading stalls or building one), the expansion field
+        /// (expanding the farm or placing fences) and the two special-building fields.
         /// </summary>
-        static partial void SetUpActionFieldActions(Game game);
+        private static void SetUpActionFieldActions(Game game)
+        {
+            SetAction(game, ActionFieldType.FutterTrog, new PlaceFutterTrogAction
+            {
+                PayDictionary = new Dictionary<RessourceType, int>(TroughPrice),
+                Preconditions = new List<IPrecondition> { new SupplyLeftPrecondition { Supply = ActionFieldType.FutterTrog } }
+            });
+            SetAction(game, ActionFieldType.Stallstallung, new ChoiceAction
+            {
+                LocaCode = "Optional_Stallung",
+                Yes = BuildingController.CreateBuildAction(game, BuildingType.Stallung),
+                No = BuildingController.CreateBuildAction(game, BuildingType.Stall)
+            });
+            SetAction(game, ActionFieldType.EarnFarmFields, new ChoiceAction
+            {
+                LocaCode = "Optional_EarnFarmFields",
+                Yes = new EarnFarmFieldsAction
+                {
+                    Preconditions = new List<IPrecondition> { new SupplyLeftPrecondition { Supply = ActionFieldType.EarnFarmFields } }
+                },
+                No = new PlaceBorderAction { PayDictionary = new Dictionary<RessourceType, int>(FencePrice) }
+            });
+            foreach (var slot in new[] { ActionFieldType.Fortress, ActionFieldType.SpecialBuilding })
+            {
+                SetAction(game, slot, new ChooseSpecialBuildingAction
+                {
+                    Preconditions = new List<IPrecondition> { new BuildingAvailablePrecondition() }
+                });
+            }
+        }
+
+        private static void SetAction(Game game, ActionFieldType fieldType, params ActionBase[] actions)
+        {
+            ActionField field;
+            if (game.ActionFields.TryGetValue(fieldType, out field))
+            {
+                foreach (var action in actions)
+                {
+                    action.ActionFieldType = fieldType;
+                }
+                field.OnUseAction = new List<IAction>(actions);
+            }
+        }
 
         private static void CreateFarm(Game game, Farm farm)
         {
@@ -300,7 +361,7 @@ namespace ddNet.Logic.ABV.Controllers
         /// <summary>
         /// Closes the player's open prompt (if any), then runs the worker's field actions still
         /// waiting; when none of them leaves a prompt open, reports that the worker action is
-        /// done, so the player may place animals and end the action. Part 2 calls it when a
+        /// done, so the player may place animals and end the action. Close calls it when a
         /// CompleteAction* answer finishes the open action.
         /// </summary>
         internal static void FinishAction(Game game, Player player, IABVMessageManager mm)
@@ -557,6 +618,175 @@ namespace ddNet.Logic.ABV.Controllers
 
         #endregion
 
+        #region answers and optional actions
+
+        /// <summary>
+        /// The ids of fields (a building, trough or stall upgrade) or borders (fences) the open
+        /// prompt asked for.
+        /// </summary>
+        public static void CompleteActionPlaceObjects(Game game, Guid playerId, List<int> targetObjectIds, IABVMessageManager mm)
+        {
+            var ids = targetObjectIds == null ? new List<int>() : new List<int>(targetObjectIds);
+            Answer(game, playerId, ReplyType.PlaceObject, (a, p) => a.PlaceObjects(game, p, ids, mm),
+                new RequestCompleteActionPlaceObjectMessage { GameId = game.Id, PlayerId = playerId, TargetObjectIds = ids }, mm);
+        }
+
+        /// <summary>
+        /// The player leaves the rest of the open step undone (no expansion, no more fences or
+        /// troughs, no move); refused where the step must be answered. When this finishes the
+        /// action, DisplayEndTurnReady reports it before the turn goes on.
+        /// </summary>
+        public static void CompleteActionDone(Game game, Guid playerId, IABVMessageManager mm)
+        {
+            Answer(game, playerId, null, (a, p) => a.Done(game, p, mm),
+                new RequestCompleteActionDoneMessage { GameId = game.Id, PlayerId = playerId }, mm, () => mm.DisplayEndTurnReady(playerId));
+        }
+
+        /// <summary>
+        /// The side the farm grows on.
+        /// </summary>
+        public static void CompleteActionChooseDirection(Game game, Guid playerId, BorderDirection direction, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.Direction, (a, p) => a.ChooseDirection(game, p, direction, mm),
+                new RequestCompleteActionDirectionMessage { GameId = game.Id, PlayerId = playerId, BorderDirection = direction }, mm);
+        }
+
+        /// <summary>
+        /// A resource: the one earned, or wood or stone to pay a WoodStone cost with.
+        /// </summary>
+        public static void CompleteActionChooseRessource(Game game, Guid playerId, RessourceType ressourceType, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.Ressource, (a, p) => a.ChooseRessource(game, p, ressourceType, mm),
+                new RequestCompleteActionChooseRessourceMessage { GameId = game.Id, PlayerId = playerId, RessourceType = ressourceType }, mm);
+        }
+
+        /// <summary>
+        /// An animal kind: the one earned or the one paid.
+        /// </summary>
+        public static void CompleteActionChooseAnimal(Game game, Guid playerId, AnimalType animalType, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.Animal, (a, p) => a.ChooseAnimal(game, p, animalType, mm),
+                new RequestCompleteActionChooseAnimalMessage { GameId = game.Id, PlayerId = playerId, AnimalType = animalType }, mm);
+        }
+
+        /// <summary>
+        /// The special building chosen on a special-building field.
+        /// </summary>
+        public static void CompleteActionChooseBuilding(Game game, Guid playerId, BuildingType buildingType, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.Building, (a, p) => a.ChooseBuilding(game, p, buildingType, mm),
+                new RequestCompleteActionChooseBuildingMessage { GameId = game.Id, PlayerId = playerId, BuildingType = buildingType }, mm);
+        }
+
+        /// <summary>
+        /// Yes or no to an optional step.
+        /// </summary>
+        public static void CompleteActionOptional(Game game, Guid playerId, bool answer, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.Optional, (a, p) => a.Optional(game, p, answer, mm),
+                new RequestCompleteActionOptionalMessage { GameId = game.Id, PlayerId = playerId, Answer = answer }, mm);
+        }
+
+        /// <summary>
+        /// Moves a trough (isTrough) or a stall from one field of the player's farm to another.
+        /// </summary>
+        public static void CompleteActionMoveStallTrough(Game game, Guid playerId, int fromId, int toId, bool isTrough, IABVMessageManager mm)
+        {
+            Answer(game, playerId, ReplyType.MoveStallTrough, (a, p) => a.MoveStallTrough(game, p, fromId, toId, isTrough, mm),
+                new RequestCompleteMoveStallTroughMessage { GameId = game.Id, PlayerId = playerId, FromId = fromId, ToId = toId, IsTrough = isTrough }, mm);
+        }
+
+        /// <summary>
+        /// The current player uses one of their optional actions (Player.AdditionalActions), named
+        /// by its LocaCode (or by the building's name), in their work turn while no prompt is open
+        /// and its preconditions hold. When it is finished the player goes on where they were (see
+        /// Close).
+        /// </summary>
+        public static void AdditionalAction(Game game, Guid playerId, string actionType, IABVMessageManager mm)
+        {
+            if (!InWorkTurn(game, playerId) || game.PlayerRoundDescriptions[playerId].ActionToComplete != null)
+            {
+                return;
+            }
+            var player = game.Players[playerId];
+            var action = player.AdditionalActions.OfType<OptionalAction>()
+                .FirstOrDefault(o => o.LocaCode == actionType || o.LocaCode == "Optional_" + actionType);
+            if (action == null || action.Action == null || !PreconditionController.AllMet(action.Preconditions, game, player))
+            {
+                return;
+            }
+            Record(game, new RequestAdditionalActionMessage { GameId = game.Id, PlayerId = playerId, ActionType = actionType });
+            game.PlayerRoundDescriptions[playerId].RootAction = null;
+            if (action.Execute(game, player, mm))
+            {
+                Close(game, player, action, mm);
+            }
+        }
+
+        /// <summary>
+        /// Hands an answer to the player's open prompt. Refused (nothing changes, the prompt stays
+        /// open) when the game is over, there is no such prompt, it waits for another kind of
+        /// answer (expected null: any kind), or the action refuses it. An allowed answer is recorded;
+        /// when it finishes the action the prompt closes.
+        /// </summary>
+        private static void Answer(Game game, Guid playerId, ReplyType? expected, Func<ActionBase, Player, AnswerResult> answer,
+            ddNetMessageBase move, IABVMessageManager mm, Action finished = null)
+        {
+            PlayerRoundDescription description;
+            if (game.MetaGameInfos.GameEnded || !game.Players.ContainsKey(playerId)
+                || !game.PlayerRoundDescriptions.TryGetValue(playerId, out description))
+            {
+                return;
+            }
+            var root = (description.RootAction ?? description.ActionToComplete) as ActionBase;
+            if (description.ActionToComplete == null || root == null || (expected.HasValue && description.ReplyType != expected.Value))
+            {
+                return;
+            }
+            var player = game.Players[playerId];
+            var result = root.Dispatch(a => answer(a, player), game, player, mm);
+            if (result == AnswerResult.Refused)
+            {
+                return;
+            }
+            Record(game, move);
+            if (result == AnswerResult.Open)
+            {
+                return;
+            }
+            description.RootAction = null;
+            finished?.Invoke();
+            Close(game, player, root, mm);
+        }
+
+        /// <summary>
+        /// The action is finished: the prompt closes and the player goes on with their turn. After
+        /// the worker's action, its next part runs or the action is done (FinishAction); after an
+        /// optional action the player gets back the worker to place (DisplayWorkPhase) or, with the
+        /// worker's action done, their controls (DisplayPlayerControls).
+        /// </summary>
+        private static void Close(Game game, Player player, ActionBase root, IABVMessageManager mm)
+        {
+            var description = game.PlayerRoundDescriptions[player.Id];
+            if (!(root is OptionalAction))
+            {
+                FinishAction(game, player, mm);
+                return;
+            }
+            description.ActionToComplete = null;
+            description.ReplyType = ReplyType.None;
+            if (description.WorkerPlaced)
+            {
+                mm.DisplayPlayerControls(player.Id);
+            }
+            else
+            {
+                mm.DisplayWorkPhase(player.Id, true);
+            }
+        }
+
+        #endregion
+
         #region score and end
 
         /// <summary>
@@ -613,9 +843,13 @@ namespace ddNet.Logic.ABV.Controllers
         }
 
         /// <summary>
-        /// Part 2: adds to buildingScore what the player's building effects give at scoring.
+        /// Adds to buildingScore what the player's building effects give at scoring (points per
+        /// resource held, per full set of animals).
         /// </summary>
-        static partial void CalculateBuildingEffectScore(Game game, Player player, ref float buildingScore);
+        private static void CalculateBuildingEffectScore(Game game, Player player, ref float buildingScore)
+        {
+            buildingScore += BuildingController.EffectScoreAtScoring(game, player);
+        }
 
         /// <summary>
         /// The player gives up: the game ends with the other player winning.
@@ -655,6 +889,83 @@ namespace ddNet.Logic.ABV.Controllers
             ReportAchievements(game, mm);
             mm.DisplayEndGame(one.ABVScoreDetail, two.ABVScoreDetail, one.Score, two.Score, winner,
                 true, surrendered != Guid.Empty);
+        }
+
+        #endregion
+
+        #region achievements
+
+        private const float PeasantScore = 20f;
+        private const float FarmerScore = 30f;
+        private const float LandOwnerScore = 40f;
+        private const float TopScore = 50f;
+        private const int WoodCutterWood = 25;
+        private const int MasonStone = 15;
+        private const int ReedWeaverReed = 6;
+        private const int BuilderSpecialBuildings = 3;
+
+        private static readonly ConditionalWeakTable<IABVMessageManager, IABVAchievementsManager> Achievements =
+            new ConditionalWeakTable<IABVMessageManager, IABVAchievementsManager>();
+
+        /// <summary>
+        /// The achievements of the games whose callbacks go to mm are reported to achievements
+        /// (the client registers its own; a message manager without one reports none).
+        /// </summary>
+        public static void RegisterAchievements(IABVMessageManager mm, IABVAchievementsManager achievements)
+        {
+            Achievements.AddOrUpdate(mm, achievements);
+        }
+
+        /// <summary>
+        /// Reports to achievements what each player of the ended game reached in it. Ranked are
+        /// the games against a random opponent (GameType.RANDOM).
+        /// </summary>
+        public static void ReportAchievements(Game game, IABVAchievementsManager achievements)
+        {
+            if (!game.MetaGameInfos.GameEnded)
+            {
+                return;
+            }
+            foreach (var player in game.Players.Values)
+            {
+                var id = player.Id;
+                achievements.UnlockNoob(id);
+                if (game.MetaGameInfos.GameType == GameType.RANDOM && game.MetaGameInfos.WinnerId == id)
+                {
+                    achievements.UnlockELOquent(id);
+                }
+                if (player.Score >= PeasantScore) achievements.UnlockPeasant(id);
+                if (player.Score >= FarmerScore) achievements.UnlockFarmer(id);
+                if (player.Score >= LandOwnerScore) achievements.UnlockLandOwner(id);
+                if (player.Score >= TopScore) achievements.UnlockAgricola(id);
+
+                var animals = player.Farm.RessourcePool.Animals;
+                if (animals[AnimalType.Pig] >= AnimalBonusThresholds[AnimalType.Pig]) achievements.UnlockTruffleFarmer(id);
+                if (animals[AnimalType.Horse] >= AnimalBonusThresholds[AnimalType.Horse]) achievements.UnlockHorseTrader(id);
+                if (animals[AnimalType.Cow] >= AnimalBonusThresholds[AnimalType.Cow]) achievements.UnlockDairyFarmer(id);
+                if (animals[AnimalType.Sheep] >= AnimalBonusThresholds[AnimalType.Sheep]) achievements.UnlockSheepherder(id);
+
+                var collected = player.Collected.RessourceCollected;
+                if (collected[RessourceType.Wood] >= WoodCutterWood) achievements.UnlockWoodCutter(id);
+                if (collected[RessourceType.Stone] >= MasonStone) achievements.UnlockMason(id);
+                if (collected[RessourceType.Reed] >= ReedWeaverReed) achievements.UnlockReedWeaver(id);
+
+                var special = player.Farm.Buildings
+                    .Where(kv => kv.Key != BuildingType.EmptyFarm && kv.Key != BuildingType.Wohnhuette
+                                 && kv.Key != BuildingType.Stall && kv.Key != BuildingType.Stallung)
+                    .Sum(kv => kv.Value.Count);
+                if (special >= BuilderSpecialBuildings) achievements.UnlockBuilder(id);
+            }
+        }
+
+        /// <summary>The game has ended: its achievements go to mm's achievements manager, if any.</summary>
+        private static void ReportAchievements(Game game, IABVMessageManager mm)
+        {
+            IABVAchievementsManager achievements;
+            if (mm != null && Achievements.TryGetValue(mm, out achievements))
+            {
+                ReportAchievements(game, achievements);
+            }
         }
 
         #endregion

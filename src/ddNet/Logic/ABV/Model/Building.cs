@@ -16,7 +16,7 @@ namespace ddNet.Logic.ABV.Model
     /// One entry of the building table (Game.AllBuildings): the action that builds it (with its
     /// preconditions), its cost, its points, the room for animals on its field, and its effect.
     /// </summary>
-    public partial class Building
+    public class Building
     {
         public IAction BuildAction { get; set; }
 
@@ -30,5 +30,11 @@ namespace ddNet.Logic.ABV.Model
         public Dictionary<AnimalType, int> AnimalCapacity { get; set; } = new Dictionary<AnimalType, int>();
 
         public BuildingEffect Effect { get; set; }
+
+        /// <summary>
+        /// The number the effect works with (points per resource, per neighbour or per building,
+        /// the minimum animals to breed, room per neighbour field, the discount, animals earned).
+        /// </summary>
+        public float EffectValue { get; set; }
     }
 }

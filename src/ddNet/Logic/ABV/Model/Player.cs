@@ -10,7 +10,7 @@ namespace ddNet.Logic.ABV.Model
     /// <summary>
     /// A seat of the game: who plays it, their farm, their workers and their score.
     /// </summary>
-    public partial class Player : IBasePlayer<Player, Statistics>
+    public class Player : IBasePlayer<Player, Statistics>
     {
         public Guid Id { get; set; }
 
@@ -67,5 +67,12 @@ namespace ddNet.Logic.ABV.Model
         {
             return PlayerController.GetUnplacedAnimals(this);
         }
+
+        /// <summary>
+        /// What the player collected in this game: the village fields' resources and animals, the
+        /// resources and animals of choice the buildings give, and the young of breeding. The
+        /// server counts it into the account's statistics when the game ends.
+        /// </summary>
+        public Statistics Collected { get; set; } = new Statistics();
     }
 }

@@ -8,7 +8,7 @@ namespace ddNet.Logic.ABV.Model
     /// Where a player stands in the current turn: the prompt left open for them (null when none)
     /// and the kind of answer it waits for.
     /// </summary>
-    public partial class PlayerRoundDescription
+    public class PlayerRoundDescription
     {
         public IAction ActionToComplete { get; set; }
 
@@ -31,5 +31,12 @@ namespace ddNet.Logic.ABV.Model
         /// </summary>
         [JsonProperty]
         internal List<IAction> PendingActions { get; set; } = new List<IAction>();
+
+        /// <summary>
+        /// The outermost action of the open prompt when ActionToComplete (the action that asked)
+        /// runs as a part of it (ActionBase.Child); null otherwise. The answers go to it.
+        /// </summary>
+        [JsonProperty]
+        internal IAction RootAction { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 namespace ddNet.Logic.ABV.Model.Preconditions
 {
     /// <summary>
-    /// The kinds of precondition (part 2 fills them).
+    /// The kinds of precondition an action or a building carries (IPrecondition.PreconditionType).
     /// </summary>
     public enum PreconditionType
     {

@@ -12,7 +12,7 @@ namespace ABV.Tests.Rules
     /// A started game with the expansion's buildings, player one to move. Player one's farm: four
     /// columns of fields 0-2, 3-5, 6-8, 9-11 (bottom to top); the dwelling stands on field 3.
     /// </summary>
-    public abstract class Part2TestBase
+    public abstract class ExpansionGameTestBase
     {
         protected const int Dwelling = 3;
 
@@ -21,7 +21,7 @@ namespace ABV.Tests.Rules
         protected readonly Guid p2 = Guid.NewGuid();
         protected readonly Game game;
 
-        protected Part2TestBase(int workers = 3)
+        protected ExpansionGameTestBase(int workers = 3)
         {
             var seats = new List<PlayerIdNamePic>
             {
