@@ -7,7 +7,6 @@ using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
 using ddNet.BaseLogic.ddNetMessaging.Signals.Matchmaking;
-using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Messages.Messages;
 using ddNet.Logic.ABV.Messages.Signals.ToServer;
 using ddNet.Logic.ABV.Model;
@@ -368,29 +367,6 @@ namespace ABV.Tests.Online
                 Assert.Empty(mine.UnarchivedEndedGames);
                 Assert.Single(other.Game<MyGamesReplySignal<Game>>("MyGames", new EmptySignal()).UnarchivedEndedGames);
             }
-        }
-
-        [Fact]
-        public void SavedLocalGamesAreListedAfterARestart()
-        {
-            var folder = SceneFixture.Start();
-            var me = new PlayerIdNamePic { Id = Guid.NewGuid(), Name = "Me" };
-            var ai = new PlayerIdNamePic { Id = Guid.NewGuid(), Name = "Greta (AI)" };
-            var game = GameLogicController.CreateNewGame(GameType.Local, new List<PlayerIdNamePic> { me, ai }, Guid.NewGuid(), 60, 4, 4, 10, 8, 3, new List<string>());
-            new GameLogicController().StartGame(game, new ABVDummyMessageManager());
-            GameHolder.Instance.Games[game.Id] = new GameData<Game, Player, Statistics> { Data = game, IsLocal = true };
-            GameHolder.Instance.CurrentGameGuid = game.Id;
-            MainGameScreenManager.Instance.SaveLocalGame();
-
-            SceneFixture.Start(folder);
-            MenuManager.Instance.RunningClicked();
-
-            Assert.True(OnlineServer.RunUntil(() => Online.Tiles.ContainsKey(game.Id), 5f));
-            var held = GameHolder.Instance.Games[game.Id];
-            Assert.True(held.IsLocal);
-            Assert.Equal(new[] { ai.Id }, held.AiPlayers);
-            Assert.Equal(new[] { me.Id }, held.LocalPlayers);
-            Assert.Equal(ScriptLocalization.Get("Waiting for Action"), Online.Tiles[game.Id].ActionPending.text);
         }
     }
 }

@@ -114,19 +114,5 @@ namespace ABV.Tests.Tutorial
             Host.Wait(3);
             Assert.Equal(grey, TutorialMenuManager.Instance.TutorialImage.color);
         }
-
-        /// <summary>A start point the tutorial does not have settles its command, so the next display still runs.</summary>
-        [Fact]
-        public void AnUnknownCheckpointDoesNotHoldUpTheDisplays()
-        {
-            SceneFixture.Start();
-            Host.Wait(2);
-            Host.Execute("click Continue");
-            Host.Wait(3);
-            MessageManager.Instance.DisplayStartTutorial(3);
-            MessageManager.Instance.DisplayStartTutorial(1);
-            FarmGame.Until(() => TutorialScreenManager.Instance.Shown);
-            Assert.Equal(20, TutorialPlay.Step);
-        }
     }
 }

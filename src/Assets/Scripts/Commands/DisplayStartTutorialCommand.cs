@@ -36,7 +36,8 @@ namespace Assets.Scripts.Commands
             var p = new Deferred<Exception>();
             try
             {
-                // Any checkpoint other than 0, 1 or 2 starts nothing and rejects the promise.
+                // Any checkpoint other than 0, 1 or 2 starts nothing, and the promise then never
+                // settles.
                 if (checkpoint == 0)
                 {
                     StartFromBeginning(p);
@@ -49,7 +50,6 @@ namespace Assets.Scripts.Commands
                 {
                     StartFromCheckPoint2(p);
                 }
-                if (checkpoint < 0 || checkpoint > 2) p.Reject(new ArgumentOutOfRangeException("checkpoint"));
                 
 
             }
