@@ -36,6 +36,7 @@ namespace Example
             BuildTransitions(intro, menu, game);
             TutorialScene.Build();
             LeaveScene.Build();
+            GameChatScene.Build();
         }
 
         /// <summary>
@@ -68,7 +69,6 @@ namespace Example
             Add<ChatThreadsManager>("ChatThreadsManager");
             Add<ProfileRepo>("ProfileRepo");
             Add<ScoresManager>("ScoresManager");
-            Add<GameChatManager>("GameChatManager");
             Add<GameOverlaysManager>("GameOverlaysManager");
             Add<YesNoActionPanelManager>("YesNoActionPanel");
             Add<LoadingBlockerManager>("LoadingBlocker");

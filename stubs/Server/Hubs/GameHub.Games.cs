@@ -76,6 +76,18 @@ namespace GameServer
             return new ChatThreadSignal { ChatThread = thread };
         }
 
+        /// <summary>Writes the caller's message to the game's chat thread, as the player it names.</summary>
+        public EmptySignal SendChatMessageToGame(Caller caller, GameChatMessageSignal signal, Guid requestId)
+        {
+            if (signal.PlayerId != caller.Account.Id)
+            {
+                throw new InvalidOperationException("not the caller's player");
+            }
+            var thread = RequestChatThreadForGame(caller, new GuidSignal(signal.GameId), requestId).ChatThread;
+            thread.ChatMessages.Add(new ChatThreadMessage { Sender = signal.PlayerId, Message = signal.Message, Time = DateTime.UtcNow });
+            return new EmptySignal();
+        }
+
         /// <summary>
         /// The caller claims the game: the opponent is on the move and the turn's due time has
         /// passed. The caller wins; the opponent is told through the feed.

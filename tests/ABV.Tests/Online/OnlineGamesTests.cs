@@ -56,7 +56,7 @@ namespace ABV.Tests.Online
         /// Signs the scene in and pairs it with the other player through the ranked queue, once per
         /// game asked for. The other player waits first, so it takes seat one and begins.
         /// </summary>
-        private static List<Guid> Pair(OnlineServer server, RemotePlayer other, int games = 1)
+        internal static List<Guid> Pair(OnlineServer server, RemotePlayer other, int games = 1)
         {
             OnlineServer.StartScene(server.Url);
             LPManager.Instance.Login();
@@ -72,7 +72,7 @@ namespace ABV.Tests.Online
         }
 
         /// <summary>Opens the game from its tile; true once the screen shows it as the server has it.</summary>
-        private static bool Open(OnlineServer server, Guid gameId)
+        internal static bool Open(OnlineServer server, Guid gameId)
         {
             Online.Tiles[gameId].OpenClicked();
             return Reloaded(server, gameId);

@@ -70,6 +70,12 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
             return Execute<ChatThreadSignal, GuidSignal>("RequestChatThreadForGame", gameId, Guid.NewGuid());
         }
 
+        /// <summary>Writes the player's message to the chat thread of the game the signal names.</summary>
+        public Promise<EmptySignal> SendChatMessageToGame(GameChatMessageSignal signal)
+        {
+            return Execute<EmptySignal, GameChatMessageSignal>("SendChatMessageToGame", signal, Guid.NewGuid());
+        }
+
         /// <summary>
         /// Claims the game the signal names: the opponent's turn time has run out, so the player
         /// wins. The server refuses while the time has not run out.
