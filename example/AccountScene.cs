@@ -7,8 +7,8 @@ namespace Example
     /// <summary>
     /// What the scene holds for the account side: the profile with its statistics panel, the small
     /// profile of a game's player with its rank badges, the achievements (manager, screen with one
-    /// icon per achievement, notifications), the push set-up, the bug report panel and the rating
-    /// page. The panels start hidden.
+    /// icon per achievement, notifications), the push set-up, the bug report panel (description
+    /// field and send button) and the rating page. The panels start hidden.
     /// </summary>
     public static class AccountScene
     {
@@ -59,6 +59,9 @@ namespace Example
 
             var report = new GameObject("ReportBug").AddComponent<ReportBugManager>();
             report.Panel = Panel(report, "Panel");
+            var description = new GameObject("Description");
+            description.transform.SetParent(report.Panel.transform);
+            description.AddComponent<InputField>().onValueChanged.AddPersistentListener(report, "DescriptionChanged");
             var send = new GameObject("Send");
             send.transform.SetParent(report.Panel.transform);
             Scene.Wire(send.AddComponent<Button>(), report, "SendClicked");

@@ -13,6 +13,7 @@ namespace Example
         {
             var dataFolder = Environment.GetEnvironmentVariable("ABV_DATA") ?? "abv-data";
             Scene.ServerUrl = Environment.GetEnvironmentVariable("ABV_SERVER");
+            Scene.ShowDebugGui = Environment.GetEnvironmentVariable("ABV_DEBUG_GUI") == "1" || Array.IndexOf(args, "--debug-gui") >= 0;
             for (var i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--data")

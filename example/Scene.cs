@@ -17,6 +17,12 @@ namespace Example
         /// <summary>The server address setting (`--server URL` or ABV_SERVER).</summary>
         public static string ServerUrl;
 
+        /// <summary>
+        /// The connection manager's debug GUI: off as the scene holds it, on with `--debug-gui` or
+        /// ABV_DEBUG_GUI=1.
+        /// </summary>
+        public static bool ShowDebugGui;
+
         public static void Build()
         {
             var prefabs = new GameObject("Prefabs");
@@ -65,6 +71,7 @@ namespace Example
             sr.HubCallTimeout = 30;
             sr.HubCallRetries = 2;
             sr.HubCallRetryWaitTime = 2;
+            sr.ShowDebugGui = ShowDebugGui;
             Add<ChatThreadsManager>("ChatThreadsManager");
             Add<ProfileRepo>("ProfileRepo");
             Add<ScoresManager>("ScoresManager");
@@ -144,7 +151,8 @@ namespace Example
             game.AdditionalCanvas = Child("AdditionalCanvas", game.transform);
             Add<MovementLayerManager>("MovementLayer");
             FarmScene.Build(game.AdditionalCanvas.transform, prefabs, game);
-            // The view buttons: each farm's button shows that farm, its village button the village.
+            // The view buttons: each farm's button shows that farm, its village button the village;
+            // each side's player picture opens that player's small profile.
             foreach (var side in new[] { "left", "right" })
             {
                 var index = side == "left" ? 0 : 1;
@@ -154,6 +162,7 @@ namespace Example
                 var village = Child(side + "PlayerVillageButton", game.AdditionalCanvas.transform).AddComponent<Button>();
                 Wire(village, game, "GoToVillageClicked");
                 Host.Set(game, side + "PlayerVillageButton", village);
+                Wire(Child(side + "PlayerProfile", game.AdditionalCanvas.transform).AddComponent<Button>(), game, "SmallProfileClicked", index);
             }
             var end = Add<EndGameScreenManager>("EndGameScreen");
             end.gameObject.AddComponent<zfUGUITweener>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Assets._GarvoVoLibs.Net;
 using ddNet.BaseLogic.BaseController;
@@ -93,14 +94,16 @@ public class AchievementsManager : zfMonoBehaviourSingleton<AchievementsManager>
 
     /// <summary>
     /// Loads the cache as soon as the client is online, so that a game's end is compared with the
-    /// achievements held before it (the server counts them in when the game ends).
+    /// achievements held before it (the server counts them in when the game ends), and shows the
+    /// held ones as unlocked.
     /// </summary>
     private void Update()
     {
         if (achievements == null && !preloading && SRManager.Instance != null && SRManager.Instance.IsOnline)
         {
             preloading = true;
-            CheckIfUserIsLocalAndActive(Guid.Empty, false);
+            CheckIfUserIsLocalAndActive(Guid.Empty, false).Done(loaded => UnlockAllAchievementsOnline(
+                achievements.TriggeredAchievements["abv"].Where(held => held.Value.Unlocked).Select(held => held.Key).ToList()));
         }
     }
 

@@ -38,15 +38,15 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
     protected abstract void LoadStatistics();
 
     /// <summary>
-    /// The profile button (and the retry after a failed load): signs in if needed, opens the
-    /// profile and loads its statistics. Without a connection the sign-in error is shown with a
-    /// retry.
+    /// The profile button (and the retry after a failed load): signs in and connects if needed,
+    /// as the menu does, opens the profile and loads its statistics. Without a connection the error
+    /// is shown with a retry.
     /// </summary>
     public void ProfileClicked()
     {
         zfTransitionQueueManager.Instance.Play("EnterProfile");
-        ddNetIdentityManager.Instance.RegisterOrLogin()
-            .Done(token =>
+        LPManager.Instance.Login()
+            .Done(connected =>
             {
                 myID = ddNetIdentityManager.Instance.ddNetId;
                 LoadStatistics();

@@ -168,7 +168,8 @@ public class SRManager:zfMonoBehaviourSingleton<SRManager>
             }
 
             Db.Log("signalRConnection.OnConnected. Transport: " + con.Transport.Name);
-            this.connectionDeferred.Resolve();
+            // No promise waits when the debug GUI's connect opened the connection without Connect.
+            this.connectionDeferred?.Resolve();
             TopPanelManager._.SetConnectivity(Color.green);
             ConnectionId = con.NegotiationResult.ConnectionId;
             signalRLabelText = ConnectionId + " transport: " + con.Transport.Name;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0> (Unity's events): the listeners
 // added in code, and the persistent listeners a scene wires up (a target object's method with its
-// one optional literal argument), which run first and go with the object when it is copied.
+// one optional literal argument, or with the event's own argument), which run first and go with the
+// object when it is copied.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -20,26 +21,36 @@ namespace UnityEngine.Events
             public Object Target;
             public MethodInfo Method;
             public object Argument;
+            public bool Dynamic;
         }
 
         internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         /// <summary>
         /// Wires the event to a public method of a scene object, as the scene's inspector does,
-        /// with the method's one optional literal argument.
+        /// with the method's one optional literal argument; without one, a method that takes the
+        /// event's own argument (a dynamic listener) when it has no parameterless one.
         /// </summary>
         public void AddPersistentListener(Object target, string method, object argument = null)
         {
             var info = target.GetType().GetMethod(method, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
+            var dynamic = info == null && argument == null && EventArgument != null;
+            if (dynamic)
+            {
+                info = target.GetType().GetMethod(method, new[] { EventArgument });
+            }
             if (info == null)
             {
                 throw new ArgumentException(target.GetType().Name + " has no public method " + method);
             }
-            persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument });
+            persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument, Dynamic = dynamic });
         }
 
-        /// <summary>Runs the persistent listeners whose targets still live.</summary>
-        internal void InvokePersistent()
+        /// <summary>The type of the event's own argument; null for an event without one.</summary>
+        internal virtual Type EventArgument => null;
+
+        /// <summary>Runs the persistent listeners whose targets still live (dynamic ones get the event's argument).</summary>
+        internal void InvokePersistent(object eventArgument = null)
         {
             foreach (var call in persistentCalls.ToArray())
             {
@@ -49,7 +60,8 @@ namespace UnityEngine.Events
                 }
                 try
                 {
-                    call.Method.Invoke(call.Target, call.Argument == null ? null : new[] { call.Argument });
+                    call.Method.Invoke(call.Target, call.Dynamic ? new[] { eventArgument }
+                                                    : call.Argument == null ? null : new[] { call.Argument });
                 }
                 catch (TargetInvocationException e)
                 {
@@ -99,9 +111,11 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
+        internal override Type EventArgument => typeof(T0);
+
         public void Invoke(T0 arg0)
         {
-            InvokePersistent();
+            InvokePersistent(arg0);
         }
     }
 }

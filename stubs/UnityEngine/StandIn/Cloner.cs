@@ -136,7 +136,8 @@ namespace UnityEngine.StandIn
                                 {
                                     Target = map.TryGetValue(call.Target, out var mapped) ? mapped : call.Target,
                                     Method = call.Method,
-                                    Argument = call.Argument
+                                    Argument = call.Argument,
+                                    Dynamic = call.Dynamic
                                 });
                         continue;
                     }

@@ -36,6 +36,8 @@ namespace UnityEngine.StandIn
             Object.ResetIds();
             EventSystem.pointerOver = null;
             EventSystem.current = null;
+            GUI.BeginPass();
+            GUI.EndPass();
             quit = false;
             shutDown = false;
             SceneManagement.SceneManager.reloadPending = false;
@@ -253,6 +255,10 @@ namespace UnityEngine.StandIn
             var sb = new StringBuilder();
             foreach (var root in World.Roots())
                 if (!root.destroyed && root.activeInHierarchy) ShowTree(root, 0, sb);
+            // Drawn over the scene: what the last OnGUI pass drew.
+            if (GUI.drawn.Count > 0) sb.Append("OnGUI\n");
+            foreach (var (kind, text) in GUI.drawn)
+                sb.Append("  \"").Append(text).Append('"').Append(kind == "button" ? " (button)\n" : "\n");
             return sb.Length == 0 ? "(nothing active)" : sb.ToString().TrimEnd('\n');
         }
 
@@ -364,6 +370,13 @@ namespace UnityEngine.StandIn
 
         static string Click(string obj)
         {
+            // A button the last OnGUI pass drew (over the scene) answers true in the next pass.
+            if (GUI.drawn.Contains(("button", obj)))
+            {
+                GUI.clicked = obj;
+                Frame();
+                return "ok";
+            }
             var go = Need(obj);
             var es = Events();
             var data = Press(go, es, ScreenPosition(go));

@@ -1,6 +1,6 @@
 // Part of the Unity engine stand-in: Unity's magic methods (Awake, OnEnable, Start, Update,
-// LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, ...) found by reflection on the class chain
-// and called as Unity calls them; exceptions they throw are logged and the loop goes on.
+// LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit, ...) found by reflection on the class
+// chain and called as Unity calls them; exceptions they throw are logged and the loop goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,7 +93,7 @@ namespace UnityEngine.StandIn
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.awoken && mb.enabledField && mb.gameObjectField.activeInHierarchy;
 
-        /// <summary>One frame of the loop: Start, Update, coroutines, LateUpdate, destroys.</summary>
+        /// <summary>One frame of the loop: Start, Update, coroutines, LateUpdate, OnGUI, destroys.</summary>
         internal static void Frame()
         {
             Time.Advance();
@@ -109,6 +109,10 @@ namespace UnityEngine.StandIn
             Coroutines.Step();
             foreach (var mb in scripts)
                 if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
+            GUI.BeginPass();
+            foreach (var mb in scripts)
+                if (mb.started && Runs(mb)) Call(mb, "OnGUI");
+            GUI.EndPass();
             World.ApplyDestroys();
             Input.EndFrame();
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using ABV.Tests.Online;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.Logic.ABV.Controllers;
@@ -23,15 +24,42 @@ namespace ABV.Tests.Account
         public void Dispose()
         {
             Example.Scene.ServerUrl = null;
+            Example.Scene.ShowDebugGui = false;
         }
 
-        /// <summary>Starts the scene against the server and signs in; the account's id.</summary>
-        private static Guid SignIn(OnlineServer server)
+        /// <summary>Past the intro to the menu, which signs in and connects.</summary>
+        private static void Enter()
         {
-            OnlineServer.StartScene(server.Url);
-            var login = LPManager.Instance.Login();
-            Assert.True(OnlineServer.RunUntil(() => !login.IsPending && SRManager.Instance.IsOnline, 10f));
+            Assert.True(OnlineServer.RunUntil(() => ABVIntroManager.Instance.acceptcontinue, 10f));
+            Assert.Equal("ok", Host.Execute("click Continue"));
+            Host.Wait(3);
+        }
+
+        /// <summary>Starts the scene against the server and enters the menu; the account's id.</summary>
+        private static Guid SignIn(OnlineServer server, string dataFolder = null)
+        {
+            Example.Scene.ServerUrl = server.Url;
+            SceneFixture.Start(dataFolder);
+            Enter();
+            Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline, 10f));
             return ddNetIdentityManager.Instance.ddNetId;
+        }
+
+        private static string Click(Component target)
+        {
+            return Host.Execute("click #" + target.gameObject.GetInstanceID());
+        }
+
+        /// <summary>Opens the game from the running games; true once it is shown.</summary>
+        private static bool OpenFromRunningGames(Guid gameId)
+        {
+            Assert.Equal("ok", Click(MenuManager.Instance.transform.Find("MainMenu/RunningGames")));
+            var tiles = OnlinePlayManagerBase<Game, Player, Statistics>.Instance.Tiles;
+            Assert.True(OnlineServer.RunUntil(() => tiles.ContainsKey(gameId) && tiles[gameId].gameObject.activeInHierarchy, 10f));
+            Assert.Equal("ok", Click(tiles[gameId]));
+            var screen = MainGameScreenManager.Instance;
+            return OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == gameId
+                                               && screen.DirectionToGuid.Count == 2 && !screen.Reloading, 30f);
         }
 
         /// <summary>A new game of the two accounts (seat order as given).</summary>
@@ -80,7 +108,7 @@ namespace ABV.Tests.Account
                 PlayRankedGameOnServer(server, me, other);
 
                 var profile = ProfileManagerBase.Instance;
-                profile.ProfileClicked();
+                Assert.Equal("ok", Host.Execute("click Profile"));
 
                 Assert.True(OnlineServer.RunUntil(() => profile.GamesPlayedText.text == "1", 10f));
                 Assert.Equal("1", profile.GamesWonText.text);
@@ -94,7 +122,7 @@ namespace ABV.Tests.Account
                 // The server does not know the account for a moment: the error is shown with a retry.
                 GameServer.Account account = null;
                 server.Read(s => { account = s.Accounts[me]; return s.Accounts.Remove(me); });
-                profile.ProfileClicked();
+                Assert.Equal("ok", Host.Execute("click Profile"));
                 var blocker = LoadingBlockerManager.Instance;
                 Assert.True(OnlineServer.RunUntil(() => blocker.Button.gameObject.activeInHierarchy, 60f));
                 Assert.Equal("An error occured", blocker.MessageText.text);
@@ -102,12 +130,39 @@ namespace ABV.Tests.Account
 
                 server.Read(s => s.Accounts[me] = account);
                 PlayRankedGameOnServer(server, other, me);
-                blocker.ButtonClicked();
+                Assert.Equal("ok", Click(blocker.Button));
 
                 Assert.True(OnlineServer.RunUntil(() => profile.GamesPlayedText.text == "2", 10f));
                 Assert.Equal("1", profile.GamesLostText.text);
                 Assert.False(blocker.gameObject.activeSelf);
                 Assert.Equal("3", panel.Wood.text);
+            }
+        }
+
+        [Fact]
+        public void TheProfileConnectsWhenTheServerStartedAfterTheClient()
+        {
+            string url;
+            using (var free = new OnlineServer())
+            {
+                url = free.Url;
+            }
+            Example.Scene.ServerUrl = url;
+            SceneFixture.Start();
+            Enter();
+            Assert.Equal("ok", Host.Execute("click Profile"));
+            var blocker = LoadingBlockerManager.Instance;
+            Assert.True(OnlineServer.RunUntil(() => blocker.Button.gameObject.activeInHierarchy, 20f));
+
+            using (var server = new OnlineServer(url.TrimEnd('/')))
+            {
+                Assert.Equal("ok", Click(blocker.Button));
+
+                var profile = ProfileManagerBase.Instance;
+                Assert.True(OnlineServer.RunUntil(() => profile.ELOText.text == "1000", 10f));
+                Assert.Equal("0", profile.GamesPlayedText.text);
+                Assert.True(SRManager.Instance.IsOnline);
+                Assert.False(blocker.gameObject.activeSelf);
             }
         }
 
@@ -126,15 +181,10 @@ namespace ABV.Tests.Account
                     s.Games[g.Id] = g;
                     return g;
                 });
-                // The game is opened from the running games.
-                MenuManager.Instance.RunningClicked();
-                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.Games.ContainsKey(game.Id), 10f));
-                MessageManager.Instance.RequestChangeGame(game.Id);
-                var screen = MainGameScreenManager.Instance;
-                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == game.Id
-                                                         && screen.DirectionToGuid.Count == 2 && !screen.Reloading, 30f));
+                Assert.True(OpenFromRunningGames(game.Id));
 
-                screen.SmallProfileClicked(screen.DirectionToGuid[BorderDirection.Left] == other ? 0 : 1);
+                var screen = MainGameScreenManager.Instance;
+                Assert.Equal("ok", Host.Execute("click " + (screen.DirectionToGuid[BorderDirection.Left] == other ? "left" : "right") + "PlayerProfile"));
 
                 var small = SmallProfileManager.Instance;
                 Assert.True(OnlineServer.RunUntil(() => small.GamesWonText.text == "1", 10f));
@@ -150,55 +200,38 @@ namespace ABV.Tests.Account
         }
 
         [Fact]
-        public void FinishingAnOnlineGameUnlocksItsAchievementsOnceWithANotification()
+        public void AchievementsUnlockedOnlineAreShownUnlockedAfterARestartWithoutANotification()
         {
             using (var server = new OnlineServer())
             {
-                // A ranked game the account lost, ended on the server: it has played one (Noob).
-                // Then the app starts again.
-                var me = SignIn(server);
-                var other = OtherAccount(server, "other");
-                PlayRankedGameOnServer(server, other, me);
-                SRManager.Instance.ForceClose();
-                UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-                Host.Frame();
-                var login = LPManager.Instance.Login();
-                Assert.True(OnlineServer.RunUntil(() => !login.IsPending && SRManager.Instance.IsOnline, 10f));
-                Assert.Equal(me, ddNetIdentityManager.Instance.ddNetId);
-                var notifications = NotificationsManager.Instance;
-                var display = AchievementsDisplayManager.Instance;
-                var holder = GameHolder.Instance;
-
-                // Ends a game of the two on this client; true when a notification comes up (the
-                // queue is worked off as the end screen does).
-                Func<bool, bool> finishShows = local =>
+                var folder = Path.Combine(Path.GetTempPath(), "abv-tests-" + Guid.NewGuid().ToString("N"));
+                var me = SignIn(server, folder);
+                // The other player is on the move and out of time: the player claims the win (ranked).
+                var game = server.Read(s =>
                 {
-                    var game = NewGame(local ? GameType.Local : GameType.RANDOM, me, other);
-                    var data = new GameData<Game, Player, Statistics> { Data = game, IsLocal = local };
-                    data.LocalPlayers.Add(me);
-                    holder.Games[game.Id] = data;
-                    holder.CurrentGameGuid = game.Id;
-                    GameLogicController.Surrender(game, other, MessageManager.Instance);
-                    return OnlineServer.RunUntil(() =>
-                    {
-                        AchievementsManager.Instance.UnlockQueuedAchievements(true, false);
-                        return notifications.Panel.activeSelf;
-                    }, 3f);
-                };
+                    var g = NewGame(GameType.RANDOM, OtherAccount(server, "other"), me);
+                    g.MetaGameInfos.NextTurnDueTime = DateTime.UtcNow.AddMinutes(-1);
+                    s.Games[g.Id] = g;
+                    return g;
+                });
+                Assert.True(OpenFromRunningGames(game.Id));
+                var victory = TopPanelManager.Instance.VictoryButton;
+                Assert.True(OnlineServer.RunUntil(() => victory.activeSelf, 5f));
+                Assert.Equal("ok", Host.Execute("click #" + victory.GetInstanceID()));
+                // The server counts the ended game's achievements: played one, won a ranked one.
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => Records.Achievements(s.Accounts[me], "abv").ContainsKey("ELOquent")), 10f));
 
-                // A local game unlocks nothing.
-                Assert.False(finishShows(true));
-                Assert.False(display.AchievementSet("Noob"));
+                // The program ends (its connection with it) and starts again on the same device.
+                Assert.Equal("ok", Host.Execute("quit"));
+                Host.Shutdown();
+                SRManager.Instance.ForceClose();
+                Assert.Equal(me, SignIn(server, folder));
 
-                // A won ranked game: Noob the server had already; won a ranked one (ELOquent) is new.
-                Assert.True(finishShows(false));
-                Assert.Equal("Achievement unlocked: ELOquent", notifications.Text.text);
-                Assert.True(OnlineServer.RunUntil(() => !notifications.Panel.activeSelf, 10f));
-                Assert.True(display.AchievementSet("ELOquent"));
-                Assert.False(display.AchievementSet("Noob"));
-
-                // The next won game reaches the same: nothing is shown again.
-                Assert.False(finishShows(false));
+                var display = AchievementsDisplayManager.Instance;
+                Assert.True(OnlineServer.RunUntil(() => display.AchievementSet("Noob") && display.AchievementSet("ELOquent"), 10f));
+                Assert.Equal(Color.white, display.Icons.Single(icon => icon.name == "Noob").color);
+                Assert.Equal(display.LockedColor, display.Icons.Single(icon => icon.name == "Builder").color);
+                Assert.False(OnlineServer.RunUntil(() => NotificationsManager.Instance.Panel.activeSelf, 5f));
             }
         }
 
@@ -215,7 +248,6 @@ namespace ABV.Tests.Account
                     s.Games[g.Id] = g;
                     return g;
                 });
-                Assert.True(OnlineServer.RunUntil(() => ABVIntroManager.Instance.acceptcontinue, 10f));
 
                 OneSignal.OpenNotification(new Dictionary<string, object> { { "Id", Guid.Empty.ToString() } });
                 Assert.True(OnlineServer.RunUntil(() => zfTransitionQueueManager.Instance.Current == "MenuToRunning", 5f));
@@ -227,61 +259,85 @@ namespace ABV.Tests.Account
         }
 
         [Fact]
-        public void ABugReportUploadsTheLogAndTheLocalGame()
+        public void ABugReportFromTheDebugGuiUploadsTheLogTheDescriptionAndTheLocalGame()
         {
             using (var server = new OnlineServer())
             {
-                var me = SignIn(server);
-                var game = NewGame(GameType.Local, me, Guid.NewGuid());
-                GameHolder.Instance.Games[game.Id] = new GameData<Game, Player, Statistics> { Data = game, IsLocal = true };
-                GameHolder.Instance.CurrentGameGuid = game.Id;
-                Debug.Log("The farm froze here");
+                Example.Scene.ServerUrl = server.Url;
+                Example.Scene.ShowDebugGui = true;
+                var game = Client.LocalGameTests.StartLocalGame();
+                Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline, 10f));
 
-                var report = ReportBugManager.Instance;
-                report.ShowWithoutPromise();
-                report.DescriptionChanged("The farm froze");
-                report.SendClicked();
+                Assert.Equal("ok", Host.Execute("click \"Report Bug\""));
+                Assert.Equal("ok", Host.Execute("call ReportBugManager.DescriptionChanged \"The farm froze\""));
+                Assert.Equal("ok", Host.Execute("click Send"));
 
                 Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.BugReports.Count) == 1, 10f));
                 var sent = server.Read(s => s.BugReports[0]);
                 Assert.Equal("The farm froze", sent.BugReport);
                 Assert.Equal(game.Id, sent.GameId);
-                Assert.Contains("The farm froze here", sent.Log);
+                Assert.Contains("LPManager awake", sent.Log);
                 using (var zipped = new GZipStream(new MemoryStream(sent.ZippedJsonLocalGame), CompressionMode.Decompress))
                 using (var reader = new StreamReader(zipped))
                 {
                     Assert.Contains(game.Id.ToString(), reader.ReadToEnd());
                 }
-                Assert.True(OnlineServer.RunUntil(() => !report.Panel.activeSelf, 2f));
+                Assert.True(OnlineServer.RunUntil(() => !ReportBugManager.Instance.Panel.activeSelf, 2f));
+            }
+        }
+
+        [Fact]
+        public void TheDebugGuiButtonsCloseAndOpenTheConnectionRenewTheSessionAndSendAChatLine()
+        {
+            using (var server = new OnlineServer())
+            {
+                Example.Scene.ShowDebugGui = true;
+                var me = SignIn(server);
+                Assert.Contains("\"Connected: " + SRManager.Instance.ConnectionId, Host.Execute("show"));
+
+                Assert.Equal("ok", Host.Execute("click ForceClose"));
+                Assert.True(OnlineServer.RunUntil(() => !SRManager.Instance.IsOnline, 5f));
+                Assert.False(LoadingBlockerManager.Instance.gameObject.activeSelf);
+                Assert.Equal("ok", Host.Execute("click connect"));
+                Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline, 10f));
+                Assert.Equal(Color.green, TopPanelManager.Instance.ConnectivityImage.color);
+
+                var session = SRManager.Instance.SessionID;
+                Assert.Equal("ok", Host.Execute("click SignalrConnection"));
+                Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.SessionID != session, 10f));
+                Assert.Equal("ok", Host.Execute("click SendChatMessage"));
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.OwnThread(s.Accounts[me]).ChatMessages.Count) == 1, 10f));
+                Assert.StartsWith("Test ", server.Read(s => s.OwnThread(s.Accounts[me]).ChatMessages[0].Message));
             }
         }
 
         [Fact]
         public void TheRateButtonIsOfferedOnceAndOpensTheRatingPage()
         {
-            SceneFixture.Start();
-            Func<GameObject> surrenderedLocalGame = () =>
+            Func<GameObject> surrender = () =>
             {
-                MenuManager.Instance.StartLocalGame(true);
-                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData() != null, 30f));
                 // Hidden until the end screen offers it.
                 var rate = EndGameScreenManager.Instance.transform.Find("RateButton").gameObject;
                 rate.SetActive(false);
-                MainGameScreenManager.Instance.SurrenderClicked();
-                YesNoActionPanelManager.Instance.YesClicked();
+                Host.Execute("click Open Menu");
+                Host.Execute("click Surrender");
+                Assert.Equal("ok", Host.Execute("click YesButton"));
                 Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.GetCurrentGameData().Data.MetaGameInfos.GameEnded, 30f));
                 OnlineServer.RunUntil(() => rate.activeSelf, 10f);
+                // A local game unlocks no achievement.
+                Assert.False(NotificationsManager.Instance.Panel.activeSelf);
                 return rate;
             };
 
-            var button = surrenderedLocalGame();
+            Client.LocalGameTests.StartLocalGame();
+            var button = surrender();
             Assert.True(button.activeSelf);
             var page = new StringWriter();
             var error = Console.Error;
             Console.SetError(page);
             try
             {
-                Assert.Equal("ok", Host.Execute("call EndGameScreenManager.RateUsClicked"));
+                Assert.Equal("ok", Host.Execute("click RateButton"));
             }
             finally
             {
@@ -290,9 +346,10 @@ namespace ABV.Tests.Account
             Assert.Contains("[OpenURL] " + UniRate.Instance.RateURL, page.ToString());
             Assert.False(button.activeSelf);
 
-            MainGameScreenManager.Instance.ToMainMenuClicked();
-            Host.Wait(3f);
-            Assert.False(surrenderedLocalGame().activeSelf);
+            // The program starts again on the same device.
+            Host.Execute("quit");
+            Client.LocalGameTests.StartLocalGame(null, Application.persistentDataPath);
+            Assert.False(surrender().activeSelf);
         }
     }
 }

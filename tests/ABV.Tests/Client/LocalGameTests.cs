@@ -16,11 +16,11 @@ namespace ABV.Tests.Client
     {
         /// <summary>
         /// Intro, menu, new local game (onNewGamePage may set its options): the game screen shows
-        /// round 1.
+        /// round 1. A start in a given data folder goes on from what it holds.
         /// </summary>
-        public static Game StartLocalGame(System.Action onNewGamePage = null)
+        public static Game StartLocalGame(System.Action onNewGamePage = null, string dataFolder = null)
         {
-            SceneFixture.Start();
+            SceneFixture.Start(dataFolder);
             Host.Wait(2);
             Assert.Equal("ok", Host.Execute("click Continue"));
             Host.Wait(3);

@@ -17,9 +17,10 @@ namespace ABV.Tests.Online
     {
         private readonly WebApplication app;
 
-        public OnlineServer()
+        /// <summary>Starts the server on the address (a free loopback port when none is given).</summary>
+        public OnlineServer(string url = "http://127.0.0.1:0")
         {
-            app = ServerProgram.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            app = ServerProgram.Create(new[] { "--urls", url });
             app.StartAsync().GetAwaiter().GetResult();
             Url = app.Urls.First() + "/";
             State = app.Services.GetRequiredService<ServerState>();
