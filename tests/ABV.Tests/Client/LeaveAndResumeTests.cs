@@ -33,7 +33,7 @@ namespace ABV.Tests.Client
         /// <summary>The player at this device places a worker on a free simple field.</summary>
         private static ActionFieldType PlaceAWorker(Game game)
         {
-            var free = new[] { ActionFieldType.Forestry, ActionFieldType.Farm, ActionFieldType.Quarry }
+            var free = new[] { ActionFieldType.Forestry, ActionFieldType.Farm, ActionFieldType.Quarry, ActionFieldType.CollectionSite }
                 .First(f => game.ActionFields[f].OccupiedBy == System.Guid.Empty);
             Host.Execute("drag #" + Worker().gameObject.GetInstanceID() + " #" + DorfManager.Instance.DropHandlers[(int)free].gameObject.GetInstanceID());
             Assert.Equal("ok", Host.Execute("click Confirm"));
@@ -91,6 +91,41 @@ namespace ABV.Tests.Client
             var before = reopened.Data.Players[me].Farm.RessourcePool.Ressources.Values.Sum();
             PlaceAWorker(reopened.Data);
             Assert.True(reopened.Data.Players[me].Farm.RessourcePool.Ressources.Values.Sum() > before);
+        }
+
+        /// <summary>The player places workers and ends turns until the round begins and the player's workers are offered.</summary>
+        private static void PlayToRound(int round)
+        {
+            var data = GameHolder.Instance.GetCurrentGameData();
+            for (var i = 0; i < 100 && !(data.Data.CurrentRound == round && Worker() != null); i++)
+            {
+                if (Worker() != null) PlaceAWorker(data.Data);
+                else if (Host.Find("End Turn") != null) Host.Execute("click End Turn");
+                Host.Wait(2);
+            }
+            Assert.Equal(round, data.Data.CurrentRound);
+        }
+
+        [Fact]
+        public void AGameLeftAtTheStartOfARoundReopensWithItsWorkersAndPlaysOnToTheNextRound()
+        {
+            LocalGameTests.StartLocalGame();
+            PlayToRound(1);
+            Host.Execute("click Open Menu");
+            Host.Execute("click ToMainMenu");
+            Host.Wait(3);
+
+            SceneFixture.Start(Application.persistentDataPath);
+            Host.Wait(2);
+            Host.Execute("click Continue");
+            Host.Wait(3);
+            Host.Execute("click RunningGames");
+            Host.Wait(2);
+            Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
+            Host.Wait(8);
+            Assert.NotNull(Worker());
+            Assert.Null(Host.Find("End Turn"));
+            PlayToRound(2);
         }
 
         [Fact]

@@ -95,6 +95,49 @@ namespace ABV.Tests.Client
             Assert.Equal(game.Players[game.PlayerOneID].Score.ToString("F1"), Host.Find("playerOneTotalScore").GetComponent<Text>().text);
         }
     
+        /// <summary>
+        /// Two players at this device take only goods and keep no animal: both end on the same
+        /// score, and the end screen names the player without the start player token.
+        /// </summary>
+        [Fact]
+        public void ADrawnGameShowsBothScoresAndTheTieBreaksWinner()
+        {
+            SceneFixture.Start();
+            Host.Wait(2);
+            Host.Execute("click Continue");
+            Host.Wait(3);
+            Assert.Equal("ok", Host.Execute("click TwoPlayers"));
+            Host.Wait(1);
+            Host.Execute("click ContinueNewGame");
+            Host.Wait(8);
+            var game = GameHolder.Instance.GetCurrentGameData().Data;
+            var fields = new[] { ActionFieldType.Forestry, ActionFieldType.Farm, ActionFieldType.CollectionSite, ActionFieldType.Quarry,
+                ActionFieldType.ClayPit, ActionFieldType.Breeding, ActionFieldType.Swamp, ActionFieldType.Fishing };
+            for (var step = 0; step < 600 && !game.MetaGameInfos.GameEnded; step++)
+            {
+                var worker = Object.FindObjectsOfType<HUDObjectDragHandler>().FirstOrDefault(w => w.name.StartsWith("Worker"));
+                if (worker != null && !game.PlayerRoundDescriptions[game.CurrentPlayer].WorkerPlaced)
+                {
+                    var free = fields.First(f => game.ActionFields[f].OccupiedBy == System.Guid.Empty);
+                    Host.Execute("drag #" + worker.gameObject.GetInstanceID() + " #" + DorfManager.Instance.DropHandlers[(int)free].gameObject.GetInstanceID());
+                    Host.Execute("click Confirm");
+                }
+                else if (Host.Find("End Turn") != null)
+                {
+                    Host.Execute("click End Turn");
+                }
+                Host.Wait(2);
+            }
+            Assert.True(game.MetaGameInfos.GameEnded);
+            Host.Wait(5);
+            var winner = game.Players[game.MetaGameInfos.WinnerId];
+            Assert.NotEqual(game.StartPlayer, winner.Id);
+            Assert.Equal(winner.Name + " wins with -12 points!", Host.Find("titleText").GetComponent<Text>().text);
+            Assert.Equal("-12.0", Host.Find("playerOneTotalScore").GetComponent<Text>().text);
+            Assert.Equal("-12.0", Host.Find("playerTwoTotalScore").GetComponent<Text>().text);
+            Assert.NotNull(Host.Find(winner.Id == game.PlayerOneID ? "playerOneVictoryImage" : "playerTwoVictoryImage"));
+        }
+
         [Fact]
         public void KeysAAndDAndTheViewButtonsSwitchBetweenTheFarmsAndTheVillage()
         {

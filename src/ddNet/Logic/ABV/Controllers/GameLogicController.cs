@@ -372,6 +372,7 @@ namespace ddNet.Logic.ABV.Controllers
             {
                 field.OccupiedBy = Guid.Empty;
             }
+            game.LastWorkerPlacedPlayer = Guid.Empty;
             LoseUnplacedAnimals(game, mm);
 
             game.GamePhase = GamePhase.BreedingPhase;
@@ -648,7 +649,9 @@ namespace ddNet.Logic.ABV.Controllers
             }
             else
             {
-                winner = Guid.Empty;
+                // Tie-break on equal scores: the player who does not hold the start player token
+                // at the end wins.
+                winner = OtherPlayer(game, game.StartPlayer).Id;
             }
             game.MetaGameInfos.GameEnded = true;
             game.MetaGameInfos.WinnerId = winner;
