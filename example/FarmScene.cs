@@ -303,6 +303,7 @@ namespace Example
                 if (name.EndsWith("BigHUD"))
                 {
                     go = Child(name, prefabs, typeof(Image), typeof(Button), typeof(SpecialBuildingChoiceButton));
+                    Scene.Wire(go.GetComponent<Button>(), go.GetComponent<SpecialBuildingChoiceButton>(), "Clicked");
                     Host.Set(go.GetComponent<SpecialBuildingChoiceButton>(), "BuildingType", BuildingTypeOf(name.Substring(0, name.Length - "BigHUD".Length)));
                     Child("Checkmark", go.transform, typeof(Image));
                     Child("Owner P1", go.transform, typeof(Image));

@@ -51,6 +51,7 @@ public class WohnhuetteUpgradePlacementManager : zfMonoBehaviourSingleton<Wohnhu
 
 
         GameObject go = TrashMan.spawn(prefab, new Vector3(), new Quaternion());
+        go.name = prefab.name;
         go.transform.localScale = new Vector3(1f, 1f, 1f);
         // Unlike the other panels, localPosition is not reset, so the pooled prefab keeps its own
         // local position.

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GameScreen;
 using ddNet.Logic.ABV.Model;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -86,9 +88,25 @@ namespace ABV.Tests.Farm
             var dwelling = game.Dwelling.Id;
             game.ChooseBuilding(BuildingType.Fachwerkhaus);
 
-            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(WohnhuetteUpgradePlacementManager.Instance), game.Field(dwelling));
-            Host.Wait(3);
+            var exceptions = new List<string>();
+            Application.LogCallback record = (condition, trace, type) =>
+            {
+                if (type == LogType.Exception) exceptions.Add(condition);
+            };
+            Application.logMessageReceived += record;
+            try
+            {
+                FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(WohnhuetteUpgradePlacementManager.Instance), game.Field(dwelling));
+                Host.Wait(3);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
 
+            // The preview was shown over the dwelling and went back to the pool when the drag ended.
+            Assert.Empty(exceptions);
+            Assert.Contains(TrashMan.Instance.transform.Cast<Transform>(), t => t.name == "FachwerkhausGhost(Clone)");
             Assert.Equal(BuildingType.Fachwerkhaus, game.Me.Farm.FarmFields[dwelling].Building);
             Assert.True(game.Draws(dwelling, "Fachwerkhaus"));
         }
