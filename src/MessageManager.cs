@@ -627,6 +627,7 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
 
     public void DisplayStartTutorial(int checkpoint)
     {
+        MainGameScreenManager.Instance.AIIndexBeforeTutorial = AIHolder.Instance.SelectedAIIndex[1];
         TryDisplay(new DisplayStartTutorialCommand(checkpoint));
     }
 

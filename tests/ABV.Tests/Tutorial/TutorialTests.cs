@@ -97,6 +97,29 @@ namespace ABV.Tests.Tutorial
             Assert.Equal(Color.white, TutorialMenuManager.Instance.TutorialImage.color);
         }
 
+        /// <summary>The tutorial's scripted opponent is its own: a local game after it is against the computer player of one before it.</summary>
+        [Fact]
+        public void ALocalGameAfterTheTutorialIsAgainstTheSameComputerPlayerAsOneBefore()
+        {
+            var before = Client.LocalGameTests.StartLocalGame();
+            var opponent = before.Players[GameHolder.Instance.GetCurrentGameData().AiPlayers.Single()].Name;
+            Host.Execute("click Open Menu");
+            Host.Execute("click ToMainMenu");
+            FarmGame.Until(() => Host.Find("Tutorial") != null);
+            Assert.Equal("ok", Host.Execute("click Tutorial"));
+            FarmGame.Until(() => TutorialScreenManager.Instance.Shown);
+            TutorialPlay.Do("click Exit Tutorial");
+            Assert.Equal("ok", Host.Execute("click YesButton"));
+            FarmGame.Until(() => Host.Find("LocalGame") != null);
+
+            Host.Execute("click LocalGame");
+            Host.Wait(1);
+            Host.Execute("click ContinueNewGame");
+            Host.Wait(8);
+            var after = GameHolder.Instance.GetCurrentGameData();
+            Assert.Equal(opponent, after.Data.Players[after.AiPlayers.Single()].Name);
+        }
+
         /// <summary>The last step returns to the menu and marks the tutorial done: its entry greys, now and after a restart.</summary>
         [Fact]
         public void FinishingMarksTheTutorialDoneAndTheMenuEntryGreys()

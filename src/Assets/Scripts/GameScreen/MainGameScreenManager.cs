@@ -977,6 +977,8 @@ namespace Assets.Scripts.GameScreen
                 var game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
                 if (game != null && zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.Games[game.Id].IsLocal)
                     this.SaveLocalGame();
+                if (game.MetaGameInfos.GameType == GameType.TeachMeInTutorial)
+                    AIHolder.Instance.SelectedAIIndex[1] = this.AIIndexBeforeTutorial;
             }
             zfMonoBehaviourSingleton<YesNoActionPanelManager>._.Hide();
             zfMonoBehaviourSingleton<WorkerPlacementManager>._.Clear();
@@ -1434,6 +1436,12 @@ namespace Assets.Scripts.GameScreen
         /// bounds as 19/0, 43/19 and 79/44 in the Show calls.
         /// </summary>
         public int TutorialStep { get; set; }
+
+        /// <summary>
+        /// The AI holder's opponent seat selection from before the tutorial chose its scripted
+        /// opponent; it is given back when the tutorial is left.
+        /// </summary>
+        public int AIIndexBeforeTutorial { get; set; }
 
 
         /// <summary>
