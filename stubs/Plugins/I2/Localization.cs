@@ -1,6 +1,6 @@
-// Stand-in for the I2 Localization plug-in: terms are translated from a plain terms file that
-// ships with the game (I2/terms.txt next to the program, one "Term=Text" a line); a term with no
-// entry is returned as it is.
+// Stand-in for the I2 Localization plug-in: terms are translated from the game's plain terms file
+// (src/terms.txt, shipped as terms.txt next to the program, one "Term=Text" a line); a term with
+// no entry is returned as it is.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,7 @@ namespace I2.Loc
         {
             if (terms == null)
             {
-                terms = Load(Path.Combine(AppContext.BaseDirectory, "I2", "terms.txt"));
+                terms = Load(Path.Combine(AppContext.BaseDirectory, "terms.txt"));
             }
             return terms;
         }

@@ -19,7 +19,12 @@ namespace ABV.Tests.Farm
             Assert.Contains(ScriptLocalization.Get("FieldQuarry_Name"), FarmGame.Shown(InfoScreen.Instance));
 
             FarmGame.Click(game.Field(game.Dwelling.Id));
-            Assert.Contains(ScriptLocalization.Get("BuildingWohnhuette_Name"), FarmGame.Shown(InfoScreen.Instance));
+            var help = FarmGame.Shown(InfoScreen.Instance);
+            Assert.Contains("title \"Dwelling\"", help);
+            Assert.Contains("content \"0 points. Room for 1 animal. Every farm starts with it.\"", help);
+            // Every building has its name and its help among the game's texts.
+            var terms = System.Enum.GetNames(typeof(BuildingType)).Skip(1).SelectMany(b => new[] { "Building" + b + "_Name", "Building" + b });
+            Assert.All(terms, term => Assert.NotEqual(term, ScriptLocalization.Get(term)));
 
             FarmGame.Click(DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].GetComponentInChildren<ActionfieldInfoButton>());
             var cards = SpecialBuildingChooserManager.Instance.Content.GetComponentsInChildren<SpecialBuildingChoiceButton>();
