@@ -45,7 +45,7 @@ namespace Example
             Host.Set(gameScreen, "undoButton", undo);
 
             BuildVillage(screen, figures);
-            BuildPanels(screen, prefabs);
+            BuildPanels(screen, prefabs, gameScreen);
         }
 
         // ---- farms ---------------------------------------------------------------------------
@@ -197,9 +197,11 @@ namespace Example
 
         /// <summary>
         /// The placement, choice and info panels with the prefabs they spawn (a prefab's last child
-        /// takes the draggable piece; pieces drag in both directions).
+        /// takes the draggable piece; pieces drag in both directions; a choice is a button wired to
+        /// its Clicked); the panels that pop up start hidden, each with its close button, and each
+        /// side panel has a button that opens its player's score breakdown.
         /// </summary>
-        static void BuildPanels(Transform screen, Transform prefabs)
+        static void BuildPanels(Transform screen, Transform prefabs, MainGameScreenManager gameScreen)
         {
             var borders = Child("Border Placement", screen, typeof(BorderPlacementManager)).GetComponent<BorderPlacementManager>();
             Host.Set(borders, "FreeBorderPrefab", Counter("Free Fences", prefabs));
@@ -226,6 +228,7 @@ namespace Example
             {
                 var button = Child(kind + " Choice", prefabs, typeof(Image), typeof(Button), typeof(AnimalButton));
                 Host.Set(button.GetComponent<AnimalButton>(), "AnimalType", kind);
+                Scene.Wire(button.GetComponent<Button>(), button.GetComponent<AnimalButton>(), "Clicked");
                 Host.Set(animalChoice, kind + "Prefab", button);
             }
             var ressourceChoice = Child("Ressource Choice", screen, typeof(RessourceChoiceManager)).GetComponent<RessourceChoiceManager>();
@@ -233,6 +236,7 @@ namespace Example
             {
                 var button = Child(kind + " Choice", prefabs, typeof(Image), typeof(Button), typeof(RessourceButton));
                 button.GetComponent<RessourceButton>().RessourceType = kind;
+                Scene.Wire(button.GetComponent<Button>(), button.GetComponent<RessourceButton>(), "Clicked");
                 Host.Set(ressourceChoice, kind + "ButtonPrefab", button);
             }
 
@@ -250,9 +254,15 @@ namespace Example
             var chooser = Child("Special Building Chooser", screen, typeof(zfUGUITweener), typeof(ScrollRect), typeof(SpecialBuildingChooserManager)).GetComponent<SpecialBuildingChooserManager>();
             chooser.ScrollRect = chooser.GetComponent<ScrollRect>();
             chooser.Content = Child("Content", chooser.transform).transform;
+            Scene.Wire(UIButton("Close Chooser", chooser.transform), chooser, "ExitClicked");
             Child("Additional Actions", screen, typeof(AdditionalActionsManager));
-            Child("Info Screen", screen, typeof(zfUGUITweener), typeof(InfoScreen));
-            Child("Score Display", screen, typeof(zfUGUITweener), typeof(ScoreDisplayManager));
+            var info = Child("Info Screen", screen, typeof(zfUGUITweener), typeof(InfoScreen)).GetComponent<InfoScreen>();
+            Scene.Wire(UIButton("Close Info", info.transform), info, "Hide");
+            var score = Child("Score Display", screen, typeof(zfUGUITweener), typeof(ScoreDisplayManager)).GetComponent<ScoreDisplayManager>();
+            Scene.Wire(UIButton("Close Score", score.transform), score, "Hide");
+            Scene.Wire(UIButton("Left Score", gameScreen.LeftPlayerInfos.transform), score, "EnterScoreDisplayClicked", 0);
+            Scene.Wire(UIButton("Right Score", gameScreen.RightPlayerInfos.transform), score, "EnterScoreDisplayClicked", 1);
+            Host.HideAfterStart(chooser.gameObject, info.gameObject, score.gameObject);
             Child("Resource Mover", screen, typeof(ResourceMover));
         }
 
@@ -290,7 +300,8 @@ namespace Example
         /// BuildingType, which a field's click parses), ghosts, small HUD pieces (draggable; the ghost
         /// lookup reads their names), big HUD cards (a chooser button for the building with a
         /// "Checkmark" child and the two owner markers last), counter tokens with their number, the
-        /// fence target, the animal counter of a field and the two optional-action buttons.
+        /// fence target, the animal counter of a field and the two optional-action buttons (cards and
+        /// action buttons wired to their Clicked).
         /// </summary>
         static void BuildPrefabHolder(Transform prefabs)
         {
@@ -304,6 +315,7 @@ namespace Example
                 {
                     go = Child(name, prefabs, typeof(Image), typeof(Button), typeof(SpecialBuildingChoiceButton));
                     Host.Set(go.GetComponent<SpecialBuildingChoiceButton>(), "BuildingType", BuildingTypeOf(name.Substring(0, name.Length - "BigHUD".Length)));
+                    Scene.Wire(go.GetComponent<Button>(), go.GetComponent<SpecialBuildingChoiceButton>(), "Clicked");
                     Child("Checkmark", go.transform, typeof(Image));
                     Child("Owner P1", go.transform, typeof(Image));
                     Child("Owner P2", go.transform, typeof(Image));
@@ -321,6 +333,7 @@ namespace Example
                 {
                     go = Child(name, prefabs, typeof(Image), typeof(Button), additionalActionButton);
                     Host.Set(go.GetComponent(additionalActionButton), "ActionType", name.Substring(0, name.Length - "Action".Length));
+                    Scene.Wire(go.GetComponent<Button>(), go.GetComponent(additionalActionButton), "Clicked");
                 }
                 else if (name == "AnimalAmount")
                 {
@@ -373,6 +386,12 @@ namespace Example
             {
                 Host.Set(animator, side + "MovementPercentage0to1", 0.8f);
             }
+        }
+
+        /// <summary>A scene button; the caller wires the click (the scene's listener).</summary>
+        static Button UIButton(string name, Transform parent)
+        {
+            return Child(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
         }
 
         /// <summary>A scene button with its script; the caller wires the click to it (the scene's listener).</summary>

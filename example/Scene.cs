@@ -77,7 +77,10 @@ namespace Example
             top.VictoryButton = Child("VictoryButton", top.transform);
             Wire(top.VictoryButton.AddComponent<Button>(), top, "VictoryClicked");
             Add<TutorialMenuManager>("TutorialMenu");
-            Add<TutorialScreenManager>("TutorialScreen").gameObject.AddComponent<zfUGUITweener>();
+            var overlay = Add<TutorialScreenManager>("TutorialScreen");
+            overlay.gameObject.AddComponent<zfUGUITweener>();
+            // Shown by an overdue turn and by the tutorial.
+            Host.HideAfterStart(top.VictoryButton, overlay.gameObject);
 
             // The AI opponents: the tutorial's template AI first, the playing AI where the holder's
             // default selection (4) points.
@@ -130,7 +133,9 @@ namespace Example
             Wire(Child("ContinueNewGame", newGame.transform).AddComponent<Button>(), newGame, "ClickContinue");
             newGamePage = newGame.gameObject;
             storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
-            // Both pages wake with the scene; entering the menu hides them.
+            Wire(Child("StoreBack", storePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
+            // The menu's pages wake with the scene and stay hidden until their transitions show them.
+            Host.HideAfterStart(newGamePage, storePage, runningPage, matchmakingPage);
             return menu;
         }
 
@@ -157,9 +162,14 @@ namespace Example
             }
             var end = Add<EndGameScreenManager>("EndGameScreen");
             end.gameObject.AddComponent<zfUGUITweener>();
-            var rate = Child("RateButton", end.transform).AddComponent<Button>();
-            Wire(rate, end, "RateUsClicked");
-            Host.Set(end, "RateButton", rate);
+            foreach (var (field, handler) in new[] { ("RateButton", "RateUsClicked"), ("ShowBoardButton", "ShowBoardClicked"), ("HideBoardButton", "HideBoardClicked") })
+            {
+                var button = Child(field, end.transform).AddComponent<Button>();
+                Wire(button, end, handler);
+                Host.Set(end, field, button);
+            }
+            // Shown when a game ends.
+            Host.HideAfterStart(end.gameObject);
             foreach (var side in new[] { "playerOne", "playerTwo" })
             {
                 Host.Set(end, side + "RankImages", Enumerable.Range(0, AccountScene.Ranks)
@@ -178,6 +188,10 @@ namespace Example
             var main = mainMenu;
             var newGame = newGamePage;
             var store = storePage;
+            var left = game.LeftPlayArea.gameObject;
+            var right = game.RightPlayArea.gameObject;
+            var village = Object.FindObjectOfType<DorfManager>().gameObject;
+            var end = Object.FindObjectOfType<EndGameScreenManager>().gameObject;
             transitions.Transitions = new[]
             {
                 Transition("ExitSideBars", new GameObject[0], new[] { intro.gameObject }),
@@ -186,7 +200,11 @@ namespace Example
                 Transition("MenuToDLC", new[] { store }, new[] { main, newGame }),
                 Transition("MenuToRunning", new[] { runningPage }, new[] { main, newGame, store }),
                 Transition("EnterMatchmakingSelect", new[] { matchmakingPage }, new[] { main, newGame, store, runningPage }),
-                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage }),
+                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage, end }),
+                // The game screen's camera: one farm or the village in view.
+                Transition("ToLeftFarm", new[] { left }, new[] { village, right }),
+                Transition("ToRightFarm", new[] { right }, new[] { village, left }),
+                Transition("ToVillage", new[] { village }, new[] { left, right }),
             };
         }
 

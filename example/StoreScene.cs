@@ -14,7 +14,8 @@ namespace Example
     /// What the scene holds for the store and the second step of a new game: the store with the
     /// products it offers, the picture lookup, the store screen with its product entry (a prefab),
     /// the new-game panel with its custom panel of expansion-building buttons (each wired to its
-    /// Clicked, as the scene's button is), and the reachability check of the server address.
+    /// Clicked, as the scene's button is) and its close button, and the reachability check of the
+    /// server address.
     /// </summary>
     public static class StoreScene
     {
@@ -37,6 +38,9 @@ namespace Example
             Host.Set(newGame, "CustomTweener", custom.AddComponent<zfUGUITweener>());
             Host.Set(newGame, "SpecialBuildings", BuildingController.GetExpansion1Buildings()
                 .Select(building => BuildingButton(custom.transform, building)).ToArray());
+            var close = new GameObject("CloseCustom");
+            close.transform.SetParent(custom.transform);
+            Scene.Wire(close.AddComponent<Button>(), newGame, "CloseCustom");
 
             var check = new GameObject("InternetReachabilityVerifier").AddComponent<InternetReachabilityVerifier>();
             if (!string.IsNullOrEmpty(serverUrl))

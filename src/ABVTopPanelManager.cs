@@ -40,7 +40,7 @@ public class ABVTopPanelManager : TopPanelManager
 
     /// <summary>
     /// Runs the timer only while in game; an empty current game guid means the game was left, so
-    /// the state falls back to the menu.
+    /// its timer and victory button go and the state falls back to the menu.
     /// </summary>
     protected override void UpdateData()
     {
@@ -48,6 +48,8 @@ public class ABVTopPanelManager : TopPanelManager
         {
             if (GameHolder.Instance.CurrentGameGuid == System.Guid.Empty)
             {
+                timer.text = string.Empty;
+                SetVictoryState(false);
                 ChangeState(GameState.InMenu);
                 return;
             }

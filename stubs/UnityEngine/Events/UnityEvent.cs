@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0> (Unity's events): the listeners
 // added in code, and the persistent listeners a scene wires up (a target object's method with its
-// one optional literal argument), which run first and go with the object when it is copied.
+// one optional literal argument, or without one the event's own value), which run first and go
+// with the object when it is copied.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,13 +25,19 @@ namespace UnityEngine.Events
 
         internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
+        /// <summary>The types of the event's own values (none for an event without arguments).</summary>
+        internal virtual Type[] ValueTypes => Type.EmptyTypes;
+
         /// <summary>
         /// Wires the event to a public method of a scene object, as the scene's inspector does,
-        /// with the method's one optional literal argument.
+        /// with the method's one optional literal argument; without one, a method taking the
+        /// event's value gets that value.
         /// </summary>
         public void AddPersistentListener(Object target, string method, object argument = null)
         {
-            var info = target.GetType().GetMethod(method, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
+            var info = argument != null
+                ? target.GetType().GetMethod(method, new[] { argument.GetType() })
+                : target.GetType().GetMethod(method, Type.EmptyTypes) ?? target.GetType().GetMethod(method, ValueTypes);
             if (info == null)
             {
                 throw new ArgumentException(target.GetType().Name + " has no public method " + method);
@@ -38,8 +45,8 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument });
         }
 
-        /// <summary>Runs the persistent listeners whose targets still live.</summary>
-        internal void InvokePersistent()
+        /// <summary>Runs the persistent listeners whose targets still live (values: the event's own).</summary>
+        internal void InvokePersistent(object[] values = null)
         {
             foreach (var call in persistentCalls.ToArray())
             {
@@ -49,7 +56,8 @@ namespace UnityEngine.Events
                 }
                 try
                 {
-                    call.Method.Invoke(call.Target, call.Argument == null ? null : new[] { call.Argument });
+                    call.Method.Invoke(call.Target, call.Argument != null ? new[] { call.Argument }
+                        : call.Method.GetParameters().Length == 0 ? null : values);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -99,9 +107,11 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
+        internal override Type[] ValueTypes => new[] { typeof(T0) };
+
         public void Invoke(T0 arg0)
         {
-            InvokePersistent();
+            InvokePersistent(new object[] { arg0 });
         }
     }
 }

@@ -42,15 +42,25 @@ namespace UnityEngine.StandIn
             Application.SetDataFolder(dataFolder);
         }
 
+        static readonly List<GameObject> hiddenAfterStart = new List<GameObject>();
+
+        /// <summary>
+        /// Objects of the scene being built that wake and run their first frame as the others do,
+        /// and are then switched off until the game shows them.
+        /// </summary>
+        public static void HideAfterStart(params GameObject[] objects) => hiddenAfterStart.AddRange(objects);
+
         /// <summary>
         /// Loads a scene: the objects of the previous one go (except those kept by
         /// DontDestroyOnLoad); build makes the new scene's objects without waking them; then the
         /// scene references are filled (live instance or placeholder), every component wakes
-        /// (Awake, OnEnable) in creation order, and one frame runs (Start, Update).
+        /// (Awake, OnEnable) in creation order, one frame runs (Start, Update), and what build
+        /// named in HideAfterStart is switched off.
         /// </summary>
         public static void LoadScene(Action build)
         {
             lastBuild = build;
+            hiddenAfterStart.Clear();
             SceneManagement.SceneManager.reloadPending = false;
             foreach (var root in World.Roots())
                 if (!root.destroyed && !root.dontDestroyOnLoad) World.DestroyNow(root);
@@ -70,7 +80,11 @@ namespace UnityEngine.StandIn
             {
                 World.EndDefer();
             }
+            var hidden = hiddenAfterStart.ToList();
+            hiddenAfterStart.Clear();
             Frame();
+            foreach (var go in hidden)
+                if (go != null) go.SetActive(false);
         }
 
         /// <summary>Runs one frame.</summary>
@@ -176,7 +190,7 @@ namespace UnityEngine.StandIn
                         return Show();
                     case "click":
                         if (words.Count < 2) return "error: usage: click OBJ";
-                        return Click(RestAfter(line, 1));
+                        return Click(Need(RestAfter(line, 1)));
                     case "call":
                         if (words.Count < 2) return "error: usage: call Component.Method [ARG]";
                         return Call(words[1], words.Count > 2 ? RestAfter(line, 2) : null);
@@ -362,9 +376,8 @@ namespace UnityEngine.StandIn
             return data;
         }
 
-        static string Click(string obj)
+        static string Click(GameObject go)
         {
-            var go = Need(obj);
             var es = Events();
             var data = Press(go, es, ScreenPosition(go));
             Frame();
@@ -428,47 +441,38 @@ namespace UnityEngine.StandIn
 
         // ---- call --------------------------------------------------------------------------
 
+        /// <summary>
+        /// Does what a control the screen shows does for Component.Method with the argument: clicks
+        /// the first active, interactable button or toggle wired to that method (by the scene with
+        /// that literal argument, or by the code without one), or types the argument into the first
+        /// such input field wired to it. Nothing else is called.
+        /// </summary>
         static string Call(string target, string arg)
         {
             int dot = target.LastIndexOf('.');
             if (dot <= 0 || dot == target.Length - 1) return "error: usage: call Component.Method [ARG]";
             var typeName = target.Substring(0, dot);
             var methodName = target.Substring(dot + 1);
-            var comp = World.components.FirstOrDefault(c => !c.destroyed && c.gameObjectField.activeInHierarchy
-                                                           && (c.GetType().Name == typeName || c.GetType().FullName == typeName));
-            if (comp == null) return "error: no active component " + typeName;
-            int want = arg == null ? 0 : 1;
-            var methods = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .Where(m => m.Name == methodName && m.GetParameters().Length == want).ToList();
-            if (methods.Count == 0) return "error: " + comp.GetType().Name + " has no public method " + methodName + " taking " + want + " argument" + (want == 1 ? "" : "s");
-            object[] args = null;
-            MethodInfo method = null;
-            if (want == 0) method = methods[0];
-            else
+            bool Named(object script, MethodInfo method) => method.Name == methodName && script is Component c && Object.IsAlive(c)
+                                                            && (c.GetType().Name == typeName || c.GetType().FullName == typeName);
+            foreach (var control in World.BreadthFirst(true).SelectMany(g => g.components.OfType<UI.Selectable>().ToList()))
             {
-                foreach (var m in methods)
+                if (control.destroyed || !control.IsActive() || !control.IsInteractable()) continue;
+                if (control is UI.InputField field)
                 {
-                    if (TryConvertLiteral(arg, m.GetParameters()[0].ParameterType, out var value))
-                    {
-                        method = m;
-                        args = new[] { value };
-                        break;
-                    }
+                    if (arg == null || !field.onValueChanged.persistentCalls.Any(c => c.Argument == null && Named(c.Target, c.Method))) continue;
+                    field.text = arg;
+                    Frame();
+                    return "ok";
                 }
-                if (method == null) return "error: cannot pass '" + arg + "' to " + typeName + "." + methodName;
+                var wired = control is UI.Button button ? button.onClick : control is UI.Toggle toggle ? toggle.onValueChanged : (Events.UnityEventBase)null;
+                if (wired == null) continue;
+                if (wired.persistentCalls.Any(c => Named(c.Target, c.Method) && (c.Argument == null ? arg == null
+                        : arg != null && TryConvertLiteral(arg, c.Argument.GetType(), out var value) && Equals(value, c.Argument)))
+                    || (arg == null && wired.Snapshot().Any(d => Named(d.Target, d.Method))))
+                    return Click(control.gameObject);
             }
-            string answer = "ok";
-            try
-            {
-                method.Invoke(comp, args);
-            }
-            catch (TargetInvocationException e) when (e.InnerException != null)
-            {
-                LifeCycle.LogException(e.InnerException);
-                answer = "error: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message;
-            }
-            Frame();
-            return answer;
+            return "error: no active control is wired to " + target + (arg == null ? "" : " with '" + arg + "'");
         }
 
         static bool TryConvertLiteral(string text, Type type, out object value)

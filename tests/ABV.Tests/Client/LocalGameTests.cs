@@ -21,15 +21,21 @@ namespace ABV.Tests.Client
         public static Game StartLocalGame(System.Action onNewGamePage = null)
         {
             SceneFixture.Start();
-            Host.Wait(2);
-            Assert.Equal("ok", Host.Execute("click Continue"));
-            Host.Wait(3);
+            OpenMenu();
             Assert.Equal("ok", Host.Execute("click LocalGame"));
             Host.Wait(1);
             onNewGamePage?.Invoke();
             Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
             Host.Wait(8);
             return GameHolder.Instance.GetCurrentGameData().Data;
+        }
+
+        /// <summary>From the intro of the started scene to the menu.</summary>
+        public static void OpenMenu()
+        {
+            Host.Wait(2);
+            Assert.Equal("ok", Host.Execute("click Continue"));
+            Host.Wait(3);
         }
 
         [Fact]
@@ -45,13 +51,11 @@ namespace ABV.Tests.Client
         }
 
         [Fact]
-        public void ALocalGameShowsBothFarmsAndTheVillageInRoundOne()
+        public void ALocalGameOpensOnTheVillageInRoundOne()
         {
             var game = StartLocalGame();
-            var shown = Host.Execute("show");
-            Assert.Contains("roundIndicator \"Round 1 of 8\"", shown);
-            Assert.Contains("Left Farm", shown);
-            Assert.Contains("Right Farm", shown);
+            Assert.Contains("roundIndicator \"Round 1 of 8\"", Host.Execute("show"));
+            Assert.Equal("Village", Shown());
             Assert.Equal(game.ActionFields[ActionFieldType.Forestry].RessourcePool.Ressources[RessourceType.Wood].ToString(),
                 Host.Find("Holz3Data").GetComponentInChildren<Text>().text);
         }
@@ -93,8 +97,21 @@ namespace ABV.Tests.Client
             var shown = Host.Execute("show");
             Assert.Contains("EndGameScreen", shown);
             Assert.Equal(game.Players[game.PlayerOneID].Score.ToString("F1"), Host.Find("playerOneTotalScore").GetComponent<Text>().text);
+
+            // The board can be looked at; the end button leaves for the menu, which the end screen leaves.
+            Assert.Equal("ok", Host.Execute("click ShowBoardButton"));
+            Assert.Null(Host.Find("Background"));
+            Assert.Equal("ok", Host.Execute("click HideBoardButton"));
+            Assert.NotNull(Host.Find("Background"));
+            Assert.Equal("ok", Host.Execute("click endButton"));
+            Host.Wait(3);
+            Assert.NotNull(Host.Find("LocalGame"));
+            Assert.Null(Host.Find("EndGameScreen"));
         }
     
+        /// <summary>Which of the farms and the village the game screen shows.</summary>
+        static string Shown() => string.Join(", ", new[] { "Left Farm", "Village", "Right Farm" }.Where(part => Host.Find(part) != null));
+
         [Fact]
         public void KeysAAndDAndTheViewButtonsSwitchBetweenTheFarmsAndTheVillage()
         {
@@ -103,19 +120,23 @@ namespace ABV.Tests.Client
             Host.Wait(1);
             Assert.NotNull(Host.Find("leftPlayerVillageButton"));
             Assert.Null(Host.Find("leftPlayerFarmButton"));
+            Assert.Equal("Left Farm", Shown());
             Host.Execute("key A");
             Host.Wait(1);
             Assert.NotNull(Host.Find("leftPlayerFarmButton"));
+            Assert.Equal("Village", Shown());
             Host.Execute("key D");
             Host.Wait(1);
             Assert.NotNull(Host.Find("rightPlayerVillageButton"));
             Assert.NotNull(Host.Find("leftPlayerFarmButton"));
+            Assert.Equal("Right Farm", Shown());
             Assert.Equal("ok", Host.Execute("click rightPlayerVillageButton"));
             Host.Wait(1);
             Assert.NotNull(Host.Find("rightPlayerFarmButton"));
             Assert.Equal("ok", Host.Execute("click leftPlayerFarmButton"));
             Host.Wait(1);
             Assert.NotNull(Host.Find("leftPlayerVillageButton"));
+            Assert.Equal("Left Farm", Shown());
         }
 
         [Fact]
@@ -123,12 +144,16 @@ namespace ABV.Tests.Client
         {
             var game = StartLocalGame();
             var me = game.Players[GameHolder.Instance.GetCurrentGameData().LocalPlayers.Single()];
-            Assert.Equal("ok", Host.Execute("call ScoreDisplayManager.EnterScoreDisplayClicked 0"));
+            Assert.Null(Host.Find("Score Display"));
+            Assert.Equal("ok", Host.Execute("click Left Score"));
             Host.Wait(1);
             var panel = Object.FindObjectOfType<ScoreDisplayManager>().transform;
             Assert.Equal(me.Score.ToString("F1"), panel.Find("TotalScore").GetComponent<Text>().text);
             Assert.Equal(me.ABVScoreDetail.AnimalCountScores[AnimalType.Sheep] + " + " + me.ABVScoreDetail.AnimalBonusScores[AnimalType.Sheep],
                 panel.Find("SheepScore").GetComponent<Text>().text);
+            Assert.Equal("ok", Host.Execute("click Close Score"));
+            Host.Wait(1);
+            Assert.Null(Host.Find("Score Display"));
         }
     }
 }

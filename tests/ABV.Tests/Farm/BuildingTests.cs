@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.GameScreen;
 using ddNet.Logic.ABV.Model;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ABV.Tests.Farm
@@ -39,10 +40,10 @@ namespace ABV.Tests.Farm
             Assert.True(game.Draws(site, "Kehlhof"));
 
             Assert.Contains("KehlhofAction", FarmGame.Shown(AdditionalActionsManager.Instance));
-            Assert.Equal("ok", Host.Execute("call AdditionalActionButton.Clicked"));
+            FarmGame.Click(FarmGame.Piece<Button>(AdditionalActionsManager.Instance));
             Host.Wait(2);
-            FarmGame.Piece<RessourceButton>(RessourceChoiceManager.Instance).transform.parent.GetComponentsInChildren<RessourceButton>()
-                .Single(b => b.RessourceType == RessourceType.Reed).Clicked();
+            FarmGame.Click(FarmGame.Piece<RessourceButton>(RessourceChoiceManager.Instance).transform.parent.GetComponentsInChildren<RessourceButton>()
+                .Single(b => b.RessourceType == RessourceType.Reed));
             Host.Wait(3);
             Assert.Equal(5 - 0 + 1, game.Me.Farm.RessourcePool.Ressources[RessourceType.Reed]);
         }
@@ -68,7 +69,7 @@ namespace ABV.Tests.Farm
             Assert.True(game.Draws(site, "Bauschreinerei"));
 
             Assert.Contains("BauschreinereiAction", FarmGame.Shown(AdditionalActionsManager.Instance));
-            Assert.Equal("ok", Host.Execute("call AdditionalActionButton.Clicked"));
+            FarmGame.Click(FarmGame.Piece<Button>(AdditionalActionsManager.Instance));
             Host.Wait(2);
             var to = game.FarField.Id;
             FarmGame.Drag(game.Field(from).GetComponentsInChildren<HUDObjectDragHandler>().Single(), game.Field(to));
@@ -98,7 +99,7 @@ namespace ABV.Tests.Farm
         {
             var game = FarmGame.Start();
             game.TakeField(ActionFieldType.EarnFarmFields);
-            YesNoActionPanelManager.Instance.YesClicked();
+            Assert.Equal("ok", Host.Execute("click YesButton"));
             Host.Wait(2);
 
             var edge = game.MyFarm.GetComponentsInChildren<NewRowDropHandler>().Single(h => h.Direction == BorderDirection.Right);

@@ -10,7 +10,7 @@ namespace ABV.Tests.Farm
 {
     /// <summary>
     /// A local game against the computer started from the start's scene, at the human's first turn,
-    /// with the typed pointer commands and the screen's own handlers to play it.
+    /// with the typed pointer commands to play it.
     /// </summary>
     internal sealed class FarmGame
     {
@@ -82,8 +82,8 @@ namespace ABV.Tests.Farm
         public void ChooseBuilding(BuildingType building)
         {
             Drag(Piece<HUDObjectDragHandler>(WorkerPlacementManager.Instance), DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress]);
-            Piece<SpecialBuildingChoiceButton>(SpecialBuildingChooserManager.Instance).transform.parent.GetComponentsInChildren<SpecialBuildingChoiceButton>()
-                .Single(b => b.name.StartsWith(building + "BigHUD")).Clicked();
+            Click(Piece<SpecialBuildingChoiceButton>(SpecialBuildingChooserManager.Instance).transform.parent.GetComponentsInChildren<SpecialBuildingChoiceButton>()
+                .Single(b => b.name.StartsWith(building + "BigHUD")));
             Host.Wait(3);
         }
 

@@ -16,7 +16,7 @@ namespace ABV.Tests.Farm
         {
             var game = FarmGame.Start(me => me.Farm.RessourcePool.Ressources[RessourceType.Wood] = 2);
             game.TakeField(ActionFieldType.EarnFarmFields);
-            YesNoActionPanelManager.Instance.NoClicked();
+            Assert.Equal("ok", Host.Execute("click NoButton"));
             Host.Wait(2);
             var open = game.Me.Farm.FarmFieldBorders.Values.Where(b => !b.Occupied && !game.FenceShown(b.Id)).Select(b => b.Id).ToList();
             return (game, open[0], open[1]);

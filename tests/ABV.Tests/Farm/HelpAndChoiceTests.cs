@@ -9,7 +9,10 @@ namespace ABV.Tests.Farm
 {
     public class HelpAndChoiceTests
     {
-        /// <summary>A field's help, a building's help (clicking the dwelling) and the special buildings to browse.</summary>
+        /// <summary>
+        /// A field's help, a building's help (clicking the dwelling on the farm) and the special
+        /// buildings to browse, each closed with its button.
+        /// </summary>
         [Fact]
         public void HelpOfAFieldAndABuildingAndTheBuildingsToBrowse()
         {
@@ -17,15 +20,27 @@ namespace ABV.Tests.Farm
             var info = DorfManager.Instance.DropHandlers[(int)ActionFieldType.Quarry].GetComponentInChildren<ActionfieldInfoButton>();
             FarmGame.Click(info);
             Assert.Contains(ScriptLocalization.Get("FieldQuarry_Name"), FarmGame.Shown(InfoScreen.Instance));
+            Press("Close Info");
+            Assert.Null(Host.Find("Info Screen"));
 
+            Press("leftPlayerFarmButton");
             FarmGame.Click(game.Field(game.Dwelling.Id));
             Assert.Contains(ScriptLocalization.Get("BuildingWohnhuette_Name"), FarmGame.Shown(InfoScreen.Instance));
+            Press("Close Info");
+            Press("leftPlayerVillageButton");
 
             FarmGame.Click(DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].GetComponentInChildren<ActionfieldInfoButton>());
             var cards = SpecialBuildingChooserManager.Instance.Content.GetComponentsInChildren<SpecialBuildingChoiceButton>();
             Assert.Equal(game.Game.AvailableBuildings.Count, cards.Length);
             Assert.All(cards, c => Assert.False(c.GetComponent<UnityEngine.UI.Button>().interactable));
-            SpecialBuildingChooserManager.Instance.ExitClicked();
+            Press("Close Chooser");
+            Assert.Null(Host.Find("Special Building Chooser"));
+        }
+
+        static void Press(string button)
+        {
+            Assert.Equal("ok", Host.Execute("click " + button));
+            Host.Wait(1);
         }
 
         /// <summary>The expansion's Zuchtstation: once built, an animal of choice is earned.</summary>
@@ -43,8 +58,7 @@ namespace ABV.Tests.Farm
             FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(BuildingPlacementManager.Instance), game.Field(game.FarField.Id));
             game.Confirm();
 
-            FarmGame.Piece<AnimalButton>(AnimalChoiceManager.Instance);
-            Assert.Equal("ok", Host.Execute("call AnimalButton.Clicked"));
+            FarmGame.Click(FarmGame.Piece<AnimalButton>(AnimalChoiceManager.Instance));
             Host.Wait(3);
             Assert.Equal(1, game.Me.Farm.RessourcePool.Animals.Values.Sum());
         }

@@ -46,8 +46,8 @@ namespace ABV.Tests.Farm
             game.ChooseBuilding(BuildingType.Liegestallung);
             FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(StallUpgradePlacementManager.Instance), game.Field(field));
             game.Confirm();
-            FarmGame.Piece<RessourceButton>(RessourceChoiceManager.Instance).transform.parent.GetComponentsInChildren<RessourceButton>()
-                .Single(b => b.RessourceType == RessourceType.Wood).Clicked();
+            FarmGame.Click(FarmGame.Piece<RessourceButton>(RessourceChoiceManager.Instance).transform.parent.GetComponentsInChildren<RessourceButton>()
+                .Single(b => b.RessourceType == RessourceType.Wood));
             Host.Wait(3);
 
             Assert.Equal(BuildingType.Liegestallung, game.Me.Farm.FarmFields[field].Building);

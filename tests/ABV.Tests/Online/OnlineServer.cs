@@ -17,9 +17,10 @@ namespace ABV.Tests.Online
     {
         private readonly WebApplication app;
 
-        public OnlineServer()
+        /// <param name="url">Where it listens: a free loopback port unless given.</param>
+        public OnlineServer(string url = "http://127.0.0.1:0")
         {
-            app = ServerProgram.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            app = ServerProgram.Create(new[] { "--urls", url });
             app.StartAsync().GetAwaiter().GetResult();
             Url = app.Urls.First() + "/";
             State = app.Services.GetRequiredService<ServerState>();

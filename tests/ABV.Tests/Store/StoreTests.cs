@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using ABV.Tests.Client;
 using ABV.Tests.Online;
 using Assets._DDNetSharedScripts.Analytics;
 using Assets._DDNetSharedScripts.IAP;
@@ -31,14 +34,21 @@ namespace ABV.Tests.Store
             Example.Scene.ServerUrl = null;
         }
 
+        /// <summary>
+        /// With nothing bought and a setting left from before, nothing starts an expansion game:
+        /// the new-game page is not there during the intro, its add-on boxes open the store (and
+        /// its back button the menu), and the page's own buttons, also as `call`s, start a base game.
+        /// </summary>
         [Fact]
         public void WithNothingBoughtTheAddOnsOpenTheStoreAndContinueStartsABaseGame()
         {
             SceneFixture.Start();
-            // A setting left from before cannot pass the purchase check.
             PlayerPrefs.SetInt("Expansion1Selected", 1);
             PlayerPrefs.SetInt("CustomSelected", 1);
-            Host.Execute("call ABVNewGameManager.LocalClicked");
+            Assert.StartsWith("error", Host.Execute("click ContinueNewGame"));
+            Assert.StartsWith("error", Host.Execute("call ABVNewGameManager.ClickContinue"));
+            LocalGameTests.OpenMenu();
+            Assert.Equal("ok", Host.Execute("call ABVNewGameManager.LocalClicked"));
             Host.Wait(1);
 
             Assert.True(Active("Expansion1PurchaseText"));
@@ -53,15 +63,16 @@ namespace ABV.Tests.Store
                 Assert.Equal("MenuToDLC", zfTransitionQueueManager.Instance.Current);
                 Assert.Single(Entries());
                 Assert.False(Active("CustomPanel"));
-                // Back to the menu and into the new game's second step.
-                Host.Execute("call MenuManager.FullyLoaded true");
+                Assert.Equal("ok", Host.Execute("click StoreBack"));
                 Host.Wait(1);
-                Host.Execute("click LocalGame");
+                Assert.Empty(Entries());
+                Assert.Equal("ok", Host.Execute("click LocalGame"));
                 Host.Wait(1);
             }
             Assert.False(Active("Expansion1Checkmark"));
 
-            Host.Execute("click ContinueNewGame");
+            Assert.StartsWith("error", Host.Execute("call ABVNewGameManager.ClickExpansion1"));
+            Assert.Equal("ok", Host.Execute("call ABVNewGameManager.ClickContinue"));
             var game = StartedGame();
             Assert.Equal(4, game.EarnFarmFieldsLeft);
             Assert.Equal(4, game.StallStallungLeft);
@@ -74,7 +85,9 @@ namespace ABV.Tests.Store
             SceneFixture.Start();
             // The product's picture is in the disk cache (the lookup's second place).
             File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "iapcache", StoreScene.Expansion1 + ".preview.png"), Png(3, 2));
-            Host.Execute("call MenuManager.DLCClicked");
+            LocalGameTests.OpenMenu();
+            Assert.Equal("ok", Host.Execute("click Store"));
+            Host.Wait(1);
 
             var entry = Entries().Single();
             Assert.Equal("Expansion", entry.Title.text);
@@ -98,7 +111,9 @@ namespace ABV.Tests.Store
             using (BillingService.MarkOwnedForTest(StoreScene.Expansion1))
             {
                 SceneFixture.Start();
-                Host.Execute("call ABVNewGameManager.LocalClicked");
+                LocalGameTests.OpenMenu();
+                Host.Execute("click LocalGame");
+                Host.Wait(1);
                 Assert.True(Active("Expansion1CheckBox"));
                 Assert.False(Active("Expansion1PurchaseText"));
 
@@ -108,7 +123,7 @@ namespace ABV.Tests.Store
                 Assert.False(Active("Expansion1Checkmark"));
                 Host.Execute("click Expansion1Button");
 
-                Host.Execute("call ABVNewGameManager.ClickContinue");
+                Host.Execute("click ContinueNewGame");
                 var game = StartedGame();
                 Assert.Equal(5, game.EarnFarmFieldsLeft);
                 Assert.Equal(5, game.StallStallungLeft);
@@ -122,7 +137,9 @@ namespace ABV.Tests.Store
             using (BillingService.MarkOwnedForTest(StoreScene.Expansion1))
             {
                 SceneFixture.Start();
-                Host.Execute("call ABVNewGameManager.CustomClicked");
+                LocalGameTests.OpenMenu();
+                Host.Execute("click TwoPlayers");
+                Host.Wait(1);
                 Host.Execute("click CustomButton");
                 Host.Wait(1);
                 var amount = Host.Find("CustomSelectedAmount").GetComponent<Text>();
@@ -140,9 +157,11 @@ namespace ABV.Tests.Store
                 Assert.Equal("4", amount.text);
                 Assert.Equal(Color.green, amount.color);
 
-                Host.Execute("call ABVNewGameManager.CloseCustom");
+                Host.Execute("click CloseCustom");
+                Host.Wait(1);
+                Assert.False(Active("CustomPanel"));
                 Assert.True(Active("CustomCheckmark"));
-                Host.Execute("call ABVNewGameManager.ClickContinue");
+                Host.Execute("click ContinueNewGame");
                 var game = StartedGame();
                 Assert.Equal(5, game.EarnFarmFieldsLeft);
                 var chosen = buttons.Select(b => (BuildingType)Enum.Parse(typeof(BuildingType), b.name));
@@ -153,25 +172,36 @@ namespace ABV.Tests.Store
         [Fact]
         public void StartingALocalGameSendsTheAnalyticsEventOnlyOnceTheNetIsVerified()
         {
-            using (var server = new OnlineServer())
+            // The server comes up after the client's check of its address has failed: the game
+            // started then sends nothing.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            OnlineServer.StartScene(url);
+            Assert.True(OnlineServer.RunUntil(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.Offline, 10f));
+            using (var server = new OnlineServer(url))
             {
-                OnlineServer.StartScene(server.Url);
-                // The check of the server address has not answered yet: this game sends nothing.
-                Assert.NotEqual(InternetReachabilityVerifier.Status.NetVerified, InternetReachabilityVerifier.Instance.status);
-                Host.Execute("call ABVNewGameManager.ClickContinue");
-                Assert.True(OnlineServer.RunUntil(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified, 10f));
-                Host.Wait(1);
-                Assert.Equal(0, server.Read(s => s.Events.Count));
+                StartLocalGameFromTheMenu();
+                Assert.False(OnlineServer.RunUntil(() => server.Read(s => s.Events.Count) > 0, 2f));
 
                 OnlineServer.StartScene(server.Url);
                 Assert.True(OnlineServer.RunUntil(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified, 10f));
-                Host.Execute("call ABVNewGameManager.ClickContinue");
+                StartLocalGameFromTheMenu();
                 Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Events.Count) > 0, 10f));
                 var sent = server.Read(s => s.Events.Single());
                 Assert.Equal("ABVGameCreatedEvent", sent.Key);
                 Assert.Equal(AnalyticsManager.GetDeviceId(), (string)sent.Value["DeviceId"]);
                 Assert.False((bool)sent.Value["Expansion1"]);
             }
+        }
+
+        private static void StartLocalGameFromTheMenu()
+        {
+            LocalGameTests.OpenMenu();
+            Host.Execute("click LocalGame");
+            Host.Wait(1);
+            Assert.Equal("ok", Host.Execute("click ContinueNewGame"));
         }
 
         private static bool Active(string name)

@@ -91,7 +91,7 @@ namespace ABV.Tests.Tutorial
         public static void Answer(bool yes)
         {
             FarmGame.Until(() => Asked);
-            if (yes) YesNoActionPanelManager.Instance.YesClicked(); else YesNoActionPanelManager.Instance.NoClicked();
+            Assert.Equal("ok", Host.Execute(yes ? "click YesButton" : "click NoButton"));
             Host.Wait(2);
         }
 
@@ -131,15 +131,15 @@ namespace ABV.Tests.Tutorial
                         if (EndTurnShown) FarmGame.Click(MainGameScreenManager.Instance.EndTurnButton);
                         Host.Wait(1);
                     }
-                    Do("call MainGameScreenManager.GoToFarmClicked 0");
+                    Do("click leftPlayerFarmButton");
                     break;
-                case 2: Do("call MainGameScreenManager.GoToFarmClicked 0"); break;
-                case 7: Do("call MainGameScreenManager.GoToFarmClicked 1"); break;
-                case 10: Do("call MainGameScreenManager.GoToVillageClicked"); break;
+                case 2: Do("click leftPlayerFarmButton"); break;
+                case 7: Do("click rightPlayerFarmButton"); break;
+                case 10: Do("click rightPlayerVillageButton"); break;
                 case 12: FarmGame.Click(DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].GetComponentInChildren<ActionfieldInfoButton>()); Host.Wait(1.5f); break;
-                case 14: Do("call SpecialBuildingChooserManager.ExitClicked"); break;
-                case 16: Do("call ScoreDisplayManager.EnterScoreDisplayClicked 0"); break;
-                case 18: Do("call ScoreDisplayManager.Hide"); break;
+                case 14: Do("click Close Chooser"); break;
+                case 16: Do("click Left Score"); break;
+                case 18: Do("click Close Score"); break;
                 case 22: case 67: Worker(ActionFieldType.Forestry); break;
                 case 25: Worker(ActionFieldType.EarnFarmFields); break;
                 case 28: Answer(false); Fences(28, 24, 29); break;

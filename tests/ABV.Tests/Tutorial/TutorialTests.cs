@@ -29,7 +29,7 @@ namespace ABV.Tests.Tutorial
             TutorialPlay.Next();
             Assert.Equal((ScriptLocalization.Get("Tut002"), "2/19", 2), (TutorialPlay.Text, TutorialPlay.Progress, TutorialPlay.Step));
             Assert.True(TutorialScreenManager.Instance.LeftPlayerHighlightVillage.activeSelf);
-            TutorialPlay.Do("call MainGameScreenManager.GoToFarmClicked 1");
+            TutorialPlay.Do("click rightPlayerFarmButton");
             Assert.Equal(2, TutorialPlay.Step);
             TutorialPlay.Act();
             Assert.Equal((ScriptLocalization.Get("Tut003"), "3/19"), (TutorialPlay.Text, TutorialPlay.Progress));
@@ -75,7 +75,9 @@ namespace ABV.Tests.Tutorial
             Assert.Equal((3, 1), (farm.FarmFields[9].CurrentAnimalsPresent[AnimalType.Sheep], farm.FarmFields[3].CurrentAnimalsPresent[AnimalType.Pig]));
             // The prepared 3 wood and the first refill's 3.
             Assert.Equal(6, TutorialPlay.Game.ActionFields[ActionFieldType.Forestry].RessourcePool.Ressources[RessourceType.Wood]);
-            Assert.Equal(1, TutorialPlay.Field(9).GetComponentsInChildren<Animal3DDragHandler>().Count(a => a.AnimalType == AnimalType.Sheep));
+            // The farm is out of view (the village is shown), but its sheep are drawn on it.
+            Assert.Equal(1, TutorialPlay.Field(9).gameObject.GetComponentsInChildren(typeof(Animal3DDragHandler), true)
+                .Cast<Animal3DDragHandler>().Count(a => a.gameObject.activeSelf && a.AnimalType == AnimalType.Sheep));
         }
 
         /// <summary>Exit asks first: no stays in the tutorial, yes returns to the menu without marking it done.</summary>
@@ -85,12 +87,11 @@ namespace ABV.Tests.Tutorial
             TutorialPlay.Start();
             TutorialPlay.Do("click Exit Tutorial");
             Assert.Equal(ScriptLocalization.Get("EndTutorialText"), TutorialPlay.Question);
-            YesNoActionPanelManager.Instance.NoClicked();
-            Host.Wait(2);
+            TutorialPlay.Answer(false);
             Assert.True(MainGameScreenManager.Instance.gameObject.activeSelf);
 
             TutorialPlay.Do("click Exit Tutorial");
-            YesNoActionPanelManager.Instance.YesClicked();
+            TutorialPlay.Answer(true);
             FarmGame.Until(() => Host.Find("Tutorial") != null);
             Assert.Null(GameHolder.Instance.GetCurrentGameData());
             Assert.Equal(0, PlayerPrefs.GetInt("Tutorial", 0));
