@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.InputField (a UI text field). Nothing is drawn or typed here; the
-// typed `show` command prints the text.
+// Stand-in for UnityEngine.UI.InputField (a UI text field). Nothing is drawn; the typed `call`
+// command types into it, and `show` prints its text.
 using System;
 using UnityEngine.Events;
 
