@@ -8,10 +8,10 @@ namespace Example
 {
     /// <summary>
     /// What the scene holds for the online games: the running-games panel (the list of the
-    /// player's games with its tile prefab, each tile opening its game, and the badge counting the
-    /// games waiting for the player) and the matchmaking panel (the ranked queue's buildings, join
-    /// and leave buttons). The transitions "MenuToRunning" and "EnterMatchmakingSelect" show the
-    /// two panels.
+    /// player's games with its tile prefab, each tile opening its game, claiming or giving it up,
+    /// and the badge counting the games waiting for the player) and the matchmaking panel (the
+    /// ranked queue's buildings, join and leave buttons). The transitions "MenuToRunning" and
+    /// "EnterMatchmakingSelect" show the two panels.
     /// </summary>
     public static class OnlineGamesScene
     {
@@ -33,6 +33,7 @@ namespace Example
             Parts(running);
             Scene.Wire(tile.AddComponent<Button>(), running, "OpenClicked");
             Scene.Wire(running.VictoryButton, running, "VictoryClicked");
+            Scene.Wire(running.SurrenderButton, running, "SurrenderClicked");
 
             var invite = new GameObject("GameInvite");
             invite.transform.SetParent(prefabs);

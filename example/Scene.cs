@@ -79,10 +79,12 @@ namespace Example
             Add<GameOverlaysManager>("GameOverlaysManager");
             Add<YesNoActionPanelManager>("YesNoActionPanel");
             Add<LoadingBlockerManager>("LoadingBlocker");
-            Add<GoToNextGameManager>("GoToNextGame").gameObject.AddComponent<Button>();
+            var next = Add<GoToNextGameManager>("GoToNextGame");
+            Wire(next.gameObject.AddComponent<Button>(), next, "Clicked");
             var top = Add<ABVTopPanelManager>("TopPanel");
             top.VictoryButton = Child("VictoryButton", top.transform);
             Wire(top.VictoryButton.AddComponent<Button>(), top, "VictoryClicked");
+            Wire(Child("MatchMakerButton", top.transform).AddComponent<Button>(), top, "MatchMakerClicked");
             Add<TutorialMenuManager>("TutorialMenu");
             var overlay = Add<TutorialScreenManager>("TutorialScreen");
             overlay.gameObject.AddComponent<zfUGUITweener>();
@@ -141,6 +143,7 @@ namespace Example
             newGamePage = newGame.gameObject;
             storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
             Wire(Child("StoreBack", storePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
+            Wire(Child("MatchmakingBack", matchmakingPage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             // The menu's pages wake with the scene and stay hidden until their transitions show them.
             Host.HideAfterStart(newGamePage, storePage, runningPage, matchmakingPage);
             return menu;

@@ -140,7 +140,9 @@ public abstract class OnlinePlayManagerBase<G, P, S> : zfMonoBehaviourSingleton<
             }
             if (game.Id != holder.CurrentGameGuid)
             {
+                // Held as the server's game again, also after its replay was watched.
                 data.Data = game;
+                data.IsLocal = false;
             }
             if (data.LocalPlayers.Count == 0 && game.Players.ContainsKey(me))
             {

@@ -9,7 +9,8 @@ using UnityEngine.UI;
 /// <summary>
 /// One tile of the running-games list: a game of the player (online, or saved on this device)
 /// with its opponent, turn, whose move it is and the time left for it. Clicking the tile opens the
-/// game; while the opponent's turn time is out, the victory button claims the game.
+/// game; while the opponent's turn time is out, the victory button claims the game; the surrender
+/// button gives it up.
 /// </summary>
 public abstract class RunningGameBase<G, P, S> : MonoBehaviour
     where G : IBaseGame<G, P, S>
@@ -96,6 +97,19 @@ public abstract class RunningGameBase<G, P, S> : MonoBehaviour
     {
         SoundManager.Instance.Play("Click");
         MessageManager.Instance.RequestChangeGame(game.Id);
+    }
+
+    /// <summary>
+    /// Gives the game up once the player has confirmed it: the server ends it with the opponent
+    /// as the winner, and the tile shows the ended game.
+    /// </summary>
+    public void SurrenderClicked()
+    {
+        SoundManager.Instance.Play("Click");
+        var gameId = game.Id;
+        YesNoActionPanelManager.Instance.Init(ScriptLocalization.Get("Surrender Popup"), () =>
+            MessageManager.GameHub.Surrender(new GuidSignal(gameId)).Done(reply =>
+                OnlinePlayManagerBase<G, P, S>.Instance.ShowGames(gameId)), () => { });
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the game hub's games — pairing two queued players into a
 // ranked game, the game and game-list answers, the game chat, claiming a game whose opponent's
-// turn time ran out, the ranking (ELO) of an ended ranked game and archiving.
+// turn time ran out, surrendering, the ranking (ELO) of an ended ranked game, the replay of an
+// ended game kept by the account and archiving.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,6 +119,43 @@ namespace GameServer
             });
             Ended(game);
             return new EmptySignal();
+        }
+
+        /// <summary>
+        /// The caller gives the game up: the rules end it with the opponent as the winner (a
+        /// surrender is no recorded move), and it is ranked as any ended game.
+        /// </summary>
+        public EmptySignal Surrender(Caller caller, GuidSignal gameId, Guid requestId)
+        {
+            var game = PlayersGame(caller, gameId.Guid);
+            if (game.MetaGameInfos.GameEnded)
+            {
+                throw new InvalidOperationException("the game has ended");
+            }
+            GameLogicController.Surrender(game, caller.Account.Id, new ABVDummyMessageManager());
+            Ended(game);
+            return new EmptySignal();
+        }
+
+        /// <summary>
+        /// The replay of an ended game whose replay the caller keeps: its players in seat order,
+        /// the settings the queue made it with and the moves recorded for it, first to last.
+        /// </summary>
+        public GameReplayData Replay(Caller caller, GameSignal signal, Guid requestId)
+        {
+            var game = PlayersGame(caller, signal.GameId);
+            if (!caller.Account.Replays.Contains(game.Id))
+            {
+                throw new InvalidOperationException("the player keeps no replay of this game");
+            }
+            return new GameReplayData
+            {
+                GameId = game.Id,
+                PlayerOrder = game.PlayerGuidsSorted,
+                PlayerDict = game.Players.ToDictionary(p => p.Key, p => new GameReplayPlayer { Name = p.Value.Name, ProfilePic = p.Value.ImageUrl }),
+                AdditionalGameData = QueueGameData(),
+                Moves = Recorded(game)
+            };
         }
 
         /// <summary>Takes an ended game out of the caller's lists.</summary>

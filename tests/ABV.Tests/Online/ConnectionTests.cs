@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace ABV.Tests.Online
@@ -17,16 +19,22 @@ namespace ABV.Tests.Online
             get { return TopPanelManager.Instance.ConnectivityImage.color; }
         }
 
+        /// <summary>Starts the scene pointed at the address and leaves the intro for the menu, which signs in.</summary>
+        private static void ToMenu(string serverUrl)
+        {
+            OnlineServer.StartScene(serverUrl);
+            Host.Wait(2);
+            Assert.Equal("ok", Host.Execute("click Continue"));
+        }
+
         [Fact]
         public void SignsInConnectsAndReportsPresence()
         {
             using (var server = new OnlineServer())
             {
-                OnlineServer.StartScene(server.Url);
-                var login = LPManager.Instance.Login();
+                ToMenu(server.Url);
 
-                Assert.True(OnlineServer.RunUntil(() => !login.IsPending, 10f));
-                Assert.True(SRManager.Instance.IsOnline);
+                Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline, 10f));
                 Assert.Equal(Color.green, Connectivity);
                 var account = ddNetIdentityManager.Instance.ddNetId;
                 Assert.True(server.Read(s => s.Accounts.ContainsKey(account)));
@@ -43,8 +51,7 @@ namespace ABV.Tests.Online
         {
             using (var server = new OnlineServer())
             {
-                OnlineServer.StartScene(server.Url);
-                var login = LPManager.Instance.Login();
+                ToMenu(server.Url);
                 Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline, 10f));
 
                 server.Stop();
@@ -73,16 +80,11 @@ namespace ABV.Tests.Online
             Application.logMessageReceived += record;
             try
             {
-                OnlineServer.StartScene(port);
-                var login = LPManager.Instance.Login();
-                string reason = null;
-                login.Fail(error => reason = error);
+                ToMenu(port);
 
-                Assert.True(OnlineServer.RunUntil(() => !login.IsPending, 10f));
-                Assert.Equal("Connection closed", reason);
+                Assert.True(OnlineServer.RunUntil(() => errors.Any(e => e.StartsWith("SignalR Authentication failed")), 10f));
                 Assert.False(SRManager.Instance.IsOnline);
                 Assert.Equal(Color.gray, Connectivity);
-                Assert.Contains(errors, e => e.StartsWith("SignalR Authentication failed"));
             }
             finally
             {

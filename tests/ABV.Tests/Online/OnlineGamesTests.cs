@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GameScreen;
+using ABV.Tests.Farm;
 using ddNet.BaseLogic.BaseModel;
 using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.BaseLogic.ddNetMessaging.Signals;
@@ -11,7 +12,7 @@ using ddNet.Logic.ABV.Messages.Messages;
 using ddNet.Logic.ABV.Messages.Signals.ToServer;
 using ddNet.Logic.ABV.Model;
 using I2.Loc;
-using Promises;
+using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -19,8 +20,9 @@ using Xunit;
 namespace ABV.Tests.Online
 {
     /// <summary>
-    /// Online games between the start's scene and a second player. The engine stand-in holds one
-    /// scene per process, so the second player is a RemotePlayer on the server's SignalR endpoint.
+    /// Online games between the start's scene, driven with the typed commands a user gives, and a
+    /// second player. The engine stand-in holds one scene per process, so the second player is a
+    /// RemotePlayer on the server's SignalR endpoint.
     /// </summary>
     public class OnlineGamesTests : IDisposable
     {
@@ -51,29 +53,58 @@ namespace ABV.Tests.Online
             return GameHolder.Instance.Games[gameId].Data;
         }
 
+        /// <summary>Clicks the object (a name or a shown component) once it is shown.</summary>
+        private static void Click(string name)
+        {
+            Assert.True(OnlineServer.RunUntil(() => Host.Find(name) != null, 30f), name + " is not shown");
+            Assert.Equal("ok", Host.Execute("click " + name));
+        }
+
+        private static void Click(Component shown)
+        {
+            Click("#" + shown.gameObject.GetInstanceID());
+        }
+
         /// <summary>
-        /// Signs the scene in and pairs it with the other player through the ranked queue, once per
-        /// game asked for. The other player waits first, so it takes seat one and begins.
+        /// Starts the scene, leaves the intro for the menu (which signs in), opens matchmaking from
+        /// the top panel and joins the ranked queue once per game asked for. The other player
+        /// waits first, so it takes seat one and begins.
         /// </summary>
         internal static List<Guid> Pair(OnlineServer server, RemotePlayer other, int games = 1)
         {
             OnlineServer.StartScene(server.Url);
-            LPManager.Instance.Login();
+            Host.Wait(2);
+            Click("Continue");
             Assert.True(OnlineServer.RunUntil(() => SRManager.Instance.IsOnline && SRManager.Instance.SessionID != Guid.Empty, 10f));
             other.Game<EmptySignal>("JoinQueue", new JoinQueueSignal { GameRequestCount = games });
-            TopPanelManager.Instance.MatchMakerClicked();
+            Click("MatchMakerButton");
             for (var i = 1; i <= games; i++)
             {
-                MatchmakingSelectManager.Instance.RankedClicked();
+                Click("Ranked");
                 Assert.True(OnlineServer.RunUntil(() => Online.Tiles.Count == i, 10f));
             }
             return server.Read(s => s.Games.Keys.ToList());
         }
 
-        /// <summary>Opens the game from its tile; true once the screen shows it as the server has it.</summary>
+        /// <summary>From the matchmaking page back to the menu and into the running games list.</summary>
+        private static void ShowList()
+        {
+            Click("MatchmakingBack");
+            Click("RunningGames");
+        }
+
+        /// <summary>The game's tile, once the list shows it.</summary>
+        private static RunningGameBase<Game, Player, Statistics> Tile(Guid gameId)
+        {
+            Assert.True(OnlineServer.RunUntil(() => Online.Tiles.ContainsKey(gameId) && Online.Tiles[gameId].gameObject.activeInHierarchy, 10f));
+            return Online.Tiles[gameId];
+        }
+
+        /// <summary>Opens the game from its tile in the list; true once the screen shows it as the server has it.</summary>
         internal static bool Open(OnlineServer server, Guid gameId)
         {
-            Online.Tiles[gameId].OpenClicked();
+            ShowList();
+            Click(Tile(gameId));
             return Reloaded(server, gameId);
         }
 
@@ -89,26 +120,29 @@ namespace ABV.Tests.Online
         /// <summary>True once the scene's copy of the game is where the server's is.</summary>
         private static bool CaughtUp(OnlineServer server, Guid gameId)
         {
-            return OnlineServer.RunUntil(() =>
-            {
-                var mine = Mine(gameId);
-                return server.Read(s =>
-                {
-                    var game = s.Games[gameId];
-                    return mine.CurrentRound == game.CurrentRound && mine.GamePhase == game.GamePhase
-                           && mine.CurrentPlayer == game.CurrentPlayer && mine.MetaGameInfos.GameEnded == game.MetaGameInfos.GameEnded
-                           && PoolFields.All(f => mine.ActionFields[f].OccupiedBy == game.ActionFields[f].OccupiedBy);
-                });
-            }, 120f);
+            return OnlineServer.RunUntil(() => SameState(Mine(gameId), server.Read(s => s.Games[gameId])), 120f);
         }
 
-        /// <summary>A hub call of the scene's own game hub, run until it settles; false when refused.</summary>
-        private static bool Send<T>(Promise<T> call)
+        private static bool SameState(Game mine, Game game, bool withEnd = true)
         {
-            var failed = false;
-            call.Fail(() => failed = true);
-            Assert.True(OnlineServer.RunUntil(() => !call.IsPending, 10f));
-            return !failed;
+            return mine.CurrentRound == game.CurrentRound && mine.GamePhase == game.GamePhase && mine.CurrentPlayer == game.CurrentPlayer
+                   && (!withEnd || mine.MetaGameInfos.GameEnded == game.MetaGameInfos.GameEnded)
+                   && PoolFields.All(f => mine.ActionFields[f].OccupiedBy == game.ActionFields[f].OccupiedBy);
+        }
+
+        /// <summary>The player drags a worker onto the village field and confirms.</summary>
+        private static void Place(ActionFieldType field)
+        {
+            var workers = WorkerPlacementManager.Instance;
+            Assert.True(OnlineServer.RunUntil(() => MainGameScreenManager.Instance.InteractionType == InteractionType.Worker
+                && workers.GetComponentsInChildren<HUDObjectDragHandler>().Any(w => w.gameObject.activeInHierarchy), 30f));
+            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(workers), DorfManager.Instance.DropHandlers[(int)field]);
+            Click("Confirm");
+        }
+
+        private static void EndTurn()
+        {
+            Click(MainGameScreenManager.Instance.EndTurnButton);
         }
 
         private static string Shown(string name)
@@ -161,7 +195,7 @@ namespace ABV.Tests.Online
                 Assert.Equal(Me, Mine(gameId).CurrentPlayer);
                 Assert.Single(reachedMe);
 
-                MessageManager.Instance.RequestPlaceWorker(Me, ActionFieldType.Quarry);
+                Place(ActionFieldType.Quarry);
                 Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<RequestPlaceWorkerMessage>().Any(), 10f));
                 Assert.Equal(Me, other.ReceivedOf<RequestPlaceWorkerMessage>().Single().PlayerId);
                 Assert.Equal(Me, server.Read(s => s.Games[gameId].ActionFields[ActionFieldType.Quarry].OccupiedBy));
@@ -204,7 +238,7 @@ namespace ABV.Tests.Online
                 Assert.Equal(server.Read(s => s.Games[gameId].Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow]),
                     mine.Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow]);
 
-                MessageManager.Instance.RequestPlaceWorker(Me, ActionFieldType.Forestry);
+                Place(ActionFieldType.Forestry);
                 Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<RequestPlaceWorkerMessage>().Any(), 10f));
                 Assert.True(CaughtUp(server, gameId));
             }
@@ -225,7 +259,7 @@ namespace ABV.Tests.Online
                 // The button shows the opponent of the game it found.
                 var next = GoToNextGameManager.Instance;
                 Assert.True(OnlineServer.RunUntil(() => next.transform.Find("name").gameObject.activeSelf, 10f));
-                next.Clicked();
+                Click("GoToNextGame");
 
                 Assert.True(Reloaded(server, waiting));
                 Assert.Equal(Me, Mine(waiting).CurrentPlayer);
@@ -249,7 +283,7 @@ namespace ABV.Tests.Online
                     var moves = server.Read(s => game.TurnSteps.Sum(t => t.Actions.Count));
                     if (server.Read(s => game.GamePhase) == GamePhase.BreedingPhase)
                     {
-                        MessageManager.Instance.RequestEndTurn(Me);
+                        EndTurn();
                         Assert.True(OnlineServer.RunUntil(() => server.Read(s => game.TurnSteps.Sum(t => t.Actions.Count)) > moves, 10f));
                         other.Game<GameCommandReplySignal>("RequestEndTurn", new RequestEndTurnSignal { GameId = gameId });
                         continue;
@@ -263,16 +297,19 @@ namespace ABV.Tests.Online
                     }
                     // The player keeps one cow on the dwelling: one animal more than the other at the end.
                     field = keptCow ? field : ActionFieldType.Swamp;
-                    MessageManager.Instance.RequestPlaceWorker(Me, field);
+                    Place(field);
                     Assert.True(OnlineServer.RunUntil(() => server.Read(s => game.TurnSteps.Sum(t => t.Actions.Count)) > moves, 10f));
                     Assert.True(CaughtUp(server, gameId));
                     if (!keptCow)
                     {
-                        MessageManager.Instance.RequestPlaceAnimal(Me, AnimalType.Cow, 1, dwelling);
+                        var farm = MainGameScreenManager.Instance.GuidToPlayAreas[Me];
+                        Click((farm == MainGameScreenManager.Instance.LeftPlayArea ? "left" : "right") + "PlayerFarmButton");
+                        Assert.True(OnlineServer.RunUntil(() => Host.Find("Cow Tray") != null && farm.gameObject.activeInHierarchy, 10f));
+                        FarmGame.Drag(Host.Find("Cow Tray").transform, farm.GuidsToFarmFieldGOs[dwelling]);
                         Assert.True(OnlineServer.RunUntil(() => server.Read(s => game.Players[Me].Farm.PlacedAnimals[AnimalType.Cow]) == 1, 10f));
                         keptCow = true;
                     }
-                    MessageManager.Instance.RequestEndAction(Me);
+                    EndTurn();
                     Assert.True(OnlineServer.RunUntil(() => server.Read(s => game.CurrentPlayer != Me || game.GamePhase != GamePhase.WorkPhase), 10f));
                 }
 
@@ -288,39 +325,59 @@ namespace ABV.Tests.Online
         }
 
         [Fact]
-        public void AGameIsReplayedFromItsMoves()
+        public void AFinishedGameWhoseReplayIsKeptIsReplayedFromTheListMoveByMove()
         {
             using (var server = new OnlineServer())
             using (var other = new RemotePlayer(server))
             {
                 var gameId = Pair(server, other).Single();
-                other.Game<GameCommandReplySignal>("RequestPlaceWorker", new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Swamp });
+                other.Game<GameCommandReplySignal>("RequestPlaceWorker", new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Forestry });
                 other.Game<GameCommandReplySignal>("RequestEndAction", new RequestEndActionSignal { GameId = gameId });
-                Assert.True(OnlineServer.RunUntil(() => Mine(gameId).CurrentPlayer == Me, 10f));
-                Assert.True(Send(MessageManager.GameHub.RequestPlaceWorker(new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Quarry })));
-                var game = server.Read(s => s.Games[gameId]);
-                var replay = new GameReplayData
-                {
-                    GameId = gameId,
-                    PlayerOrder = game.PlayerGuidsSorted,
-                    PlayerDict = game.Players.ToDictionary(p => p.Key, p => new GameReplayPlayer { Name = p.Value.Name, ProfilePic = p.Value.ImageUrl }),
-                    AdditionalGameData = GameServer.GameHub.QueueGameData(),
-                    Moves = server.Read(s => game.TurnSteps.SelectMany(t => t.Actions).ToList())
-                };
+                Assert.True(Open(server, gameId));
+                Place(ActionFieldType.Quarry);
+                EndTurn();
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Games[gameId].CurrentPlayer) == other.Id, 10f));
+                other.Game<EmptySignal>("Surrender", new GuidSignal(gameId));
+                var ended = server.Read(s => s.Games[gameId]);
+                Assert.True(server.Read(s => s.Accounts[Me].Replays.Contains(gameId)));
 
-                MessageManager.Instance.TryDisplay(new Assets.Scripts.Commands.Displays.DisplayReplayGameCommand(replay));
+                Click("Open Menu");
+                Click("ToRunningGames");
+                Click(Tile(gameId));
 
-                Assert.True(OnlineServer.RunUntil(() => GameHolder.Instance.CurrentGameGuid == gameId
-                    && Mine(gameId).ActionFields[ActionFieldType.Quarry].OccupiedBy == Me, 60f));
+                Assert.True(OnlineServer.RunUntil(() => ReplayManager.Instance.Controls.activeInHierarchy, 30f));
                 var shown = Mine(gameId);
                 Assert.Equal(GameType.Replay, shown.MetaGameInfos.GameType);
-                Assert.Equal(other.Id, shown.ActionFields[ActionFieldType.Swamp].OccupiedBy);
-                Assert.Equal(game.Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow], shown.Players[other.Id].Farm.RessourcePool.Animals[AnimalType.Cow]);
+                // The other player's move shows before the player's own.
+                Assert.True(OnlineServer.RunUntil(() => shown.ActionFields[ActionFieldType.Forestry].OccupiedBy == other.Id, 10f));
+                Assert.Equal(Guid.Empty, shown.ActionFields[ActionFieldType.Quarry].OccupiedBy);
+                // To the last recorded move (the surrender is none): where the ended game stood.
+                Assert.True(OnlineServer.RunUntil(() => SameState(shown, ended, false), 10f));
+                Assert.Equal(ended.Players[Me].Farm.RessourcePool.Ressources[RessourceType.Stone], shown.Players[Me].Farm.RessourcePool.Ressources[RessourceType.Stone]);
             }
         }
 
         [Fact]
-        public void AnOpponentOutOfTimeIsClaimedInTheOpenGame()
+        public void ASurrenderFromTheListIsAskedAndTheOpponentWins()
+        {
+            using (var server = new OnlineServer())
+            using (var other = new RemotePlayer(server))
+            {
+                var gameId = Pair(server, other).Single();
+                ShowList();
+
+                Click(Tile(gameId).SurrenderButton);
+                Assert.Equal(ScriptLocalization.Get("Surrender Popup"), Shown("QuestionText"));
+                Click("YesButton");
+
+                Assert.True(OnlineServer.RunUntil(() => Online.Tiles.ContainsKey(gameId) && Online.Tiles[gameId].ActionPending.text == ScriptLocalization.Get("Game Ended"), 10f));
+                Assert.Equal(other.Id, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
+                Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<EndOfGameRankingMessage>().Length == 1, 5f));
+            }
+        }
+
+        [Fact]
+        public void AnOpponentOutOfTimeIsClaimedInTheOpenGameAndLeavingTheEndScreenArchivesIt()
         {
             using (var server = new OnlineServer())
             using (var other = new RemotePlayer(server))
@@ -332,40 +389,39 @@ namespace ABV.Tests.Online
                 var panel = TopPanelManager.Instance;
                 Assert.True(OnlineServer.RunUntil(() => panel.VictoryButton.activeSelf, 5f));
                 Assert.Equal(ScriptLocalization.Get("Out of Time"), panel.timer.text);
-                panel.VictoryClicked();
+                Click("VictoryButton");
 
                 Assert.True(OnlineServer.RunUntil(() => panel.State == GameState.GameEnded, 10f));
                 Assert.Equal(Me, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
                 Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<EndGameBecauseOfDueTimeMessage>().Length == 1, 5f));
+
+                // Leaving the end screen with its replay toggle left off archives the game and
+                // drops its replay from the account; the other player still has both.
+                Click("endButton");
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Accounts[Me].Archived.Contains(gameId) && !s.Accounts[Me].Replays.Contains(gameId)), 10f));
+                Assert.Single(other.Game<MyGamesReplySignal<Game>>("MyGames", new EmptySignal()).UnarchivedEndedGames);
+                Assert.True(server.Read(s => s.Accounts[other.Id].Replays.Contains(gameId)));
             }
         }
 
         [Fact]
-        public void AnOpponentOutOfTimeIsClaimedFromTheListAndTheEndedGameArchived()
+        public void AnOpponentOutOfTimeIsClaimedFromTheList()
         {
             using (var server = new OnlineServer())
             using (var other = new RemotePlayer(server))
             {
                 var gameId = Pair(server, other).Single();
                 // The other player is on the move and still has time: no claim.
-                Assert.False(Send(MessageManager.GameHub.EndGameBecauseOfDueTime(new GuidSignal(gameId))));
                 Assert.False(Online.Tiles[gameId].VictoryButton.gameObject.activeSelf);
 
                 server.Read(s => s.Games[gameId].MetaGameInfos.NextTurnDueTime = DateTime.UtcNow.AddMinutes(-1));
-                Online.ShowGames(Guid.Empty);
-                Assert.True(OnlineServer.RunUntil(() => Online.Tiles.ContainsKey(gameId) && Online.Tiles[gameId].VictoryButton.gameObject.activeSelf, 10f));
-                Online.Tiles[gameId].VictoryClicked();
+                ShowList();
+                Click(Tile(gameId).VictoryButton);
 
                 Assert.True(OnlineServer.RunUntil(() => Online.Tiles.ContainsKey(gameId) && Online.Tiles[gameId].ActionPending.text == ScriptLocalization.Get("Game Ended"), 10f));
                 Assert.Equal(Me, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
                 Assert.True(OnlineServer.RunUntil(() => other.ReceivedOf<EndGameBecauseOfDueTimeMessage>().Length == 1, 5f));
                 Assert.Equal(1, other.ReceivedOf<EndGameBecauseOfDueTimeMessage>()[0].Winner);
-
-                Assert.True(Send(MessageManager.GameHub.ArchiveGame(new GuidSignal(gameId))));
-                MyGamesReplySignal<Game> mine = null;
-                Assert.True(Send(MessageManager.GameHub.MyGames(new EmptySignal()).Done(r => mine = r)));
-                Assert.Empty(mine.UnarchivedEndedGames);
-                Assert.Single(other.Game<MyGamesReplySignal<Game>>("MyGames", new EmptySignal()).UnarchivedEndedGames);
             }
         }
     }

@@ -923,13 +923,14 @@ namespace Assets.Scripts.GameScreen
         }
 
         /// <summary>
-        /// Only local games are saved. The file is /games/&lt;game id&gt;.gam and holds the JSON
-        /// game data, overwriting any earlier save.
+        /// Only local games are saved (a replay is no game of this device). The file is
+        /// /games/&lt;game id&gt;.gam and holds the JSON game data, overwriting any earlier save.
         /// </summary>
         public void SaveLocalGame()
         {
             var g = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData();
-            if (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid == Guid.Empty || !g.IsLocal)
+            if (zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid == Guid.Empty || !g.IsLocal
+                || g.Data.MetaGameInfos.GameType == GameType.Replay)
                 return;
             var json = JsonHelper.Serialize(g.Data);
             string path = "/games";

@@ -13,7 +13,8 @@ namespace Assets.Scripts.Commands.Requests
     /// Opens one of the player's games in place of the open one (a tile of the running-games
     /// list, "go to next game"). An online game is asked of the server, so it is opened as the
     /// server holds it; a local game is taken from the game holder. A game that has not begun is
-    /// started as a new one; any other is reloaded (set back to its last step, which is replayed).
+    /// started as a new one; an ended online game whose replay the player kept is replayed from
+    /// its moves; any other is reloaded (set back to its last step, which is replayed).
     /// </summary>
     public abstract class RequestChangeGameCommandBase : ICommand
     {
@@ -46,15 +47,20 @@ namespace Assets.Scripts.Commands.Requests
                     MessageManager.GameHub.Game(new GameSignal { GameId = this.gameId })
                         .Done(reply =>
                         {
-                            try
+                            if (!reply.Game.MetaGameInfos.GameEnded)
                             {
-                                Open(reply.Game);
-                                def.Resolve();
+                                Settle(def, () => Open(reply.Game));
+                                return;
                             }
-                            catch (Exception e)
-                            {
-                                def.Reject(e);
-                            }
+                            // An ended game is replayed when the player has kept its replay;
+                            // otherwise it opens on its end screen.
+                            MessageManager.GameHub.Replay(new GameSignal { GameId = this.gameId })
+                                .Done(replay => Settle(def, () =>
+                                {
+                                    LeaveOpenGame();
+                                    MessageManager.Instance.TryDisplay(new DisplayReplayGameCommand(replay));
+                                }))
+                                .Fail(() => Settle(def, () => Open(reply.Game)));
                         })
                         .Fail(() => def.Reject(new Exception("The server did not give the game " + this.gameId)));
                 }
@@ -82,14 +88,7 @@ namespace Assets.Scripts.Commands.Requests
                 }
             }
 
-            // The open game is left: a local one is saved, its queued commands and its farms go.
-            if (holder.CurrentGameGuid != Guid.Empty)
-            {
-                MainGameScreenManager.Instance.SaveLocalGame();
-                MessageManager.Instance.EmptyQueues();
-                MainGameScreenManager.Instance.LeftPlayArea.ClearAll();
-                MainGameScreenManager.Instance.RightPlayArea.ClearAll();
-            }
+            LeaveOpenGame();
             holder.CurrentGameGuid = game.Id;
             LPManager.Instance.CurrentGameID = game.Id;
             LPManager.Instance.CurrentGameIsLocal = gameData.IsLocal;
@@ -101,6 +100,32 @@ namespace Assets.Scripts.Commands.Requests
             else
             {
                 MessageManager.Instance.TryDisplay(new DisplayReloadGameCommand(game, gameData.IsLocal));
+            }
+        }
+
+        /// <summary>The open game is left: a local one is saved, its queued commands and its farms go.</summary>
+        private static void LeaveOpenGame()
+        {
+            if (GameHolder.Instance.CurrentGameGuid != Guid.Empty)
+            {
+                MainGameScreenManager.Instance.SaveLocalGame();
+                MessageManager.Instance.EmptyQueues();
+                MainGameScreenManager.Instance.LeftPlayArea.ClearAll();
+                MainGameScreenManager.Instance.RightPlayArea.ClearAll();
+            }
+        }
+
+        /// <summary>Runs the step and settles the command's promise by how it went.</summary>
+        private static void Settle(Deferred<Exception> def, Action step)
+        {
+            try
+            {
+                step();
+                def.Resolve();
+            }
+            catch (Exception e)
+            {
+                def.Reject(e);
             }
         }
     }

@@ -2,6 +2,7 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
 {
     using System;
     using BestHTTP.SignalR.Hubs;
+    using ddNet.BaseLogic.BaseModel;
     using ddNet.BaseLogic.ddNetMessaging.Signals;
     using ddNet.BaseLogic.ddNetMessaging.Signals.Chat;
     using ddNet.BaseLogic.ddNetMessaging.Signals.Games;
@@ -83,6 +84,21 @@ namespace Assets._GarvoVoLibs.Net.SignalRHubs
         public Promise<EmptySignal> EndGameBecauseOfDueTime(GuidSignal gameId)
         {
             return Execute<EmptySignal, GuidSignal>("EndGameBecauseOfDueTime", gameId, Guid.NewGuid());
+        }
+
+        /// <summary>Gives up the game the signal names: the opponent wins.</summary>
+        public Promise<EmptySignal> Surrender(GuidSignal gameId)
+        {
+            return Execute<EmptySignal, GuidSignal>("Surrender", gameId, Guid.NewGuid());
+        }
+
+        /// <summary>
+        /// The replay of the ended game the signal names, made from its recorded moves; the server
+        /// refuses when the player has not kept it.
+        /// </summary>
+        public Promise<GameReplayData> Replay(GameSignal signal)
+        {
+            return Execute<GameReplayData, GameSignal>("Replay", signal, Guid.NewGuid());
         }
 
         /// <summary>Takes the ended game the signal names out of the player's lists.</summary>
