@@ -7,6 +7,7 @@ using Assets.Scripts.Commands;
 using Assets.Scripts.Commands.Displays;
 using Assets.Scripts.Commands.Requests;
 using Assets.Scripts.GameScreen;
+using ddNet.BaseLogic.ddNetMessaging.Signals;
 using ddNet.Logic.ABV.Model;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -155,8 +156,8 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
         }
 
         /// <summary>
-        /// The player gives the game up. A local game applies it here, and the logic then shows the
-        /// end of the game.
+        /// The player gives the game up. A local game applies it here, an online game once the
+        /// server has ended it; the logic then shows the end of the game.
         /// </summary>
         public void RequestSurrenderAction(Guid playerId, Guid gameId)
         {
@@ -167,7 +168,8 @@ namespace _DDNetSharedScripts.MessageManagerNamespace
             }
             else
             {
-                Debug.LogError("Surrendering an online game needs the game hub's surrender call.");
+                MessageManager.GameHub.Surrender(new GuidSignal(gameId)).Done(reply =>
+                    GameControllerBridge.Surrender(gameData.Data, playerId, MessageManager.Instance));
             }
         }
 

@@ -31,7 +31,7 @@ namespace ABV.Tests.Client
         }
 
         /// <summary>From the intro of the started scene to the menu.</summary>
-        public static void OpenMenu()
+        internal static void OpenMenu()
         {
             Host.Wait(2);
             Assert.Equal("ok", Host.Execute("click Continue"));

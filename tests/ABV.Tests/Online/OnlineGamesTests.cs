@@ -377,6 +377,25 @@ namespace ABV.Tests.Online
         }
 
         [Fact]
+        public void ASurrenderInTheOpenGameEndsItOnTheServerAndShowsItsEnd()
+        {
+            using (var server = new OnlineServer())
+            using (var other = new RemotePlayer(server))
+            {
+                var gameId = Pair(server, other).Single();
+                Assert.True(Open(server, gameId));
+
+                Click("Open Menu");
+                Click("Surrender");
+                Click("YesButton");
+
+                Assert.True(OnlineServer.RunUntil(() => Host.Find("EndGameScreen") != null, 10f));
+                Assert.Equal(other.Id, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
+                Assert.Equal(other.Id, Mine(gameId).MetaGameInfos.WinnerId);
+            }
+        }
+
+        [Fact]
         public void AnOpponentOutOfTimeIsClaimedInTheOpenGameAndLeavingTheEndScreenArchivesIt()
         {
             using (var server = new OnlineServer())
