@@ -5,10 +5,10 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// What the scene holds for the account side: the profile with its statistics panel, the small
-    /// profile of a game's player with its rank badges, the achievements (manager, screen with one
-    /// icon per achievement, notifications), the push set-up, the bug report panel (description
-    /// field and send button) and the rating page. The panels start hidden.
+    /// What the scene holds for the account side: the profile page with its statistics panel and
+    /// the achievements screen (one icon per achievement), the small profile of a game's player
+    /// with its rank badges, the achievements' manager and notifications, the push set-up, the bug
+    /// report panel (description field and send button) and the rating page. The panels start hidden.
     /// </summary>
     public static class AccountScene
     {
@@ -24,22 +24,25 @@ namespace Example
 
         public static void Build()
         {
-            new GameObject("ProfileManager").AddComponent<ABVProfileManager>();
-            new GameObject("StatisticsManager").AddComponent<ABVStatisticsManager>();
+            // The profile page holds the statistics and the achievements screen.
+            var profile = new GameObject("ProfileManager").AddComponent<ABVProfileManager>();
+            new GameObject("StatisticsManager").AddComponent<ABVStatisticsManager>().transform.SetParent(profile.transform);
 
             var small = new GameObject("SmallProfile").AddComponent<ABVSmallProfile>();
+            small.Panel = Panel(small, "Panel");
             var badges = new Image[Ranks];
             for (var i = 0; i < Ranks; i++)
             {
                 var badge = new GameObject("Rank" + i);
-                badge.transform.SetParent(small.transform);
+                badge.transform.SetParent(small.Panel.transform);
                 badges[i] = badge.AddComponent<Image>();
             }
             small.RankImages = badges;
-            small.Panel = Panel(small, "Panel");
+            OnlineGamesScene.Parts(small, small.Panel.transform);
 
             new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
             var display = new GameObject("AchievementsDisplay").AddComponent<AchievementsDisplayManager>();
+            display.transform.SetParent(profile.transform);
             var icons = new Image[Achievements.Length];
             for (var i = 0; i < icons.Length; i++)
             {

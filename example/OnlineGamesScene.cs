@@ -72,9 +72,10 @@ namespace Example
 
         /// <summary>
         /// The prefab's parts: one child per object its script names (texts, buttons, images,
-        /// groups), as the prefab holds them, so that every copy has them from the start.
+        /// groups), as the prefab holds them, so that every copy has them from the start; under
+        /// parent when given (a panel of the script's).
         /// </summary>
-        private static void Parts(Component script)
+        internal static void Parts(Component script, Transform parent = null)
         {
             foreach (var field in script.GetType().GetFields())
             {
@@ -84,7 +85,7 @@ namespace Example
                 {
                     continue;
                 }
-                var child = Child(field.Name, script.transform);
+                var child = Child(field.Name, parent ?? script.transform);
                 field.SetValue(script, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
             }
         }

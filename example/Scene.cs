@@ -79,8 +79,6 @@ namespace Example
             Add<GameOverlaysManager>("GameOverlaysManager");
             Add<YesNoActionPanelManager>("YesNoActionPanel");
             Add<LoadingBlockerManager>("LoadingBlocker");
-            var next = Add<GoToNextGameManager>("GoToNextGame");
-            Wire(next.gameObject.AddComponent<Button>(), next, "Clicked");
             var top = Add<ABVTopPanelManager>("TopPanel");
             top.VictoryButton = Child("VictoryButton", top.transform);
             Wire(top.VictoryButton.AddComponent<Button>(), top, "VictoryClicked");
@@ -88,8 +86,8 @@ namespace Example
             Add<TutorialMenuManager>("TutorialMenu");
             var overlay = Add<TutorialScreenManager>("TutorialScreen");
             overlay.gameObject.AddComponent<zfUGUITweener>();
-            // Shown by an overdue turn and by the tutorial.
-            Host.HideAfterStart(top.VictoryButton, overlay.gameObject);
+            // Shown by an overdue turn and by the tutorial; the panel itself once the intro is left.
+            Host.HideAfterStart(top.gameObject, top.VictoryButton, overlay.gameObject);
 
             // The AI opponents: the tutorial's template AI first, the playing AI where the holder's
             // default selection (4) points.
@@ -112,7 +110,7 @@ namespace Example
         /// <summary>The tutorial opponent's moves: fields the tutorial never asks the player to take.</summary>
         private const string TutorialOpponent = "HorseSheep\nFortress\nSpecialBuilding";
 
-        private static GameObject mainMenu, newGamePage, storePage, runningPage, matchmakingPage;
+        private static GameObject mainMenu, newGamePage, storePage, runningPage, matchmakingPage, profilePage;
 
         /// <summary>The first screen: the product logo and a click to continue.</summary>
         private static ABVIntroManager BuildIntro()
@@ -144,8 +142,10 @@ namespace Example
             storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
             Wire(Child("StoreBack", storePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             Wire(Child("MatchmakingBack", matchmakingPage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
+            profilePage = Object.FindObjectOfType<ProfileManagerBase>().gameObject;
+            Wire(Child("ProfileBack", profilePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             // The menu's pages wake with the scene and stay hidden until their transitions show them.
-            Host.HideAfterStart(newGamePage, storePage, runningPage, matchmakingPage);
+            Host.HideAfterStart(newGamePage, storePage, runningPage, matchmakingPage, profilePage);
             return menu;
         }
 
@@ -159,6 +159,8 @@ namespace Example
             game.AdditionalCanvas = Child("AdditionalCanvas", game.transform);
             Add<MovementLayerManager>("MovementLayer");
             FarmScene.Build(game.AdditionalCanvas.transform, prefabs, game);
+            var next = Child("GoToNextGame", game.AdditionalCanvas.transform).AddComponent<GoToNextGameManager>();
+            Wire(next.gameObject.AddComponent<Button>(), next, "Clicked");
             // The view buttons: each farm's button shows that farm, its village button the village;
             // each side's player picture opens that player's small profile.
             foreach (var side in new[] { "left", "right" })
@@ -206,13 +208,14 @@ namespace Example
             var end = Object.FindObjectOfType<EndGameScreenManager>().gameObject;
             transitions.Transitions = new[]
             {
-                Transition("ExitSideBars", new GameObject[0], new[] { intro.gameObject }),
-                Transition("EnterMenu", new[] { main }, new[] { newGame, store, runningPage, matchmakingPage }),
+                Transition("ExitSideBars", new[] { Object.FindObjectOfType<TopPanelManager>().gameObject }, new[] { intro.gameObject }),
+                Transition("EnterMenu", new[] { main }, new[] { newGame, store, runningPage, matchmakingPage, profilePage }),
+                Transition("EnterProfile", new[] { profilePage }, new[] { newGame, store, runningPage, matchmakingPage }),
                 Transition("MenuToCustomSetup", new[] { newGame }, new[] { main }),
                 Transition("MenuToDLC", new[] { store }, new[] { main, newGame }),
                 Transition("MenuToRunning", new[] { runningPage }, new[] { main, newGame, store }),
                 Transition("EnterMatchmakingSelect", new[] { matchmakingPage }, new[] { main, newGame, store, runningPage }),
-                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage, end }),
+                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage, profilePage, end }),
                 // The game screen's camera: one farm or the village in view.
                 Transition("ToLeftFarm", new[] { left }, new[] { village, right }),
                 Transition("ToRightFarm", new[] { right }, new[] { village, left }),

@@ -38,16 +38,30 @@ namespace ABV.Tests.Client
             Host.Wait(3);
         }
 
+        /// <summary>
+        /// The intro shows no menu, top panel or profile; the menu's Profile button shows the
+        /// profile page, and its back button hides it again.
+        /// </summary>
         [Fact]
         public void TheIntroLeadsToTheMenu()
         {
             SceneFixture.Start();
             Host.Wait(2);
             Assert.Null(Host.Find("LocalGame"));
+            Assert.StartsWith("error", Host.Execute("click MatchMakerButton"));
             Host.Execute("click Continue");
             Host.Wait(3);
             Assert.NotNull(Host.Find("LocalGame"));
+            Assert.NotNull(Host.Find("MatchMakerButton"));
             Assert.Null(Host.Find("Intro"));
+
+            Assert.Null(Host.Find("AchievementsDisplay"));
+            Assert.Equal("ok", Host.Execute("click Profile"));
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("AchievementsDisplay"));
+            Assert.Equal("ok", Host.Execute("click ProfileBack"));
+            Host.Wait(1);
+            Assert.Null(Host.Find("AchievementsDisplay"));
         }
 
         [Fact]
