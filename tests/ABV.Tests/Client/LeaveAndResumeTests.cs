@@ -106,25 +106,34 @@ namespace ABV.Tests.Client
             Assert.Equal(round, data.Data.CurrentRound);
         }
 
+        /// <summary>
+        /// Left at the start of a round, and on the player's turn after the computer's move, the
+        /// game reopens offering the workers alone, as it did when it was left, and plays on.
+        /// </summary>
         [Fact]
-        public void AGameLeftAtTheStartOfARoundReopensWithItsWorkersAndPlaysOnToTheNextRound()
+        public void AGameLeftOnThePlayersTurnReopensWithItsWorkersAloneAndPlaysOnToTheNextRound()
         {
             LocalGameTests.StartLocalGame();
             PlayToRound(1);
-            Host.Execute("click Open Menu");
-            Host.Execute("click ToMainMenu");
-            Host.Wait(3);
+            foreach (var leftAt in new[] { "round start", "after the computer's move" })
+            {
+                Host.Execute("click Open Menu");
+                Host.Execute("click ToMainMenu");
+                Host.Wait(3);
 
-            SceneFixture.Start(Application.persistentDataPath);
-            Host.Wait(2);
-            Host.Execute("click Continue");
-            Host.Wait(3);
-            Host.Execute("click RunningGames");
-            Host.Wait(2);
-            Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
-            Host.Wait(8);
-            Assert.NotNull(Worker());
-            Assert.Null(Host.Find("End Turn"));
+                SceneFixture.Start(Application.persistentDataPath);
+                LocalGameTests.OpenMenu();
+                Host.Execute("click RunningGames");
+                Host.Wait(2);
+                Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
+                Host.Wait(8);
+                Assert.True(Worker() != null, leftAt);
+                Assert.True(Host.Find("End Turn") == null, leftAt);
+                var game = GameHolder.Instance.GetCurrentGameData().Data;
+                PlaceAWorker(game);
+                Host.Execute("click End Turn");
+                Assert.True(OnlineServer.RunUntil(() => game.CurrentPlayer == GameHolder.Instance.GetCurrentGameData().LocalPlayers.Single() && Worker() != null, 30));
+            }
             PlayToRound(2);
         }
 

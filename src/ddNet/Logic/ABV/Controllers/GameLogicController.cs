@@ -400,6 +400,7 @@ namespace ddNet.Logic.ABV.Controllers
             }
             Record(game, new RequestEndActionMessage { GameId = game.Id, PlayerId = playerId });
             description.WorkerPlaced = false;
+            game.LastWorkerPlacedPlayer = Guid.Empty;
 
             var other = OtherPlayer(game, playerId);
             if (other.ActionsLeft > 0)
@@ -433,7 +434,6 @@ namespace ddNet.Logic.ABV.Controllers
             {
                 field.OccupiedBy = Guid.Empty;
             }
-            game.LastWorkerPlacedPlayer = Guid.Empty;
             LoseUnplacedAnimals(game, mm);
 
             game.GamePhase = GamePhase.BreedingPhase;

@@ -33,7 +33,8 @@ namespace ddNet.Logic.ABV.Model
         public Guid StartPlayer { get; set; }
 
         /// <summary>
-        /// The player who placed the latest worker.
+        /// The player who placed a worker in the turn that is running; empty once the turn has
+        /// passed.
         /// </summary>
         public Guid LastWorkerPlacedPlayer { get; set; }
 
