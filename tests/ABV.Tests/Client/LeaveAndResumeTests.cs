@@ -27,7 +27,7 @@ namespace ABV.Tests.Client
         /// <summary>The worker piece the player at this device can place, if any.</summary>
         private static HUDObjectDragHandler Worker()
         {
-            return Object.FindObjectsOfType<HUDObjectDragHandler>().FirstOrDefault(w => w.name.StartsWith("WorkerP"));
+            return Object.FindObjectsOfType<HUDObjectDragHandler>().FirstOrDefault(w => w.name.StartsWith("Worker"));
         }
 
         /// <summary>The player at this device places a worker on a free simple field.</summary>
@@ -117,16 +117,7 @@ namespace ABV.Tests.Client
             PlayToRound(1);
             foreach (var leftAt in new[] { "round start", "after the computer's move" })
             {
-                Host.Execute("click Open Menu");
-                Host.Execute("click ToMainMenu");
-                Host.Wait(3);
-
-                SceneFixture.Start(Application.persistentDataPath);
-                LocalGameTests.OpenMenu();
-                Host.Execute("click RunningGames");
-                Host.Wait(2);
-                Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
-                Host.Wait(8);
+                LeaveAndReopen();
                 Assert.True(Worker() != null, leftAt);
                 Assert.True(Host.Find("End Turn") == null, leftAt);
                 var game = GameHolder.Instance.GetCurrentGameData().Data;
@@ -135,6 +126,46 @@ namespace ABV.Tests.Client
                 Assert.True(OnlineServer.RunUntil(() => game.CurrentPlayer == GameHolder.Instance.GetCurrentGameData().LocalPlayers.Single() && Worker() != null, 30));
             }
             PlayToRound(2);
+        }
+
+        /// <summary>
+        /// Two players at this device: left after the second player's worker, the game reopens
+        /// with that player's End Turn, as it was left, and the first player's workers after it.
+        /// </summary>
+        [Fact]
+        public void AGameLeftAfterTheSecondPlayersWorkerReopensWithItsEndTurn()
+        {
+            SceneFixture.Start();
+            LocalGameTests.OpenMenu();
+            Host.Execute("click TwoPlayers");
+            Host.Wait(1);
+            Host.Execute("click ContinueNewGame");
+            Host.Wait(8);
+            var first = GameHolder.Instance.GetCurrentGameData().Data.CurrentPlayer;
+            PlaceAWorker(GameHolder.Instance.GetCurrentGameData().Data);
+            Host.Execute("click End Turn");
+            Host.Wait(6);
+            PlaceAWorker(GameHolder.Instance.GetCurrentGameData().Data);
+
+            LeaveAndReopen();
+            Assert.Equal("ok", Host.Execute("click End Turn"));
+            Host.Wait(6);
+            Assert.Equal(first, GameHolder.Instance.GetCurrentGameData().Data.CurrentPlayer);
+            Assert.NotNull(Worker());
+        }
+
+        /// <summary>Leaves the game for the menu, starts the program again and reopens the game from the list.</summary>
+        private static void LeaveAndReopen()
+        {
+            Host.Execute("click Open Menu");
+            Host.Execute("click ToMainMenu");
+            Host.Wait(3);
+            SceneFixture.Start(Application.persistentDataPath);
+            LocalGameTests.OpenMenu();
+            Host.Execute("click RunningGames");
+            Host.Wait(2);
+            Assert.Equal("ok", Host.Execute("click RunningGame(Clone)"));
+            Host.Wait(8);
         }
 
         [Fact]
