@@ -15,22 +15,15 @@ namespace Example
         {
             var game = Object.FindObjectOfType<MainGameScreenManager>();
             // On the additional canvas, which is shown while a game is open.
-            game.ChatButton = Child("ChatButton", game.AdditionalCanvas.transform).AddComponent<Button>();
+            game.ChatButton = Scene.Child("ChatButton", game.AdditionalCanvas.transform).AddComponent<Button>();
             Scene.Wire(game.ChatButton, game, "ChatClicked");
-            var panel = Child("Chat", game.AdditionalCanvas.transform);
+            var panel = Scene.Child("Chat", game.AdditionalCanvas.transform);
             game.ChatTweener = panel.AddComponent<zfUGUITweener>();
             var chat = panel.AddComponent<GameChatManager>();
-            chat.NewMessageAnim = Child("NewMessageAnim", game.ChatButton.transform);
-            chat.ChatInput = Child("ChatInput", panel.transform).AddComponent<InputField>();
+            chat.NewMessageAnim = Scene.Child("NewMessageAnim", game.ChatButton.transform);
+            chat.ChatInput = Scene.Child("ChatInput", panel.transform).AddComponent<InputField>();
             chat.ChatInput.onValueChanged.AddPersistentListener(chat, "MessageChanged");
-            Scene.Wire(Child("Send", panel.transform).AddComponent<Button>(), chat, "SendClicked");
-        }
-
-        private static GameObject Child(string name, Transform parent)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
+            Scene.Wire(Scene.Child("Send", panel.transform).AddComponent<Button>(), chat, "SendClicked");
         }
     }
 }

@@ -27,8 +27,8 @@ namespace Example
             running.SpecialBuildingNames = new Text[slots];
             for (var i = 0; i < slots; i++)
             {
-                running.SpecialBuildings[i] = Child("Building" + i, tile.transform).AddComponent<RectTransform>();
-                running.SpecialBuildingNames[i] = Child("BuildingName" + i, tile.transform).AddComponent<Text>();
+                running.SpecialBuildings[i] = Scene.Child("Building" + i, tile.transform).AddComponent<RectTransform>();
+                running.SpecialBuildingNames[i] = Scene.Child("BuildingName" + i, tile.transform).AddComponent<Text>();
             }
             Parts(running);
             Scene.Wire(tile.AddComponent<Button>(), running, "OpenClicked");
@@ -45,14 +45,14 @@ namespace Example
             online.RunningGamePrefab = running;
             online.InvitePrefab = invite.GetComponent<GameInviteNotificationBase<Game, Player, Statistics>>();
             runningGames = new GameObject("RunningGames");
-            online.GamesList = Child("Games", runningGames.transform).transform;
+            online.GamesList = Scene.Child("Games", runningGames.transform).transform;
 
             matchmaking = new GameObject("Matchmaking");
             var select = (MatchmakingSelectManager)matchmaking.AddComponent(
                 Type.GetType("Assets.Scripts.ABVSpecific.ABVMatchmakingSelectManager, ABV"));
             FillBuildingSlots(select, slots);
-            Scene.Wire(Child("Ranked", matchmaking.transform).AddComponent<Button>(), select, "RankedClicked");
-            Scene.Wire(Child("Cancel", matchmaking.transform).AddComponent<Button>(), select, "CancelRankedClicked");
+            Scene.Wire(Scene.Child("Ranked", matchmaking.transform).AddComponent<Button>(), select, "RankedClicked");
+            Scene.Wire(Scene.Child("Cancel", matchmaking.transform).AddComponent<Button>(), select, "CancelRankedClicked");
         }
 
         /// <summary>The ranked queue's building slots of the matchmaking panel.</summary>
@@ -63,8 +63,8 @@ namespace Example
             var names = new Text[slots];
             for (var i = 0; i < slots; i++)
             {
-                buildings[i] = Child("Building" + i, select.transform).AddComponent<RectTransform>();
-                names[i] = Child("BuildingName" + i, select.transform).AddComponent<Text>();
+                buildings[i] = Scene.Child("Building" + i, select.transform).AddComponent<RectTransform>();
+                names[i] = Scene.Child("BuildingName" + i, select.transform).AddComponent<Text>();
             }
             type.GetField("SpecialBuildings").SetValue(select, buildings);
             type.GetField("SpecialBuildingNames").SetValue(select, names);
@@ -85,17 +85,9 @@ namespace Example
                 {
                     continue;
                 }
-                var child = Child(field.Name, parent ?? script.transform);
+                var child = Scene.Child(field.Name, parent ?? script.transform);
                 field.SetValue(script, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
             }
         }
-
-        private static GameObject Child(string name, Transform parent)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
-        }
-
     }
 }

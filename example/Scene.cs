@@ -271,7 +271,7 @@ namespace Example
             return new GameObject(name).AddComponent<T>();
         }
 
-        private static GameObject Child(string name, Transform parent)
+        internal static GameObject Child(string name, Transform parent)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent);

@@ -21,7 +21,6 @@ namespace UnityEngine.Events
             public Object Target;
             public MethodInfo Method;
             public object Argument;
-            public bool Dynamic;
         }
 
         /// <summary>The type of the value the event passes to a dynamic listener; null for none.</summary>
@@ -37,8 +36,7 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object argument = null)
         {
             var info = target.GetType().GetMethod(method, argument == null ? Type.EmptyTypes : new[] { argument.GetType() });
-            var dynamic = info == null && argument == null && DynamicType != null;
-            if (dynamic)
+            if (info == null && argument == null && DynamicType != null)
             {
                 info = target.GetType().GetMethod(method, new[] { DynamicType });
             }
@@ -46,10 +44,13 @@ namespace UnityEngine.Events
             {
                 throw new ArgumentException(target.GetType().Name + " has no public method " + method);
             }
-            persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument, Dynamic = dynamic });
+            persistentCalls.Add(new PersistentCall { Target = target, Method = info, Argument = argument });
         }
 
-        /// <summary>Runs the persistent listeners whose targets still live; dynamic ones get value.</summary>
+        /// <summary>
+        /// Runs the persistent listeners whose targets still live; one taking a parameter but wired
+        /// without a literal (dynamic) gets value.
+        /// </summary>
         internal void InvokePersistent(object value = null)
         {
             foreach (var call in persistentCalls.ToArray())
@@ -60,7 +61,8 @@ namespace UnityEngine.Events
                 }
                 try
                 {
-                    call.Method.Invoke(call.Target, call.Dynamic ? new[] { value } : call.Argument == null ? null : new[] { call.Argument });
+                    call.Method.Invoke(call.Target, call.Argument != null ? new[] { call.Argument }
+                        : call.Method.GetParameters().Length == 0 ? null : new[] { value });
                 }
                 catch (TargetInvocationException e)
                 {

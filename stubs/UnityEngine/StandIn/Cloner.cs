@@ -136,8 +136,7 @@ namespace UnityEngine.StandIn
                                 {
                                     Target = map.TryGetValue(call.Target, out var mapped) ? mapped : call.Target,
                                     Method = call.Method,
-                                    Argument = call.Argument,
-                                    Dynamic = call.Dynamic
+                                    Argument = call.Argument
                                 });
                         continue;
                     }
