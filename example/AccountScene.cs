@@ -7,8 +7,9 @@ namespace Example
     /// <summary>
     /// What the scene holds for the account side: the profile page with its statistics panel and
     /// the achievements screen (one icon per achievement), the small profile of a game's player
-    /// with its rank badges, the achievements' manager and notifications, the push set-up, the bug
-    /// report panel (description field and send button) and the rating page. The panels start hidden.
+    /// with its rank badges and close button, the achievements' manager and notifications, the push
+    /// set-up, the bug report panel (description field and send button) and the rating page. The
+    /// panels start hidden.
     /// </summary>
     public static class AccountScene
     {
@@ -39,6 +40,7 @@ namespace Example
             }
             small.RankImages = badges;
             OnlineGamesScene.Parts(small, small.Panel.transform);
+            Scene.Wire(Scene.Child("Close", small.Panel.transform).AddComponent<Button>(), small.Panel, "SetActive", false);
 
             new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
             var display = new GameObject("AchievementsDisplay").AddComponent<AchievementsDisplayManager>();

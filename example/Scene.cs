@@ -142,6 +142,7 @@ namespace Example
             storePage = Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == "ABVDLCManager").gameObject;
             Wire(Child("StoreBack", storePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             Wire(Child("MatchmakingBack", matchmakingPage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
+            Wire(Child("RunningGamesBack", runningPage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             profilePage = Object.FindObjectOfType<ProfileManagerBase>().gameObject;
             Wire(Child("ProfileBack", profilePage.transform).AddComponent<Button>(), menu, "FullyLoaded", true);
             // The menu's pages wake with the scene and stay hidden until their transitions show them.
@@ -206,6 +207,7 @@ namespace Example
             var right = game.RightPlayArea.gameObject;
             var village = Object.FindObjectOfType<DorfManager>().gameObject;
             var end = Object.FindObjectOfType<EndGameScreenManager>().gameObject;
+            var smallProfile = Object.FindObjectOfType<SmallProfileManager>().Panel;
             transitions.Transitions = new[]
             {
                 Transition("ExitSideBars", new[] { Object.FindObjectOfType<TopPanelManager>().gameObject }, new[] { intro.gameObject }),
@@ -215,7 +217,7 @@ namespace Example
                 Transition("MenuToDLC", new[] { store }, new[] { main, newGame }),
                 Transition("MenuToRunning", new[] { runningPage }, new[] { main, newGame, store }),
                 Transition("EnterMatchmakingSelect", new[] { matchmakingPage }, new[] { main, newGame, store, runningPage }),
-                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage, profilePage, end }),
+                Transition("ToLoadingScreen", new GameObject[0], new[] { main, newGame, store, runningPage, matchmakingPage, profilePage, end, smallProfile }),
                 // The game screen's camera: one farm or the village in view.
                 Transition("ToLeftFarm", new[] { left }, new[] { village, right }),
                 Transition("ToRightFarm", new[] { right }, new[] { village, left }),
@@ -279,10 +281,11 @@ namespace Example
         }
 
         /// <summary>
-        /// A scene button wired to a public method of a script, with its one optional literal
-        /// argument: the button's persistent listener, which goes with the button when it is copied.
+        /// A scene button wired to a public method of a script or an object, with its one optional
+        /// literal argument: the button's persistent listener, which goes with the button when it
+        /// is copied.
         /// </summary>
-        internal static void Wire(Button button, Component target, string method, object argument = null)
+        internal static void Wire(Button button, Object target, string method, object argument = null)
         {
             button.onClick.AddPersistentListener(target, method, argument);
         }

@@ -49,7 +49,7 @@ public class LoadingBlockerManager : zfMonoBehaviourSingleton<LoadingBlockerMana
         MessageText.text = message;
         gameObject.SetActive(true);
         bool hasButton = buttonText != null || action != null;
-        Button.GetComponentInChildren<Text>().text = buttonText ?? string.Empty;
+        Button.GetComponentInChildren<Text>(true).text = buttonText ?? string.Empty;
         Button.gameObject.SetActive(hasButton && buttonDelay <= 0f);
         if (hasButton && buttonDelay > 0f)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using _DDNetSharedScripts.Helpers;
 using Assets.Scripts.Commands.Displays;
 using ddNet.BaseLogic.BaseModel;
 using I2.Loc;
@@ -86,11 +87,12 @@ public abstract class MenuScreenManagerBase<G, P, S> : zfMonoBehaviourSingleton<
 
     /// <summary>
     /// A game that is not open has changed (a move arrived for it): its entry in the running games
-    /// list is refreshed.
+    /// list and the count of the games waiting for the player are refreshed.
     /// </summary>
     public void UpdateGame(Guid gameId)
     {
         OnlinePlayManagerBase<G, P, S>.Instance.UpdateGame(gameId);
+        NetHelpers.CheckForOpenGamesWhereItIsMyTurn();
     }
 
     /// <summary>

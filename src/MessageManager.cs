@@ -7,8 +7,10 @@ using _GarvoVoLibs;
 using _DDNetSharedScripts.MessageManagerNamespace;
 using Assets.Scripts.ABVHubs;
 using Assets.Scripts.Commands;
+using Assets.Scripts.Bridges;
 using Assets.Scripts.Commands.Assets.Scripts.Commands;
 using Assets.Scripts.GameScreen;
+using ddNet.BaseLogic.ddNetMessaging;
 using ddNet.Logic.ABV.Controllers;
 using ddNet.Logic.ABV.Messages.Messages;
 using ddNet.Logic.ABV.Model;
@@ -1126,6 +1128,17 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
             else
             {
                 Db.Log("Message Received for game that does not exist on client");
+            }
+        });
+
+        // The opponent gave up: the open game ends through the rules, as it did on the opponent's
+        // screen. A game that is not open is fetched anew when its ranking arrives.
+        LPManager.@_.AddListener(typeof(SurrenderMessage), (sender, args) =>
+        {
+            var msg = (SurrenderMessage)args.Message;
+            if (msg.GameId == GameHolderBase<Game, Player, Statistics>.@_.CurrentGameGuid)
+            {
+                GameControllerBridge.Surrender(GameHolderBase<Game, Player, Statistics>.@_.Games[msg.GameId].Data, msg.PlayerId, this);
             }
         });
     }

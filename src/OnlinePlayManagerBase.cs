@@ -235,10 +235,11 @@ public abstract class OnlinePlayManagerBase<G, P, S> : zfMonoBehaviourSingleton<
         });
 
         // The ranking of an ended online game: kept with the game, and shown on the end screen
-        // when it is the open game.
+        // when it is the open game; the game no longer waits for the player.
         LPManager.Instance.AddListener(typeof(EndOfGameRankingMessage), (sender, args) =>
         {
             var msg = (EndOfGameRankingMessage)args.Message;
+            NetHelpers.CheckForOpenGamesWhereItIsMyTurn();
             GameData<G, P, S> data;
             if (!GameHolderBase<G, P, S>.Instance.Games.TryGetValue(msg.GameId, out data) || data.Data == null)
             {

@@ -13,7 +13,10 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
     /// <summary>
     /// The signed-in player's account id; Guid.Empty while nobody is signed in.
     /// </summary>
-    public Guid myID;
+    public Guid myID
+    {
+        get { return ddNetIdentityManager.Instance.ddNetId; }
+    }
 
     public Text GamesWonText;
     public Text GamesLostText;
@@ -46,11 +49,7 @@ public abstract class ProfileManagerBase : zfMonoBehaviourSingleton<ProfileManag
     {
         zfTransitionQueueManager.Instance.Play("EnterProfile");
         LPManager.Instance.Login()
-            .Done(connected =>
-            {
-                myID = ddNetIdentityManager.Instance.ddNetId;
-                LoadStatistics();
-            })
+            .Done(connected => LoadStatistics())
             .Fail(error =>
             {
                 LoadingBlockerManager.Instance.ShowBlock(error ?? "An error occured", "Ok", () =>

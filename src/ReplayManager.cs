@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The replay controls of the game screen. A replay steps on only while its game is open, so
-/// leaving the game (which pauses) stops it without more to do here.
+/// leaving the game (which pauses) stops it; pausing hides its controls.
 /// </summary>
 public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
 {
@@ -16,5 +16,6 @@ public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
 
     public void Pause()
     {
+        Controls.SetActive(false);
     }
 }

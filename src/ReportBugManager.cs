@@ -11,10 +11,9 @@ public class ReportBugManager : zfMonoBehaviourSingleton<ReportBugManager>
 
     private string description = string.Empty;
 
-    /// <summary>Opens the panel without waiting for the report.</summary>
+    /// <summary>Opens the panel without waiting for the report; the field keeps what it shows.</summary>
     public void ShowWithoutPromise()
     {
-        description = string.Empty;
         Panel.SetActive(true);
     }
 

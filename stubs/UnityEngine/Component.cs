@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponents<T>();
 
-        public T GetComponentInChildren<T>() => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => destroyed || gameObjectField == null ? default(T) : gameObjectField.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>() => destroyed || gameObjectField == null ? new T[0] : gameObjectField.GetComponentsInChildren<T>();
 

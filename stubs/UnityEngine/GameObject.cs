@@ -164,9 +164,9 @@ namespace UnityEngine
             return components.Where(c => Matches(c, type)).ToArray();
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return (T)(object)GetComponentInChildren(typeof(T), false);
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
         /// <summary>Depth first, this object first; inactive objects only when asked.</summary>

@@ -123,7 +123,8 @@ namespace GameServer
 
         /// <summary>
         /// The caller gives the game up: the rules end it with the opponent as the winner (a
-        /// surrender is no recorded move), and it is ranked as any ended game.
+        /// surrender is no recorded move), the opponent is told through the feed, and it is ranked
+        /// as any ended game.
         /// </summary>
         public EmptySignal Surrender(Caller caller, GuidSignal gameId, Guid requestId)
         {
@@ -133,6 +134,7 @@ namespace GameServer
                 throw new InvalidOperationException("the game has ended");
             }
             GameLogicController.Surrender(game, caller.Account.Id, new ABVDummyMessageManager());
+            feed.Push(Opponent(game, caller.Account.Id), gamePrefix, new SurrenderMessage { GameId = game.Id, PlayerId = caller.Account.Id });
             Ended(game);
             return new EmptySignal();
         }

@@ -119,13 +119,20 @@ namespace ABV.Tests.Account
                 Assert.Equal("3", panel.Wood.text);
                 Assert.Equal("0", panel.Stone.text);
 
-                // The server does not know the account for a moment: the error is shown with a retry.
+                // The running games' blocker hides its button for a while; back in the menu, the
+                // server does not know the account for a moment: the error is shown with a retry.
+                var blocker = LoadingBlockerManager.Instance;
+                Assert.Equal("ok", Host.Execute("click RunningGames"));
+                Assert.True(OnlineServer.RunUntil(() => blocker.MessageText.text == I2.Loc.ScriptLocalization.Get("Loading running games") && !blocker.gameObject.activeSelf
+                                                   && Host.Find("RunningGamesBack") != null, 10f));
+                Assert.Equal("ok", Host.Execute("click RunningGamesBack"));
                 GameServer.Account account = null;
                 server.Read(s => { account = s.Accounts[me]; return s.Accounts.Remove(me); });
+                Assert.True(OnlineServer.RunUntil(() => Host.Find("Profile") != null, 5f));
                 Assert.Equal("ok", Host.Execute("click Profile"));
-                var blocker = LoadingBlockerManager.Instance;
                 Assert.True(OnlineServer.RunUntil(() => blocker.Button.gameObject.activeInHierarchy, 60f));
                 Assert.Equal("An error occured", blocker.MessageText.text);
+                Assert.Equal("Ok", Assert.Single(blocker.Button.GetComponentsInChildren<UnityEngine.UI.Text>()).text);
                 Assert.Equal("0", panel.Wood.text);
 
                 server.Read(s => s.Accounts[me] = account);
@@ -196,6 +203,18 @@ namespace ABV.Tests.Account
                 Assert.Single(small.RankImages, badge => badge.gameObject.activeSelf);
                 // Neither a friend nor the player: befriending is offered.
                 Assert.True(small.AddFriendButton.gameObject.activeSelf);
+
+                // Closed with its button; the player's own profile offers no friend request, and
+                // leaving the game takes it away.
+                Assert.Equal("ok", Click(small.Panel.transform.Find("Close")));
+                Assert.False(small.Panel.activeSelf);
+                Assert.Equal("ok", Host.Execute("click " + (screen.DirectionToGuid[BorderDirection.Left] == me ? "left" : "right") + "PlayerProfile"));
+                Assert.True(OnlineServer.RunUntil(() => small.Panel.activeSelf && small.NameText.text == "One", 10f));
+                Assert.False(small.AddFriendButton.gameObject.activeSelf);
+                Assert.Equal("ok", Host.Execute("click \"Open Menu\""));
+                Assert.True(OnlineServer.RunUntil(() => Host.Find("ToMainMenu") != null, 5f));
+                Assert.Equal("ok", Host.Execute("click ToMainMenu"));
+                Assert.True(OnlineServer.RunUntil(() => !small.Panel.activeSelf, 10f));
             }
         }
 
@@ -283,6 +302,12 @@ namespace ABV.Tests.Account
                     Assert.Contains(game.Id.ToString(), reader.ReadToEnd());
                 }
                 Assert.True(OnlineServer.RunUntil(() => !ReportBugManager.Instance.Panel.activeSelf, 2f));
+
+                // Opened again, it sends what its field still shows.
+                Assert.Equal("ok", Host.Execute("click \"Report Bug\""));
+                Assert.Equal("ok", Host.Execute("click Send"));
+                Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.BugReports.Count) == 2, 10f));
+                Assert.Equal("The farm froze", server.Read(s => s.BugReports[1].BugReport));
             }
         }
 

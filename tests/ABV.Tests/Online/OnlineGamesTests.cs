@@ -333,16 +333,21 @@ namespace ABV.Tests.Online
                 var gameId = Pair(server, other).Single();
                 other.Game<GameCommandReplySignal>("RequestPlaceWorker", new RequestPlaceWorkerSignal { GameId = gameId, ActionFieldType = ActionFieldType.Forestry });
                 other.Game<GameCommandReplySignal>("RequestEndAction", new RequestEndActionSignal { GameId = gameId });
+                // The badge counts the game that now waits for the player.
+                Assert.True(OnlineServer.RunUntil(() => Online.OpenGamesCount.text == "1" && Online.OpenGamesBadge.activeSelf, 10f));
                 Assert.True(Open(server, gameId));
                 Place(ActionFieldType.Quarry);
                 EndTurn();
                 Assert.True(OnlineServer.RunUntil(() => server.Read(s => s.Games[gameId].CurrentPlayer) == other.Id, 10f));
+                Click("Open Menu");
+                Click("ToRunningGames");
+                Tile(gameId);
                 other.Game<EmptySignal>("Surrender", new GuidSignal(gameId));
                 var ended = server.Read(s => s.Games[gameId]);
                 Assert.True(server.Read(s => s.Accounts[Me].Replays.Contains(gameId)));
+                Assert.True(OnlineServer.RunUntil(() => Online.Tiles[gameId].ActionPending.text == ScriptLocalization.Get("Game Ended"), 10f));
+                Assert.True(OnlineServer.RunUntil(() => Online.OpenGamesCount.text == "0" && !Online.OpenGamesBadge.activeSelf, 10f));
 
-                Click("Open Menu");
-                Click("ToRunningGames");
                 Click(Tile(gameId));
 
                 Assert.True(OnlineServer.RunUntil(() => ReplayManager.Instance.Controls.activeInHierarchy, 30f));
@@ -354,6 +359,13 @@ namespace ABV.Tests.Online
                 // To the last recorded move (the surrender is none): where the ended game stood.
                 Assert.True(OnlineServer.RunUntil(() => SameState(shown, ended, false), 10f));
                 Assert.Equal(ended.Players[Me].Farm.RessourcePool.Ressources[RessourceType.Stone], shown.Players[Me].Farm.RessourcePool.Ressources[RessourceType.Stone]);
+
+                // Leaving the replay hides its controls; the list's back button leads to the menu.
+                Click("Open Menu");
+                Click("ToRunningGames");
+                Assert.False(ReplayManager.Instance.Controls.activeSelf);
+                Click("RunningGamesBack");
+                Assert.True(OnlineServer.RunUntil(() => Host.Find("MainMenu") != null && !Online.GamesList.gameObject.activeInHierarchy, 10f));
             }
         }
 
@@ -382,7 +394,8 @@ namespace ABV.Tests.Online
             using (var server = new OnlineServer())
             using (var other = new RemotePlayer(server))
             {
-                var gameId = Pair(server, other).Single();
+                var games = Pair(server, other, 2);
+                var gameId = games[0];
                 Assert.True(Open(server, gameId));
 
                 Click("Open Menu");
@@ -392,6 +405,19 @@ namespace ABV.Tests.Online
                 Assert.True(OnlineServer.RunUntil(() => Host.Find("EndGameScreen") != null, 10f));
                 Assert.Equal(other.Id, server.Read(s => s.Games[gameId].MetaGameInfos.WinnerId));
                 Assert.Equal(other.Id, Mine(gameId).MetaGameInfos.WinnerId);
+
+                // The other player gives up the second game while the player has it open: it ends
+                // here too, with the end screen naming who gave up.
+                Click("endButton");
+                Click("RunningGames");
+                Click(Tile(games[1]));
+                Assert.True(Reloaded(server, games[1]));
+                other.Game<EmptySignal>("Surrender", new GuidSignal(games[1]));
+                var name = server.Read(s => s.Games[games[1]].Players[other.Id].Name);
+                Assert.True(OnlineServer.RunUntil(() => Host.Find("EndGameScreen") != null
+                    && Shown("titleText") == string.Format(ScriptLocalization.Get("Game Over Surrender"), name), 10f));
+                Assert.True(Mine(games[1]).MetaGameInfos.GameEnded);
+                Assert.Equal(Me, Mine(games[1]).MetaGameInfos.WinnerId);
             }
         }
 
