@@ -265,7 +265,11 @@ namespace Example
                 Host.Set(spawner, "Forward", forward);
             }
 
-            new GameObject("Chimney Smoke").AddComponent<SelfDespawn>().lifeTime = 3f;
+            // The scene's value is in place before the smoke is enabled.
+            var smoke = new GameObject("Chimney Smoke");
+            smoke.SetActive(false);
+            smoke.AddComponent<SelfDespawn>().lifeTime = 3f;
+            smoke.SetActive(true);
         }
 
         private static T Add<T>(string name) where T : Component

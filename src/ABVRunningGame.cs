@@ -195,6 +195,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         // dictionary order is stable.
         if (this.game.AllBuildings.Count > 7)
         {
+            ResetSpecialBuildings();
             for (int index = 7; index < this.game.AllBuildings.Count; index++)
             {
                 BuildingType buildingtype = this.game.AllBuildings.ElementAt(index).Key;
@@ -237,6 +238,27 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
             this.SpecialBuildingNames[0].text = ScriptLocalization.Get("No Expansion");
         }
     }
+    /// <summary>
+    /// Tiles are shown again (a game's update, a reused tile): every building slot and name is
+    /// shown, also after a showing without expansions hid them, and the icons of the last showing
+    /// go back to the pool.
+    /// </summary>
+    private void ResetSpecialBuildings()
+    {
+        foreach (RectTransform rt in this.SpecialBuildings)
+        {
+            rt.gameObject.SetActive(true);
+            foreach (HUDObjectDragHandler icon in rt.GetComponentsInChildren<HUDObjectDragHandler>())
+            {
+                TrashMan.despawn(icon.gameObject);
+            }
+        }
+        foreach (Text t in this.SpecialBuildingNames)
+        {
+            t.gameObject.SetActive(true);
+        }
+    }
+
     private void InfoClicked(BuildingType buildingtype)
     {
         zfMonoBehaviourSingleton<InfoScreen>.Instance.ShowBuildingInfo(buildingtype);
@@ -264,6 +286,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         }
         else
         {
+            ResetSpecialBuildings();
             for (int index = 0; index < abvData.SelectedBuildings.Count; index++)
             {
                 string building = abvData.SelectedBuildings[index];

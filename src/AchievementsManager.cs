@@ -154,7 +154,9 @@ public class AchievementsManager : zfMonoBehaviourSingleton<AchievementsManager>
             // If this request fails the promise never resolves, so callers simply never unlock.
             Net.Achievements.MyAchievementsForGame(new EmptySignal()).Done(signal =>
                                                                                {
-                                                                                   achievements =
+                                                                                   // Of fetches started before the first reply, the first reply
+                                                                                   // makes the cache; later ones keep it and the unlocks marked since.
+                                                                                   achievements = achievements ??
                                                                                        signal.AchievementInfo;
                                                                                    // The "abv" bucket is created when missing so later
                                                                                    // lookups by that key cannot throw.

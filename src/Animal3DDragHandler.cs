@@ -107,6 +107,9 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 		// The copy waits in TriggerDist until the pointer moves far enough in an allowed
 		// direction.
 		draggedObject.GetComponent<Animal3DDragHandler>().DragState = DragState.TriggerDist;
+		// The mode to restore is the one the drag began in, also for a drag released before it
+		// starts.
+		draggedObject.GetComponent<Animal3DDragHandler>().PriorInteractionType = MainGameScreenManager.Instance.InteractionType;
 
 		if (pointerExitHandler != null)
 		{
@@ -223,6 +226,12 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 					pointerExitHandler.OnPointerExit(pointer);
 					pointerExitHandler = null;
 				}
+			}
+			else if (pointerExitHandler != null)
+			{
+				// Nothing is hit at all: the last target's highlight is cleared as well.
+				pointerExitHandler.OnPointerExit(pointer);
+				pointerExitHandler = null;
 			}
 		}
 	}

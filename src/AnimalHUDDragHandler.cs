@@ -144,13 +144,18 @@ public class AnimalHUDDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
                         break;
                     }
                 }
-                // Hovering only non-target hits clears the highlight; with no hits at all, the
-                // highlight is left as it is.
+                // Hovering only non-target hits clears the highlight.
                 if (!foundNonEmpty && pointerExitHandler != null)
                 {
                     pointerExitHandler.OnPointerExit(pointerData);
                     pointerExitHandler = null;
                 }
+            }
+            else if (pointerExitHandler != null)
+            {
+                // With no hits at all, the highlight is cleared as well.
+                pointerExitHandler.OnPointerExit(pointerData);
+                pointerExitHandler = null;
             }
 
         }
@@ -232,24 +237,35 @@ public class AnimalHUDDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
         //If the card is still being dragged, then it didn't land on a target, we animate it back to where it was
         if (draggedObject.DragState == DragState.Dragging)
         {
+            // The copy that flies back is kept, and the mode is given back at once: a drag begun
+            // meanwhile holds draggedObject and saves the mode it begins in.
+            var copy = draggedObject;
+            MainGameScreenManager.Instance.InteractionType = PriorInteractionType;
             //animate back and perform the icon drop on complete
             Go.to(draggedObject.transform, ParameterHolder.Instance.GUIMovementDuration, new GoTweenConfig()
                 .position(startParentTransform.position)
                 .onComplete(tween =>
                 {
-                    TrashMan.despawn(draggedObject.gameObject);
-                    draggedObject = null;
+                    TrashMan.despawn(copy.gameObject);
+                    if (draggedObject == copy)
+                    {
+                        draggedObject = null;
+                    }
                     DragState = DragState.Waiting;
                     GetComponent<CanvasGroup>().blocksRaycasts = true;
-                    MainGameScreenManager.Instance.InteractionType = PriorInteractionType;
                 })
                 );
         }
         else
         {
-            SoundManager.Instance.Play("Drop");
-            DragState = DragState.Waiting;
-            MainGameScreenManager.Instance.InteractionType = PriorInteractionType;
+            // A copy still in TriggerDist never started dragging: nothing was dropped and no mode
+            // was saved.
+            if (draggedObject.DragState != DragState.TriggerDist)
+            {
+                SoundManager.Instance.Play("Drop");
+                DragState = DragState.Waiting;
+                MainGameScreenManager.Instance.InteractionType = PriorInteractionType;
+            }
             TrashMan.despawn(draggedObject.gameObject);
         }
     }

@@ -225,9 +225,12 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 				zfMonoBehaviourSingleton<MainGameScreenManager>._.ShowConfirmAction(Confirm);
 			}
 		}else{
-			// Rolls back the price subtracted above when the fence could not be placed.
-			foreach(KeyValuePair<RessourceType, int>  kvp2 in action.PayDictionary){
-				accumulatedCosts.Ressources[kvp2.Key] += kvp2.Value;
+			// Rolls back the price subtracted above when the fence could not be placed (none was
+			// subtracted while free fences were left).
+			if(freebordersleft<=0){
+				foreach(KeyValuePair<RessourceType, int>  kvp2 in action.PayDictionary){
+					accumulatedCosts.Ressources[kvp2.Key] += kvp2.Value;
+				}
 			}
 		}
 	}

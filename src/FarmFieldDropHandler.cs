@@ -194,8 +194,9 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
     }
 
     /// <summary>
-    /// Moves animals that already stand on the farm. The amount placed is capped by the free space,
-    /// but the removal request is sent before the placing requests in the pasture branch.
+    /// Moves animals that already stand on the farm. The amount placed is capped by the free space;
+    /// in the pasture branch the removal request is sent before the placing requests, and what
+    /// finds no room is placed back.
     /// </summary>
     private void HandleAnimal3DDrop(PointerEventData eventData) {
         if (MainGameScreenManager.Instance.InteractionType == InteractionType.None)
@@ -269,13 +270,18 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
                 MessageManager.Instance.RequestPlaceAnimal(playerInCurrentGame.Id, animalType, tempPlacedAmount, field.Id);
                 placedAmountInTotal = placedAmountInTotal - tempPlacedAmount;
 
-                // Stops once everything is placed. If the pasture runs out of space first, the
-                // remainder is simply not placed.
+                // Stops once everything is placed.
                 if (placedAmountInTotal == 0) {
                     break;
                 }
             }
-            
+
+            // If the pasture runs out of space first, the remainder goes back to the field the
+            // drag began on, which held it.
+            if (placedAmountInTotal > 0) {
+                MessageManager.Instance.RequestPlaceAnimal(playerInCurrentGame.Id, animalType, placedAmountInTotal,
+                    Animal3DDragHandler.draggedObject.GetComponent<Animal3DDragHandler>().StartParentTransform.GetComponentInParent<FarmFieldGO>().Guid);
+            }
         }
         
         // Ends the drag and restores the interaction mode that was active before the drag began,

@@ -108,6 +108,12 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 					this.pointerExitHandler = null;
 				}
 			}
+			else if (this.pointerExitHandler != null)
+			{
+				// Nothing is hit at all: the last target's highlight is cleared as well.
+				this.pointerExitHandler.OnPointerExit(pointerEventData);
+				this.pointerExitHandler = null;
+			}
 		}
 	}
 

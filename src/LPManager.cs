@@ -49,7 +49,7 @@ public class LPManager : zfMonoBehaviourSingleton<LPManager>
     {
         if (listeners.ContainsKey(concreteStreamMessage.GetType()))
         {
-            listeners[concreteStreamMessage.GetType()].Invoke(this, new FeedMessageArgs { Message = concreteStreamMessage, Priority = priority });
+            listeners[concreteStreamMessage.GetType()]?.Invoke(this, new FeedMessageArgs { Message = concreteStreamMessage, Priority = priority });
         }
         else
         {

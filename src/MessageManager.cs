@@ -421,7 +421,7 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
             else
             {
 
-                TryDisplay(new DisplayEndGameCommand(scoreDetailPlayerOne, scoreDetailPlayerTwo,
+                TryInteraction(new DisplayEndGameCommand(scoreDetailPlayerOne, scoreDetailPlayerTwo,
                     currentgame.Players[currentgame.PlayerOneID].Score, currentgame.Players[currentgame.PlayerTwoID].Score,
                     winnerIdValue, false, false));
             }

@@ -735,10 +735,10 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 			case BuildingType.Zuchtstation:
 			return Zuchtstation;
 			default:
-				// An unmapped type is logged, and the object returned is the one named in this
-				// statement. Callers get no null back from this path.
+				// An unmapped type is logged, and the Fachwerkhaus building is placed in its stead.
+				// Callers get no null back from this path.
 				_GarvoVoLibs.Db.LogError("Buildingtype: "+buildingtype + " has no prefab", null);
-				return FachwerkhausBigHUD;
+				return Fachwerkhaus;
 		}
 		
 	}

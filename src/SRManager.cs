@@ -209,6 +209,7 @@ public class SRManager:zfMonoBehaviourSingleton<SRManager>
 
             msgFeedHub.SignalRConnection(new List<Guid>());
 
+            this.StopReportOnlineTask();
             reportOnlineTask = NetHelpers.CreateReportOnlineTask(gamePrefix);
         };
 

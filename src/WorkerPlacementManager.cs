@@ -164,12 +164,12 @@ public class WorkerPlacementManager : zfMonoBehaviourSingleton<WorkerPlacementMa
 			if (targetField == ActionFieldType.Fortress)
 			{
 				// Animations always target the player 1 image position. SpecialBuilding uses child
-				// 7 of the Fortress handler.
+				// 9 of the Fortress handler, its player 1 occupant image.
 				targetimage = DorfManager.Instance.DropHandlers[(int)targetField].WorkerImageP1;
 			}
 			else
 			{
-				targetimage = DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].transform.GetChild(7).GetComponent<Image>();
+				targetimage = DorfManager.Instance.DropHandlers[(int)ActionFieldType.Fortress].transform.GetChild(9).GetComponent<Image>();
 			}
 		}
 		else

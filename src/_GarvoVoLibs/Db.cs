@@ -117,7 +117,7 @@ namespace _GarvoVoLibs
 
             if (GameHolder._.GetCurrentGameData () != null) {
                 if (GameHolder._.GetCurrentGameData ().IsLocal
-                    || GameHolder._.GetCurrentGameData ().Data.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.Test) {
+                    || GameHolder._.GetCurrentGameData ().Data?.MetaGameInfos.GameType == ddNet.BaseLogic.BaseModel.GameType.Test) {
                     if (GameHolder._.GetCurrentGameData ().Data != null) {
                         //save current game
                         var gamejson = Assets._GarvoVoLibs.Net.JsonHelper.SerializePretty (GameHolder._.GetCurrentGameData ().Data);

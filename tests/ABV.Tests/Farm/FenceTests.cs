@@ -12,9 +12,9 @@ namespace ABV.Tests.Farm
         /// The fence field, answered "no" to the expansion: fences are dragged or tapped onto
         /// borders, previewed with their cost, and stand on the farm once confirmed.
         /// </summary>
-        static (FarmGame game, int first, int second) StartFences()
+        static (FarmGame game, int first, int second) StartFences(int wood = 2)
         {
-            var game = FarmGame.Start(me => me.Farm.RessourcePool.Ressources[RessourceType.Wood] = 2);
+            var game = FarmGame.Start(me => me.Farm.RessourcePool.Ressources[RessourceType.Wood] = wood);
             game.TakeField(ActionFieldType.EarnFarmFields);
             Assert.Equal("ok", Host.Execute("click NoButton"));
             Host.Wait(2);
@@ -44,6 +44,25 @@ namespace ABV.Tests.Farm
             Assert.True(game.Me.Farm.FarmFieldBorders[first].Occupied && game.Me.Farm.FarmFieldBorders[second].Occupied);
             Assert.Equal(1, game.Me.Farm.RessourcePool.Ressources[RessourceType.Wood]);
             Assert.True(game.FenceShown(first) && game.FenceShown(second));
+        }
+
+        /// <summary>
+        /// Without wood the own fence is the only one: dropped on a border it is placed at once,
+        /// and it stays shown when a worker is dropped on that border on the next turn.
+        /// </summary>
+        [Fact]
+        public void ASingleFenceIsPlacedOnItsDropAndStaysShown()
+        {
+            var (game, first, _) = StartFences(0);
+            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(BorderPlacementManager.Instance), game.Border(first));
+            FarmGame.Until(() => game.Me.Farm.FarmFieldBorders[first].Occupied && game.FenceShown(first));
+            game.EndActionAndWaitForTurn();
+
+            Assert.Equal("ok", Host.Execute("key A"));
+            Host.Wait(1);
+            FarmGame.Drag(FarmGame.Piece<HUDObjectDragHandler>(WorkerPlacementManager.Instance), game.Border(first));
+            Host.Wait(1);
+            Assert.True(game.FenceShown(first));
         }
 
         /// <summary>The farm, the fence panel and the side panel as drawn.</summary>

@@ -141,7 +141,7 @@ namespace Assets.Scripts.ABVSpecific
             }
             else
             {
-                _customBuildingsSelected = 0;
+                CustomBuildingsSelected = 0;
                 zfMonoBehaviourSingleton<IAPStore>.Instance.MyOfflineIAPS().Done(result =>
                 {
                     var products = result.OwnedProducts();

@@ -150,6 +150,8 @@ namespace Assets.Scripts.AIBehaveRuntime
             {
                 TrashMan.despawn(gameObject);
             }
+            // The next lookup makes a fresh instance instead of returning a despawned one.
+            this.AIInstances.Clear();
         }
     }
 }

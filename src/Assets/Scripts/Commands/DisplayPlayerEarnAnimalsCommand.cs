@@ -41,7 +41,7 @@ namespace Assets.Scripts.Commands
                 ResourceMover.Instance.Bank.StartTransition("Enter",
                      () =>
                      {
-                         SoundManager.Instance.Play("PayRessource");
+                         SoundManager.Instance.Play("EarnRessource");
                          foreach (var kvPair in animals)
                          {
                              var animalvignette = PrefabHolder.Instance.GetAnimalVignette(kvPair.Key);

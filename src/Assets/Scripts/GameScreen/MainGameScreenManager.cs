@@ -1421,7 +1421,8 @@ namespace Assets.Scripts.GameScreen
                     playarea.AddBorder(player.Farm.FarmFields[toId].FarmFieldBorders[BorderDirection.Bottom]);
                 }
 
-                this.InteractionType = InteractionType.MoveStallOrThrough;
+                // The move is done: the views can be switched again.
+                this.InteractionType = InteractionType.None;
             };
 
             if (playarea == LeftPlayArea)
@@ -2052,7 +2053,8 @@ namespace Assets.Scripts.GameScreen
             var isown = game.LocalPlayers.Contains(playerid);
             // Friend status is looked up only for online non-tournament games. Local and
             // tournament games open a simple profile with no friend buttons.
-            if (game.Data.MetaGameInfos.GameType != GameType.Tournament && game.Data.MetaGameInfos.GameType != GameType.Local)
+            if (game.Data.MetaGameInfos.GameType != GameType.Tournament && game.Data.MetaGameInfos.GameType != GameType.TournamentNode
+                && game.Data.MetaGameInfos.GameType != GameType.Local)
             {
                 var myId = zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id;
                 ProfileRepo.Instance.Friends(myId).Done(infos =>

@@ -270,16 +270,15 @@ public class AnimalAnimator : MonoBehaviour
             d.GameObject = TrashMan.spawn(CowPrefab);
 
 
-            // Also applies an initial rotation, since Direction is only turned into a rotation
-            // inside ChooseNewDir.
-            ChooseNewDir(d);
-
             d.GameObject.transform.SetParent(transform);
             d.GameObject.transform.SetSiblingIndex(childindex);
             // Every new figure starts at the centre of the area.
             d.GameObject.transform.localPosition = new Vector3();
             d.GameObject.transform.localScale = CowPrefab.transform.localScale;
             d.GameObject.transform.rotation = CowPrefab.transform.rotation;
+            // Also applies an initial rotation, since Direction is only turned into a rotation
+            // inside ChooseNewDir; it comes after the reset, so the figure faces its Direction.
+            ChooseNewDir(d);
             PlacedCows.Add(d);
         }
     }
@@ -297,13 +296,12 @@ public class AnimalAnimator : MonoBehaviour
             d.GameObject = TrashMan.spawn(SheepPrefab);
 
 
-            ChooseNewDir(d);
-
             d.GameObject.transform.SetParent(transform);
             d.GameObject.transform.SetSiblingIndex(childindex);
             d.GameObject.transform.localPosition = new Vector3();
             d.GameObject.transform.localScale = SheepPrefab.transform.localScale;
             d.GameObject.transform.rotation = SheepPrefab.transform.rotation;
+            ChooseNewDir(d);
             PlacedSheeps.Add(d);
         }
     }
@@ -321,13 +319,12 @@ public class AnimalAnimator : MonoBehaviour
             d.GameObject = TrashMan.spawn(PigPrefab);
 
 
-            ChooseNewDir(d);
-
             d.GameObject.transform.SetParent(transform);
             d.GameObject.transform.SetSiblingIndex(childindex);
             d.GameObject.transform.localPosition = new Vector3();
             d.GameObject.transform.localScale = PigPrefab.transform.localScale;
             d.GameObject.transform.rotation = PigPrefab.transform.rotation;
+            ChooseNewDir(d);
             PlacedPigs.Add(d);
         }
     }
@@ -345,13 +342,12 @@ public class AnimalAnimator : MonoBehaviour
             d.GameObject = TrashMan.spawn(HorsePrefab);
 
 
-            ChooseNewDir(d);
-
             d.GameObject.transform.SetParent(transform);
             d.GameObject.transform.SetSiblingIndex(childindex);
             d.GameObject.transform.localPosition = new Vector3();
             d.GameObject.transform.localScale = HorsePrefab.transform.localScale;
             d.GameObject.transform.rotation = HorsePrefab.transform.rotation;
+            ChooseNewDir(d);
             PlacedHorses.Add(d);
         }
     }
