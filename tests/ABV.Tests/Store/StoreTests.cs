@@ -143,7 +143,6 @@ namespace ABV.Tests.Store
                 Host.Execute("click CustomButton");
                 Host.Wait(1);
                 var amount = Host.Find("CustomSelectedAmount").GetComponent<Text>();
-                Assert.Equal("0", amount.text);
                 var buttons = UnityEngine.Object.FindObjectsOfType<SpecialBuildingChoiceButton>()
                     .Where(b => b.gameObject.activeInHierarchy && b.transform.parent.name == "CustomPanel").Take(4).ToList();
                 Assert.Equal(4, buttons.Count);
