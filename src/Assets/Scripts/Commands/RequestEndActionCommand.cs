@@ -40,9 +40,9 @@ namespace Assets.Scripts.Commands
                 {
                     // A hub failure rejects the promise without passing an exception.
                     MessageManager.GameHub.RequestEndAction(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         { def.Reject(); });
                 }
                 else

@@ -40,9 +40,9 @@ namespace Assets.Scripts.Commands
                 {
                     // The promise follows the hub call; a failure rejects without an exception.
                     MessageManager.GameHub.RequestEndTurn(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         { def.Reject();});
                 }
                 else

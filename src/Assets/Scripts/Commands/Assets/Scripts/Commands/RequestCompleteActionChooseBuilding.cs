@@ -39,14 +39,14 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                 {
                     MessageManager.GameHub.RequestCompleteActionChooseBuilding(this.signal)
                         .Done(
-                            exception =>
+                            reply =>
                                 {
                                     deferred.Resolve();
                                 })
-                        .Fail(exception =>
+                        .Fail(reply =>
                             {
-                                // The rejection has no exception attached, even though the
-                                // callback parameter is named exception.
+                                // The rejection has no exception attached; the server's reply
+                                // is dropped.
                                 deferred.Reject();
                             });
                 }

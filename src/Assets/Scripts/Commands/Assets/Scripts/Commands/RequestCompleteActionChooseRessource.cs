@@ -39,11 +39,11 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                 {
                     MessageManager.GameHub.RequestCompleteActionChooseRessource(this.signal)
                         .Done(
-                            err =>
+                            reply =>
                                 {
                                     deferred.Resolve();
                                 })
-                        .Fail(err =>
+                        .Fail(reply =>
                             {
                                 // Rejects without an exception, so the server's error is not
                                 // passed on.

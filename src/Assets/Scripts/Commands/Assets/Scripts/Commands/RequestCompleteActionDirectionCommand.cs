@@ -38,11 +38,11 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                 {
                     MessageManager.GameHub.RequestCompleteActionDirection(this.signal)
                         .Done(
-                            err =>
+                            reply =>
                                 {
                                     deferred.Resolve();
                                 })
-                        .Fail(err =>
+                        .Fail(reply =>
                             {
                                 // The failure is reported as a bare rejection with no exception.
                                 deferred.Reject();

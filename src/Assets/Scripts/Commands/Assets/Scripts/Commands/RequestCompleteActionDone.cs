@@ -43,9 +43,9 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                     // The promise settles when the hub call settles; a hub failure rejects without
                     // an exception.
                     MessageManager.GameHub.RequestCompleteActionDone(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         { def.Reject(); });
                 }
                 else

@@ -45,9 +45,9 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                 {
                     // The promise follows the hub call; a failure rejects without an exception.
                     MessageManager.GameHub.RequestCompleteMoveStallTrough(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         { def.Reject(); });
                 }
                 else

@@ -43,9 +43,9 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                 {
                     // The promise follows the hub call; a failure rejects without an exception.
                     MessageManager.GameHub.RequestPlaceWorker(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         {
                             def.Reject();});
                 }

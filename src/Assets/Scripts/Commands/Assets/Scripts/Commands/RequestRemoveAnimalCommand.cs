@@ -48,9 +48,9 @@ namespace Assets.Scripts.Commands.Assets.Scripts.Commands
                     // this try block.
                     Run.After(0.1f, () =>
                         MessageManager.GameHub.RequestRemoveAnimal(signal)
-                        .Done(err =>
+                        .Done(reply =>
                         { def.Resolve(); })
-                        .Fail(err =>
+                        .Fail(reply =>
                         { def.Reject();}));
                 }
                 else
