@@ -36,9 +36,8 @@ namespace Assets.Scripts.Commands
                 GameObject ressourceVignette = PrefabHolder._.GetAnimalVignette(animalType);
                 // The callback is empty, so the command resolves right away and does not wait for
                 // the animation to finish.
-                Action cb = () => { };
                 ResourceMover._.MoveDirectlyToTarget(ressourceVignette, amount, topTransform, targetTransform,
-                    cb);
+                    () => { });
                 // The village panel is refreshed immediately, while the vignettes are still
                 // moving.
                 DorfManager.Instance.UpdateInfo(GameHolder.Instance.GetCurrentGameData().Data);

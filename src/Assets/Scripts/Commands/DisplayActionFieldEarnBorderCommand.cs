@@ -32,9 +32,8 @@ namespace Assets.Scripts.Commands
                 Transform targetTransform = DorfManager._.GetFieldRessourceTransform(targetActionFieldType);
                 GameObject ressourceVignette = PrefabHolder._.BorderVignette;
                 // The callback is empty, so the promise resolves before the movement ends.
-                Action cb = () => { };
                 ResourceMover._.MoveDirectlyToTarget(ressourceVignette, amount, topTransform, targetTransform,
-                    cb);
+                    () => { });
                 // The panel update runs right after the movement starts, not when it finishes.
                 DorfManager.Instance.UpdateInfo(GameHolder.Instance.GetCurrentGameData().Data);
 

@@ -39,9 +39,8 @@ namespace Assets.Scripts.Commands
                 GameObject ressourceVignette = PrefabHolder._.GetRessourceVignette(ressourceType);
                 // The callback is empty, so the promise resolves at once and the next command may
                 // start while the vignettes are still in motion.
-                Action cb = () => { };
                 ResourceMover._.MoveDirectlyToTarget(ressourceVignette, amount, topTransform, targetTransform,
-                    cb);
+                    () => { });
                 // The village info is refreshed straight away from the current game data.
                 DorfManager.Instance.UpdateInfo(GameHolder.Instance.GetCurrentGameData().Data);
 
