@@ -55,9 +55,9 @@ namespace Assets.Scripts.Commands
                         }
                     }));
             }
-            catch (Exception dex)
+            catch (Exception ex)
             {
-                def.Reject(dex);
+                def.Reject(ex);
             }
             return def.Promise();
         }

@@ -99,7 +99,7 @@ namespace Assets.Scripts.Commands.Displays
 
             // The snapshot message is built before rolling back, so it holds the state from before
             // SetGameToPreviousState.
-            var didAnimalFunktion = GameLogicController.SetGameToPreviousState(game);
+            var wasSetBack = GameLogicController.SetGameToPreviousState(game);
 
             // The message goes to the last turn step if it has actions, otherwise to the one
             // before. With only one empty step it is dropped, and an empty TurnSteps list throws.
@@ -115,7 +115,7 @@ namespace Assets.Scripts.Commands.Displays
                 }
             }
 
-            return didAnimalFunktion;
+            return wasSetBack;
         }
 
         protected override bool CheckIfReloading()

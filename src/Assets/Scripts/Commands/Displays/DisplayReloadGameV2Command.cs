@@ -98,7 +98,7 @@ namespace Assets.Scripts.Commands.Displays
 
             // The rollback happens after the snapshot message is built, so the message keeps the
             // pre-rollback state.
-            var didAnimalFunktion = GameLogicController.SetGameToPreviousState(game);
+            var wasSetBack = GameLogicController.SetGameToPreviousState(game);
 
             // The message goes to the last turn step if it has actions, otherwise to the one
             // before. A single empty step drops it, and an empty TurnSteps list throws.
@@ -114,7 +114,7 @@ namespace Assets.Scripts.Commands.Displays
                 }
             }
 
-            return didAnimalFunktion;
+            return wasSetBack;
         }
 
         protected override bool CheckIfReloading()

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Commands.Displays {
             var player1 = data.PlayerDict[data.PlayerOrder[1]];
             // This cast throws InvalidCastException when the replay carries any other
             // additional-data type.
-            var data1 = (ABVAdditionalGameData)data.AdditionalGameData;
+            var additionalData = (ABVAdditionalGameData)data.AdditionalGameData;
             // The order of this list follows PlayerOrder, so seat 0 and seat 1 match the recorded
             // match.
             var pidnampic = new List<PlayerIdNamePic> { new PlayerIdNamePic {
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Commands.Displays {
             } };
             // The turn time is fixed at 30 instead of coming from the replay. The replay starts
             // with no AI players and no local players.
-            var gamedata = new GameData<Game, Player, Statistics> { Data = GameLogicController.CreateNewGame(GameType.Replay, pidnampic, data.GameId, 30, data1.FarmFieldExpansions, data1.StallStallungen, data1.FutterTrogCount, data1.RoundAmount, data1.WorkersAmount, data1.SelectedBuildings), IsLocal = true, AiPlayers = new List<System.Guid>(), LocalPlayers = new List<System.Guid>() };
+            var gamedata = new GameData<Game, Player, Statistics> { Data = GameLogicController.CreateNewGame(GameType.Replay, pidnampic, data.GameId, 30, additionalData.FarmFieldExpansions, additionalData.StallStallungen, additionalData.FutterTrogCount, additionalData.RoundAmount, additionalData.WorkersAmount, additionalData.SelectedBuildings), IsLocal = true, AiPlayers = new List<System.Guid>(), LocalPlayers = new List<System.Guid>() };
             // The local identity becomes a local player only if it took part in the recorded
             // match. Otherwise the replay is watched with no local player.
             if (gamedata.Data.Players.ContainsKey(ddNetIdentityManager._.ddNetId)) {
