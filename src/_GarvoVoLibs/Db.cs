@@ -113,7 +113,7 @@ namespace _GarvoVoLibs
                 Prefix = prefix,
                     BuildTimeStamp = ParameterHolder._.BuildTime()
             };
-            ((IddNetApiCommand)apicommand).GameId = gameGuid;
+            apicommand.GameId = gameGuid;
 
             if (GameHolder._.GetCurrentGameData () != null) {
                 if (GameHolder._.GetCurrentGameData ().IsLocal
