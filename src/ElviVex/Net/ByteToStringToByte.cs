@@ -6,15 +6,13 @@ namespace ElviVex.Net
     {
         public static byte[] StringToByteArray(string str)
         {
-            byte[] bytes = Convert.FromBase64String(str);
-            return bytes;
+            return Convert.FromBase64String(str);
         }
 
         public static string ByteArrayToString(byte[] arr)
         {
 
-            string str = Convert.ToBase64String(arr);
-            return str;
+            return Convert.ToBase64String(arr);
         }
     }
 }

@@ -61,8 +61,7 @@ namespace Assets._DDNetSharedScripts.IAP
                     // LoadImage resizes the texture to the image, so 256x256 is only a starting
                     // size.
                     var tex = new UnityEngine.Texture2D (256, 256, UnityEngine.TextureFormat.RGBA32, true);
-					var tst = tex.LoadImage (bytesRaw);
-					if (tst) {
+					if (tex.LoadImage (bytesRaw)) {
 						def.Resolve (tex);
 					} else {
 						def.Reject ();
