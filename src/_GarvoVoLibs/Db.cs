@@ -136,17 +136,17 @@ namespace _GarvoVoLibs
                 });
         }
 
-        public static void LogSignalToServer(string obj)
+        public static void LogSignalToServer(string signal)
         {
             if (ParameterHolder.IsDebugBuild()) {
-                Log("Data sent: " + Environment.NewLine + obj);
+                Log("Data sent: " + Environment.NewLine + signal);
             }
         }
 
-        public static void LogSignalFromServer(string obj)
+        public static void LogSignalFromServer(string signal)
         {
             if (ParameterHolder.IsDebugBuild()) {
-                Log("Data received: " + Environment.NewLine + obj);
+                Log("Data received: " + Environment.NewLine + signal);
             }
         }
     }
