@@ -113,7 +113,7 @@ namespace _GarvoVoLibs
                 Prefix = prefix,
                     BuildTimeStamp = ParameterHolder._.BuildTime()
             };
-            ((IddNetApiCommand)apicommand).GameId = gameGuid;
+            apicommand.GameId = gameGuid;
 
             if (GameHolder._.GetCurrentGameData () != null) {
                 if (GameHolder._.GetCurrentGameData ().IsLocal
@@ -136,17 +136,17 @@ namespace _GarvoVoLibs
                 });
         }
 
-        public static void LogSignalToServer(string obj)
+        public static void LogSignalToServer(string signal)
         {
             if (ParameterHolder.IsDebugBuild()) {
-                Log("Data sent: " + Environment.NewLine + obj);
+                Log("Data sent: " + Environment.NewLine + signal);
             }
         }
 
-        public static void LogSignalFromServer(string obj)
+        public static void LogSignalFromServer(string signal)
         {
             if (ParameterHolder.IsDebugBuild()) {
-                Log("Data received: " + Environment.NewLine + obj);
+                Log("Data received: " + Environment.NewLine + signal);
             }
         }
     }
