@@ -87,7 +87,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                             zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id = games.UserId;
                             Guid myDDNetID = zfMonoBehaviourSingleton<ddNetIdentityManager>._.ddNetId;
 
-                            List<Game> list = games.UnarchivedEndedGames;
+                            List<Game> endedGames = games.UnarchivedEndedGames;
                             // Ended games are left out here and come only from
                             // UnarchivedEndedGames. The stable descending sort on a bool puts the
                             // matches where it is my turn first and keeps the server order
@@ -95,9 +95,9 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                             List<Game> gamesWithoutCurrent = games.Games.Where(game => !game.MetaGameInfos.GameEnded).OrderByDescending(game => game.CurrentPlayer == myDDNetID).ToList();
                             // A null ended-games list becomes empty so that the Concat below
                             // cannot throw.
-                            if (list == null)
+                            if (endedGames == null)
                             {
-                                list = new List<Game>();
+                                endedGames = new List<Game>();
 
                             }
                             var friendlys = new List<Game>();
@@ -111,13 +111,13 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                                 }
 
                             }
-                            List<Game> list2 = new List<Game>();
+                            List<Game> serverGames = new List<Game>();
 
                             // Ended games come first, followed by running games with my turn
                             // first.
-                            list2.AddRange(list.Concat(gamesWithoutCurrent));
+                            serverGames.AddRange(endedGames.Concat(gamesWithoutCurrent));
 
-                            foreach (Game game in list2)
+                            foreach (Game game in serverGames)
                             {
                                 this.RefitGame(game);
                                 // Entries are added or overwritten by id; games already cached are
@@ -150,7 +150,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
 
                             }
 
-                            StartCoroutine(Fill(list2, friendlys, new List<Game>(), invitesForMe, focusid));
+                            StartCoroutine(Fill(serverGames, friendlys, new List<Game>(), invitesForMe, focusid));
                         });
                     }).Always(delegate { zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock(); });
                     });
@@ -177,11 +177,11 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                                                             zfMonoBehaviourSingleton<ServerTimeHolder>.Instance.Time = mygamessignal.ServerTime.ToUniversalTime();
                                                             zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id = mygamessignal.UserId;
                                                             Guid myDDNetID = zfMonoBehaviourSingleton<ddNetIdentityManager>._.ddNetId;
-                                                            List<Game> list = mygamessignal.UnarchivedEndedGames;
+                                                            List<Game> endedGames = mygamessignal.UnarchivedEndedGames;
                                                             List<Game> gamesWithoutCurrent = mygamessignal.Games.Where(game => !game.MetaGameInfos.GameEnded).OrderByDescending(game => game.CurrentPlayer == myDDNetID).ToList();
-                                                            if (list == null)
+                                                            if (endedGames == null)
                                                             {
-                                                                list = new List<Game>();
+                                                                endedGames = new List<Game>();
 
                                                             }
                                                             var friendlys = new List<Game>();
@@ -193,11 +193,11 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
                                                                 }
 
                                                             }
-                                                            List<Game> list2 = new List<Game>();
+                                                            List<Game> serverGames = new List<Game>();
 
-                                                            list2.AddRange(list.Concat(gamesWithoutCurrent));
+                                                            serverGames.AddRange(endedGames.Concat(gamesWithoutCurrent));
 
-                                                            foreach (Game game in list2)
+                                                            foreach (Game game in serverGames)
                                                             {
                                                                 this.RefitGame(game);
                                                                 this.allgames[game.Id] = game;
@@ -223,7 +223,7 @@ public class ABVOnlinePlayManager : OnlinePlayManagerBase<Game, Player, Statisti
 
                                                             }
                                                             
-                                                            StartCoroutine(Fill(list2, friendlys, new List<Game>(), invitesForMe, focusid));
+                                                            StartCoroutine(Fill(serverGames, friendlys, new List<Game>(), invitesForMe, focusid));
                                                         });
             })
             .Always(delegate { zfMonoBehaviourSingleton<LoadingBlockerManager>.Instance.HideBlock(); });
