@@ -203,18 +203,18 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
 
                 // Building icons are pooled HUD prefabs. Dragging is turned off and the icon is
                 // placed at a fixed 60x60 spot in its slot.
-                GameObject obj = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD(buildingtype), default(Vector3), default(Quaternion));
-                obj.GetComponent<HUDObjectDragHandler>().enabled = false;
-                RectTransform rectTransform = obj.GetComponent<RectTransform>();
-                obj.transform.SetParent(this.SpecialBuildings[index - 7]);
+                GameObject icon = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD(buildingtype), default(Vector3), default(Quaternion));
+                icon.GetComponent<HUDObjectDragHandler>().enabled = false;
+                RectTransform rectTransform = icon.GetComponent<RectTransform>();
+                icon.transform.SetParent(this.SpecialBuildings[index - 7]);
                 rectTransform.anchoredPosition = new Vector2(30f, -27f);
                 rectTransform.sizeDelta = new Vector2(60f, 60f);
-                obj.transform.localScale = new Vector3(1f, 1f, 1f);
+                icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
-                Button button = obj.GetComponent<Button>();
+                Button button = icon.GetComponent<Button>();
                 if (button == null)
                 {
-                    button = obj.AddComponent<Button>();
+                    button = icon.AddComponent<Button>();
                 }
 
                 // Old listeners are removed first, so a reused pooled icon does not open several
@@ -293,18 +293,18 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
                 this.SpecialBuildingNames[index].text = ScriptLocalization.Get("Building" + building + "_Name");
 
 
-                GameObject obj = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD((BuildingType)Enum.Parse(typeof(BuildingType), building)), default(Vector3), default(Quaternion));
-                obj.GetComponent<HUDObjectDragHandler>().enabled = false;
-                RectTransform rectTransform = obj.GetComponent<RectTransform>();
-                obj.transform.SetParent(this.SpecialBuildings[index]);
+                GameObject icon = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD((BuildingType)Enum.Parse(typeof(BuildingType), building)), default(Vector3), default(Quaternion));
+                icon.GetComponent<HUDObjectDragHandler>().enabled = false;
+                RectTransform rectTransform = icon.GetComponent<RectTransform>();
+                icon.transform.SetParent(this.SpecialBuildings[index]);
                 rectTransform.anchoredPosition = new Vector2(30f, -27f);
                 rectTransform.sizeDelta = new Vector2(60f, 60f);
-                obj.transform.localScale = new Vector3(1f, 1f, 1f);
+                icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
-                Button button = obj.GetComponent<Button>();
+                Button button = icon.GetComponent<Button>();
                 if (button == null)
                 {
-                    button = obj.AddComponent<Button>();
+                    button = icon.AddComponent<Button>();
                 }
 
                 button.onClick.RemoveAllListeners();
