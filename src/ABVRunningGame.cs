@@ -131,14 +131,14 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         // Each bar's height is count divided by a per-animal maximum, clamped to 1. The maximums
         // are pig 11, horse 9, cow 10 and sheep 13, so 5 pigs gives about 0.45 and 12 pigs gives
         // 1.
-        float width = 0.09090909f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Pig];
+        float width = 0.09090909f * myPlayer.Farm.PlacedAnimals[AnimalType.Pig];
         if (width > 1)
         {
             width = 1;
         }
         this.P1Pigs.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.11111111f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Horse];
+        width = 0.11111111f * myPlayer.Farm.PlacedAnimals[AnimalType.Horse];
         if (width > 1)
         {
             width = 1;
@@ -146,7 +146,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Horses.transform.localScale = new Vector3(1f, width, 1f);
 
 
-        width = 0.1f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Cow];
+        width = 0.1f * myPlayer.Farm.PlacedAnimals[AnimalType.Cow];
         if (width > 1)
         {
             width = 1;
@@ -154,7 +154,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Cows.transform.localScale = new Vector3(1f, width, 1f);
 
 
-        width = 0.07692308f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
+        width = 0.07692308f * myPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
         if (width > 1)
         {
             width = 1;
@@ -162,28 +162,28 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Sheeps.transform.localScale = new Vector3(1f, width, 1f);
 
         Player otherPlayer = this.game.Players[this.game.PlayerTwoID];
-        width = 0.09090909f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Pig];
+        width = 0.09090909f * otherPlayer.Farm.PlacedAnimals[AnimalType.Pig];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Pigs.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.11111111f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Horse];
+        width = 0.11111111f * otherPlayer.Farm.PlacedAnimals[AnimalType.Horse];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Horses.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.1f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Cow];
+        width = 0.1f * otherPlayer.Farm.PlacedAnimals[AnimalType.Cow];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Cows.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.07692308f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
+        width = 0.07692308f * otherPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
         if (width > 1)
         {
             width = 1;

@@ -32,12 +32,12 @@ public class zfMonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
 	    // The second check lets Awake run again on the current instance without it destroying
 	    // itself.
-	    if(zfMonoBehaviourSingleton<T>.instance != null && (object)this as T != zfMonoBehaviourSingleton<T>.instance)
+	    if(zfMonoBehaviourSingleton<T>.instance != null && this as T != zfMonoBehaviourSingleton<T>.instance)
 	    {
 	        Debug.LogError("zfMonoBehaviourSingleton Awake with instance != null. GO: " + gameObject.name);
 	        Destroy(gameObject);
             return;
 	    }
-        zfMonoBehaviourSingleton<T>.instance = (object)this as T;
+        zfMonoBehaviourSingleton<T>.instance = this as T;
 	}
 }
