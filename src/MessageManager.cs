@@ -381,10 +381,10 @@ public class MessageManager : ClientMessageManagerBase<Game, Player, Statistics,
     {
         // Any message type from the shared messages assembly would do. This one serves only to
         // reach its Assembly.
-        var cargo = typeof(RequestCompleteActionChooseAnimalMessage).Assembly;
+        var messageAssembly = typeof(RequestCompleteActionChooseAnimalMessage).Assembly;
         ddNetIdentityManager.Instance.SetGamePrefix("abv");
         GameHub = new garvoVoGameABVHub();
-        SRManager.@_.SetConnection<garvoVoGameABVHub>(cargo, "abv", GameHub);
+        SRManager.@_.SetConnection<garvoVoGameABVHub>(messageAssembly, "abv", GameHub);
 
         // Publishes the online-play manager through the shared holder so code that only knows the
         // base types can reach it.
