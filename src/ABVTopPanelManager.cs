@@ -30,9 +30,8 @@ public class ABVTopPanelManager : TopPanelManager
                 break;
 
             case GameState.InMenu:
-                var exit = new System.Action(Application.Quit);
                 zfMonoBehaviourSingleton<YesNoActionPanelManager>.Instance.Init(
-                    ScriptLocalization.Get("Really quit"), exit,
+                    ScriptLocalization.Get("Really quit"), Application.Quit,
                     () => { }, false);
                 break;
         }
