@@ -131,14 +131,14 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         // Each bar's height is count divided by a per-animal maximum, clamped to 1. The maximums
         // are pig 11, horse 9, cow 10 and sheep 13, so 5 pigs gives about 0.45 and 12 pigs gives
         // 1.
-        float width = 0.09090909f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Pig];
+        float width = 0.09090909f * myPlayer.Farm.PlacedAnimals[AnimalType.Pig];
         if (width > 1)
         {
             width = 1;
         }
         this.P1Pigs.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.11111111f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Horse];
+        width = 0.11111111f * myPlayer.Farm.PlacedAnimals[AnimalType.Horse];
         if (width > 1)
         {
             width = 1;
@@ -146,7 +146,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Horses.transform.localScale = new Vector3(1f, width, 1f);
 
 
-        width = 0.1f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Cow];
+        width = 0.1f * myPlayer.Farm.PlacedAnimals[AnimalType.Cow];
         if (width > 1)
         {
             width = 1;
@@ -154,7 +154,7 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Cows.transform.localScale = new Vector3(1f, width, 1f);
 
 
-        width = 0.07692308f * (float)myPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
+        width = 0.07692308f * myPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
         if (width > 1)
         {
             width = 1;
@@ -162,28 +162,28 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
         this.P1Sheeps.transform.localScale = new Vector3(1f, width, 1f);
 
         Player otherPlayer = this.game.Players[this.game.PlayerTwoID];
-        width = 0.09090909f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Pig];
+        width = 0.09090909f * otherPlayer.Farm.PlacedAnimals[AnimalType.Pig];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Pigs.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.11111111f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Horse];
+        width = 0.11111111f * otherPlayer.Farm.PlacedAnimals[AnimalType.Horse];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Horses.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.1f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Cow];
+        width = 0.1f * otherPlayer.Farm.PlacedAnimals[AnimalType.Cow];
         if (width > 1)
         {
             width = 1;
         }
         this.P2Cows.transform.localScale = new Vector3(1f, width, 1f);
 
-        width = 0.07692308f * (float)otherPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
+        width = 0.07692308f * otherPlayer.Farm.PlacedAnimals[AnimalType.Sheep];
         if (width > 1)
         {
             width = 1;
@@ -203,18 +203,18 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
 
                 // Building icons are pooled HUD prefabs. Dragging is turned off and the icon is
                 // placed at a fixed 60x60 spot in its slot.
-                GameObject obj = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD(buildingtype), default(Vector3), default(Quaternion));
-                obj.GetComponent<HUDObjectDragHandler>().enabled = false;
-                RectTransform rectTransform = obj.GetComponent<RectTransform>();
-                obj.transform.SetParent(this.SpecialBuildings[index - 7]);
+                GameObject icon = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD(buildingtype), default(Vector3), default(Quaternion));
+                icon.GetComponent<HUDObjectDragHandler>().enabled = false;
+                RectTransform rectTransform = icon.GetComponent<RectTransform>();
+                icon.transform.SetParent(this.SpecialBuildings[index - 7]);
                 rectTransform.anchoredPosition = new Vector2(30f, -27f);
                 rectTransform.sizeDelta = new Vector2(60f, 60f);
-                obj.transform.localScale = new Vector3(1f, 1f, 1f);
+                icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
-                Button button = obj.GetComponent<Button>();
+                Button button = icon.GetComponent<Button>();
                 if (button == null)
                 {
-                    button = obj.AddComponent<Button>();
+                    button = icon.AddComponent<Button>();
                 }
 
                 // Old listeners are removed first, so a reused pooled icon does not open several
@@ -293,18 +293,18 @@ public class ABVRunningGame : RunningGameBase<Game, Player, Statistics>
                 this.SpecialBuildingNames[index].text = ScriptLocalization.Get("Building" + building + "_Name");
 
 
-                GameObject obj = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD((BuildingType)Enum.Parse(typeof(BuildingType), building)), default(Vector3), default(Quaternion));
-                obj.GetComponent<HUDObjectDragHandler>().enabled = false;
-                RectTransform rectTransform = obj.GetComponent<RectTransform>();
-                obj.transform.SetParent(this.SpecialBuildings[index]);
+                GameObject icon = TrashMan.spawn(zfMonoBehaviourSingleton<PrefabHolder>._.GetBuildingHUD((BuildingType)Enum.Parse(typeof(BuildingType), building)), default(Vector3), default(Quaternion));
+                icon.GetComponent<HUDObjectDragHandler>().enabled = false;
+                RectTransform rectTransform = icon.GetComponent<RectTransform>();
+                icon.transform.SetParent(this.SpecialBuildings[index]);
                 rectTransform.anchoredPosition = new Vector2(30f, -27f);
                 rectTransform.sizeDelta = new Vector2(60f, 60f);
-                obj.transform.localScale = new Vector3(1f, 1f, 1f);
+                icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
-                Button button = obj.GetComponent<Button>();
+                Button button = icon.GetComponent<Button>();
                 if (button == null)
                 {
-                    button = obj.AddComponent<Button>();
+                    button = icon.AddComponent<Button>();
                 }
 
                 button.onClick.RemoveAllListeners();
