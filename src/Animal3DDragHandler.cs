@@ -62,10 +62,10 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 
 		GameData<Game, Player, Statistics> gamedata = GameHolder._.GetCurrentGameData();
 		// Expects this handler to sit two levels below the FarmFieldGO.
-		FarmFieldGO fieldguid = transform.parent.parent.GetComponent<FarmFieldGO>();
+		FarmFieldGO fieldGO = transform.parent.parent.GetComponent<FarmFieldGO>();
 
 		// Animals on other players' farms cannot be dragged.
-		if (!gamedata.Data.Players[gamedata.Data.CurrentPlayer].Farm.FarmFields.ContainsKey(fieldguid.Guid))
+		if (!gamedata.Data.Players[gamedata.Data.CurrentPlayer].Farm.FarmFields.ContainsKey(fieldGO.Guid))
 			return;
 
 		if (!gamedata.LocalPlayers.Contains(gamedata.Data.CurrentPlayer))
@@ -203,21 +203,21 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 					IEmptyPointerEnterHandler pointerEnterHandler
 							= rr.gameObject.GetComponent<IEmptyPointerEnterHandler>();
 
-					IEmptyPointerExitHandler prevPointerExitHandler =
+					IEmptyPointerExitHandler exitHandler =
 						rr.gameObject.GetComponent<IEmptyPointerExitHandler>();
 
 					if (pointerEnterHandler != null)
 					{
 						found = true;
 						// Still over the same target, so no enter or exit events are sent again.
-						if (pointerExitHandler == prevPointerExitHandler)
+						if (pointerExitHandler == exitHandler)
 							break;
 
 						if (pointerExitHandler != null)
 							pointerExitHandler.OnPointerExit(pointer);
 
 						pointerEnterHandler.OnPointerEnter(eventData);
-						pointerExitHandler = prevPointerExitHandler;
+						pointerExitHandler = exitHandler;
 						break;
 					}
 				}
