@@ -67,29 +67,29 @@ public class AnimalChoiceManager : zfMonoBehaviourSingleton<AnimalChoiceManager>
 
         if (availableTypes.Contains(AnimalType.Horse))
         {
-            var newPig = TrashMan.spawn(HorsePrefab);
-            newPig.GetComponent<AnimalButton>().PlayerId = playerid;
-            newPig.transform.localScale = new Vector3(1f, 1f, 1f);
-            newPig.transform.SetParent(this.transform, false);
-            newPig.transform.localPosition = new Vector3();
+            var newHorse = TrashMan.spawn(HorsePrefab);
+            newHorse.GetComponent<AnimalButton>().PlayerId = playerid;
+            newHorse.transform.localScale = new Vector3(1f, 1f, 1f);
+            newHorse.transform.SetParent(this.transform, false);
+            newHorse.transform.localPosition = new Vector3();
         }
 
         if (availableTypes.Contains(AnimalType.Sheep))
         {
-            var newPig = TrashMan.spawn(SheepPrefab);
-            newPig.GetComponent<AnimalButton>().PlayerId = playerid;
-            newPig.transform.localScale = new Vector3(1f, 1f, 1f);
-            newPig.transform.SetParent(this.transform, false);
-            newPig.transform.localPosition = new Vector3();
+            var newSheep = TrashMan.spawn(SheepPrefab);
+            newSheep.GetComponent<AnimalButton>().PlayerId = playerid;
+            newSheep.transform.localScale = new Vector3(1f, 1f, 1f);
+            newSheep.transform.SetParent(this.transform, false);
+            newSheep.transform.localPosition = new Vector3();
         }
 
         if (availableTypes.Contains(AnimalType.Cow))
         {
-            var newPig = TrashMan.spawn(CowPrefab);
-            newPig.GetComponent<AnimalButton>().PlayerId = playerid;
-            newPig.transform.localScale = new Vector3(1f, 1f, 1f);
-            newPig.transform.SetParent(this.transform, false);
-            newPig.transform.localPosition = new Vector3();
+            var newCow = TrashMan.spawn(CowPrefab);
+            newCow.GetComponent<AnimalButton>().PlayerId = playerid;
+            newCow.transform.localScale = new Vector3(1f, 1f, 1f);
+            newCow.transform.SetParent(this.transform, false);
+            newCow.transform.localPosition = new Vector3();
         }
     }
 }
