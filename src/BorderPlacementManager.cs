@@ -176,10 +176,10 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 		// Pays only once free fences are gone. The price is subtracted first and checked against
 		// the farm pool, e.g. 2 wood owned, cost 1 per fence, third paid fence gives 2 + (-3) < 0.
 		if(freebordersleft<=0){
-			foreach(KeyValuePair<RessourceType, int>  kvp2 in action.PayDictionary){
-				if(!accumulatedCosts.Ressources.ContainsKey(kvp2.Key))accumulatedCosts.Ressources[kvp2.Key] =0;
-				accumulatedCosts.Ressources[kvp2.Key] -= kvp2.Value;
-				if(player.Farm.RessourcePool.Ressources[kvp2.Key]+accumulatedCosts.Ressources[kvp2.Key]<0){
+			foreach(KeyValuePair<RessourceType, int>  price in action.PayDictionary){
+				if(!accumulatedCosts.Ressources.ContainsKey(price.Key))accumulatedCosts.Ressources[price.Key] =0;
+				accumulatedCosts.Ressources[price.Key] -= price.Value;
+				if(player.Farm.RessourcePool.Ressources[price.Key]+accumulatedCosts.Ressources[price.Key]<0){
 					afforded=false;
 				}
 			}
@@ -228,8 +228,8 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 			// Rolls back the price subtracted above when the fence could not be placed (none was
 			// subtracted while free fences were left).
 			if(freebordersleft<=0){
-				foreach(KeyValuePair<RessourceType, int>  kvp2 in action.PayDictionary){
-					accumulatedCosts.Ressources[kvp2.Key] += kvp2.Value;
+				foreach(KeyValuePair<RessourceType, int>  price in action.PayDictionary){
+					accumulatedCosts.Ressources[price.Key] += price.Value;
 				}
 			}
 		}
@@ -258,10 +258,10 @@ public class BorderPlacementManager : zfMonoBehaviourSingleton<BorderPlacementMa
 		bool freeborder=false;
 		// Refunds one fence's price. If the pool would go above zero, nothing was paid for this
 		// fence, so it is counted as a free one again.
-		foreach(KeyValuePair<RessourceType, int>  kvp2 in action.PayDictionary){
-			accumulatedCosts.Ressources[kvp2.Key] += kvp2.Value;
-			if(accumulatedCosts.Ressources[kvp2.Key]>0){
-				accumulatedCosts.Ressources[kvp2.Key] = 0;
+		foreach(KeyValuePair<RessourceType, int>  price in action.PayDictionary){
+			accumulatedCosts.Ressources[price.Key] += price.Value;
+			if(accumulatedCosts.Ressources[price.Key]>0){
+				accumulatedCosts.Ressources[price.Key] = 0;
 				freeborder=true;
 			}
 		}
