@@ -127,9 +127,9 @@ namespace Assets.Scripts.AIBehaveRuntime
             {
                 foreach (GameObject ai in this.AIPrefabs)
                 {
-                    GameObject aitransform = Instantiate(ai);
-                    aitransform.transform.SetParent(this.transform);
-                    this.AIs.Add(aitransform.GetComponent<T>());
+                    GameObject aiInstance = Instantiate(ai);
+                    aiInstance.transform.SetParent(this.transform);
+                    this.AIs.Add(aiInstance.GetComponent<T>());
                 }
             }
         }
