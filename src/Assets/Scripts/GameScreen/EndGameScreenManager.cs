@@ -379,24 +379,23 @@ namespace Assets.Scripts.GameScreen {
 			if ( matchResults != null ) {
 				playerOneRank.gameObject.SetActive( false );
 				playerTwoRank.gameObject.SetActive( false );
-				// Despite its name, this holds the result whose AccountId matches player one, not
-				// necessarily the winner. If no entry matches, FirstOrDefault yields the default
-				// value and the reads below depend on what that default is.
-				ELOMatchResult winnerresult = matchResults.FirstOrDefault( result => result.AccountId == player1.Id );
+				// If no entry matches a player's AccountId, FirstOrDefault yields the default value
+				// and the reads below depend on what that default is.
+				ELOMatchResult playeroneresult = matchResults.FirstOrDefault( result => result.AccountId == player1.Id );
 				Player player2 = currentGame.Players[ currentGame.PlayerTwoID ];
-				ELOMatchResult loserresult = matchResults.FirstOrDefault( result => result.AccountId == player2.Id );
-				playerOneOldELO.text = winnerresult.RankingPointsOld.ToString();
-				playerOneNewELO.text = winnerresult.RankingPoints.ToString();
+				ELOMatchResult playertworesult = matchResults.FirstOrDefault( result => result.AccountId == player2.Id );
+				playerOneOldELO.text = playeroneresult.RankingPointsOld.ToString();
+				playerOneNewELO.text = playeroneresult.RankingPoints.ToString();
 				// The rank image index is parsed from RankName after its first four characters, so
 				// that remainder must be a plain integer within the bounds of playerOneRankImages;
 				// otherwise Convert or the array index throws.
-				int rankone = Convert.ToInt32( winnerresult.RankName.Substring( 4 ) );
+				int rankone = Convert.ToInt32( playeroneresult.RankName.Substring( 4 ) );
 				playerOneRankImages[ rankone ].gameObject.SetActive( true );
-				playerTwoOldELO.text = loserresult.RankingPointsOld.ToString();
-				playerTwoNewELO.text = loserresult.RankingPoints.ToString();
+				playerTwoOldELO.text = playertworesult.RankingPointsOld.ToString();
+				playerTwoNewELO.text = playertworesult.RankingPoints.ToString();
 				// Same parsing rule for player two: the number after the first four characters of
 				// RankName selects the entry in playerTwoRankImages.
-				int ranktwo = Convert.ToInt32( loserresult.RankName.Substring( 4 ) );
+				int ranktwo = Convert.ToInt32( playertworesult.RankName.Substring( 4 ) );
 				playerTwoRankImages[ ranktwo ].gameObject.SetActive( true );
 			} else {
 				playerOneRank.gameObject.SetActive( true );
