@@ -209,21 +209,21 @@ namespace Assets.Scripts.GameScreen
 
             // Walks column by column to the right, starting at the first top field, until
             // GetOtherFarmField returns null at the farm edge.
-            var toprook = p1.Farm.FirstTopField();
-            while (toprook != null)
+            var topfield = p1.Farm.FirstTopField();
+            while (topfield != null)
             {
-                this.AddFieldRow(p1.Id, toprook, BorderDirection.Right);
-                toprook = p1.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(toprook, p1.Farm.FarmFields);
+                this.AddFieldRow(p1.Id, topfield, BorderDirection.Right);
+                topfield = p1.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(topfield, p1.Farm.FarmFields);
             }
 
 
             // Starts one column to the left of the first top field and walks left, so the starting
             // column is not added twice.
-            toprook = p1.Farm.FarmFieldBorders[p1.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p1.Farm.FirstTopField(), p1.Farm.FarmFields);
-            while (toprook != null)
+            topfield = p1.Farm.FarmFieldBorders[p1.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p1.Farm.FirstTopField(), p1.Farm.FarmFields);
+            while (topfield != null)
             {
-                this.AddFieldRow(p1.Id, toprook, BorderDirection.Left);
-                toprook = p1.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(toprook, p1.Farm.FarmFields);
+                this.AddFieldRow(p1.Id, topfield, BorderDirection.Left);
+                topfield = p1.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(topfield, p1.Farm.FarmFields);
             }
 
             ff = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Top]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
@@ -233,19 +233,19 @@ namespace Assets.Scripts.GameScreen
             
             RightPlayArea.Setup(idsArea);
 
-            toprook = p2.Farm.FirstTopField();
-            while (toprook != null)
+            topfield = p2.Farm.FirstTopField();
+            while (topfield != null)
             {
-                this.AddFieldRow(p2.Id, toprook, BorderDirection.Right);
-                toprook = p2.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(toprook, p2.Farm.FarmFields);
+                this.AddFieldRow(p2.Id, topfield, BorderDirection.Right);
+                topfield = p2.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(topfield, p2.Farm.FarmFields);
             }
 
 
-            toprook = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
-            while (toprook != null)
+            topfield = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
+            while (topfield != null)
             {
-                this.AddFieldRow(p2.Id, toprook, BorderDirection.Left);
-                toprook = p2.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(toprook, p2.Farm.FarmFields);
+                this.AddFieldRow(p2.Id, topfield, BorderDirection.Left);
+                topfield = p2.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(topfield, p2.Farm.FarmFields);
             }
 
             //Init bord and buildings
