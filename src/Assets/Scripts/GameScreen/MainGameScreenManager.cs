@@ -249,19 +249,19 @@ namespace Assets.Scripts.GameScreen
             }
 
             //Init bord and buildings
-            foreach (var ff2item in p1.Farm.FarmFields)
+            foreach (var farmfield in p1.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.EmptyFarm)
-                    this.AddBuildingToField(p1.Id, ff2item.Value, ff2item.Value.Building, true);
+                if (farmfield.Value.Building != BuildingType.EmptyFarm)
+                    this.AddBuildingToField(p1.Id, farmfield.Value, farmfield.Value.Building, true);
 
-                if (ff2item.Value.FutterTrog)
+                if (farmfield.Value.FutterTrog)
                 {
-                    this.AddFutterTrogToField(p1.Id, new List<int>() { ff2item.Key });
+                    this.AddFutterTrogToField(p1.Id, new List<int>() { farmfield.Key });
                 }
 
-                foreach (var animal in ff2item.Value.CurrentAnimalsPresent)
+                foreach (var animal in farmfield.Value.CurrentAnimalsPresent)
                 {
-                    this.PlaceAnimal(p1.Id, animal.Key, ff2item.Key, animal.Value);
+                    this.PlaceAnimal(p1.Id, animal.Key, farmfield.Key, animal.Value);
                 }
             }
 
@@ -273,19 +273,19 @@ namespace Assets.Scripts.GameScreen
                 }
             }
 
-            foreach (var ff2item in p2.Farm.FarmFields)
+            foreach (var farmfield in p2.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.EmptyFarm)
-                    this.AddBuildingToField(p2.Id, ff2item.Value, ff2item.Value.Building, true);
+                if (farmfield.Value.Building != BuildingType.EmptyFarm)
+                    this.AddBuildingToField(p2.Id, farmfield.Value, farmfield.Value.Building, true);
 
-                if (ff2item.Value.FutterTrog)
+                if (farmfield.Value.FutterTrog)
                 {
-                    this.AddFutterTrogToField(p2.Id, new List<int>() { ff2item.Key });
+                    this.AddFutterTrogToField(p2.Id, new List<int>() { farmfield.Key });
                 }
 
-                foreach (var animal in ff2item.Value.CurrentAnimalsPresent)
+                foreach (var animal in farmfield.Value.CurrentAnimalsPresent)
                 {
-                    this.PlaceAnimal(p2.Id, animal.Key, ff2item.Key, animal.Value);
+                    this.PlaceAnimal(p2.Id, animal.Key, farmfield.Key, animal.Value);
                 }
             }
             foreach (var borders in p2.Farm.FarmFieldBorders)
