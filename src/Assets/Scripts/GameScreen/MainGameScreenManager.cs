@@ -1283,7 +1283,7 @@ namespace Assets.Scripts.GameScreen
                 ScriptLocalization.Get("Surrender Popup"),
                 () =>
                     {
-                        var g = Guid.Empty;
+                        var surrenderingPlayer = Guid.Empty;
                         var game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData();
                         // In a local game without AI, whoever's turn it is surrenders. With AI, or
                         // online, the first local player surrenders.
@@ -1291,16 +1291,16 @@ namespace Assets.Scripts.GameScreen
                         {
                             if (game.AiPlayers.Count == 0)
                             {
-                                g = game.Data.CurrentPlayer;
+                                surrenderingPlayer = game.Data.CurrentPlayer;
                             }
                             else
                             {
-                                g = game.LocalPlayers[0];
+                                surrenderingPlayer = game.LocalPlayers[0];
                             }
                         }
                         else if (game.LocalPlayers.Count > 0)
                         {
-                            g = game.LocalPlayers[0];
+                            surrenderingPlayer = game.LocalPlayers[0];
                         }
                         else
                         {
@@ -1308,7 +1308,7 @@ namespace Assets.Scripts.GameScreen
                             return;
                         }
                         
-                        zfMonoBehaviourSingleton<MessageManager>.Instance.RequestSurrenderAction(g, zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid);
+                        zfMonoBehaviourSingleton<MessageManager>.Instance.RequestSurrenderAction(surrenderingPlayer, zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid);
                     }, () =>
                            {
                            });
