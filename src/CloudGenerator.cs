@@ -42,32 +42,32 @@ public class CloudGenerator : MonoBehaviour {
         // Clouds.
         var choice = Random.Range(0, this.Clouds.Length);
         // Clouds come from the TrashMan pool and go back to it through despawn.
-        var obj = TrashMan.spawn(this.Clouds[choice]);
+        var cloud = TrashMan.spawn(this.Clouds[choice]);
 
         // With false the prefab keeps its local values; the scale and position set below are
         // relative to this generator.
-        obj.transform.SetParent(this.transform, false);
+        cloud.transform.SetParent(this.transform, false);
 
         var scale = Random.Range(this.MinScale, this.MaxScale);
 
-        obj.transform.localScale = new Vector3(scale, scale, scale);
+        cloud.transform.localScale = new Vector3(scale, scale, scale);
 
         var height = Random.Range(MinSpawnY, MaxSpawnY);
 
         // Clouds start at local x 0 and leave when their local x exceeds MaxX.
-        obj.transform.localPosition = new Vector3(0, height);
+        cloud.transform.localPosition = new Vector3(0, height);
 
         var speed = Random.Range(MinSpeed, MaxSpeed);
 
         if (this.RandomRotation)
         {
-            obj.transform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
+            cloud.transform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
         }
 
         this.spawnedClouds.Add(new CloudDataHolder
         {
             Speed = speed,
-            Object = obj
+            Object = cloud
         });
     }
 
