@@ -313,14 +313,14 @@ namespace Assets.Scripts.GameScreen
             {
                 if (!gameData.IsLocal)
                 {
-                    var otherplayerid = 0;
+                    var playerindex = 0;
                     // The chat index is 0 when the first local player is player one and 1
                     // otherwise. AddChat below uses the same 0/1 convention for each sender.
                     if (gameData.Data.PlayerOneID != gameData.LocalPlayers[0])
                     {
-                        otherplayerid = 1;
+                        playerindex = 1;
                     }
-                    GameChatManager.Instance.Setup(gameData.Data.Players[gameData.LocalPlayers[0]].Name, gameData.Data.Id, otherplayerid, true, gameData.LocalPlayers[0]);
+                    GameChatManager.Instance.Setup(gameData.Data.Players[gameData.LocalPlayers[0]].Name, gameData.Data.Id, playerindex, true, gameData.LocalPlayers[0]);
                     GameChatManager.Instance.Clear();
 
                     MessageManager.GameHub.RequestChatThreadForGame(new GuidSignal(gameid))
