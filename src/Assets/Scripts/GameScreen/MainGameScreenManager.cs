@@ -209,21 +209,21 @@ namespace Assets.Scripts.GameScreen
 
             // Walks column by column to the right, starting at the first top field, until
             // GetOtherFarmField returns null at the farm edge.
-            var toprook = p1.Farm.FirstTopField();
-            while (toprook != null)
+            var topfield = p1.Farm.FirstTopField();
+            while (topfield != null)
             {
-                this.AddFieldRow(p1.Id, toprook, BorderDirection.Right);
-                toprook = p1.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(toprook, p1.Farm.FarmFields);
+                this.AddFieldRow(p1.Id, topfield, BorderDirection.Right);
+                topfield = p1.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(topfield, p1.Farm.FarmFields);
             }
 
 
             // Starts one column to the left of the first top field and walks left, so the starting
             // column is not added twice.
-            toprook = p1.Farm.FarmFieldBorders[p1.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p1.Farm.FirstTopField(), p1.Farm.FarmFields);
-            while (toprook != null)
+            topfield = p1.Farm.FarmFieldBorders[p1.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p1.Farm.FirstTopField(), p1.Farm.FarmFields);
+            while (topfield != null)
             {
-                this.AddFieldRow(p1.Id, toprook, BorderDirection.Left);
-                toprook = p1.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(toprook, p1.Farm.FarmFields);
+                this.AddFieldRow(p1.Id, topfield, BorderDirection.Left);
+                topfield = p1.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(topfield, p1.Farm.FarmFields);
             }
 
             ff = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Top]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
@@ -233,35 +233,35 @@ namespace Assets.Scripts.GameScreen
             
             RightPlayArea.Setup(idsArea);
 
-            toprook = p2.Farm.FirstTopField();
-            while (toprook != null)
+            topfield = p2.Farm.FirstTopField();
+            while (topfield != null)
             {
-                this.AddFieldRow(p2.Id, toprook, BorderDirection.Right);
-                toprook = p2.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(toprook, p2.Farm.FarmFields);
+                this.AddFieldRow(p2.Id, topfield, BorderDirection.Right);
+                topfield = p2.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Right]].GetOtherFarmField(topfield, p2.Farm.FarmFields);
             }
 
 
-            toprook = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
-            while (toprook != null)
+            topfield = p2.Farm.FarmFieldBorders[p2.Farm.FirstTopField().FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(p2.Farm.FirstTopField(), p2.Farm.FarmFields);
+            while (topfield != null)
             {
-                this.AddFieldRow(p2.Id, toprook, BorderDirection.Left);
-                toprook = p2.Farm.FarmFieldBorders[toprook.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(toprook, p2.Farm.FarmFields);
+                this.AddFieldRow(p2.Id, topfield, BorderDirection.Left);
+                topfield = p2.Farm.FarmFieldBorders[topfield.FarmFieldBorders[BorderDirection.Left]].GetOtherFarmField(topfield, p2.Farm.FarmFields);
             }
 
             //Init bord and buildings
-            foreach (var ff2item in p1.Farm.FarmFields)
+            foreach (var farmfield in p1.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.EmptyFarm)
-                    this.AddBuildingToField(p1.Id, ff2item.Value, ff2item.Value.Building, true);
+                if (farmfield.Value.Building != BuildingType.EmptyFarm)
+                    this.AddBuildingToField(p1.Id, farmfield.Value, farmfield.Value.Building, true);
 
-                if (ff2item.Value.FutterTrog)
+                if (farmfield.Value.FutterTrog)
                 {
-                    this.AddFutterTrogToField(p1.Id, new List<int>() { ff2item.Key });
+                    this.AddFutterTrogToField(p1.Id, new List<int>() { farmfield.Key });
                 }
 
-                foreach (var animal in ff2item.Value.CurrentAnimalsPresent)
+                foreach (var animal in farmfield.Value.CurrentAnimalsPresent)
                 {
-                    this.PlaceAnimal(p1.Id, animal.Key, ff2item.Key, animal.Value);
+                    this.PlaceAnimal(p1.Id, animal.Key, farmfield.Key, animal.Value);
                 }
             }
 
@@ -273,19 +273,19 @@ namespace Assets.Scripts.GameScreen
                 }
             }
 
-            foreach (var ff2item in p2.Farm.FarmFields)
+            foreach (var farmfield in p2.Farm.FarmFields)
             {
-                if (ff2item.Value.Building != BuildingType.EmptyFarm)
-                    this.AddBuildingToField(p2.Id, ff2item.Value, ff2item.Value.Building, true);
+                if (farmfield.Value.Building != BuildingType.EmptyFarm)
+                    this.AddBuildingToField(p2.Id, farmfield.Value, farmfield.Value.Building, true);
 
-                if (ff2item.Value.FutterTrog)
+                if (farmfield.Value.FutterTrog)
                 {
-                    this.AddFutterTrogToField(p2.Id, new List<int>() { ff2item.Key });
+                    this.AddFutterTrogToField(p2.Id, new List<int>() { farmfield.Key });
                 }
 
-                foreach (var animal in ff2item.Value.CurrentAnimalsPresent)
+                foreach (var animal in farmfield.Value.CurrentAnimalsPresent)
                 {
-                    this.PlaceAnimal(p2.Id, animal.Key, ff2item.Key, animal.Value);
+                    this.PlaceAnimal(p2.Id, animal.Key, farmfield.Key, animal.Value);
                 }
             }
             foreach (var borders in p2.Farm.FarmFieldBorders)
@@ -313,14 +313,14 @@ namespace Assets.Scripts.GameScreen
             {
                 if (!gameData.IsLocal)
                 {
-                    var otherplayerid = 0;
+                    var playerindex = 0;
                     // The chat index is 0 when the first local player is player one and 1
                     // otherwise. AddChat below uses the same 0/1 convention for each sender.
                     if (gameData.Data.PlayerOneID != gameData.LocalPlayers[0])
                     {
-                        otherplayerid = 1;
+                        playerindex = 1;
                     }
-                    GameChatManager.Instance.Setup(gameData.Data.Players[gameData.LocalPlayers[0]].Name, gameData.Data.Id, otherplayerid, true, gameData.LocalPlayers[0]);
+                    GameChatManager.Instance.Setup(gameData.Data.Players[gameData.LocalPlayers[0]].Name, gameData.Data.Id, playerindex, true, gameData.LocalPlayers[0]);
                     GameChatManager.Instance.Clear();
 
                     MessageManager.GameHub.RequestChatThreadForGame(new GuidSignal(gameid))
@@ -1283,7 +1283,7 @@ namespace Assets.Scripts.GameScreen
                 ScriptLocalization.Get("Surrender Popup"),
                 () =>
                     {
-                        var g = Guid.Empty;
+                        var surrenderingPlayer = Guid.Empty;
                         var game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData();
                         // In a local game without AI, whoever's turn it is surrenders. With AI, or
                         // online, the first local player surrenders.
@@ -1291,16 +1291,16 @@ namespace Assets.Scripts.GameScreen
                         {
                             if (game.AiPlayers.Count == 0)
                             {
-                                g = game.Data.CurrentPlayer;
+                                surrenderingPlayer = game.Data.CurrentPlayer;
                             }
                             else
                             {
-                                g = game.LocalPlayers[0];
+                                surrenderingPlayer = game.LocalPlayers[0];
                             }
                         }
                         else if (game.LocalPlayers.Count > 0)
                         {
-                            g = game.LocalPlayers[0];
+                            surrenderingPlayer = game.LocalPlayers[0];
                         }
                         else
                         {
@@ -1308,7 +1308,7 @@ namespace Assets.Scripts.GameScreen
                             return;
                         }
                         
-                        zfMonoBehaviourSingleton<MessageManager>.Instance.RequestSurrenderAction(g, zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid);
+                        zfMonoBehaviourSingleton<MessageManager>.Instance.RequestSurrenderAction(surrenderingPlayer, zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.CurrentGameGuid);
                     }, () =>
                            {
                            });
