@@ -16,18 +16,18 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 	public void Clear()
 	{
 		List<GameObject> list = new List<GameObject>();
-		foreach (Transform transform in base.transform)
+		foreach (Transform child in base.transform)
 		{
 			// Children whose name contains "AP" stay in place; everything else was spawned here
 			// and is returned to the TrashMan pool.
-			if (!transform.name.Contains("AP"))
+			if (!child.name.Contains("AP"))
 			{
-				list.Add(transform.gameObject);
+				list.Add(child.gameObject);
 			}
 		}
-		foreach (GameObject obj2 in list)
+		foreach (GameObject child in list)
 		{
-			TrashMan.despawn(obj2);
+			TrashMan.despawn(child);
 		}
 		zfMonoBehaviourSingleton<MainGameScreenManager>.@_.HideEndTurn();
 	}
@@ -60,28 +60,28 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 		// Clearing before spawning keeps exactly one counter prefab and at most one draggable HUD
 		// trough under this transform.
 		this.Clear();
-		GameObject gameObject = TrashMan.spawn(prefab);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.SetParent(base.transform, false);
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+		GameObject counter = TrashMan.spawn(prefab);
+		counter.transform.localScale = new Vector3(1f, 1f, 1f);
+		counter.transform.SetParent(base.transform, false);
+		counter.transform.localPosition = new Vector3(0f, 0f, 0f);
 		if (this.freetrogleft > 0)
 		{
-			gameObject.GetComponent<BorderAmountLabel>().AmountText.text = this.freetrogleft.ToString();
+			counter.GetComponent<BorderAmountLabel>().AmountText.text = this.freetrogleft.ToString();
 		}
 		else
 		{
-			gameObject.GetComponent<BorderAmountLabel>().AmountText.text = this.trogleft.ToString();
+			counter.GetComponent<BorderAmountLabel>().AmountText.text = this.trogleft.ToString();
 		}
 		// No draggable trough is offered once none are left to place.
 		if (this.trogleft > 0)
 		{
-			GameObject gameObject2 = TrashMan.spawn(futtertrogHUD);
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+			GameObject troughHUD = TrashMan.spawn(futtertrogHUD);
+			troughHUD.transform.localScale = new Vector3(1f, 1f, 1f);
 			// The HUD trough goes under the last child of the counter prefab, so that prefab's
 			// hierarchy order matters.
-			gameObject2.transform.SetParent(gameObject.transform.GetChild(gameObject.transform.childCount - 1), false);
-			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject2.name = "FuttertrogHUD";
+			troughHUD.transform.SetParent(counter.transform.GetChild(counter.transform.childCount - 1), false);
+			troughHUD.transform.localPosition = new Vector3(0f, 0f, 0f);
+			troughHUD.name = "FuttertrogHUD";
 		}
 		zfMonoBehaviourSingleton<MainGameScreenManager>.@_.HideConfirm();
 	}
@@ -94,47 +94,47 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 		{
 			return;
 		}
-		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
-		PlaceFutterTrogAction placeFutterTrogAction = (PlaceFutterTrogAction)data.PlayerRoundDescriptions[playerid].ActionToComplete;
-		bool flag = true;
-		Player player = data.Players[playerid];
-		Dictionary<RessourceType, int> dictionary = new Dictionary<RessourceType, int>(placeFutterTrogAction.PayDictionary);
-		foreach (KeyValuePair<RessourceType, int> keyValuePair in placeFutterTrogAction.PayDictionary)
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.@_.GetCurrentGameData().Data;
+		PlaceFutterTrogAction placeFutterTrogAction = (PlaceFutterTrogAction)game.PlayerRoundDescriptions[playerid].ActionToComplete;
+		bool canAfford = true;
+		Player player = game.Players[playerid];
+		Dictionary<RessourceType, int> costs = new Dictionary<RessourceType, int>(placeFutterTrogAction.PayDictionary);
+		foreach (KeyValuePair<RessourceType, int> price in placeFutterTrogAction.PayDictionary)
 		{
-			int num = keyValuePair.Value;
-			if (player.Discounts.ContainsKey(keyValuePair.Key))
+			int cost = price.Value;
+			if (player.Discounts.ContainsKey(price.Key))
 			{
 				// Discounts are clamped at zero, e.g. a cost of 1 wood with a discount of 2 gives
 				// 0, never a refund.
-				num -= player.Discounts[keyValuePair.Key];
-				if (num < 0)
+				cost -= player.Discounts[price.Key];
+				if (cost < 0)
 				{
-					num = 0;
+					cost = 0;
 				}
-				dictionary[keyValuePair.Key] = num;
+				costs[price.Key] = cost;
 			}
 		}
 		// While free troughs remain, nothing is charged.
 		if (this.freetrogleft <= 0)
 		{
-			foreach (KeyValuePair<RessourceType, int> keyValuePair2 in dictionary)
+			foreach (KeyValuePair<RessourceType, int> cost in costs)
 			{
-				if (!this.accumulatedCosts.Ressources.ContainsKey(keyValuePair2.Key))
+				if (!this.accumulatedCosts.Ressources.ContainsKey(cost.Key))
 				{
-					this.accumulatedCosts.Ressources[keyValuePair2.Key] = 0;
+					this.accumulatedCosts.Ressources[cost.Key] = 0;
 				}
 				// Costs are stored as negative amounts, so pool plus accumulated cost is what
 				// would remain; below zero means the player can't afford it.
-				this.accumulatedCosts.Ressources[keyValuePair2.Key] -= keyValuePair2.Value;
+				this.accumulatedCosts.Ressources[cost.Key] -= cost.Value;
 				// The pool is indexed directly, so it must hold an entry for every resource in the
 				// pay dictionary.
-				if (player.Farm.RessourcePool.Ressources[keyValuePair2.Key] + this.accumulatedCosts.Ressources[keyValuePair2.Key] < 0)
+				if (player.Farm.RessourcePool.Ressources[cost.Key] + this.accumulatedCosts.Ressources[cost.Key] < 0)
 				{
-					flag = false;
+					canAfford = false;
 				}
 			}
 		}
-		if (this.trogleft >= 1 && flag)
+		if (this.trogleft >= 1 && canAfford)
 		{
 			zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Futtertrog");
 			this.freetrogleft--;
@@ -154,9 +154,9 @@ public class FuttertrogPlacementManager : zfMonoBehaviourSingleton<FuttertrogPla
 		}
 		// The trough is rejected, so the cost just subtracted is added back; with free troughs
 		// left nothing was subtracted, yet this still adds the amounts.
-		foreach (KeyValuePair<RessourceType, int> keyValuePair3 in dictionary)
+		foreach (KeyValuePair<RessourceType, int> cost in costs)
 		{
-			this.accumulatedCosts.Ressources[keyValuePair3.Key] += keyValuePair3.Value;
+			this.accumulatedCosts.Ressources[cost.Key] += cost.Value;
 		}
 	}
 
