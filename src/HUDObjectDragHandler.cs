@@ -39,10 +39,10 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 		}
 		if (this.DragState == DragState.TriggerDist)
 		{
-			Vector3 vector = Input.mousePosition - this.startMousePosition;
+			Vector3 dragDelta = Input.mousePosition - this.startMousePosition;
 			// Horizontal movement is checked first; when it passes the threshold on a
 			// vertical-only piece, the vertical check is skipped for this event.
-			if (Math.Abs(vector.x) >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist)
+			if (Math.Abs(dragDelta.x) >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist)
 			{
 				if (this.DragTriggerDir == DragTriggerDir.Both || this.DragTriggerDir == DragTriggerDir.Horizontal)
 				{
@@ -50,7 +50,7 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 					this.DragState = DragState.Dragging;
 				}
 			}
-			else if (Math.Abs(vector.y) >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist && (this.DragTriggerDir == DragTriggerDir.Both || this.DragTriggerDir == DragTriggerDir.Vertical))
+			else if (Math.Abs(dragDelta.y) >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist && (this.DragTriggerDir == DragTriggerDir.Both || this.DragTriggerDir == DragTriggerDir.Vertical))
 			{
 				this.StartDragging();
 				this.DragState = DragState.Dragging;
@@ -60,49 +60,49 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 		{
 			// The piece is offset from the pointer by DragDisplacement, a fraction of the screen
 			// size, and the same offset point is used for hit tests.
-			Vector3 vector2 = new Vector3(Input.mousePosition.x + Screen.width * zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.x, Input.mousePosition.y + zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.y * Screen.height, Input.mousePosition.z);
-			Canvas component = zfMonoBehaviourSingleton<zfTransitionQueueManager>.@_.GetComponent<Canvas>();
+			Vector3 pointerPosition = new Vector3(Input.mousePosition.x + Screen.width * zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.x, Input.mousePosition.y + zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.y * Screen.height, Input.mousePosition.z);
+			Canvas canvas = zfMonoBehaviourSingleton<zfTransitionQueueManager>.@_.GetComponent<Canvas>();
 			// In ScreenSpaceCamera mode the screen point is projected at the canvas plane distance
 			// to get a world position.
-			if (component.renderMode == RenderMode.ScreenSpaceCamera)
+			if (canvas.renderMode == RenderMode.ScreenSpaceCamera)
 			{
-				Vector3 position = vector2;
-				position.z = component.planeDistance;
+				Vector3 position = pointerPosition;
+				position.z = canvas.planeDistance;
 				HUDObjectDragHandler.draggedObject.transform.position = Camera.main.ScreenToWorldPoint(position);
 			}
 			else
 			{
-				HUDObjectDragHandler.draggedObject.transform.position = vector2;
+				HUDObjectDragHandler.draggedObject.transform.position = pointerPosition;
 			}
 			PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
-			pointerEventData.position = vector2;
-			List<RaycastResult> list = new List<RaycastResult>();
-			EventSystem.current.RaycastAll(pointerEventData, list);
-			if (list.Count > 0)
+			pointerEventData.position = pointerPosition;
+			List<RaycastResult> hits = new List<RaycastResult>();
+			EventSystem.current.RaycastAll(pointerEventData, hits);
+			if (hits.Count > 0)
 			{
-				bool flag = false;
-				foreach (RaycastResult raycastResult in list)
+				bool overEnterHandler = false;
+				foreach (RaycastResult raycastResult in hits)
 				{
-					IEmptyPointerEnterHandler component2 = raycastResult.gameObject.GetComponent<IEmptyPointerEnterHandler>();
-					IEmptyPointerExitHandler component3 = raycastResult.gameObject.GetComponent<IEmptyPointerExitHandler>();
-					if (component2 != null)
+					IEmptyPointerEnterHandler enterHandler = raycastResult.gameObject.GetComponent<IEmptyPointerEnterHandler>();
+					IEmptyPointerExitHandler exitHandler = raycastResult.gameObject.GetComponent<IEmptyPointerExitHandler>();
+					if (enterHandler != null)
 					{
-						flag = true;
+						overEnterHandler = true;
 						// Enter and exit fire only when the hovered target changes, so a highlight
 						// is not retriggered on every frame.
-						if (this.pointerExitHandler != component3)
+						if (this.pointerExitHandler != exitHandler)
 						{
 							if (this.pointerExitHandler != null)
 							{
 								this.pointerExitHandler.OnPointerExit(pointerEventData);
 							}
-							component2.OnPointerEnter(eventData);
-							this.pointerExitHandler = component3;
+							enterHandler.OnPointerEnter(eventData);
+							this.pointerExitHandler = exitHandler;
 						}
 						break;
 					}
 				}
-				if (!flag && this.pointerExitHandler != null)
+				if (!overEnterHandler && this.pointerExitHandler != null)
 				{
 					this.pointerExitHandler.OnPointerExit(pointerEventData);
 					this.pointerExitHandler = null;
@@ -135,20 +135,20 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 		{
 			return;
 		}
-		Vector3 vector = new Vector3(Input.mousePosition.x + Screen.width * zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.x, Input.mousePosition.y + zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.y * Screen.height, Input.mousePosition.z);
+		Vector3 pointerPosition = new Vector3(Input.mousePosition.x + Screen.width * zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.x, Input.mousePosition.y + zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragDisplacement.y * Screen.height, Input.mousePosition.z);
 		PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
-		pointerEventData.position = vector;
-		List<RaycastResult> list = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(pointerEventData, list);
-		if (list.Count > 0)
+		pointerEventData.position = pointerPosition;
+		List<RaycastResult> hits = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(pointerEventData, hits);
+		if (hits.Count > 0)
 		{
-			foreach (RaycastResult raycastResult in list)
+			foreach (RaycastResult raycastResult in hits)
 			{
-				IEmptyDropHandler component = raycastResult.gameObject.GetComponent<IEmptyDropHandler>();
-				if (component != null)
+				IEmptyDropHandler dropHandler = raycastResult.gameObject.GetComponent<IEmptyDropHandler>();
+				if (dropHandler != null)
 				{
 					// Only the first drop handler hit receives the drop.
-					component.OnDrop(eventData);
+					dropHandler.OnDrop(eventData);
 					break;
 				}
 			}
