@@ -12,16 +12,16 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 	public void Clear()
 	{
 		List<GameObject> list = new List<GameObject>();
-		foreach (Transform transform in base.transform)
+		foreach (Transform child in base.transform)
 		{
-			if (!transform.name.Contains("AP"))
+			if (!child.name.Contains("AP"))
 			{
-				list.Add(transform.gameObject);
+				list.Add(child.gameObject);
 			}
 		}
-		foreach (GameObject obj2 in list)
+		foreach (GameObject child in list)
 		{
-			TrashMan.despawn(obj2);
+			TrashMan.despawn(child);
 		}
 	}
 
@@ -31,20 +31,20 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 		this.Clear();
 		zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InteractionType = InteractionType.NewRow;
 		this.PlacingPlayer = player;
-		GameObject gameObject = TrashMan.spawn(this.newRowPrefab);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.SetParent(base.transform, false);
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+		GameObject newRow = TrashMan.spawn(this.newRowPrefab);
+		newRow.transform.localScale = new Vector3(1f, 1f, 1f);
+		newRow.transform.SetParent(base.transform, false);
+		newRow.transform.localPosition = new Vector3(0f, 0f, 0f);
 	}
 
 	public void TestDirection(BorderDirection direction)
 	{
 		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Erweiterung");
-		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		this.selectedDirection = direction;
 		PlayerAreaManager playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.LeftPlayArea;
 		// The area is chosen by the game's current player, not by PlacingPlayer.
-		if (data.CurrentPlayer != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
+		if (game.CurrentPlayer != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
 		{
 			playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.RightPlayArea;
 		}
@@ -74,9 +74,9 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 	{
 		zfMonoBehaviourSingleton<SoundManager>.Instance.Play("Undo");
 		zfMonoBehaviourSingleton<MainGameScreenManager>.@_.HideConfirm();
-		Game data = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
+		Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>.Instance.GetCurrentGameData().Data;
 		PlayerAreaManager playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.LeftPlayArea;
-		if (data.CurrentPlayer != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
+		if (game.CurrentPlayer != zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.DirectionToGuid[BorderDirection.Left])
 		{
 			playerAreaManager = zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.RightPlayArea;
 		}
