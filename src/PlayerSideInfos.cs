@@ -403,32 +403,31 @@ public class PlayerSideInfos : MonoBehaviour
     public void UpdateSpecificAnimal(AnimalType animalType, int amount, Player player)
     {
         var capacities = FarmController.GetAnimalCapacities(player.Farm);
-        int capacity = 0;
+        int shownCount = 0;
         switch (animalType)
         {
             case AnimalType.Sheep:
-                // The value named capacity holds the displayed placed count, not a pen capacity.
-                capacity = Sheep.text.Split('/')[0].ToInt32() + amount;
-                if (capacity > player.Farm.PlacedAnimals[animalType]) capacity = player.Farm.PlacedAnimals[animalType];
-                Sheep.text = capacity + "/" + capacities[animalType];
+                shownCount = Sheep.text.Split('/')[0].ToInt32() + amount;
+                if (shownCount > player.Farm.PlacedAnimals[animalType]) shownCount = player.Farm.PlacedAnimals[animalType];
+                Sheep.text = shownCount + "/" + capacities[animalType];
                 Sheep.color = player.Farm.PlacedAnimals[AnimalType.Sheep] < player.Farm.RessourcePool.Animals[AnimalType.Sheep] ? Color.red : Color.white;
                 break;
             case AnimalType.Pig:
-                capacity = Pig.text.Split('/')[0].ToInt32() + amount;
-                if (capacity > player.Farm.PlacedAnimals[animalType]) capacity = player.Farm.PlacedAnimals[animalType];
-                Pig.text = capacity + "/" + capacities[animalType];
+                shownCount = Pig.text.Split('/')[0].ToInt32() + amount;
+                if (shownCount > player.Farm.PlacedAnimals[animalType]) shownCount = player.Farm.PlacedAnimals[animalType];
+                Pig.text = shownCount + "/" + capacities[animalType];
                 Pig.color = player.Farm.PlacedAnimals[AnimalType.Pig] < player.Farm.RessourcePool.Animals[AnimalType.Pig] ? Color.red : Color.white;
                 break;
             case AnimalType.Cow:
-                capacity = Cow.text.Split('/')[0].ToInt32() + amount;
-                if (capacity > player.Farm.PlacedAnimals[animalType]) capacity = player.Farm.PlacedAnimals[animalType];
-                Cow.text = capacity + "/" + capacities[animalType];
+                shownCount = Cow.text.Split('/')[0].ToInt32() + amount;
+                if (shownCount > player.Farm.PlacedAnimals[animalType]) shownCount = player.Farm.PlacedAnimals[animalType];
+                Cow.text = shownCount + "/" + capacities[animalType];
                 Cow.color = player.Farm.PlacedAnimals[AnimalType.Cow] < player.Farm.RessourcePool.Animals[AnimalType.Cow] ? Color.red : Color.white;
                 break;
             case AnimalType.Horse:
-                capacity = Horse.text.Split('/')[0].ToInt32() + amount;
-                if (capacity > player.Farm.PlacedAnimals[animalType]) capacity = player.Farm.PlacedAnimals[animalType];
-                Horse.text = capacity + "/" + capacities[animalType];
+                shownCount = Horse.text.Split('/')[0].ToInt32() + amount;
+                if (shownCount > player.Farm.PlacedAnimals[animalType]) shownCount = player.Farm.PlacedAnimals[animalType];
+                Horse.text = shownCount + "/" + capacities[animalType];
                 Horse.color = player.Farm.PlacedAnimals[AnimalType.Horse] < player.Farm.RessourcePool.Animals[AnimalType.Horse] ? Color.red : Color.white;
                 break;
         }
