@@ -360,19 +360,19 @@ public class FarmFieldGO : MonoBehaviour
 
     public void RemoveFutterTrog()
     {
-        GameObject oldFirstBuilding = null;
+        GameObject trough = null;
         foreach (GameObject go in Buildings)
         {
             if (go.name.ToLower().Contains("futtertrog"))
             {
-                oldFirstBuilding = go;
+                trough = go;
                 break;
             }
         }
-        if(oldFirstBuilding != null)
+        if(trough != null)
         {
-            Buildings.Remove(oldFirstBuilding);
-            TrashMan.despawn(oldFirstBuilding);
+            Buildings.Remove(trough);
+            TrashMan.despawn(trough);
         }
     }
 
