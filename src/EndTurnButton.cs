@@ -13,7 +13,7 @@ public class EndTurnButton : MonoBehaviour {
 	public void Clicked(){
 		// Before the phase is checked, the button is hidden and the animal zones are closed, so a
 		// second click cannot send the request twice.
-		GamePhase currentPhase = (GamePhase)zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data.GamePhase;
+		GamePhase currentPhase = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data.GamePhase;
         gameObject.SetActive(false);
         zfMonoBehaviourSingleton<AnimalZoneManager>.Instance.HideAll();
         // In these three phases the button ends the whole turn; in every other phase it only ends

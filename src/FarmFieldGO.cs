@@ -397,8 +397,7 @@ public class FarmFieldGO : MonoBehaviour
             TrashMan.despawn(oldFirstBuilding);
 
             Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
-            int guid = Guid;
-            FarmField farmfield = game.Players[playerid].Farm.FarmFields[guid];
+            FarmField farmfield = game.Players[playerid].Farm.FarmFields[Guid];
 
 
             PlayerAreaManager playarea = MainGameScreenManager.Instance.GuidToPlayAreas[playerid];
