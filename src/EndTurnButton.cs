@@ -16,9 +16,9 @@ public class EndTurnButton : MonoBehaviour {
 		GamePhase currentPhase = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data.GamePhase;
         gameObject.SetActive(false);
         zfMonoBehaviourSingleton<AnimalZoneManager>.Instance.HideAll();
-        // In these three phases the button ends the whole turn; in every other phase it only ends
+        // In the breeding phase the button ends the whole turn; in every other phase it only ends
         // the current action.
-        if(currentPhase == GamePhase.BreedingPhase || currentPhase == GamePhase.BreedingPhase || currentPhase == GamePhase.BreedingPhase){
+        if(currentPhase == GamePhase.BreedingPhase){
 			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndTurn(PlayerId);
 		}else{
 			zfMonoBehaviourSingleton<MessageManager>.Instance.RequestEndAction(PlayerId);
