@@ -216,7 +216,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
         FarmField destinationField = playerInCurrentGame.Farm.FarmFields[fieldGO.Guid];
 
         if (destinationField.PastureId == -1) {
-            // When the field has no room for this animal type, the free space for rabbits is tried
+            // When the field has no room for this animal type, the free space for any animal is tried
             // instead. A result below 1 means the drop is refused and nothing is sent.
             int leftSpace = destinationField.UnusedFieldAnimalCapacity(animalType);
             if (leftSpace == 0) {
@@ -448,7 +448,7 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
             PlayerAreaManager pam = MainGameScreenManager.Instance.LeftPlayArea;
             
             
-            // The West player's farm is drawn in the left play area, and the other player's farm
+            // The Left player's farm is drawn in the left play area, and the other player's farm
             // in the right one.
             if (BuildingPlacementManager.Instance.PlacingPlayer.Id != MainGameScreenManager.Instance.DirectionToGuid[BorderDirection.Left]) {
                 pam = MainGameScreenManager.Instance.RightPlayArea;

@@ -20,7 +20,7 @@ public class NewRowDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPointer
 		{
 			return;
 		}
-		// In the tutorial only step 61 is accepted, and never in the Up direction; Confirm applies
+		// In the tutorial only step 61 is accepted, and never in the Top direction; Confirm applies
 		// the same rule.
 		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial && (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.Direction == BorderDirection.Top))
 		{

@@ -58,7 +58,7 @@ public class NewRowPlacementManager : zfMonoBehaviourSingleton<NewRowPlacementMa
 		if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.InTutorial)
 		{
 			// Matches the drop rule so a direction can't be confirmed outside tutorial step 61 or
-			// as Up.
+			// as Top.
 			if (zfMonoBehaviourSingleton<MainGameScreenManager>.Instance.TutorialStep != 61 || this.selectedDirection == BorderDirection.Top)
 			{
 				return;
