@@ -153,7 +153,7 @@ public class TutorialScreenManager : zfMonoBehaviourSingleton<TutorialScreenMana
     /// The block argument is stored inverted. Passing true shows Blocker and lets Clicked advance.
     /// Passing false leaves Blocker hidden, and Clicked ignores input.
     /// </summary>
-    public void Show(int tutorialstep, int totalsteps, bool block, bool ute, int startstep = 0, string possuufix = "")
+    public void Show(int tutorialstep, int totalsteps, bool block, bool ute, int startstep = 0, string suffix = "")
     {
         this.block = !block;
         Peter.SetActive(ute);
@@ -179,9 +179,9 @@ public class TutorialScreenManager : zfMonoBehaviourSingleton<TutorialScreenMana
 
             // "Hidden" keeps the panel out after Exit. Any other suffix picks the Enter
             // transition, e.g. "" gives "Enter".
-            if (possuufix != "Hidden")
+            if (suffix != "Hidden")
             {
-                tweener.StartTransition("Enter" + possuufix);
+                tweener.StartTransition("Enter" + suffix);
             }
 
         });
