@@ -27,15 +27,15 @@ public class WorkerPlacementManager : zfMonoBehaviourSingleton<WorkerPlacementMa
 	{
 		// Children whose name contains "AP" are kept. Every other child counts as a worker token
 		// and is despawned.
-		var dubblettes = new List<GameObject>();
+		var tokens = new List<GameObject>();
 		foreach (Transform child in transform)
 		{
 			if (!(child.name.Contains("AP")))
 			{
-				dubblettes.Add(child.gameObject);
+				tokens.Add(child.gameObject);
 			}
 		}
-		foreach (GameObject go in dubblettes)
+		foreach (GameObject go in tokens)
 		{
 			TrashMan.despawn(go);
 		}
