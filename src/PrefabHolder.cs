@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using ddNet.Logic.ABV.Model;
 using _GarvoVoLibs;
@@ -288,8 +287,6 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
 	//Action Buttons
 	public GameObject KehlhofAction;
 	public GameObject BauschreinereiAction;
-
-	private static Dictionary<string, int> tt;
 
 	//------------------------------------
 	//Resource getter
