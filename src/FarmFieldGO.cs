@@ -360,19 +360,19 @@ public class FarmFieldGO : MonoBehaviour
 
     public void RemoveFutterTrog()
     {
-        GameObject oldFirstBuilding = null;
+        GameObject trough = null;
         foreach (GameObject go in Buildings)
         {
             if (go.name.ToLower().Contains("futtertrog"))
             {
-                oldFirstBuilding = go;
+                trough = go;
                 break;
             }
         }
-        if(oldFirstBuilding != null)
+        if(trough != null)
         {
-            Buildings.Remove(oldFirstBuilding);
-            TrashMan.despawn(oldFirstBuilding);
+            Buildings.Remove(trough);
+            TrashMan.despawn(trough);
         }
     }
 
@@ -397,8 +397,7 @@ public class FarmFieldGO : MonoBehaviour
             TrashMan.despawn(oldFirstBuilding);
 
             Game game = zfMonoBehaviourSingleton<GameHolderBase<Game, Player, Statistics>>._.GetCurrentGameData().Data;
-            int guid = Guid;
-            FarmField farmfield = game.Players[playerid].Farm.FarmFields[guid];
+            FarmField farmfield = game.Players[playerid].Farm.FarmFields[Guid];
 
 
             PlayerAreaManager playarea = MainGameScreenManager.Instance.GuidToPlayAreas[playerid];
