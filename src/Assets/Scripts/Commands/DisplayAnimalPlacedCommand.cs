@@ -60,12 +60,9 @@ namespace Assets.Scripts.Commands
                                 {
                                     var team = playerId == game.Data.PlayerOneID ? 0 : 1;
                                     var taggedAI = AIHolder.Instance.SelectedAI(team);
-                                    // In the three animal-distribution phases the AI continues
-                                    // breeding placement, and in any other phase it ends its
-                                    // action.
-                                    if (game.Data.GamePhase == GamePhase.BreedingPhase
-                                        || game.Data.GamePhase == GamePhase.BreedingPhase
-                                        || game.Data.GamePhase == GamePhase.BreedingPhase)
+                                    // In the breeding phase the AI continues breeding
+                                    // placement, and in any other phase it ends its action.
+                                    if (game.Data.GamePhase == GamePhase.BreedingPhase)
                                     {
                                         taggedAI.AI.DoBreedingPhase(game.Data, game.Data.Players[playerId],
                                             MessageManager.Instance);

@@ -55,11 +55,9 @@ namespace Assets.Scripts.Commands
                             {
                                 var team = playerId == game.Data.PlayerOneID ? 0 : 1;
                                 var taggedAI = AIHolder.Instance.SelectedAI(team);
-                                // The animal-distribution phases continue breeding, and every
-                                // other phase finishes the action.
-                                if (game.Data.GamePhase == GamePhase.BreedingPhase
-                                    || game.Data.GamePhase == GamePhase.BreedingPhase
-                                    || game.Data.GamePhase == GamePhase.BreedingPhase)
+                                // The breeding phase continues breeding, and every other phase
+                                // finishes the action.
+                                if (game.Data.GamePhase == GamePhase.BreedingPhase)
                                 {
                                     taggedAI.AI.DoBreedingPhase(game.Data, game.Data.Players[playerId],
                                         MessageManager.Instance);

@@ -59,13 +59,11 @@ namespace Assets.Scripts.Commands.Displays
 
                 // The action counts as done if the current player is behind, if the current player
                 // placed this turn at equal non-zero counts, if animals are unplaced, or during
-                // feeding, breeding or harvesting. Otherwise the work-phase prompt is shown.
+                // breeding. Otherwise the work-phase prompt is shown.
                 if ((count < countOtherPlayer) // hatte bereits eine Chance
                     || (internalGame.LastWorkerPlacedPlayer == currentPlayer.Id && count == countOtherPlayer && count != 0 ) // hat in diesem Zug schon gesetzt
                     || currentPlayer.GetUnplacedAnimals().Count > 0 
                     // hier bekommm man sowieso die entsprechenden Aktions Phasen Meldungen, die das Spielend am laufen halten, wenn man selbst nicht "drau" ist.
-                    || game.GamePhase == GamePhase.BreedingPhase 
-                    || game.GamePhase == GamePhase.BreedingPhase
                     || game.GamePhase == GamePhase.BreedingPhase
                     )
                 {

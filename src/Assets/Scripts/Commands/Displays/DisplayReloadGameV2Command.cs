@@ -57,14 +57,12 @@ namespace Assets.Scripts.Commands.Displays
                 }
 
                 // The action counts as done if the current player is behind, if the opponent just
-                // placed at equal non-zero counts, if animals are unplaced, or in the feeding,
-                // breeding or harvesting phase. Otherwise the work-phase prompt is shown.
+                // placed at equal non-zero counts, if animals are unplaced, or in the
+                // breeding phase. Otherwise the work-phase prompt is shown.
                 if ((count < countOtherPlayer) // hatte bereits eine Chance
                     || (internalGame.LastWorkerPlacedPlayer == otherPlayer.Id && count == countOtherPlayer && count != 0) // ist dran, nachdem der gegner Action gemacht hat
                     || currentPlayer.GetUnplacedAnimals().Count > 0
                     // hier bekommm man sowieso die entsprechenden Aktions Phasen Meldungen, die das Spielend am laufen halten, wenn man selbst nicht "drau" ist.
-                    || game.GamePhase == GamePhase.BreedingPhase
-                    || game.GamePhase == GamePhase.BreedingPhase
                     || game.GamePhase == GamePhase.BreedingPhase
                     )
                 {
