@@ -203,10 +203,6 @@ public class FarmFieldDropHandler : MonoBehaviour, IEmptyDropHandler, IEmptyPoin
         {
             return;
         }
-        if (MainGameScreenManager.Instance.InteractionType == InteractionType.None)
-        {
-            return;
-        }
 
         Player playerInCurrentGame = AnimalZoneManager.Instance.CurrentPlayer;
 
