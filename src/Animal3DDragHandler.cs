@@ -195,9 +195,9 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 			List<RaycastResult> results = new List<RaycastResult>();
 			eS.RaycastAll(pointer, results);
 
+			bool found = false;
 			if (results.Count > 0)
 			{
-				bool found = false;
 				foreach (RaycastResult rr in results)
 				{
 					IEmptyPointerEnterHandler pointerEnterHandler
@@ -221,15 +221,10 @@ public class Animal3DDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 						break;
 					}
 				}
-				if (!found && pointerExitHandler != null)
-				{
-					pointerExitHandler.OnPointerExit(pointer);
-					pointerExitHandler = null;
-				}
 			}
-			else if (pointerExitHandler != null)
+			// Hovering no target, or nothing at all, clears the last target's highlight.
+			if (!found && pointerExitHandler != null)
 			{
-				// Nothing is hit at all: the last target's highlight is cleared as well.
 				pointerExitHandler.OnPointerExit(pointer);
 				pointerExitHandler = null;
 			}

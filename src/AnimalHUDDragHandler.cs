@@ -117,9 +117,9 @@ public class AnimalHUDDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
             List<RaycastResult> results = new List<RaycastResult>();
             EventSystem.current.RaycastAll(pointerData, results);
 
+            bool foundNonEmpty = false;
             if (results.Count > 0)
             {
-                bool foundNonEmpty = false;
                 foreach (RaycastResult result in results)
                 {
                     var handler = result.gameObject.GetComponent<IEmptyPointerEnterHandler>();
@@ -144,16 +144,10 @@ public class AnimalHUDDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
                         break;
                     }
                 }
-                // Hovering only non-target hits clears the highlight.
-                if (!foundNonEmpty && pointerExitHandler != null)
-                {
-                    pointerExitHandler.OnPointerExit(pointerData);
-                    pointerExitHandler = null;
-                }
             }
-            else if (pointerExitHandler != null)
+            // Hovering only non-target hits, or nothing at all, clears the highlight.
+            if (!foundNonEmpty && pointerExitHandler != null)
             {
-                // With no hits at all, the highlight is cleared as well.
                 pointerExitHandler.OnPointerExit(pointerData);
                 pointerExitHandler = null;
             }

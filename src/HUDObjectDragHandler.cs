@@ -78,9 +78,9 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 			pointerEventData.position = pointerPosition;
 			List<RaycastResult> hits = new List<RaycastResult>();
 			EventSystem.current.RaycastAll(pointerEventData, hits);
+			bool overEnterHandler = false;
 			if (hits.Count > 0)
 			{
-				bool overEnterHandler = false;
 				foreach (RaycastResult raycastResult in hits)
 				{
 					IEmptyPointerEnterHandler enterHandler = raycastResult.gameObject.GetComponent<IEmptyPointerEnterHandler>();
@@ -102,15 +102,10 @@ public class HUDObjectDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandl
 						break;
 					}
 				}
-				if (!overEnterHandler && this.pointerExitHandler != null)
-				{
-					this.pointerExitHandler.OnPointerExit(pointerEventData);
-					this.pointerExitHandler = null;
-				}
 			}
-			else if (this.pointerExitHandler != null)
+			// Hovering no target, or nothing at all, clears the last target's highlight.
+			if (!overEnterHandler && this.pointerExitHandler != null)
 			{
-				// Nothing is hit at all: the last target's highlight is cleared as well.
 				this.pointerExitHandler.OnPointerExit(pointerEventData);
 				this.pointerExitHandler = null;
 			}
